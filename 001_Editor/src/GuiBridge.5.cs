@@ -1,0 +1,467 @@
+using UnityEngine;
+using UnityEditor;
+
+internal static partial class GuiBridge
+{
+	public partial class GuiStyleHost<T> : GuiBridge.GuiNode
+	{
+		private partial class ItemScroller
+		{
+			private void InitializeStyles()
+			{
+				isEmpty = true;
+				GUISkin currentSkin = GetSkin();
+				lineStyle = FindStyle(skin, "listbox");
+
+				if (lineStyle != null)
+				{
+					// Both branches clone, so the colour changes below never alter the shared skin
+					// style.
+					buttonStyle = CloneStyle(lineStyle);
+				}
+				else
+				{
+					LogMessage("No \"listbox\" style found in GUI skin! Substituting label style...");
+					buttonStyle = CloneStyle(GetLabelStyle(currentSkin));
+				}
+
+				// List rows take their text colours from the skin's button style, so rows read
+				// like buttons whatever base style was found.
+				SetTextColor(GetNormalState(buttonStyle), GetTextColor(GetNormalState(GetButtonStyle(currentSkin))));
+				SetTextColor(GetHoverState(buttonStyle), GetTextColor(GetHoverState(GetButtonStyle(currentSkin))));
+				SetTextColor(GetActiveState(buttonStyle), GetTextColor(GetActiveState(GetButtonStyle(currentSkin))));
+				SetTextColor(GetFocusedState(buttonStyle), GetTextColor(GetFocusedState(GetButtonStyle(currentSkin))));
+
+				selectedButtonStyle = CloneStyle(buttonStyle);
+				// The selected style is cloned only after the text colours above are applied, so
+				// it starts with them and then overrides each state below.
+				SetBackground(GetNormalState(selectedButtonStyle), GetBackground(GetOnNormalState(buttonStyle)));
+				SetTextColor(GetNormalState(selectedButtonStyle), GetTextColor(GetOnNormalState(buttonStyle)));
+				SetBackground(GetHoverState(selectedButtonStyle), GetBackground(GetOnHoverState(buttonStyle)));
+				SetTextColor(GetHoverState(selectedButtonStyle), GetTextColor(GetOnHoverState(buttonStyle)));
+				SetBackground(GetActiveState(selectedButtonStyle), GetBackground(GetOnActiveState(buttonStyle)));
+				SetTextColor(GetActiveState(selectedButtonStyle), GetTextColor(GetOnActiveState(buttonStyle)));
+				SetBackground(GetFocusedState(selectedButtonStyle), GetBackground(GetOnFocusedState(buttonStyle)));
+				SetTextColor(GetFocusedState(selectedButtonStyle), GetTextColor(GetOnFocusedState(buttonStyle)));
+			}
+
+			internal static void DrawBox(Rect position, string text)
+			{
+				GUI.Box(position, text);
+			}
+
+			internal static Event GetCurrentEvent()
+			{
+				return Event.current;
+			}
+
+			internal static EventType GetEventType(Event evt)
+			{
+				return evt.type;
+			}
+
+			internal static int GetEventButton(Event evt)
+			{
+				return evt.button;
+			}
+
+			internal static GUIContent CreateContent(string text)
+			{
+				return new GUIContent(text);
+			}
+
+			internal static Vector2 CalcSize(GUIStyle style, GUIContent content)
+			{
+				return style.CalcSize(content);
+			}
+
+			internal static GUISkin GetSkin()
+			{
+				return GUI.skin;
+			}
+
+			internal static GUIStyle FindStyle(GUISkin guiSkin, string styleName)
+			{
+				return guiSkin.FindStyle(styleName);
+			}
+
+			internal static void LogMessage(object message)
+			{
+				Rewired.Logger.Log(message);
+			}
+
+			internal static GUIStyle GetLabelStyle(GUISkin guiSkin)
+			{
+				return guiSkin.label;
+			}
+
+			internal static GUIStyle CloneStyle(GUIStyle style)
+			{
+				return new GUIStyle(style);
+			}
+
+			internal static GUIStyleState GetNormalState(GUIStyle style)
+			{
+				return style.normal;
+			}
+
+			internal static GUIStyle GetButtonStyle(GUISkin guiSkin)
+			{
+				return guiSkin.button;
+			}
+
+			internal static Color GetTextColor(GUIStyleState state)
+			{
+				return state.textColor;
+			}
+
+			/// <summary>
+			/// GUIStyleState is a class, so this changes the state held by the style passed in, not
+			/// a copy.
+			/// </summary>
+			internal static void SetTextColor(GUIStyleState state, Color color)
+			{
+				state.textColor = color;
+			}
+
+			internal static GUIStyleState GetHoverState(GUIStyle style)
+			{
+				return style.hover;
+			}
+
+			internal static GUIStyleState GetActiveState(GUIStyle style)
+			{
+				return style.active;
+			}
+
+			internal static GUIStyleState GetFocusedState(GUIStyle style)
+			{
+				return style.focused;
+			}
+
+			internal static GUIStyleState GetOnNormalState(GUIStyle style)
+			{
+				return style.onNormal;
+			}
+
+			internal static Texture2D GetBackground(GUIStyleState state)
+			{
+				return state.background;
+			}
+
+			internal static void SetBackground(GUIStyleState state, Texture2D texture)
+			{
+				state.background = texture;
+			}
+
+			internal static GUIStyleState GetOnHoverState(GUIStyle style)
+			{
+				return style.onHover;
+			}
+
+			internal static GUIStyleState GetOnActiveState(GUIStyle style)
+			{
+				return style.onActive;
+			}
+
+			internal static GUIStyleState GetOnFocusedState(GUIStyle style)
+			{
+				return style.onFocused;
+			}
+
+			private class ListItem
+			{
+				/// <summary>
+				/// Starts as empty rather than null, so Name is never null unless a null is passed
+				/// in.
+				/// </summary>
+				public string Name = "";
+
+				public ListItem(string inName)
+				{
+					Name = inName;
+				}
+			}
+		}
+	}
+
+	public static partial class EditorLayoutHelpers
+	{
+		private static bool isInitialized;
+
+		private static GUIContent titleContent;
+
+		private static bool hasContent;
+		private static GUIContent content;
+		private static string caption;
+
+		private static GUIStyle buttonStyle;
+
+		private static GuiPhase currentState;
+		public static GuiPhase State
+		{
+			get
+			{
+				return currentState;
+			}
+		}
+
+		private static float labelWidth;
+		private static float defaultWidth;
+		private static int scopeDepth;
+
+		private static int groupDepth;
+
+		public static bool IsVisible
+		{
+			get
+			{
+				return hasContent;
+			}
+		}
+
+		public static GUIContent HeaderContent
+		{
+			get
+			{
+				return content;
+			}
+		}
+
+		public static string Caption
+		{
+			get
+			{
+				return caption;
+			}
+		}
+
+		public static GUIStyle ContentStyle
+		{
+			get
+			{
+				return buttonStyle;
+			}
+		}
+
+		public static void Initialize3()
+		{
+			isInitialized = true;
+			titleContent = bgb("X");
+
+			bgc();
+			bgd();
+			bge();
+
+			bgf();
+			bgg();
+		}
+
+		public static void Update()
+		{
+			// Returns before any per-frame work when Initialize3 has not run, so no state is
+			// touched.
+			if (!isInitialized)
+			{
+				bgh("Engine has not been initialized and you are calling Update! Call Initialize() first in OnEnable().");
+				return;
+			}
+
+			ResetFrame();
+			bgc();
+
+			bgi();
+			bgj();
+		}
+
+		private static void ResetFrame()
+		{
+		}
+
+		public static void Reset()
+		{
+			// Clears depths, phase and widths, so a later CalculateLabelRect gets a width of 0
+			// until SetLayoutSize is called again.
+			scopeDepth = 0;
+			groupDepth = 0;
+			currentState = GuiPhase.Disabled;
+			labelWidth = 0f;
+			defaultWidth = 0f;
+			bgk();
+		}
+
+		public static Rect GetRect()
+		{
+			return bgl();
+		}
+
+		public static Rect GetRect(GUIStyle style)
+		{
+			return bgm(style);
+		}
+
+		public static Rect GetRect(GUIStyle style, params GUILayoutOption[] options)
+		{
+			return bgn(style, options);
+		}
+
+		public static Rect GetRect(params GUILayoutOption[] options)
+		{
+			return bgo(options);
+		}
+
+		public static void EndArea()
+		{
+			bgp();
+		}
+
+		public static Rect ReserveRect()
+		{
+			return bgq();
+		}
+
+		public static Rect ReserveRect(GUIStyle style)
+		{
+			return bgr(style);
+		}
+
+		public static Rect ReserveRect(GUIStyle style, params GUILayoutOption[] options)
+		{
+			return bgs(style, options);
+		}
+
+		public static Rect ReserveRect(params GUILayoutOption[] options)
+		{
+			return bgt(options);
+		}
+
+		public static void BeginVertical()
+		{
+			bgu();
+		}
+
+		public static void DrawBox(GUIStyle style = null)
+		{
+			bgv(style);
+		}
+
+		public static void EndVertical()
+		{
+			bgw();
+		}
+
+		public static void BeginScrollView(Vector2 scrollPosition)
+		{
+			// scopeDepth counts open scroll views. Every BeginScrollView needs a matching
+			// EndScrollView to bring it back to zero.
+			scopeDepth++;
+			bgx(scrollPosition);
+		}
+
+		public static void EndScrollView()
+		{
+			scopeDepth--;
+			bgy();
+		}
+
+		public static void SetLayoutSize(float labelSize, float defaultSize = 50f)
+		{
+			// groupDepth only grows when moving from Disabled to Enabled. Repeated calls while
+			// already Enabled only update the widths and do not nest.
+			if (currentState == GuiPhase.Disabled)
+			{
+				groupDepth++;
+			}
+
+			currentState = GuiPhase.Enabled;
+			bgz(labelSize, defaultSize);
+			labelWidth = labelSize;
+			defaultWidth = defaultSize;
+		}
+
+		public static void EndGroup()
+		{
+			// This always decrements and sets Disabled, so each call must match exactly one
+			// SetLayoutSize call made from Disabled.
+			groupDepth--;
+			currentState = GuiPhase.Disabled;
+			bha();
+		}
+
+		/// <summary>
+		/// Three steps: reserve the rect, shift it by the leading offset, then apply the trailing
+		/// offset from the second step.
+		/// </summary>
+		public static Rect CalculateRect(float size, GUIStyle style)
+		{
+			float leadingOffset;
+			Rect rect = bhb(size, style, out leadingOffset);
+			float trailingOffset;
+			Rect adjustedRect = bhc(rect, leadingOffset, out trailingOffset);
+			return bhd(adjustedRect, trailingOffset);
+		}
+
+		/// <summary>
+		/// leadingOffset is returned so the caller can place content inside the rect. The margins
+		/// only enlarge it.
+		/// </summary>
+		public static Rect CalculateRectWithMargins(float size, GUIStyle style, out float leadingOffset)
+		{
+			float baseSize;
+			float trailingOffset;
+			float leadingMargin;
+			float trailingMargin;
+
+			GUIStyle baseStyle = bhf(bhe());
+
+			baseSize = bhg(baseStyle);
+
+			// Without a style, only the base style's values are used. With one, each side takes
+			// the larger of the two values.
+			if (style == null)
+			{
+				leadingOffset = bhi(bhh(baseStyle));
+				trailingOffset = bhj(bhh(baseStyle));
+				leadingMargin = bhi(bhk(baseStyle));
+				trailingMargin = bhj(bhk(baseStyle));
+			}
+			else
+			{
+				// For example, a base leading offset of 2 and a style leading offset of 4 gives 4.
+				leadingOffset = Mathf.Max(bhi(bhh(style)), bhi(bhh(baseStyle)));
+				trailingOffset = Mathf.Max(bhj(bhh(style)), bhj(bhh(baseStyle)));
+				leadingMargin = Mathf.Max(bhi(bhk(style)), bhi(bhk(baseStyle)));
+				trailingMargin = Mathf.Max(bhj(bhk(style)), bhj(bhk(baseStyle)));
+			}
+
+			// The height is baseSize plus both offsets and both margins. For example, 16 + 4 + 2 +
+			// 1 + 1 = 24.
+			Rect rect = bhm(size, baseSize + leadingOffset + trailingOffset + trailingMargin + leadingMargin, bhl(false));
+
+			return rect;
+		}
+
+		public static Rect CalculateLabelRect(out float leadingOffset)
+		{
+			float baseSize;
+			float width;
+			Rect rect;
+			float trailingOffset;
+			GUIStyle baseStyle;
+
+			baseStyle = bhf(bhe());
+
+			baseSize = bhg(baseStyle);
+
+			leadingOffset = bhi(bhh(baseStyle));
+			// The width comes from the last SetLayoutSize call. The height leaves out margins,
+			// unlike CalculateRectWithMargins.
+			width = labelWidth;
+			trailingOffset = bhj(bhh(baseStyle));
+			rect = bhm(width, baseSize + leadingOffset + trailingOffset, bhl(false));
+
+			return rect;
+		}
+
+	}
+}

@@ -1,0 +1,5 @@
+[System.CodeDom.Compiler.GeneratedCode("simple-json", "1.0.0")]
+internal interface ISerializationStrategy {
+    bool TrySerializeNonPrimitiveObject(object input, out object output);
+    object DeserializeObject(object value, System.Type type);
+}

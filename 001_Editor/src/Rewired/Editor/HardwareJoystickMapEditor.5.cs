@@ -1,0 +1,301 @@
+using Rewired;
+using Rewired.Data.Mapping;
+using Rewired.Editor.EditorUtils;
+using UnityEditor;
+using UnityEngine;
+
+namespace Rewired.Editor
+{
+    public partial class HardwareJoystickMapEditor : EditorWindow
+    {
+        /// <summary>
+        /// Draws one entry of the buttons list. A button can come from a physical button, a button
+        /// combination, an axis or a hat, chosen by the source type index.
+        /// </summary>
+        void DrawButtonElement4(SerializedProperty prop, int index) {
+            if (prop == null) return;
+            var elementProp = GetArrayElementAtIndex(prop, index);
+            if (elementProp == null) return;
+
+            string[] elementIdentifierNames = null;
+            int[] elementIdentifierIds = null;
+            // Without mappable element identifiers the identifier popup would have no choices, so
+            // the rest of the element is not drawn.
+            if (GetMappableElementIdentifierInfo(owner, ref elementIdentifierNames, ref elementIdentifierIds) == 0) {
+                DrawInfoBox("No mappable Element Idenfiers found!");
+                return;
+            }
+            DrawEnumPopupWithNames(FindRelativeProperty(elementProp, "elementIdentifier"), CreateGuiContent("Element Identifier"), elementIdentifierNames, elementIdentifierIds);
+
+            int sourceType = 0;
+            // The chosen index is written into sourceType and decides which source fields are
+            // shown below. Index 0 is a button, 1 an axis, 2 a hat and 3 a key.
+            DrawEnumPopupIndexed(FindRelativeProperty(elementProp, "sourceType"), CreateGuiContent("Source Type"), typeof(HardwareElementSourceTypeWithHat), ref sourceType);
+            switch (sourceType) {
+                case 0: {
+                    bool multiButtonSource = false;
+                    DrawToggleWithOutput(FindRelativeProperty(elementProp, "requireMultipleButtons"), CreateGuiContentWithTooltip("Multiple Buttons", "This button requires multiple buttons be pressed to be activated."), ref multiButtonSource);
+                    if (multiButtonSource) {
+                        var requiredButtonsProp = FindRelativeProperty(elementProp, "requiredButtons");
+                        int requiredButtonsListLength = GetArraySize(requiredButtonsProp);
+                        // The new length is only applied to the array after the fields for this
+                        // frame are drawn. The loop below still uses the old length, so a resize
+                        // shows up on the next repaint.
+                        int requiredButtonsListNewLength = GetIntFieldHeight(CreateGuiContentWithTooltip("Required Buttons", "An array of source buttons required to activate this button corresponding to OSX button indices"), requiredButtonsListLength);
+                        if (requiredButtonsListNewLength != requiredButtonsListLength) {
+                            SetArraySize(requiredButtonsProp, requiredButtonsListNewLength);
+                        }
+                        // Each required button index is clamped to 0..127, the same range as a
+                        // single source button.
+                        for (int i = 0; i < requiredButtonsListLength; i++) {
+                            // Array elements are reached by their serialized path, for example
+                            // "requiredButtons.Array.data[2]" for the third entry.
+                            GUITools.DrawIntField(FindRelativeProperty(elementProp, ConcatThreeObjects("requiredButtons.Array.data[", i, "]")), new GUIContent(i.ToString()), 0, 127);
+                        }
+                    } else {
+                        GUITools.DrawIntField(elementProp.FindPropertyRelative("sourceButton"), new GUIContent("Source Button"), 0, 127);
+                    }
+                    bool ignoreIfButtonActive;
+                    // This check runs for both single and multi-button sources, so either kind can
+                    // be suppressed while other buttons are held.
+                    GUITools.DrawToggle(elementProp.FindPropertyRelative("ignoreIfButtonsActive"), new GUIContent("Ignore If Buttons Active", "Ignore this button if any of the other buttons are active."), out ignoreIfButtonActive);
+                    if (ignoreIfButtonActive) {
+                        var ignoreIfButtonActiveButtonsProp = elementProp.FindPropertyRelative("ignoreIfButtonsActiveButtons");
+                        int ignoreIfButtonActiveButtonsListLength = ignoreIfButtonActiveButtonsProp.arraySize;
+                        int ignoreIfButtonActiveButtonsListNewLength = GUITools.DragFieldTools.IntField(new GUIContent("Ignore Buttons", "An array of source buttons, which if any are active, this button will be ignored. Buttons correspond to OSX button indices"), ignoreIfButtonActiveButtonsListLength);
+                        if (ignoreIfButtonActiveButtonsListNewLength != ignoreIfButtonActiveButtonsListLength) {
+                            SerializedObjectTools.SetArraySize(ignoreIfButtonActiveButtonsProp, ignoreIfButtonActiveButtonsListNewLength);
+                        }
+                        // As with the required buttons, this loop runs to the old length, so a
+                        // changed size takes effect on the next repaint.
+                        for (int i = 0; i < ignoreIfButtonActiveButtonsListLength; i++) {
+                            GUITools.DrawIntField(elementProp.FindPropertyRelative("ignoreIfButtonsActiveButtons.Array.data[" + i + "]"), new GUIContent(i.ToString()), 0, 127);
+                        }
+                    }
+                    break;
+                }
+                case 1: {
+                    // The stick index here is limited to 0..4, while the hat case below limits it
+                    // to 0..3.
+                    DrawIntFieldProperty(FindRelativeProperty(elementProp, "sourceStick"), CreateGuiContent("Source Stick"), 0, 4);
+                    int sourceAxis = 0;
+                    DrawEnumPopupIndexed(FindRelativeProperty(elementProp, "sourceAxis"), CreateGuiContent("Source Axis"), typeof(Rewired.Platforms.OSXAxis), ref sourceAxis);
+                    // Index 3 of the axis enum selects an axis outside the named ones. Its index
+                    // is then entered directly in the range 0..13.
+                    if (sourceAxis == 3) {
+                        DrawIntFieldProperty(FindRelativeProperty(elementProp, "sourceOtherAxis"), CreateGuiContent("Source Other Axis"), 0, 13);
+                    }
+                    DrawEnumPopupProperty(FindRelativeProperty(elementProp, "sourceAxisPole"), CreateGuiContent("Axis Pole"), typeof(Pole));
+                    // Values inside the dead zone do not count as a press. The value is limited to
+                    // 0..1.
+                    DrawFloatFieldProperty(FindRelativeProperty(elementProp, "axisDeadZone"), CreateGuiContentWithTooltip("Dead Zone", "If axis value is within the dead zone, it will not register a button press. Range: 0 - 1."), 0.0f, 1.0f);
+                    break;
+                }
+                case 2: {
+                    GUITools.DrawIntField(elementProp.FindPropertyRelative("sourceStick"), new GUIContent("Source Stick"), 0, 3);
+                    GUITools.DrawIntField(elementProp.FindPropertyRelative("sourceHat"), new GUIContent("Source Hat"), 0, 3);
+                    var sourceHatTypeProp = elementProp.FindPropertyRelative("sourceHatType");
+                    // The check below only runs when the hat type was changed this frame.
+                    if (GUITools.DrawEnumPopup(sourceHatTypeProp, new GUIContent("Hat Type"), typeof(HatType))) {
+                        // Hat type 0 allows only four-way directions. A direction kept from the
+                        // eight-way type may not be one of them, so it is reset to 0 to keep the
+                        // popup below valid.
+                        if (sourceHatTypeProp.intValue == 0) {
+                            // update four-way direction dropdown options
+                            var sourceHatDirectionProp = elementProp.FindPropertyRelative("sourceHatDirection");
+                            if (!Rewired.Utils.ArrayTools.Contains(fourWayHatDirectionValues, (int)((HatDirection)sourceHatDirectionProp.intValue))) {
+                                SerializedObjectTools.SetSerializedProperty(sourceHatDirectionProp, 0);
+                            }
+                        }
+                    }
+                    // The set of directions offered depends on the hat type: a four-way subset for
+                    // type 0 and the full direction enum for type 1. Any other value throws.
+                    if (sourceHatTypeProp.intValue == 0) {
+                        GUITools.DrawEnumPopup(elementProp.FindPropertyRelative("sourceHatDirection"), new GUIContent("Hat Direction"), fourWayHatDirectionNames, fourWayHatDirectionValues);
+                    } else if (sourceHatTypeProp.intValue == 1) {
+                        GUITools.DrawEnumPopup(elementProp.FindPropertyRelative("sourceHatDirection"), new GUIContent("Hat Direction"), typeof(HatDirection));
+                    } else {
+                        throw new System.NotImplementedException();
+                    }
+                    break;
+                }
+                case 3:
+                    GUITools.DragFieldTools.Label("Key source not currently supported.");
+                    break;
+                default:
+                    GUITools.DragFieldTools.Label("Source type not currently supported.");
+                    break;
+            }
+            // This toggle is drawn for every source type, including the ones that are not
+            // supported.
+            GUITools.DrawToggle(elementProp.FindPropertyRelative("buttonInfo._excludeFromPolling"), new GUIContent("Exclude From Polling", "Excludes this button from polling. Enable this for buttons that do not return easily user-controller values such as multi-stage buttons or buttons that activate by touch and press."));
+        }
+
+        /// <summary>
+        /// These properties create each row delegate once and then reuse the cached instance on
+        /// later calls, so no new delegate is allocated on every repaint.
+        /// </summary>
+        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_MatchingCriteria_Manufacturer_Delegate { get { if (DrawRow14 == null) DrawRow14 = new System.Action<SerializedProperty, System.Int32>(DrawOsxManufacturer); return DrawRow14; } }
+
+        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_MatchingCriteria_ProductName_Delegate { get { if (DrawRow15 == null) DrawRow15 = new System.Action<SerializedProperty, System.Int32>(DrawOsxProductName); return DrawRow15; } }
+
+        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_MatchingCriteria_ProductId_Delegate { get { if (DrawRow16 == null) DrawRow16 = new System.Action<SerializedProperty, System.Int32>(DrawOsxProductId); return DrawRow16; } }
+
+        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_MatchingCriteria_VendorId_Delegate { get { if (DrawRow17 == null) DrawRow17 = new System.Action<SerializedProperty, System.Int32>(DrawOsxVendorId); return DrawRow17; } }
+
+        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_Axes_Delegate { get { if (DrawRow18 == null) DrawRow18 = new System.Action<SerializedProperty, System.Int32>(DrawOsxAxisElement); return DrawRow18; } }
+
+        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_Buttons_Delegate { get { if (DrawRow19 == null) DrawRow19 = new System.Action<SerializedProperty, System.Int32>(DrawButtonElement4); return DrawRow19; } }
+
+        /// <summary>
+        /// Draws the Linux platform page: the variant selector, the sub-page grid, and then the
+        /// selected sub-page.
+        /// </summary>
+        void DrawPageContents2(System.Boolean foldout) {
+            // The Linux page set has to be current before the page grid and GetCurrentPage below
+            // read subPageSet.
+            subPageSet = linuxPageSet;
+            string platformKey = "linux";
+            DrawLabel(ConcatText(GetCurrentPage(mainPageSet), ":"), new GUILayoutOption[0]);
+            SerializedProperty variantProp;
+            DrawVariants(GetCachedProperty(propertyCache, owner, platformKey), out variantProp);
+            // When a different sub-page is chosen, the scroll position is reset so the new page
+            // starts at the top.
+            if (DrawPageGrid(subPageSet, 4)) {
+                ResetPageScroll();
+            }
+            AddSpace(10f);
+            string pageName = GetCurrentPage(subPageSet);
+            if (AreEqualText(pageName, MatchingCriteriaLabel)) {
+                // Matching Criteria page
+                DrawMatchingCriteriaPage3(variantProp);
+                return;
+            }
+            if (AreEqualText(pageName, AxesLabel)) {
+                // Axes page
+                DrawAxesPage(variantProp);
+                return;
+            }
+            if (AreEqualText(pageName, ButtonsLabel)) {
+                // Buttons page
+                DrawButtonsPage5(variantProp);
+                return;
+            }
+            // Reached only when the current sub-page name matches none of the three labels above.
+            throw CreateNotImplementedException();
+        }
+
+        void DrawMatchingCriteriaPage3(SerializedProperty prop) {
+            DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
+            GetStyleRect(BoxStyle);
+            DrawLinuxMatchingCriteria(prop);
+            DrawLineBreak();
+        }
+
+        void DrawAxesPage(SerializedProperty prop) {
+            DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
+            GetStyleRect(BoxStyle);
+            DrawAxesList3(prop);
+            DrawLineBreak();
+        }
+
+        void DrawButtonsPage5(SerializedProperty prop) {
+            DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
+            GetStyleRect(BoxStyle);
+            DrawButtonList(prop);
+            DrawLineBreak();
+        }
+
+        void DrawLinuxMatchingCriteria(SerializedProperty prop) {
+            // Matching criteria UI
+            var criteriaProp = GetSerializedPropertyRelative(prop, "matchingCriteria");
+            var disabledProp = GetSerializedPropertyRelative(criteriaProp, "disabled");
+            // When disabled, this platform's definition never matches a controller, so the
+            // remaining criteria are hidden.
+            DrawToggleProperty(disabledProp, CreateGuiContentWithTooltip("Disable", "This controller definition for this platform will be ignored and never match any controllers."));
+            if (GetBoolValue(disabledProp)) {
+                ShowPlatformDisabledMessage();
+                return;
+            }
+            // Element counts are limited to the range 0..MaxElementCount.
+            DrawIntFieldProperty(GetSerializedPropertyRelative(criteriaProp, "axisCount"), CreateGuiContent("Axis Count"), 0, MaxElementCount);
+            DrawIntFieldProperty(GetSerializedPropertyRelative(criteriaProp, "buttonCount"), CreateGuiContent("Button Count"), 0, MaxElementCount);
+            DrawIntFieldProperty(GetSerializedPropertyRelative(criteriaProp, "hatCount"), CreateGuiContent("Hat Count"), 0, MaxElementCount);
+
+            AddSpace(15f);
+            // Each Use Regex toggle applies only to the name list drawn right after it. When a
+            // toggle is off, names in that list are compared without regard to case.
+            DrawToggleProperty(GetSerializedPropertyRelative(criteriaProp, "manufacturer_useRegex"), CreateGuiContentWithTooltip("Use Regex", "Match manufacturer using Regex. Otherwise names are matched by case-insensitive string comparison."));
+            DrawArrayStackWithStrings(criteriaProp, "manufacturer", CreateGuiContent("Manufacturer"), "Manufacturer", DrawLinuxArrayElement_Manufacturer_Delegate, ref pageScrollViews[nextPageScrollViewIndex], 200f, 800f, true, true);
+
+            AddSpace(15f);
+            DrawToggleProperty(GetSerializedPropertyRelative(criteriaProp, "productName_useRegex"), CreateGuiContentWithTooltip("Use Regex", "Match product names using Regex. Otherwise names are matched by case-insensitive string comparison."));
+            DrawArrayStackWithStrings(criteriaProp, "productName", CreateGuiContent("Product Name"), "Product Name", DrawLinuxArrayElement_ProductName_Delegate, ref pageScrollViews[nextPageScrollViewIndex], 200f, 800f, true, true);
+
+            AddSpace(15f);
+            DrawToggleProperty(GetSerializedPropertyRelative(criteriaProp, "systemName_useRegex"), CreateGuiContentWithTooltip("Use Regex", "Match systemName using Regex. Otherwise names are matched by case-insensitive string comparison."));
+            DrawArrayStackWithStrings(criteriaProp, "systemName", CreateGuiContent("System Name"), "System Name", DrawLinuxArrayElement_SystemName_Delegate, ref pageScrollViews[nextPageScrollViewIndex], 200f, 800f, true, true);
+            // The product GUIDs have no regex option and are entered as plain text.
+            DrawArrayStackWithStrings(criteriaProp, "productGUID", CreateGuiContent("Product GUID"), "Guid", DrawLinuxArrayElement_ProductGuid_Delegate, ref pageScrollViews[nextPageScrollViewIndex], 200f, 800f, true, true);
+        }
+
+        void DrawAxesList3(SerializedProperty prop) {
+            // Axes map onto element identifiers, so the list is not shown until some identifiers
+            // exist.
+            if (GetElementIdentifierCount(owner) == 0) {
+                DrawInfoBox("You must create some Element Identifiers first.");
+                return;
+            }
+            var elementArrayProp = GetSerializedPropertyRelative(prop, "elements");
+            DrawArrayStackProperty(GetSerializedPropertyRelative(elementArrayProp, "axes"), CreateGuiContent(AxesLabel), "Axis", DrawLinuxArrayElement_Axes_Delegate, ref pageScrollViews[nextPageScrollViewIndex], ListMinHeight, 800f, true, true);
+        }
+
+        void DrawButtonList(SerializedProperty prop) {
+            // Buttons also map onto element identifiers and need them to exist in the same way.
+            if (GetElementIdentifierCount(owner) == 0) {
+                DrawInfoBox("You must create some Element Identifiers first.");
+                return;
+            }
+            var elementArrayProp = GetSerializedPropertyRelative(prop, "elements");
+            DrawArrayStackProperty(GetSerializedPropertyRelative(elementArrayProp, "buttons"), CreateGuiContent(ButtonsLabel), "Button", DrawLinuxArrayElement_Buttons_Delegate, ref pageScrollViews[nextPageScrollViewIndex], ListMinHeight, 800f, true, true);
+        }
+
+        /// <summary>
+        /// The row drawers below skip drawing when the array or the element at that index cannot be
+        /// resolved.
+        /// </summary>
+        void DrawManufacturerElement(SerializedProperty prop, int index) {
+            if (prop == null) return;
+            var elementProp = GetArrayElementAtIndex(prop, index);
+            if (elementProp == null) return;
+            DrawTextFieldProperty(elementProp, CreateGuiContent("Manufacturer"), false, null, -1);
+        }
+
+        void DrawProductNameElement(SerializedProperty prop, int index) {
+            if (prop == null) return;
+            var elementProp = GetArrayElementAtIndex(prop, index);
+            if (elementProp == null) return;
+            DrawTextFieldProperty(elementProp, CreateGuiContent("Product Name"), false, null, -1);
+        }
+
+        void DrawSystemNameElement(SerializedProperty prop, int index) {
+            if (prop == null) return;
+            var elementProp = GetArrayElementAtIndex(prop, index);
+            if (elementProp == null) return;
+            DrawTextFieldProperty(elementProp, CreateGuiContent("System Name"), false, null, -1);
+        }
+
+        void DrawProductGuidElement2(SerializedProperty prop, int index) {
+            var elementProp = prop == null ? null : GetArrayElementAtIndex(prop, index);
+            if (elementProp == null) return;
+            DrawTextFieldProperty(elementProp, CreateGuiContent("Product Guid"), false, null, -1);
+        }
+
+        void DrawProductIdElement3(SerializedProperty prop, int index) {
+            if (prop == null) return;
+            var elementProp = GetArrayElementAtIndex(prop, index);
+            if (elementProp == null) return;
+            DrawIntFieldSimple(elementProp, CreateGuiContent("Product Id"));
+        }
+    }
+}

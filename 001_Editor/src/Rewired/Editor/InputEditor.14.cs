@@ -1,0 +1,397 @@
+using UnityEngine;
+using UnityEditor;
+using Rewired.Data;
+using Rewired.Data.Mapping;
+using System;
+using System.Reflection;
+
+namespace Rewired.Editor {
+
+    public partial class InputEditor : EditorWindow {
+
+        private void DrawMouseMaps_Elements_ListBox(float colWidth) {
+            if(!IsInnerFlagSet(mouseLayoutList)) return;
+            if(mouseLayoutList.SelectedIndex < 0) return;
+
+            DrawMouseMaps_MapCreationButtons(mouseLayoutList, colWidth);
+            // Without a map for the selected layout there is nothing to list, so only the creation
+            // buttons and a prompt are shown.
+            if(GetSelectedMouseMapId() < 0) {
+                AddSpace(10f);
+                DrawLabel("Please create a map for this layout.", new GUILayoutOption[0]);
+                return;
+            }
+
+            int containerCount = 0;
+            string[] layoutNames = null;
+            int[] ids = null;
+
+            var selectedMouseMap = GetSelectedMouseMap();
+            if(selectedMouseMap != null && selectedMouseMap.actionElementMaps != null) {
+
+                // The array is sized from the map's binding count, and the names are written in
+                // enumeration order. The row index therefore also serves as the list id below.
+                layoutNames = new string[selectedMouseMap.actionElementMaps.Count];
+
+                int count = 0;
+                foreach(var aem in EnumerateActionElementMaps(selectedMouseMap)) {
+
+                    // layoutName
+                    string label = string.Empty;
+                    // An identifier not in the known mouse list shows as "None" instead of failing
+                    // the name lookup.
+                    int buttonId = Consts.unityMouseElementIdentifierIds.IndexOf(ElementIdentifierIdOf(aem));
+                    string buttonLabel = buttonId < 0 ? "None" : Consts.unityMouseElementNames[buttonId];
+                    InputAction action = GetActionItem(userData, ActionIdOf(aem));
+                    bool isButton = ElementTypeOf(aem) == ControllerElementType.Button;
+                    bool isAxis = ElementTypeOf(aem) == ControllerElementType.Axis;
+                    bool noAxisType = AxisTypeOf(aem) == AxisType.None;
+
+                    // Buttons and axes with no axis type get a signed label. A custom descriptive
+                    // name is used when one is set, otherwise the action name with " +" or " -" is
+                    // used. Any contribution other than Positive counts as negative.
+                    if(isButton || noAxisType) {
+                        if(action != null) {
+                            if(AxisContributionOf(aem) != Pole.Positive) {
+                                if(StringsDiffer(NegativeDescriptiveNameOf(action), string.Empty)) label = ConcatStrings(label, NegativeDescriptiveNameOf(action));
+                                else label = ConcatThree(label, InputActionName(action), " -");
+                            } else {
+                                if(StringsDiffer(PositiveDescriptiveNameOf(action), string.Empty)) label = ConcatStrings(label, PositiveDescriptiveNameOf(action));
+                                else label = ConcatThree(label, InputActionName(action), " +");
+                            }
+                        }
+                        // For an axis with no type, the sign comes from its range, so "+" appears
+                        // only when the range is Positive.
+                        if(noAxisType) {
+                            if(AxisRangeOf(aem) == AxisRange.Positive) buttonLabel = ConcatStrings(buttonLabel, " +");
+                            else buttonLabel = ConcatStrings(buttonLabel, " -");
+                        }
+                    } else if(isAxis && action != null) {
+                        label = InputActionName(action);
+                    }
+
+                    // Example: the element name "X" with the action label "Fire +" gives "X  (Fire
+                    // +)". Without an action label, only the element name is shown.
+                    if(!AreStringsEqual(label, string.Empty)) layoutNames[count] = FormatTwo("{0}  ({1})", buttonLabel, label);
+                    else layoutNames[count] = buttonLabel;
+
+                    count++;
+                }
+            }
+
+            if(layoutNames != null) {
+                containerCount = layoutNames.Length;
+                ids = new int[containerCount];
+                // The ids are simply the row indices 0 to count-1, matching the order of
+                // layoutNames.
+                for(int i = 0; i < containerCount; i++) {
+                    ids[i] = i;
+                }
+            }
+
+            DrawLabel("Element:", new GUILayoutOption[0]);
+            elementList.DrawItems(containerCount, ids, layoutNames, "Please add an element.", true, colWidth, ElementListHeight, false, -1);
+            DrawMouseMaps_Elements_ListBoxButtons(elementList, containerCount, selectedMouseMap, colWidth, "Element");
+        }
+
+        private void DrawMouseMaps_Elements_ListBoxButtons(SelectionList<int> container, int itemCount, ControllerMap_Editor mouseMap, float colWidth, string objectName = "item") {
+            if(mouseMap == null) return;
+
+            GUIContent contents;
+
+            bool changed = false;
+
+            bool itemValid = container.HasSelection && container.SelectedIndex >= 0;
+
+            int index = container.SelectedIndex;
+
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+
+            // Up 
+            {
+                // Passing false as the last argument only asks whether the move is possible, and
+                // the answer enables or disables the button. The same call with true below
+                // performs the move, so both calls must keep the same rules.
+                bool valid = itemValid && ReorderActionElementMapAt(mouseMap, index, false, false);
+                SetGuiEnabled(valid);
+                contents = NewLabeledContent("UP", ConcatThree("Move selected ", objectName, " up"));
+                if(DrawButtonContent(contents, new GUILayoutOption[0])) {
+                    RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
+
+                    ReorderActionElementMapAt(mouseMap, index, false, true);
+                    // The selection follows the moved row so that further clicks keep moving the
+                    // same binding.
+                    container.SelectIndex(index - 1, false);
+                    changed = true;
+                }
+            }
+
+            // Down
+            {
+                // This is the same check and move as for Up, done toward the end of the list.
+                bool valid = itemValid && ReorderActionElementMapAt(mouseMap, index, true, false);
+                SetGuiEnabled(valid);
+                contents = NewLabeledContent("DN", ConcatThree("Move selected ", objectName, " down"));
+                if(DrawButtonContent(contents, new GUILayoutOption[0])) {
+                    RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
+
+                    ReorderActionElementMapAt(mouseMap, index, true, true);
+                    container.SelectIndex(index + 1, false);
+                    changed = true;
+                }
+            }
+            AddSpace(10f);
+
+            // New
+            {
+                SetGuiEnabled(true);
+                contents = NewLabeledContent("New", ConcatStrings("Add new ", objectName));
+                if(DrawButtonContent(contents, new GUILayoutOption[0])) {
+                    RegisterUndoState(owner, ConcatStrings("Add ", objectName));
+
+                    AddActionElementMapEntry(mouseMap);
+                    changed = true;
+                }
+            }
+
+            // Insert
+            {
+                SetGuiEnabled(itemValid);
+                contents = NewLabeledContent("Ins", ConcatStrings("Insert new ", objectName));
+                if(DrawButtonContent(contents, new GUILayoutOption[0])) {
+                    RegisterUndoState(owner, "Insert Element");
+
+                    InsertActionElementMapAt(mouseMap, container.SelectedIndex);
+                    changed = true;
+                }
+            }
+
+            // Duplicate
+            {
+                SetGuiEnabled(itemValid);
+                contents = NewLabeledContent("Dup", ConcatStrings("Duplicate ", objectName));
+                if(DrawButtonContent(contents, new GUILayoutOption[0])) {
+                    RegisterUndoState(owner, ConcatStrings("Duplicate ", objectName));
+
+                    DuplicateActionElementMapAt(mouseMap, index);
+                    changed = true;
+                }
+            }
+            AddSpace(10f);
+
+            // Delete
+            {
+                bool confirmDelete = false;
+                SetGuiEnabled(itemValid);
+                contents = NewLabeledContent("DEL", ConcatStrings("Delete ", objectName));
+                if(DrawButtonContent(contents, new GUILayoutOption[0])) {
+                    // The binding is deleted only when the dialog is confirmed. Undo is registered
+                    // after the confirmation, so a cancel leaves no undo entry.
+                    confirmDelete = ShowDialog(ConcatStrings("Delete ", objectName), ConcatThree("Are you sure you want to delete this ", objectName, "?"), "Delete", "Cancel");
+                }
+                if(confirmDelete) {
+                    RegisterUndoState(owner, ConcatStrings("Delete ", objectName));
+
+                    DeleteActionElementMapAt(mouseMap, index);
+                    // The row is removed from the list selection as well as from the map, so the
+                    // selection does not point past the end of the shortened list.
+                    container.RemoveSelectedItem();
+                    changed = true;
+                }
+            }
+
+            // Later controls are drawn enabled again, whatever the last button left the GUI state
+            // as.
+            if(!IsGuiEnabled()) SetGuiEnabled(true);
+
+            ResetLayoutCache();
+
+            // Once anything has changed, the owner is marked dirty so the edit is saved, and the
+            // list is flagged to refresh.
+            if(changed) {
+                SetDirtyObject(owner);
+                SetEnabledFlag(container, true);
+            }
+        }
+
+        private void DrawMouseMaps_ElementMapProperties(SelectionList<int> container, float colWidth) {
+            if(!IsInnerFlagSet(container)) return;
+            if(container.SelectedIndex < 0) return;
+
+            AddSpace(30f);
+            DrawLabel("Element Properties:", new GUILayoutOption[0]);
+
+            int mouseMapIndex = 0;
+            int containerIdx = GetSelectedMouseMapId();
+            if(containerIdx < 0) return;
+            ControllerMap_Editor controllerMap = GetMouseMapByIdOut(userData, containerIdx, ref mouseMapIndex);
+            if(controllerMap == null) return;
+            ActionElementMap elementMap = GetActionElementMapAt(controllerMap, container.SelectedIndex);
+            if(elementMap == null) {
+                return;
+            }
+            // Serialized property path of the selected binding, used as the prefix for every field
+            // below. Example: map index 2 and row 5 give
+            // "<MouseMapsPropertyPath>.Array.data[2].actionElementMaps.Array.data[5].", so this
+            // must match the order in which maps and rows are stored in the serialized data.
+            string mmText = FormatThree("{0}.Array.data[{1}].actionElementMaps.Array.data[{2}].", MouseMapsPropertyPath, mouseMapIndex, container.SelectedIndex);
+            float halfWidth = colWidth * 0.5f;
+            ApplySliderRange(halfWidth, colWidth - halfWidth - ColumnSpacing);
+
+            // Element Identifier
+
+            if(DrawEnumPopupField(owner, ElementIdentifierIdOf(elementMap), ConcatStrings(mmText, "_elementIdentifierId"), identifierIdSetting)) {
+                // The element type is filled in only after the identifier popup reports a change,
+                // and only for an identifier in the known mouse list. The type is asked from the
+                // mouse source type for that identifier, so it follows the chosen element instead
+                // of being edited by hand.
+                if(Consts.unityMouseElementIdentifierIds.IndexOf(ElementIdentifierIdOf(elementMap)) >= 0) {
+
+                    // Element Type
+
+                    Type mouseSourceType = ResolveType("Rewired.UnityUnifiedMouseSource, Rewired_Core, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null", true);
+                    // The method is reached through reflection by name and is called as static
+                    // with no target. The returned object is cast straight to
+                    // ControllerElementType, so the call must return that enum.
+                    object mouseButtonType = InvokeMemberOf(mouseSourceType, "GetHardwareElementType", BindingFlags.InvokeMethod | BindingFlags.Static, null, null, new object[] { ElementIdentifierIdOf(elementMap) });
+                    ControllerElementType hardwareType = (ControllerElementType)mouseButtonType;
+                    SetSerializedValue(owner, ConcatStrings(mmText, "_elementType"), hardwareType);
+                }
+            }
+
+            // An identifier outside the known mouse list has no type to go by, so the
+            // type-specific fields and the action list are skipped. The panel state is still
+            // cleared so the next panel does not inherit it.
+            if(Consts.unityMouseElementIdentifierIds.IndexOf(ElementIdentifierIdOf(elementMap)) < 0) {
+                ClearPanelState();
+                return;
+            }
+
+            string[] elementOptions = GetActionCategoryNames(userData);
+            int[] elementIndices = GetActionCategoryIds(userData);
+            ControllerElementType elementType = ElementTypeOf(elementMap);
+            AxisType axisType = AxisTypeOf(elementMap);
+
+            // Buttons edit only the contribution. Axes edit the range, plus inversion when split
+            // or contribution when the axis type is None.
+            if(elementType == ControllerElementType.Button) {
+
+                // Axis Contribution
+
+                DrawEnumPopupField(owner, (int)AxisContributionOf(elementMap), ConcatStrings(mmText, "_axisContribution"), axisContributionSetting);
+
+            } else if(elementType == ControllerElementType.Axis) {
+
+                // Axis Range
+
+                DrawEnumPopupField(owner, (int)AxisRangeOf(elementMap), ConcatStrings(mmText, "_axisRange"), axisRangeSetting);
+
+                if(axisType == AxisType.Split) {
+
+                    // Invert Axis
+
+                    DrawToggleField(owner, IsInverted(elementMap), ConcatStrings(mmText, "_invert"), invertSetting);
+
+                } else if(axisType == AxisType.None) {
+                    DrawEnumPopupField(owner, (int)AxisContributionOf(elementMap), ConcatStrings(mmText, "_axisContribution"), axisContributionSetting);
+                }
+            }
+
+            // Action
+
+            DrawMapCategoryPropertiesActionCategory(actionCategoryList, elementMap, elementOptions, elementIndices);
+            // With no category selected, the action lists stay null. The insert below still yields
+            // a one-entry list holding only "None".
+            int actionIdx = GetPopupSelectedIndex(actionCategoryList);
+            string[] actionIds = null;
+            int[] actionIds_Int = null;
+            if(actionIdx >= 0) {
+                actionIds = GetSortedActionNames(userData, actionIdx);
+                actionIds_Int = GetSortedActionIds(userData, actionIdx);
+            }
+
+            // Insert None so the user can select None
+            Rewired.Utils.ArrayTools.Insert(ref actionIds, 0, "None");
+            // The id -1 pairs with the "None" label at index 0 and unassigns the action.
+            Rewired.Utils.ArrayTools.Insert(ref actionIds_Int, 0, -1);
+
+            DrawIdIntListBox(owner, NewLabeledContent("Action:", "The action assigned to this element."), actionIds_Int, actionIds, ActionIdOf(elementMap), actionList, ConcatStrings(mmText, "_actionId"), colWidth, "Please create an action.", ActionColumnWidth);
+
+            ClearPanelState();
+        }
+
+        private ControllerMap_Editor GetSelectedMouseMap() {
+            // Both the category and the layout selection are needed to identify a map.
+            if(categoryList2.SelectedIndex < 0 || mouseLayoutList.SelectedIndex < 0) {
+                return null;
+            }
+            return GetMouseMapAt(userData, categoryList2.SelectedItem, mouseLayoutList.SelectedItem);
+        }
+
+        private int GetSelectedMouseMapId() {
+            // -1 means no map is selected. Callers test for a value below zero.
+            if(categoryList2.SelectedIndex < 0 || mouseLayoutList.SelectedIndex < 0) {
+                return -1;
+            }
+            return GetMouseMapIdOf(userData, categoryList2.SelectedItem, mouseLayoutList.SelectedItem);
+        }
+
+        /// <summary>
+        /// When the data has changed, all four lists are flagged to refresh before they are drawn.
+        /// </summary>
+        private void EditCustomControllerMaps(bool changed) {
+            if(changed) {
+                SetEnabledFlag(categoriesList, true);
+                SetEnabledFlag(customControllerList, true);
+                SetEnabledFlag(customControllerCategoryList, true);
+                SetEnabledFlag(elementMapList, true);
+            }
+
+            DrawLabel("CustomController Maps:", new GUILayoutOption[0]);
+            GetDefaultRect();
+
+            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(208f) });
+            DrawCustomControllerMaps_CustomControllers_ListBox(CategoryListWidth);
+            ResetLayoutState();
+
+            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(CategoryListWidth) });
+            DrawCustomControllerMaps_Categories_ListBox(CategoryListWidth);
+            AddSpace(17f);
+            DrawCustomControllerMaps_Layouts_ListBox(CategoryListWidth);
+            ResetLayoutState();
+
+            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
+            DrawCustomControllerMaps_Elements_ListBox(250f);
+            ResetLayoutState();
+
+            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
+            DrawCustomControllerMaps_ElementMapProperties(elementMapList, 250f);
+            ResetLayoutState();
+
+            ResetLayoutCache();
+        }
+
+        private void DrawCustomControllerMaps_CustomControllers_ListBox(float colWidth) {
+            var tags = GetCustomControllerNames(userData);
+            var ids = GetCustomControllerIds(userData);
+            // The count comes from the names, while the loop runs over the ids, so both arrays
+            // must have the same length and order.
+            int count = tags != null ? tags.Length : 0;
+            if(ids != null) {
+                for(int i = 0; i < ids.Length; i++) {
+                    bool hasMap = HasCustomControllerMap(userData, ids[i]);
+                    if(hasMap) {
+                        // Controllers that already have a map get their label marked so that this
+                        // shows in the list.
+                        tags[i] = TagHasMap(tags[i]);
+                    }
+                }
+            }
+
+            DrawLabel("Custom Controller:", new GUILayoutOption[0]);
+            customControllerList.DrawItems(count, ids, tags, "No custom controllers found!", true, colWidth, ListBoxHeight2, false, -1);
+        }
+
+    }
+
+}

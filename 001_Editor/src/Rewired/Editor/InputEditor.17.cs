@@ -1,0 +1,370 @@
+#pragma warning disable 0108        // new keyword not required warnings
+using System;
+using UnityEngine;
+using UnityEditor;
+using Rewired;
+using Rewired.Data;
+
+namespace Rewired.Editor {
+    public partial class InputEditor : UnityEditor.EditorWindow {
+        
+        private void DrawCustomControllerElementsListBoxButtons(global::SelectionList<int> container, Rewired.Data.CustomController_Editor controller, Rewired.ControllerElementType elementType, float colWidth, string objectName = "item") {
+            UnityEngine.GUIContent content;
+            // ------------------------------
+            // LIST OPERATIONS
+            // ------------------------------
+            
+            bool dirty = false;
+            this.GetRectForStyle(this.buttonStyle, new UnityEngine.GUILayoutOption[] {
+                        this.WidthOption(colWidth),
+                        this.HeightOption(ButtonWidth)});
+            bool hasSelection = false;
+            if (container.HasSelection && container.SelectedIndex >= 0) {
+                hasSelection = true;
+            }
+            int selectedIndex = container.SelectedIndex;
+            {
+                // Move Up
+                this.SetGuiEnabled(hasSelection && this.ReorderControllerElement(controller, elementType, selectedIndex, false, false));
+                content = this.NewLabeledContent("UP", this.ConcatThree("Move selected ", objectName, " up"));
+                if (this.DrawButtonContent(content, new UnityEngine.GUILayoutOption[0])) {
+                    this.RegisterUndoState(this.owner, this.ConcatStrings("Reorder ", objectName));
+                    this.ReorderControllerElement(controller, elementType, selectedIndex, false, true);
+                    // The selection moves with the element. The button is enabled only when the
+                    // reorder check passed, so selectedIndex - 1 points at the element's new slot.
+                    container.SelectIndex((selectedIndex - 1), false);
+                    dirty = true;
+                }
+                
+                // Move Down
+                this.SetGuiEnabled(hasSelection && this.ReorderControllerElement(controller, elementType, selectedIndex, true, false));
+                content = this.NewLabeledContent("DN", this.ConcatThree("Move selected ", objectName, " down"));
+                if (this.DrawButtonContent(content, new UnityEngine.GUILayoutOption[0])) {
+                    this.RegisterUndoState(this.owner, this.ConcatStrings("Reorder ", objectName));
+                    this.ReorderControllerElement(controller, elementType, selectedIndex, true, true);
+                    // Same rule as Move Up: the selection follows the element to selectedIndex +
+                    // 1.
+                    container.SelectIndex((selectedIndex + 1), false);
+                    dirty = true;
+                }
+                
+                this.AddSpace(10f);
+                
+                // Add _Button
+                this.SetGuiEnabled(true);
+                content = this.NewLabeledContent("New", this.ConcatStrings("Add new ", objectName));
+                if (this.DrawButtonContent(content, new UnityEngine.GUILayoutOption[0])) {
+                    this.RegisterUndoState(this.owner, this.ConcatStrings("Add ", objectName));
+                    this.AddControllerElement(controller, elementType);
+                    dirty = true;
+                }
+                
+                // Insert
+                this.SetGuiEnabled(hasSelection);
+                content = this.NewLabeledContent("Ins", this.ConcatStrings("Insert new ", objectName));
+                if (this.DrawButtonContent(content, new UnityEngine.GUILayoutOption[0])) {
+                    this.RegisterUndoState(this.owner, this.ConcatStrings("Insert ", objectName));
+                    this.InsertControllerElement(controller, elementType, selectedIndex);
+                    dirty = true;
+                }
+                
+                // Duplicate
+                this.SetGuiEnabled(hasSelection);
+                content = this.NewLabeledContent("Dup", this.ConcatStrings("Duplicate ", objectName));
+                if (this.DrawButtonContent(content, new UnityEngine.GUILayoutOption[0])) {
+                    this.RegisterUndoState(this.owner, this.ConcatStrings("Duplicate ", objectName));
+                    this.DuplicateControllerElement(controller, elementType, selectedIndex);
+                    dirty = true;
+                }
+                
+                this.AddSpace(10f);
+                
+                // Delete
+                this.SetGuiEnabled(hasSelection);
+                content = this.NewLabeledContent("DEL", this.ConcatStrings("Delete ", objectName));
+                if (this.DrawButtonContent(content, new UnityEngine.GUILayoutOption[0])) {
+                    // The undo state is registered only after the dialog is confirmed, so a
+                    // cancelled delete leaves no undo step.
+                    if (this.ShowDialog(this.ConcatStrings("Delete ", objectName), this.ConcatThree("Are you sure you want to delete this ", objectName, "?"), "Delete", "Cancel")) {
+                        this.RegisterUndoState(this.owner, this.ConcatStrings("Delete ", objectName));
+                        this.DeleteControllerElement(controller, elementType, selectedIndex);
+                        // The list's selected item is removed as well, so the selection does not
+                        // stay on an index that now belongs to the next element.
+                        container.RemoveSelectedItem();
+                        dirty = true;
+                    }
+                }
+                
+                // GUI enabled is set back to true so that controls drawn after this method are not
+                // left greyed out by the last button's state.
+                if (!this.IsGuiEnabled()) {
+                    this.SetGuiEnabled(true);
+                }
+            }
+            this.ResetLayoutCache();
+            // The owner is marked dirty and the container flagged only when a button actually
+            // changed the data.
+            if (dirty) {
+                this.SetDirtyObject(this.owner);
+                this.SetEnabledFlag(container, true);
+            }
+        }
+        
+        private void DrawCustomControllerElementProperties() {
+            global::SelectionList<int> elementList = this.elementList3;
+            if ((elementList == null)) {
+                return;
+            }
+            if ((elementList.SelectedIndex < 0)) {
+                return;
+            }
+            // The secondary state of the element list holds the list that selects the controller.
+            // Both selections must be non-negative before any controller or element is read.
+            global::SelectionList<int> container = ((global::SelectionList<int>)(this.GetSecondaryState(elementList)));
+            if ((container == null)) {
+                return;
+            }
+            if ((container.SelectedIndex < 0)) {
+                return;
+            }
+            Rewired.Data.CustomController_Editor controller = this.GetCustomControllerAt(this.userData, container.SelectedIndex);
+            if ((controller == null)) {
+                return;
+            }
+            Rewired.Data.CustomController_Editor.Element elem = null;
+            Rewired.ControllerElementType elementType;
+            string propertyName_elemArray;
+            // Page mode 1 shows buttons. Every other mode is treated as axes.
+            if ((this.currentPageMode == 1)) {
+                propertyName_elemArray = "_buttons";
+                elem = controller.GetElement<Rewired.Data.CustomController_Editor.Button>(elementList.SelectedIndex);
+                elementType = Rewired.ControllerElementType.Button;
+            } else {
+                propertyName_elemArray = "_axes";
+                elem = controller.GetElement<Rewired.Data.CustomController_Editor.Axis>(elementList.SelectedIndex);
+                elementType = Rewired.ControllerElementType.Axis;
+            }
+            if ((elem == null)) {
+                return;
+            }
+            // These are serialized property paths. With controller 2 and button 0 the paths become
+            // "<CustomControllersPath>.Array.data[2]." and then that prefix followed by
+            // "_buttons.Array.data[0].".
+            string controllerPath = this.FormatTwo("{0}.Array.data[{1}].", CustomControllersPath, container.SelectedIndex);
+            string typeString = this.FormatThree("{0}{1}.Array.data[{2}].", controllerPath, propertyName_elemArray, elementList.SelectedIndex);
+            // A fixed 132-pixel gap sits above the properties block.
+            this.AddSpace(132f);
+            
+            this.DrawLabel(this.ConcatTwo(elementType, " Properties:"), new UnityEngine.GUILayoutOption[0]);
+            this.AddSpace(5f);
+            Rewired.Editor.EditorUtils.GUITools.DragFieldTools.Label(this.NewLabeledContent("Id:", "The element identifier id of the element. Can be used in scripting."), new UnityEngine.GUIContent(elem.elementIdentifierId.ToString()));
+            
+            // Element Name
+            string[] eleIdNames = controller.GetElementIdentifierNames();
+            int eleIdIndex = controller.IndexOfElementIdentifier(elementList.SelectedItem);
+            
+            // When the name is edited, it is also copied into the matching element identifier
+            // entry. That entry is found by the element's identifier id, not by the list index, so
+            // the two lists can be in different orders.
+            if (Rewired.Editor.EditorUtils.GUITools.DrawTextField(this.owner, elem.name, (typeString + "name"), this.nameFieldLabel, true, eleIdNames, eleIdIndex)) {
+                int eleIdIndex_2 = controller.IndexOfElementIdentifier(elem.elementIdentifierId);
+                string typeString_2 = String.Format("{0}_elementIdentifiers.Array.data[{1}]._name", controllerPath, eleIdIndex_2);
+                Rewired.Editor.EditorUtils.SerializedObjectTools.SetSerializedProperty(this.owner, typeString_2, elem.name);
+                // The list is refreshed so that it shows the new name.
+                elementList.NeedsRefresh = true;
+            }
+            
+            if ((elementType == Rewired.ControllerElementType.Axis)) {
+                Rewired.Data.CustomController_Editor.Axis axis = ((Rewired.Data.CustomController_Editor.Axis)(elem));
+                
+                // Range
+                Rewired.Editor.EditorUtils.GUITools.DrawEnumPopup(this.owner, (int)axis.range, (typeString + "range"), this.rangeEnumLabel);
+                Rewired.Editor.EditorUtils.GUITools.DrawToggle(this.owner, axis.doNotCalibrateRange, (typeString + "doNotCalibrateRange"), this.doNotCalibrateLabel, true);
+                
+                // The zero, min and max fields appear only when range calibration is on. Their
+                // stored values are kept while they are hidden.
+                if (!axis.doNotCalibrateRange) {
+                    // Calibration (zero, min, max)
+                    Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.zero, (typeString + "zero"), this.zeroLabel);
+                    Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.min, (typeString + "min"), this.ulyVDBjrmCUethffRRejNTLKSAY);
+                    Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.max, (typeString + "max"), this.maxLabel);
+                }
+                
+                Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.deadZone, (typeString + "deadZone"), this.deadZoneLabel);
+                Rewired.Editor.EditorUtils.GUITools.DrawToggle(this.owner, axis.invert, (typeString + "invert"), this.invertLabel);
+            }
+        }
+        
+        private void RegisterUndoEvent() {
+            // The undo callback is registered only at version value 16 or higher. Lower versions
+            // are handled by HandleLegacyUndo.
+            if ((int)this.GetUnityVersion() >= 16) {
+                RegisterUndoEvent_43Plus();
+            }
+        }
+        
+        private void RegisterUndoEvent_43Plus() {
+            // The handler is combined into the global callback. Each call adds it again, so
+            // calling this more than once makes OnUndoRedo run several times per undo.
+            UnityEditor.Undo.undoRedoPerformed = ((UnityEditor.Undo.UndoRedoCallback)(this.CombineDelegates(UnityEditor.Undo.undoRedoPerformed, new UnityEditor.Undo.UndoRedoCallback(this.OnUndoRedo))));
+        }
+        
+        private void HandleLegacyUndo() {
+            if ((int)this.GetUnityVersion() < 16) {
+                // Older versions have no callback, so the undo/redo command is detected from the
+                // ValidateCommand event by its name.
+                if (this.GetEventType(this.GetCurrentEvent()) == UnityEngine.EventType.ValidateCommand) {
+                    if (this.AreStringsEqual(this.EventCommandName(this.GetCurrentEvent()), "UndoRedoPerformed")) {
+                        this.OnUndoRedo();
+                    }
+                }
+            }
+        }
+        
+        private void OnUndoRedo() {
+            this.ClosePopupWindows();
+            // After an undo, every controller editor is flagged so that it redraws from the
+            // restored data.
+            foreach (global::EditorControl child in this.controllerEditors) {
+                this.SetPrimaryFlag(child, true);
+            }
+            this.RepaintWindow(this);
+        }
+        
+        private void NotInitialized() {
+            this.isInitialized = false;
+            this.isPageReady = false;
+        }
+        
+        /// <summary>
+        /// This returns true only when the editor is not playing and was not playing before. Both
+        /// the frame where play starts and the frame where it stops return false.
+        /// </summary>
+        private bool HandleEditorPlayModeChanges() {
+            if (this.IsEditorPlaying()) {
+                this.EditorPlayStarted();
+                return false;
+            }
+            // The flag is still set on the first frame after play ends, and that frame triggers
+            // cleanup.
+            if (this.editorIsPlaying) {
+                this.EditorPlayStopped();
+                return false;
+            }
+            return true;
+        }
+        
+        private void EditorPlayStarted() {
+            // Force the window to refresh if waiting to initialize
+            this.editorIsPlaying = true;
+            this.RepaintWindow(this);
+        }
+        
+        private void EditorPlayStopped() {
+            this.editorIsPlaying = false;
+            // Restore selection next update.
+            this.UpdateUnitySelection();
+            // Reinitialize next update
+            this.NotInitialized();
+        }
+        
+        [CustomObfuscation(rename = false)]
+        private void OnSelectionChange() {
+            this.UpdateUnitySelection();
+        }
+        
+        private void UpdateUnitySelection() {
+            UnityEngine.GameObject[] gameObjects = this.GetSelectedGameObjects();
+            if ((gameObjects == null)) {
+                return;
+            }
+            // Try to select a new object that has an input manager
+            for (int i = 0; (i < gameObjects.Length); i = (i + 1)) {
+                // Selected objects without an InputManager_Base are skipped.
+                InputManager_Base owner_temp = gameObjects[i].GetComponent<InputManager_Base>();
+                if (this.IsSameObject(owner_temp, null)) {
+                    continue;
+                }
+                // don't switch windows if we've already selected this owner somehow
+                if (this.IsSameObject(gameObjects[i], this.owner)) {
+                    return;
+                }
+                // Only the first matching object in the selection is used. The loop returns right
+                // after it.
+                this.InitializeEditor(this, owner_temp, true);
+                return;
+            }
+        }
+        
+        private void PageChanged() {
+            // Keyboard focus is cleared so that a text field from the old page does not keep
+            // focus.
+            this.SetKeyboardControl(0);
+        }
+        
+        private void CreateStyles() {
+            // Each style is a copy, so changing it does not alter the shared skin style.
+            this.errorStyle = this.CopyStyle(this.GetLabelStyle(this.GetGuiSkin()));
+            this.SetWordWrap(this.errorStyle, true);
+            this.SetTextColor(this.GetNormalState(this.errorStyle), UnityEngine.Color.red);
+            
+            this.warningStyle = this.CopyStyle(this.GetLabelStyle(this.GetGuiSkin()));
+            this.SetTextColor(this.GetNormalState(this.warningStyle), UnityEngine.Color.yellow);
+            this.SetWordWrap(this.warningStyle, true);
+            
+            this.MessageStyle = this.CopyStyle(this.GetLabelStyle(this.GetGuiSkin()));
+            this.SetAlignment(this.MessageStyle, UnityEngine.TextAnchor.MiddleCenter);
+            
+            this.headerStyle = this.CopyStyle(this.GetBoxStyle(this.GetGuiSkin()));
+            
+            this.centeredStyle = this.CopyStyle(this.GetLabelStyle(this.GetGuiSkin()));
+            this.SetAlignment(this.centeredStyle, UnityEngine.TextAnchor.MiddleRight);
+            // On the light skin, the error and warning text is bold and the warning colour changes
+            // from yellow to blue.
+            if (!this.IsProSkin()) {
+                this.SetFontStyle(this.errorStyle, UnityEngine.FontStyle.Bold);
+                this.SetFontStyle(this.warningStyle, UnityEngine.FontStyle.Bold);
+                this.SetTextColor(this.GetNormalState(this.warningStyle), UnityEngine.Color.blue);
+            }
+            
+            this.stylesCreated = true;
+        }
+        
+        /// <summary>
+        /// Null or empty input comes back unchanged. "Fire" on the pro skin becomes
+        /// "&lt;color=white&gt;Fire *&lt;/color&gt;".
+        /// </summary>
+        private string TagHasMap(string str) {
+            if (this.IsNullOrEmptyText(str)) {
+                return str;
+            }
+            string colorString = this.IsProSkin() ? "white" : "#1e1eff";
+            return this.JoinStrings(new string[] { "<color=", colorString, ">", str, " *</color>" });
+        }
+        
+        /// <summary>
+        /// The delegate is created once and cached, so repeated reads return the same instance
+        /// instead of allocating a new one.
+        /// </summary>
+        private System.Func<string, string> sanitizeClassOrVariableNameDelegate {
+            get {
+                if ((this.classNameSanitizerCache == null)) {
+                    this.classNameSanitizerCache = new System.Func<string, string>(Rewired.Editor.EditorUtils.CodeTools.SanitizeClassOrVariableName);
+                }
+                return this.classNameSanitizerCache;
+            }
+        }
+        
+        /// <summary>
+        /// Cached in the same way as the class-name sanitizer delegate.
+        /// </summary>
+        private System.Func<string, string> sanitizeNamespaceDelegate {
+            get {
+                if ((this.namespaceSanitizerCache == null)) {
+                    this.namespaceSanitizerCache = new System.Func<string, string>(Rewired.Editor.EditorUtils.CodeTools.SanitizeNamespace);
+                }
+                return this.namespaceSanitizerCache;
+            }
+        }
+    }
+}

@@ -1,0 +1,378 @@
+#pragma warning disable 0219, 0168
+
+namespace Rewired.Editor {
+    using System;
+    using UnityEngine;
+    using UnityEditor;
+    using Rewired.Data;
+    using Rewired.Data.Mapping;
+    
+    public partial class InputEditor : EditorWindow {
+
+        /// <summary>
+        /// Builds the fields for a custom controller map element; each is linked to elementMapList,
+        /// which supplies the selected item they edit.
+        /// </summary>
+        private void InitializeCustomControllerMapPropertyFields() {
+
+            string[] actionNames; int[] actionValues;
+            string[] axisContributionNames; int[] axisContributionValues;
+            string[] axisRangeNames; int[] axisRangeValues;
+            string[] actionCategoryNames; int[] actionCategoryValues;
+
+            // The action and category popups start with null names and values; their entries are
+            // not set here.
+            this.actionDrawer = NewPopupField(
+                NewLabeledContent("Element", ""),
+                actionNames = null,
+                actionValues = null
+            );
+            SetLinkedItem(this.actionDrawer, this.elementMapList);
+            InvokeItemAction(this.actionDrawer, this.elementMapList);
+
+            // The axis range popup lists every AxisRange member, with names and values taken in
+            // the enum's declared order.
+            this.axisRangeDrawer = NewPopupField(
+                NewLabeledContent("Axis Range", "What portion of the axis's range triggers the assigned action?\n\nFull = Both positive and negative sides of the axis trigger the action.\n\nPositive = Only the positive side of the axis triggers the action.\n\nNegative = Only the negative side of the axis triggers the action."),
+                axisRangeNames = (string[])Enum.GetNames(typeof(AxisRange)),
+                axisRangeValues = (int[])Enum.GetValues(typeof(AxisRange))
+            );
+            SetLinkedItem(this.axisRangeDrawer, this.elementMapList);
+            InvokeItemAction(this.axisRangeDrawer, this.elementMapList);
+
+            this.invertDrawer = NewToggleField(NewLabeledContent("Invert Axis", ""));
+            SetLinkedItem(this.invertDrawer, this.elementMapList);
+
+            this.axisContributionDrawer = NewPopupField(
+                NewLabeledContent("Axis Contribution", "When this element is activated, does it add positive or negative value to the action's final axis value?"),
+                axisContributionNames = (string[])Enum.GetNames(typeof(Pole)),
+                axisContributionValues = (int[])Enum.GetValues(typeof(Pole))
+            );
+            SetLinkedItem(this.axisContributionDrawer, this.elementMapList);
+            InvokeItemAction(this.axisContributionDrawer, this.elementMapList);
+
+            this.categoryDrawer = NewPopupField(
+                NewLabeledContent("Action Category", "The category containing the action to be assigned to this element."),
+                actionCategoryNames = null,
+                actionCategoryValues = null
+            );
+            SetLinkedItem(this.categoryDrawer, this.elementMapList);
+            InvokeItemAction(this.categoryDrawer, this.elementMapList);
+
+            // ApplyQuaternaryItem is registered last, after all the fields above are linked to
+            // elementMapList.
+            AddItemChanged(this.elementMapList, this.ApplyQuaternaryItem);
+        }
+
+        private void InitializeCustomControllerPropertyFields() {
+            this.nameDrawer = NewTextField(NewLabeledContent("Name", "The name of the controller. Used in scripting. Must be unique."));
+            SetLinkedItem(this.nameDrawer, this.controllerList);
+
+            this.descriptionDrawer = NewTextField(NewLabeledContent("Descriptive Name", "The descriptive name that can be shown to players."));
+            SetLinkedItem(this.descriptionDrawer, this.controllerList);
+
+            // Element fields are built as part of the controller fields, so both sets exist
+            // together.
+            this.InitializeCustomControllerElementPropertyFields();
+        }
+
+        private void InitializeCustomControllerElementPropertyFields() {
+
+            this.nameFieldLabel = NewTextField(NewLabeledContent("Name", "The name of the element. This can be used in scripting and shown to players. Must be unique."));
+            // This field is linked to elementList3 but its item action is invoked against
+            // controllerList.
+            SetLinkedItem(this.nameFieldLabel, this.elementList3);
+            InvokeItemAction(this.nameFieldLabel, this.controllerList);
+            
+            this.rangeEnumLabel = NewPopupField(
+                NewLabeledContent("Range", "What portion of the axis's range contributes to the value?\n\nFull = Both positive and negative sides of the axis.\n\nPositive = Only the positive side of the axis.\n\nNegative = Only the negative side of the axis."),
+                (string[])Enum.GetNames(typeof(AxisRange)),
+                (int[])Enum.GetValues(typeof(AxisRange))
+            );
+            SetLinkedItem(this.rangeEnumLabel, this.elementList3);
+
+            // Dead zone accepts any value from 0 upward; negative values fall outside the field's
+            // range.
+            this.deadZoneLabel = NewFloatField(NewLabeledContent("Dead Zone", "When the axis value falls within the zero point +/- this threshold, the returned value will be zero."), 0f, float.PositiveInfinity);
+            SetLinkedItem(this.deadZoneLabel, this.elementList3);
+
+            this.doNotCalibrateLabel = NewToggleField(NewLabeledContent("Calibrate", "Scale and clamp values to a min/max range and apply other calibration transformations. Disable this if you want values to pass through unmodified."));
+            SetLinkedItem(this.doNotCalibrateLabel, this.elementList3);
+
+            this.zeroLabel = NewFloatFieldSimple(NewLabeledContent("Zero", "The zero point of the axis."));
+            SetLinkedItem(this.zeroLabel, this.elementList3);
+
+            // Min and Max are each limited to -1 to 1; this code does not require Min to be below
+            // Max.
+            this.minLabel = NewFloatField(NewLabeledContent("Min", "The lowest possible value of the axis."), -1f, 1f);
+            SetLinkedItem(this.minLabel, this.elementList3);
+
+            this.maxLabel = NewFloatField(NewLabeledContent("Max", "The highest possible value of the axis."), -1f, 1f);
+            SetLinkedItem(this.maxLabel, this.elementList3);
+
+            this.invertLabel = NewToggleField(NewLabeledContent("Invert", "Inverts the final value of the axis."));
+            SetLinkedItem(this.invertLabel, this.elementList3);
+        }
+
+        [CustomObfuscation(rename = false)]
+        void Update() {
+            // Deferred initialization: runs once an owner exists but the editor is not yet
+            // initialized and no page is ready, then repaints so OnGUI draws the initialized
+            // state.
+            if(!this.isInitialized && IsNotSameObject(this.owner, null) && !this.isPageReady) {
+                InitializeEditor(this, this.owner, false);
+                RepaintWindow(this);
+            }
+            // When the play-mode handler returns false, the periodic repaint below is skipped for
+            // this tick.
+            if(!this.HandleEditorPlayModeChanges()) return;
+            // Repaint at most every 0.5 seconds of real time, so the window stays current without
+            // redrawing every editor tick; the timestamp is taken after the repaint.
+            if(GetRealtimeSinceStartup() >= this.lastRepaintTime + 0.5f) {
+                RepaintWindow(this);
+                this.lastRepaintTime = GetRealtimeSinceStartup();
+            }
+        }
+
+        [CustomObfuscation(rename = false)]
+        void OnGUI() {
+            // The GUI enabled state is captured first so it can be restored at the end, even
+            // though popups toggle it in between.
+            bool guiWasEnabled = IsGuiEnabled();
+
+            if(!this.stylesCreated) this.CreateStyles();
+
+            this.HandleLegacyUndo();
+
+            // In Play mode only a notice is drawn and nothing below runs, so no page can be edited
+            // while playing.
+            if(this.editorIsPlaying) {
+                AddSpace(10f);
+                DrawTitle("The editor is disabled in Play mode.");
+                return;
+            }
+
+            // Without an initialized editor and an owner there is nothing to edit; only a prompt
+            // is shown.
+            if(!this.isInitialized || IsSameObject(this.owner, null)) {
+                AddSpace(10f);
+                DrawLabel("Please select an input manager game object or prefab to begin.", new GUILayoutOption[0]);
+                return;
+            }
+
+            // While a popup is open, the page contents are drawn disabled so only the popup
+            // accepts input; enabling is turned back on before the popup itself is drawn.
+            if(this.isPopupWindowOpen) SetGuiEnabled(false);
+
+            DrawSeparatorLine();
+            DrawFooter();
+
+            EventType eventType = GetEventType(GetCurrentEvent());
+            // Key presses and mouse moves force an extra repaint so hover and focus feedback do
+            // not wait for the half-second timer.
+            if(eventType == EventType.KeyDown || eventType == EventType.MouseMove) RepaintWindow(this);
+
+            bool changed = false;
+
+            this.scrollPosition = ScrollViewPosition(this.scrollPosition, this.scrollViewStyle, new GUILayoutOption[0]);
+            GetLastRect();
+            BeginHorizontalGroup(new GUILayoutOption[0]);
+            DrawLabel(ConcatStrings("Current Manager: ", GetObjectName(this.owner)), new GUILayoutOption[0]);
+            DrawStyledLabel(ConcatStrings("Rewired version: ", GetProgramVersion()), this.centeredStyle, new GUILayoutOption[0]);
+            EndHorizontalGroup();
+
+            UnityEngine.Object prefabParent = GetPrefabParent(this.owner);
+            // The owner counts as a prefab instance only when it has a prefab parent that is a
+            // different object from itself.
+            bool isOwnerPrefabInstance = IsNotSameObject(prefabParent, null) && IsNotSameObject(prefabParent, this.owner);
+
+            if(isOwnerPrefabInstance) {
+                // The warning style is copied before its padding and margin are changed, so the
+                // shared warning style stays as it was.
+                GUIStyle messageStyle = CopyStyle(this.warningStyle);
+                SetPadding(messageStyle, GetPadding(GetLabelStyle(GetGuiSkin())));
+                SetMargin(messageStyle, GetMargin(GetLabelStyle(GetGuiSkin())));
+                DrawStyledLabel("You are editing a prefab instance. See the warning in the Inspector.", messageStyle, new GUILayoutOption[0]);
+            }
+
+            AddSpace(10f);
+            // The page index is saved before the menu buttons run, because a button press changes
+            // it and the difference is detected below.
+            int previousPageIndex = this.selectedPageIndex;
+            ExpandWidthOption(false);
+            MinWidthOption(ActionColumnWidth);
+            ExpandWidthOption(false);
+            MinWidthOption(180f);
+            GetDefaultRect();
+
+            GetRectWithOptions(new GUILayoutOption[] { WidthOption(ActionColumnWidth) });
+            this.MenuButton(settingsPage);
+            AddSpace(5f);
+            this.MenuButton(playersPage);
+            AddSpace(5f);
+            this.MenuButton(actionsPage);
+            AddSpace(5f);
+            this.MenuButton(inputBehaviorsPage);
+            ResetLayoutState();
+            AddSpace(10f);
+
+            GetRectWithOptions(new GUILayoutOption[] { WidthOption(ActionColumnWidth) });
+            this.MenuButton(toolsPage);
+            AddSpace(5f);
+            this.MenuButton(mapCategoriesPage);
+            AddSpace(5f);
+            this.MenuButton(actionCategoriesPage);
+            AddSpace(5f);
+            this.MenuButton(customControllersPage);
+            ResetLayoutState();
+            AddSpace(10f);
+
+            GetRectWithOptions(new GUILayoutOption[] { WidthOption(180f) });
+            this.MenuButton(joystickLayoutsPage);
+            AddSpace(5f);
+            this.MenuButton(keyboardLayoutsPage);
+            AddSpace(5f);
+            this.MenuButton(mouseLayoutsPage);
+            AddSpace(5f);
+            this.MenuButton(customControllerLayoutsPage);
+            ResetLayoutState();
+            AddSpace(10f);
+
+            GetRectWithOptions(new GUILayoutOption[] { WidthOption(180f) });
+            this.MenuButton(joystickMapsPage);
+            AddSpace(5f);
+            this.MenuButton(keyboardMapsPage);
+            AddSpace(5f);
+            this.MenuButton(mouseMapsPage);
+            AddSpace(5f);
+            this.MenuButton(customControllerMapsPage);
+            ResetLayoutState();
+            ResetLayoutCache();
+
+            string path;
+            // An out-of-range page index gives an empty path, which matches none of the page names
+            // below, so no page is drawn.
+            if(this.selectedPageIndex < 0 || this.selectedPageIndex >= this.pageNames.Length) {
+                path = string.Empty;
+            } else {
+                path = this.pageNames[this.selectedPageIndex];
+            }
+
+            // On a page change, changed is passed to the page method for this frame only, and
+            // PageChanged runs before that page is drawn.
+            if(previousPageIndex != this.selectedPageIndex) {
+                changed = true;
+                this.PageChanged();
+            }
+
+            ResetLayoutState();
+            AddSpace(ButtonWidth);
+
+            if(AreStringsEqual(path, settingsPage)) {
+                this.EditSettings(changed);
+            } else if(AreStringsEqual(path, toolsPage)) {
+                this.EditTools(changed);
+            } else if(AreStringsEqual(path, playersPage)) {
+                this.EditPlayers(changed);
+            } else if(AreStringsEqual(path, actionCategoriesPage)) {
+                this.EditActionCategories(changed);
+            } else if(AreStringsEqual(path, actionsPage)) {
+                this.EditActions(changed);
+            } else if(AreStringsEqual(path, inputBehaviorsPage)) {
+                this.EditInputBehaviors(changed);
+            } else if(AreStringsEqual(path, mapCategoriesPage)) {
+                this.EditMapCategories(changed);
+            } else if(AreStringsEqual(path, joystickLayoutsPage)) {
+                this.EditJoystickLayouts(changed);
+            } else if(AreStringsEqual(path, keyboardLayoutsPage)) {
+                this.EditKeyboardLayouts(changed);
+            } else if(AreStringsEqual(path, mouseLayoutsPage)) {
+                this.EditMouseLayouts(changed);
+            } else if(AreStringsEqual(path, customControllerLayoutsPage)) {
+                this.EditCustomControllerLayouts(changed);
+            } else if(AreStringsEqual(path, joystickMapsPage)) {
+                this.EditJoystickMaps(changed);
+            } else if(AreStringsEqual(path, keyboardMapsPage)) {
+                this.EditKeyboardMaps(changed);
+            } else if(AreStringsEqual(path, mouseMapsPage)) {
+                this.EditMouseMaps(changed);
+            } else if(AreStringsEqual(path, customControllerMapsPage)) {
+                this.EditCustomControllerMaps(changed);
+            } else if(AreStringsEqual(path, customControllersPage)) {
+                this.EditCustomControllers(changed);
+            }
+            
+            FlushLayoutBuffer();
+            FlushEditorBuffer();
+
+            // Enabling is restored before the popup is drawn; otherwise the popup would inherit
+            // the disabled state set above.
+            if(this.isPopupWindowOpen) SetGuiEnabled(true);
+
+            BeginWindowBlock(this);
+            this.ShowPopupWindow(this.CurrentPopupWindow);
+            EndWindowBlock(this);
+
+            // Any state still differing from the start of the frame is put back, so the rest of
+            // the editor is not left disabled.
+            if(IsGuiEnabled() != guiWasEnabled) SetGuiEnabled(guiWasEnabled);
+        }
+
+        /// <summary>
+        /// Draws one page as a toggle button; selecting it switches the page index to that page's
+        /// position in pageNames.
+        /// </summary>
+        private void MenuButton(string page, params GUILayoutOption[] options) {
+            // With an invalid current index no button is drawn at all, so the menu cannot be used
+            // to recover from an out-of-range selection.
+            if(this.selectedPageIndex < 0) return;
+            if(this.selectedPageIndex >= this.pageNames.Length) return;
+            string p = this.pageNames[this.selectedPageIndex];
+            bool b = AreStringsEqual(p, page);
+            bool pressed = DrawToggleButton(b, page, CastToStyle("Button"), options);
+            // Only a transition from off to on selects a page; clicking the page that is already
+            // selected does not deselect it.
+            if(b != pressed && pressed) this.selectedPageIndex = IndexOfName(this.pageNames, page);
+        }
+
+        // Helper methods
+
+        private void ShowSupportedJoysticks() {
+            if(this.userData == null) {
+                DrawLabel("Data not found!", new GUILayoutOption[0]);
+                return;
+            }
+
+            if(IsSameObject(this.controllerDataFiles, null)) {
+                DrawLabel("Joystick data not found!", new GUILayoutOption[0]);
+                return;
+            }
+
+            DrawLabel("Supported Joysticks:", new GUILayoutOption[0]);
+
+            // A null name list draws nothing after the heading, and an empty list leaves the
+            // heading alone.
+            string[] supportedJoysticks = GetJoystickNames(this.controllerDataFiles);
+            if(supportedJoysticks == null) return;
+            for(int i = 0; i < supportedJoysticks.Length; i++) {
+                DrawLabel(supportedJoysticks[i], new GUILayoutOption[0]);
+            }
+        }
+
+        // Pages
+
+        private void EditSettings(bool changed) {
+            DrawLabel("Settings:", new GUILayoutOption[0]);
+            GetDefaultRect();
+            // Settings are drawn as two boxes of width 370, each drawn and then its layout reset
+            // before the next one.
+            GetStyleRect(this.boxStyle, new GUILayoutOption[] { WidthOption(370f) });
+            this.DrawSettingsProperties(EditorPanelWidth);
+            ResetLayoutState();
+            GetStyleRect(this.boxStyle, new GUILayoutOption[] { WidthOption(370f) });
+            this.DrawSettingsProperties2(EditorPanelWidth);
+            ResetLayoutState();
+            ResetLayoutCache();
+        }
+    }
+}
