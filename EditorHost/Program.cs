@@ -7,6 +7,8 @@ using System.Linq;
 using System.Reflection;
 using Bolt;
 using Rewired;
+using UnityEditor;
+using UnityEngine;
 
 namespace EditorHost {
 
@@ -27,15 +29,23 @@ namespace EditorHost {
 
         private static readonly Assembly unitsAssembly = typeof(Rewired.Integration.Bolt.Units.GlobalEvent).Assembly;
 
+        private static readonly Assembly editorAssembly = typeof(Rewired.Editor.EnumBitMaskPropertyDrawer).Assembly;
+        private static bool loaded;
+
         private readonly TextWriter output;
         private readonly List<KeyValuePair<Unit, GraphStack>> units = new List<KeyValuePair<Unit, GraphStack>>();
+        private readonly List<UnityEditor.Editor> inspectors = new List<UnityEditor.Editor>();
 
+        /// <summary>Opens the Unity project folder and loads the editor assembly, running its load hooks once.</summary>
         public Host(string projectFolder, TextWriter output) {
-            this.projectFolder = projectFolder;
             this.output = output;
+            Application.projectFolder = projectFolder;
+            Directory.CreateDirectory(projectFolder);
+            Directory.SetCurrentDirectory(Application.projectFolder);
+            if(loaded) return;
+            loaded = true;
+            EditorApplication.RunLoadHooks(editorAssembly);
         }
-
-        public string projectFolder { get; private set; }
 
         /// <summary>Runs each command of the script; at the end every unit stops listening, as when the graph is disabled.</summary>
         public int Run(TextReader script) {
@@ -51,6 +61,7 @@ namespace EditorHost {
                     failures++;
                     output.WriteLine("  error: " + (e is TargetInvocationException ? e.InnerException : e).Message);
                 }
+                foreach(var notice in StandInInput.TakeNotices()) output.WriteLine("  " + notice);
             }
             foreach(var u in units.ToArray()) StopListening(u.Key, u.Value);
             units.Clear();
@@ -67,7 +78,124 @@ namespace EditorHost {
                     }
                     break;
                 case "device": Device(words); break;
+                case "menu": if(!EditorApplication.ExecuteMenuItem(Rest(words, 1))) output.WriteLine("  no menu item " + Rest(words, 1)); break;
+                case "add": AddComponent(words[1], words[2]); break;
+                case "select": Select(Rest(words, 1)); break;
+                case "click": StandInInput.Click(Rest(words, 1)); break;
+                case "type": StandInInput.Type(Rest(words, 1).Split('=')[0].Trim(), Rest(words, 1).Split(new[] { '=' }, 2)[1].Trim()); break;
+                case "choose": StandInInput.Choose(Rest(words, 1).Split('=')[0].Trim(), Rest(words, 1).Split(new[] { '=' }, 2)[1].Trim()); break;
+                case "answer": StandInInput.Answer(Rest(words, 1)); break;
+                case "draw": Draw(); break;
+                case "show": Show(Find(Rest(words, 1))); break;
                 default: throw new ArgumentException("unknown command " + words[0]);
+            }
+        }
+
+        private static string Rest(string[] words, int from) { return string.Join(" ", words.Skip(from)); }
+
+        // ---- the Unity Editor: selection, inspectors, drawing ----
+
+        private static UnityEngine.Object Find(string pathOrName) {
+            UnityEngine.Object obj = StandInObjects.Find(pathOrName, null);
+            if(obj == null) throw new ArgumentException("no asset or scene object " + pathOrName);
+            return obj;
+        }
+
+        /// <summary>Adds a component (by class name, from the loaded assemblies) to the scene object of that name, made if missing.</summary>
+        private void AddComponent(string objectName, string typeName) {
+            Type type = StandInTypes.All().FirstOrDefault(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t));
+            if(type == null) throw new ArgumentException("no component " + typeName);
+            GameObject gameObject = StandIn.FindInScene(objectName) ?? new GameObject(objectName);
+            gameObject.AddComponent(type);
+        }
+
+        /// <summary>Selects the object and opens its inspector: one editor per component of a GameObject.</summary>
+        private void Select(string pathOrName) {
+            UnityEngine.Object obj = Find(pathOrName);
+            Selection.activeObject = obj;
+            inspectors.Clear();
+            var gameObject = obj as GameObject;
+            IEnumerable<UnityEngine.Object> targets = gameObject != null ? gameObject.GetComponents<Component>().Where(c => !(c is Transform)).Cast<UnityEngine.Object>() : new[] { obj };
+            foreach(var target in targets) inspectors.Add(UnityEditor.Editor.CreateEditor(target));
+        }
+
+        /// <summary>
+        /// One editor step, then the events of a frame to every inspector: Layout; when input is
+        /// queued, the input event (a MouseDown at the clicked control, as drawn in the Layout) and
+        /// Layout again; then Repaint, whose screen lines are printed.
+        /// </summary>
+        private void Draw() {
+            EditorApplication.Step();
+            foreach(var inspector in inspectors) {
+                output.WriteLine("  == " + inspector.target.GetType().Name + " inspector");
+                Frame(inspector.OnInspectorGUI);
+            }
+            foreach(var unused in StandInInput.Unused) output.WriteLine("  (not taken: " + unused + ")");
+            StandInInput.ClearUnused();
+        }
+
+        internal void Frame(Action onGUI) {
+            Pass(new Event { type = EventType.Layout }, onGUI);
+            if(StandInInput.HasPending) {
+                Rect? target = StandInInput.ClickTarget;
+                var mouse = target.HasValue ? new Vector2(target.Value.x + target.Value.width / 2f, target.Value.y + target.Value.height / 2f) : new Vector2(-10000f, -10000f);
+                StandInInput.InputPass = true;
+                try {
+                    Pass(new Event { type = EventType.MouseDown, mousePosition = mouse }, onGUI);
+                } finally {
+                    StandInInput.InputPass = false;
+                }
+                Pass(new Event { type = EventType.Layout }, onGUI);
+            }
+            Pass(new Event { type = EventType.Repaint }, onGUI);
+            foreach(var line in StandInInput.Screen) output.WriteLine("  " + line);
+        }
+
+        private void Pass(Event e, Action onGUI) {
+            Event.current = e;
+            GUILayoutUtility.BeginPass();
+            GUILayout.ClearGroups();
+            GUI.changed = false;
+            StandInInput.BeginPass();
+            try {
+                onGUI();
+                if(GUILayout.OpenGroups != 0) output.WriteLine("  error: " + GUILayout.OpenGroups + " layout groups left open");
+            } finally {
+                StandInInput.EndPass();
+            }
+        }
+
+        /// <summary>Prints the object's serialized properties, one line a value, through SerializedObject.</summary>
+        private void Show(UnityEngine.Object obj) {
+            var gameObject = obj as GameObject;
+            if(gameObject != null) {
+                foreach(var component in gameObject.GetComponents<Component>().Where(c => !(c is Transform))) Show(component);
+                return;
+            }
+            output.WriteLine("  " + obj.GetType().Name + " " + obj.name + ":");
+            SerializedProperty property = new SerializedObject(obj).GetIterator();
+            string value = null;
+            for(bool more = property.Next(true); more; more = property.Next(value == null)) {
+                value = Value(property);
+                if(value != null) output.WriteLine("    " + property.propertyPath + " = " + value);
+            }
+        }
+
+        private static string Value(SerializedProperty p) {
+            switch(p.propertyType) {
+                case SerializedPropertyType.Integer:
+                case SerializedPropertyType.ArraySize:
+                case SerializedPropertyType.LayerMask:
+                case SerializedPropertyType.Character: return p.intValue.ToString();
+                case SerializedPropertyType.Boolean: return p.boolValue ? "true" : "false";
+                case SerializedPropertyType.Float: return p.floatValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
+                case SerializedPropertyType.String: return "\"" + p.stringValue + "\"";
+                case SerializedPropertyType.Enum: return p.enumValueIndex >= 0 && p.enumValueIndex < p.enumNames.Length ? p.enumNames[p.enumValueIndex] : p.intValue.ToString();
+                case SerializedPropertyType.ObjectReference: return p.objectReferenceValue != null ? p.objectReferenceValue.name : "None";
+                case SerializedPropertyType.Color: return p.colorValue.ToString();
+                case SerializedPropertyType.Vector2: return p.vector2Value.ToString();
+                case SerializedPropertyType.Vector3: return p.vector3Value.ToString();
+                default: return null;
             }
         }
 

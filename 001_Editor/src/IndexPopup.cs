@@ -1,5 +1,5 @@
 using UnityEngine;
-using Rewired.Editor.EditorUtils.GUITools;
+using DragFieldTools = Rewired.Editor.EditorUtils.GUITools.DragFieldTools;
 
 /// <summary>
 /// Dropdown that tracks its choice by position in the options list; the label, when given, is shown

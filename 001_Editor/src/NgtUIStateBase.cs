@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEditor;
-using Rewired.Editor.EditorUtils.GUITools;
+using DragFieldTools = Rewired.Editor.EditorUtils.GUITools.DragFieldTools;
 
 internal abstract class EditorControl {
     private bool enabled = true;

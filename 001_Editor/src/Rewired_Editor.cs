@@ -1,5 +1,5 @@
 using UnityEngine;
-using Rewired.Editor.EditorUtils.GUITools;
+using DragFieldTools = Rewired.Editor.EditorUtils.GUITools.DragFieldTools;
 
 /// <summary>
 /// Labelled float field that can clamp to a range and reports user edits through its return value

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Rewired.Editor.EditorUtils.GUITools;
+using DragFieldTools = Rewired.Editor.EditorUtils.GUITools.DragFieldTools;
 
 /// <summary>
 /// Dropdown that maps each option to an int value and reports the value of the chosen option.

@@ -49,7 +49,7 @@ namespace Rewired.Editor.EditorUtils {
             // 5.4 has a bug where if you free an asset that is the asset of a preview editor, it
             // results in a crash. This does not occur in 5.5 and above.
             // To be safe, just don't unload until 5.4.1, or 5.5
-            if(UnityTools.unityVersion < UnityTools.UnityVersion.Unity_5_4_1) return;
+            if(Rewired.Utils.UnityTools.unityVersion < Rewired.Utils.UnityTools.UnityVersion.Unity_5_4_1) return;
             Resources.UnloadAsset(asset);
         }
 

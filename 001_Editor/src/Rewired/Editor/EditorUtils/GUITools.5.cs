@@ -371,7 +371,7 @@ namespace Rewired.Editor.EditorUtils {
             public static Rect GetContentRect(float height, GUIStyle style, out float width)
             {
                 float paddingBottom, marginTop, marginBottom;
-                GUIStyle normalLayout = GetLabelStyle(GetSkin());
+                GUIStyle normalLayout = GetLabelStyle(DragFieldTools.GetSkin());
                 float lineHeight = GetLineHeight(normalLayout);
                 if(style != null) {
                     width = Max(GetTop(GetPadding(style)), GetTop(GetPadding(normalLayout)));
@@ -395,7 +395,7 @@ namespace Rewired.Editor.EditorUtils {
             /// </summary>
             public static Rect GetCurrentRect(out float top)
             {
-                GUIStyle normalLayout = GetLabelStyle(GetSkin());
+                GUIStyle normalLayout = GetLabelStyle(DragFieldTools.GetSkin());
                 float lineHeight = GetLineHeight(normalLayout);
                 float width = currentWidth;
                 top = GetTop(GetPadding(normalLayout));
@@ -409,7 +409,7 @@ namespace Rewired.Editor.EditorUtils {
             /// </summary>
             public static Rect GetStyledRect(GUIStyle style)
             {
-                GUIStyle normalLayout = GetLabelStyle(GetSkin());
+                GUIStyle normalLayout = GetLabelStyle(DragFieldTools.GetSkin());
                 float lineHeight = GetLineHeight(normalLayout);
                 float width = currentHeight;
                 float top = Max(GetTop(GetPadding(normalLayout)), GetTop(GetPadding(style)));
@@ -422,7 +422,7 @@ namespace Rewired.Editor.EditorUtils {
             /// </summary>
             public static Rect GetStyledRectWithOffset(GUIStyle style, out float top)
             {
-                GUIStyle normalLayout = GetLabelStyle(GetSkin());
+                GUIStyle normalLayout = GetLabelStyle(DragFieldTools.GetSkin());
                 float lineHeight = GetLineHeight(normalLayout);
                 float width = currentHeight;
                 top = Max(GetTop(GetPadding(normalLayout)), GetTop(GetPadding(style)));

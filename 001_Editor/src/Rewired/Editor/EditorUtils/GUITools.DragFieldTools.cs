@@ -9,9 +9,9 @@ namespace Rewired.Editor.EditorUtils {
         public static partial class DragFieldTools {
             #region EditorGUILayout
             /// <summary>
-            /// Draws a popup inside its own horizontal row. In horizontal mode the popup fills the
-            /// padded row width; otherwise it falls back to layout popups with an optional prefix
-            /// label.
+            /// Draws a popup inside its own horizontal row. In the Selected layout mode the popup
+            /// fills the padded row width; otherwise it falls back to layout popups with an optional
+            /// prefix label.
             /// </summary>
             private static int DrawPopup3(int selectedIndex, GUIContent[] displayedOptions, GUILayoutOption[] options = null) {
                 int result;
@@ -21,7 +21,7 @@ namespace Rewired.Editor.EditorUtils {
 
                 // Every path must reach EndHorizontal below, since BeginRowRect opened a
                 // horizontal group; an exception in between leaves the layout unbalanced.
-                if (GetLayoutMode() == ButtonDrawer.ControlState.Horizontal) {
+                if (GetLayoutMode() == ButtonDrawer.ControlState.Selected) {
                     GUIStyle style = GetPopupStyle();
                     Rect popupRect = ButtonDrawer.GetPaddedRect(totalPosition.width, style);
                     result = EditorGUI.Popup(popupRect, selectedIndex, displayedOptions, style);
@@ -288,7 +288,7 @@ namespace Rewired.Editor.EditorUtils {
 
                     // Layout rects
                     Rect position = BeginHorizontalLayout(options);
-                    if (GetCurrentLayoutMode() == ButtonDrawer.ControlState.Horizontal) {
+                    if (GetCurrentLayoutMode() == ButtonDrawer.ControlState.Selected) {
                         GUIStyle style = GetTextFieldStyle();
                         float x;
                         Rect mainRect = ButtonDrawer.GetContentRect(position.width, style, out x);

@@ -2,7 +2,6 @@ using Rewired;
 using Rewired.ComponentControls;
 using Rewired.ComponentControls.Data;
 using Rewired.Data;
-using Rewired.Editor.Utils;
 using Rewired.Utils;
 using System;
 using UnityEditor;

@@ -359,6 +359,17 @@ namespace Rewired.Editor.EditorUtils {
             return instance;
         }
 
+        /// <summary>
+        /// Returns null when no asset of type T is at the path.
+        /// </summary>
+        public static T InstantiatePrefab<T>(string path, bool breakPrefab) where T : UnityEngine.Object {
+            T prefab = AssetDatabase.LoadAssetAtPath(path, typeof(T)) as T;
+            if(prefab == null) return null;
+            if(!breakPrefab) return (T)PrefabUtility.InstantiatePrefab(prefab);
+            // break the prefab
+            return (T)UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
+        }
+
         public static T InstantiatePrefabByGuid<T>(string fileGuid, bool breakPrefab) where T : UnityEngine.Object {
             string path = AssetDatabase.GUIDToAssetPath(fileGuid);
             return InstantiatePrefab<T>(path, breakPrefab);

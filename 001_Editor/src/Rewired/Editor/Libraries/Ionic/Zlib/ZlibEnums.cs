@@ -1,5 +1,12 @@
 namespace Rewired.Editor.Libraries.Ionic.Zlib {
 
+    public enum CompressionLevel : int {
+        None = 0,
+        BestSpeed = 1,
+        Default = 6,
+        BestCompression = 9,
+    }
+
     /// <summary>
     /// Compress is 0, so a default-initialized mode compresses.
     /// </summary>

@@ -1,0 +1,269 @@
+// Stand-in for the Unity Editor API: asset database, undo, selection, prefabs and game object tools, build settings.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace UnityEditor {
+
+    /// <summary>Asset paths are relative to the project folder (Application.projectFolder), with forward slashes
+    /// ("Assets/Data/Pad.asset"). Assets created in this run are kept in memory by path; each has a .meta file with
+    /// its GUID on disk beside a placeholder file. GUIDs of other assets are read from the .meta files on disk.</summary>
+    public static class AssetDatabase {
+        private static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+        private static readonly Dictionary<string, string> guidToPath = new Dictionary<string, string>();
+        private static readonly Regex guidLine = new Regex(@"^guid:\s*([0-9a-fA-F]{32})\s*$");
+        private static string scannedFolder;
+
+        /// <summary>Keeps the object as the asset at path (a game object leaves the scene), writes a placeholder file
+        /// and a .meta file with a new GUID (the GUID already in a .meta file there is kept). Missing folders are created.</summary>
+        public static void CreateAsset(Object asset, string path) {
+            if(asset == null) throw new ArgumentNullException("asset");
+            path = Normalize(path);
+            if(path == null || !path.StartsWith("Assets/") || Path.GetExtension(path) == "") {
+                throw new ArgumentException("Creating asset at path " + path + " failed.");
+            }
+            if(GetAssetPath(asset) != "") throw new ArgumentException("Couldn't add object to asset file because it is already an asset.");
+            string file = FullPath(path);
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "# Stand-in placeholder: the " + asset.GetType().Name + " asset is kept in memory.\n");
+            string guid = ReadGuid(file + ".meta");
+            if(guid == null) {
+                guid = Guid.NewGuid().ToString("N");
+                File.WriteAllText(file + ".meta", "fileFormatVersion: 2\nguid: " + guid + "\n");
+            }
+            Object old;
+            if(assets.TryGetValue(path, out old) && !ReferenceEquals(old, asset)) Object.DestroyImmediate(old);
+            assets[path] = asset;
+            guidToPath[guid] = path;
+            asset.name = Path.GetFileNameWithoutExtension(path);
+            var go = asset as GameObject;
+            if(go != null) go.Detach();
+        }
+
+        /// <summary>The in-memory asset at path if it is of the type (for a game object asset and a component type: that
+        /// component of the game object), else null.</summary>
+        public static Object LoadAssetAtPath(string assetPath, Type type) {
+            Object asset = Find(Normalize(assetPath));
+            if(asset == null) return null;
+            if(type == null || type.IsInstanceOfType(asset)) return asset;
+            var go = asset as GameObject;
+            if(go != null && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
+            return null;
+        }
+
+        /// <summary>The path of an asset created in this run (a component: that of its game object asset), else "".</summary>
+        public static string GetAssetPath(Object assetObject) {
+            if(assetObject == null) return "";
+            var component = assetObject as Component;
+            if(component != null && !ReferenceEquals(component.gameObject, null)) assetObject = component.gameObject.root;
+            foreach(var pair in assets) if(ReferenceEquals(pair.Value, assetObject)) return pair.Key;
+            return "";
+        }
+
+        /// <summary>The GUID in the .meta file beside the path, else "".</summary>
+        public static string AssetPathToGUID(string path) {
+            path = Normalize(path);
+            if(string.IsNullOrEmpty(path)) return "";
+            return ReadGuid(FullPath(path) + ".meta") ?? "";
+        }
+
+        /// <summary>The path of the asset whose .meta file holds the GUID, else "". The project folder's .meta files are
+        /// read again when the GUID is unknown or its .meta file has gone.</summary>
+        public static string GUIDToAssetPath(string guid) {
+            if(string.IsNullOrEmpty(guid)) return "";
+            guid = guid.ToLowerInvariant();
+            string path;
+            if(scannedFolder != Application.projectFolder || !guidToPath.TryGetValue(guid, out path) || !File.Exists(FullPath(path) + ".meta")) {
+                ScanMetaFiles();
+                guidToPath.TryGetValue(guid, out path);
+            }
+            return path ?? "";
+        }
+
+        /// <summary>Deletes the file or folder under Assets with its .meta file; the in-memory assets there are destroyed.</summary>
+        public static bool DeleteAsset(string path) {
+            path = Normalize(path);
+            if(path == null || !path.StartsWith("Assets/")) return false;
+            string file = FullPath(path);
+            bool onDisk = File.Exists(file) || Directory.Exists(file);
+            var inMemory = Under(assets.Keys, path);
+            if(!onDisk && inMemory.Count == 0) return false;
+            if(File.Exists(file)) File.Delete(file);
+            else if(Directory.Exists(file)) Directory.Delete(file, true);
+            if(File.Exists(file + ".meta")) File.Delete(file + ".meta");
+            foreach(var p in inMemory) {
+                Object.DestroyImmediate(assets[p]);
+                assets.Remove(p);
+            }
+            foreach(var pair in new List<KeyValuePair<string, string>>(guidToPath)) {
+                if(IsUnder(pair.Value, path)) guidToPath.Remove(pair.Key);
+            }
+            return true;
+        }
+
+        /// <summary>Renames the file or folder (newName has no extension; a file keeps its own) with its .meta file.
+        /// Returns "" on success, else the error.</summary>
+        public static string RenameAsset(string pathName, string newName) {
+            string path = Normalize(pathName);
+            if(path == null || !path.StartsWith("Assets/")) return "Invalid asset path: " + pathName;
+            if(string.IsNullOrEmpty(newName) || newName.IndexOfAny(new[] { '/', '\\' }) >= 0) return "Invalid new name: " + newName;
+            string file = FullPath(path);
+            bool isFolder = Directory.Exists(file);
+            if(!isFolder && !File.Exists(file) && !assets.ContainsKey(path)) return "Asset does not exist: " + pathName;
+            string newPath = path.Substring(0, path.LastIndexOf('/') + 1) + newName + (isFolder ? "" : Path.GetExtension(path));
+            if(newPath == path) return "";
+            string newFile = FullPath(newPath);
+            if(File.Exists(newFile) || Directory.Exists(newFile) || assets.ContainsKey(newPath)) return "Destination path name does already exist: " + newPath;
+            if(isFolder) Directory.Move(file, newFile);
+            else if(File.Exists(file)) File.Move(file, newFile);
+            if(File.Exists(file + ".meta")) File.Move(file + ".meta", newFile + ".meta");
+            foreach(var p in Under(assets.Keys, path)) {
+                var asset = assets[p];
+                assets.Remove(p);
+                assets[newPath + p.Substring(path.Length)] = asset;
+                if(p == path) asset.name = newName;
+            }
+            foreach(var pair in new List<KeyValuePair<string, string>>(guidToPath)) {
+                if(IsUnder(pair.Value, path)) guidToPath[pair.Key] = newPath + pair.Value.Substring(path.Length);
+            }
+            return "";
+        }
+
+        private static Object Find(string path) {
+            Object asset;
+            if(path == null || !assets.TryGetValue(path, out asset)) return null;
+            if(asset != null) return asset;
+            assets.Remove(path); // destroyed meanwhile
+            return null;
+        }
+
+        private static void ScanMetaFiles() {
+            string root = Application.projectFolder;
+            scannedFolder = root;
+            guidToPath.Clear();
+            var options = new EnumerationOptions { RecurseSubdirectories = true, IgnoreInaccessible = true };
+            foreach(var meta in Directory.EnumerateFiles(root, "*.meta", options)) {
+                string guid = ReadGuid(meta);
+                if(guid != null) guidToPath[guid] = Path.GetRelativePath(root, meta.Substring(0, meta.Length - 5)).Replace('\\', '/');
+            }
+        }
+
+        private static string ReadGuid(string metaFile) {
+            if(!File.Exists(metaFile)) return null;
+            foreach(var line in File.ReadLines(metaFile)) {
+                var m = guidLine.Match(line);
+                if(m.Success) return m.Groups[1].Value.ToLowerInvariant();
+            }
+            return null;
+        }
+
+        private static string Normalize(string path) {
+            return string.IsNullOrEmpty(path) ? null : path.Replace('\\', '/').Trim().TrimEnd('/');
+        }
+
+        private static string FullPath(string assetPath) { return Path.Combine(Application.projectFolder, assetPath); }
+
+        private static bool IsUnder(string path, string folder) { return path == folder || path.StartsWith(folder + "/"); }
+
+        private static List<string> Under(IEnumerable<string> paths, string folder) {
+            var found = new List<string>();
+            foreach(var p in paths) if(IsUnder(p, folder)) found.Add(p);
+            return found;
+        }
+    }
+
+    /// <summary>Records the names of the undo steps, nothing more.</summary>
+    public static class Undo {
+        private static readonly List<string> recorded = new List<string>();
+
+        /// <summary>Stand-in only: the names of the undo steps recorded so far, oldest first.</summary>
+        public static IList<string> recordedNames { get { return recorded.AsReadOnly(); } }
+
+        public static void RecordObject(Object objectToUndo, string name) { recorded.Add(name); }
+
+        public static void RegisterCreatedObjectUndo(Object objectToUndo, string name) { recorded.Add(name); }
+
+        public static void RegisterCompleteObjectUndo(Object objectToUndo, string name) { recorded.Add(name); }
+
+        /// <summary>Destroys the object (recorded as "Destroy " and its name).</summary>
+        public static void DestroyObjectImmediate(Object objectToUndo) {
+            recorded.Add("Destroy " + (objectToUndo == null ? "" : objectToUndo.name));
+            Object.DestroyImmediate(objectToUndo);
+        }
+    }
+
+    public static class Selection {
+        private static Object active;
+
+        public static Object activeObject {
+            get { return active == null ? null : active; }
+            set { active = value; }
+        }
+    }
+
+    public static class PrefabUtility {
+        /// <summary>Copies the prefab like Object.Instantiate; the copy keeps the prefab's name.</summary>
+        public static Object InstantiatePrefab(Object target) {
+            if(target == null) throw new ArgumentException("The prefab you want to instantiate is null.");
+            return Object.Copy(target, target.name);
+        }
+    }
+
+    public static class GameObjectUtility {
+        /// <summary>The name, or "name (1)", "name (2)"... whichever no child of parent (no scene root when parent is null) has.</summary>
+        public static string GetUniqueNameForSibling(Transform parent, string name) {
+            var taken = new HashSet<string>();
+            if(parent == null) {
+                foreach(var go in OpenScene.roots) taken.Add(go.name);
+            } else {
+                foreach(Transform child in parent) taken.Add(child.gameObject.name);
+            }
+            string unique = name;
+            for(int i = 1; taken.Contains(unique); i++) unique = name + " (" + i + ")";
+            return unique;
+        }
+
+        /// <summary>Makes child a child of parent (positions are not kept by the stand-in, so there is nothing to align).</summary>
+        public static void SetParentAndAlign(GameObject child, GameObject parent) {
+            if(child == null || parent == null) return;
+            child.transform.SetParent(parent.transform, false);
+        }
+    }
+
+    public enum BuildTargetGroup {
+        Unknown = 0,
+        Standalone = 1,
+    }
+
+    public static class PlayerSettings {
+        private static readonly Dictionary<BuildTargetGroup, string> symbols = new Dictionary<BuildTargetGroup, string>();
+
+        public static string GetScriptingDefineSymbolsForGroup(BuildTargetGroup targetGroup) {
+            string defines;
+            return symbols.TryGetValue(targetGroup, out defines) ? defines : "";
+        }
+
+        public static void SetScriptingDefineSymbolsForGroup(BuildTargetGroup targetGroup, string defines) {
+            symbols[targetGroup] = defines ?? "";
+        }
+    }
+
+    public static class EditorUserBuildSettings {
+        /// <summary>The defines of an editor on this machine building for its own standalone platform, then the
+        /// scripting define symbols of the Standalone group.</summary>
+        public static string[] activeScriptCompilationDefines {
+            get {
+                string os = RuntimeInformation.IsOSPlatform(OSPlatform.Windows) ? "WIN" : RuntimeInformation.IsOSPlatform(OSPlatform.OSX) ? "OSX" : "LINUX";
+                var defines = new List<string> { "UNITY_EDITOR", "UNITY_EDITOR_" + os, "UNITY_STANDALONE_" + os, "UNITY_STANDALONE" };
+                foreach(var s in PlayerSettings.GetScriptingDefineSymbolsForGroup(BuildTargetGroup.Standalone).Split(';')) {
+                    if(s.Trim() != "" && !defines.Contains(s.Trim())) defines.Add(s.Trim());
+                }
+                return defines.ToArray();
+            }
+        }
+    }
+}
