@@ -120,12 +120,16 @@ namespace EditorHost {
         }
 
         /// <summary>
-        /// One editor step, then the events of a frame to every inspector: Layout; when input is
+        /// One editor step, then the events of a frame to every open window and inspector: Layout; when input is
         /// queued, the input event (a MouseDown at the clicked control, as drawn in the Layout) and
         /// Layout again; then Repaint, whose screen lines are printed.
         /// </summary>
         private void Draw() {
             EditorApplication.Step();
+            foreach(var window in EditorWindow.openWindows.ToArray()) {
+                output.WriteLine("  == " + window.title + " window");
+                Frame(() => StandIn.SendMessage(window, "OnGUI"));
+            }
             foreach(var inspector in inspectors) {
                 output.WriteLine("  == " + inspector.target.GetType().Name + " inspector");
                 Frame(inspector.OnInspectorGUI);
