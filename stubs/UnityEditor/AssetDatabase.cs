@@ -189,6 +189,12 @@ namespace UnityEditor {
 
         public static void RegisterCompleteObjectUndo(Object objectToUndo, string name) { recorded.Add(name); }
 
+        /// <summary>Parents the transform (recorded under the name).</summary>
+        public static void SetTransformParent(Transform transform, Transform newParent, string name) {
+            recorded.Add(name);
+            transform.SetParent(newParent, true);
+        }
+
         /// <summary>Destroys the object (recorded as "Destroy " and its name).</summary>
         public static void DestroyObjectImmediate(Object objectToUndo) {
             recorded.Add("Destroy " + (objectToUndo == null ? "" : objectToUndo.name));
@@ -201,6 +207,11 @@ namespace UnityEditor {
 
         public static Object activeObject {
             get { return active == null ? null : active; }
+            set { active = value; }
+        }
+
+        public static GameObject activeGameObject {
+            get { return activeObject as GameObject; }
             set { active = value; }
         }
     }
