@@ -47,7 +47,8 @@ namespace EditorHost {
             EditorApplication.RunLoadHooks(editorAssembly);
         }
 
-        /// <summary>Runs each command of the script; at the end every unit stops listening, as when the graph is disabled.</summary>
+        /// <summary>Runs each command of the script, one editor step (EditorApplication.update) before each but those
+        /// that queue input (which so reaches what comes next); at the end every unit stops listening, as when the graph is disabled.</summary>
         public int Run(TextReader script) {
             int failures = 0;
             string line;
@@ -56,7 +57,9 @@ namespace EditorHost {
                 if(line.Length == 0 || line.StartsWith("#")) continue;
                 output.WriteLine("> " + line);
                 try {
-                    Execute(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+                    string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                    if(!new[] { "click", "type", "choose", "answer" }.Contains(words[0])) EditorApplication.Step();
+                    Execute(words);
                 } catch(Exception e) {
                     failures++;
                     output.WriteLine("  error: " + (e is TargetInvocationException ? e.InnerException : e).Message);
@@ -79,6 +82,9 @@ namespace EditorHost {
                     break;
                 case "device": Device(words); break;
                 case "menu": if(!EditorApplication.ExecuteMenuItem(Rest(words, 1))) output.WriteLine("  no menu item " + Rest(words, 1)); break;
+                case "call": Call(words[1]); break;
+                case "target": EditorUserBuildSettings.SwitchActiveBuildTarget(EditorUserBuildSettings.selectedBuildTargetGroup, (BuildTarget)Enum.Parse(typeof(BuildTarget), words[1])); break;
+                case "build": BuildPipeline.BuildPlayer(new string[0], Rest(words, 2), (BuildTarget)Enum.Parse(typeof(BuildTarget), words[1]), BuildOptions.None); break;
                 case "add": AddComponent(words[1], words[2]); break;
                 case "select": Select(Rest(words, 1)); break;
                 case "click": StandInInput.Click(Rest(words, 1)); break;
@@ -101,6 +107,13 @@ namespace EditorHost {
             return obj;
         }
 
+        /// <summary>Calls a static method of an editor class (Class.Method) as other code would, with a MenuCommand on the selected object.</summary>
+        private static void Call(string classAndMethod) {
+            string[] parts = classAndMethod.Split('.');
+            Type type = editorAssembly.GetTypes().First(t => t.Name == parts[0]);
+            StandInTypes.Invoke(type.GetMethod(parts[1], BindingFlags.Static | BindingFlags.Public), null, new object[] { new MenuCommand(Selection.activeObject) });
+        }
+
         /// <summary>Adds a component (by class name, from the loaded assemblies) to the scene object of that name, made if missing.</summary>
         private void AddComponent(string objectName, string typeName) {
             Type type = StandInTypes.All().FirstOrDefault(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t));
@@ -120,12 +133,11 @@ namespace EditorHost {
         }
 
         /// <summary>
-        /// One editor step, then the events of a frame to every open window and inspector: Layout; when input is
+        /// The events of a frame to every open window and inspector: Layout; when input is
         /// queued, the input event (a MouseDown at the clicked control, as drawn in the Layout) and
         /// Layout again; then Repaint, whose screen lines are printed.
         /// </summary>
         private void Draw() {
-            EditorApplication.Step();
             foreach(var window in EditorWindow.openWindows.ToArray()) {
                 output.WriteLine("  == " + window.title + " window");
                 Frame(() => StandIn.SendMessage(window, "OnGUI"));
@@ -173,6 +185,9 @@ namespace EditorHost {
         private void Show(UnityEngine.Object obj) {
             var gameObject = obj as GameObject;
             if(gameObject != null) {
+                Transform parent = gameObject.transform.parent;
+                output.WriteLine("  GameObject " + gameObject.name + " (parent: " + (parent != null ? parent.gameObject.name : "none") + ", children: "
+                    + string.Join(", ", gameObject.transform.Cast<Transform>().Select(c => c.gameObject.name)) + ")");
                 foreach(var component in gameObject.GetComponents<Component>().Where(c => !(c is Transform))) Show(component);
                 return;
             }

@@ -9,6 +9,18 @@ namespace Rewired {
         [SerializeField]
         private UserData _userData = new UserData();
 
+        [SerializeField]
+        private ControllerDataFiles _controllerDataFiles;
+
         public UserData userData { get { return _userData; } }
     }
+
+    /// <summary>The input manager component a scene holds.</summary>
+    public sealed class InputManager : InputManager_Base {}
+}
+
+namespace Rewired.Internal {
+
+    /// <summary>The component that runs the input system's GUI-loop updates.</summary>
+    public sealed class OnGUIHelper : MonoBehaviour {}
 }

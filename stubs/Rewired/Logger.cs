@@ -1,22 +1,23 @@
-// Replacement of the input system's core runtime (not the real library): the logger, writing to the console.
+// Replacement of the input system's core runtime (not the real library): the logger, writing to the Unity console.
 using System;
+using UnityEngine;
 
 namespace Rewired {
 
     public static class Logger {
 
         public static void Log(object message) {
-            Console.Out.WriteLine(ToText(message));
+            Debug.Log(ToText(message));
         }
 
         public static void LogWarning(object message) {
-            Console.Out.WriteLine("Warning: " + ToText(message));
+            Debug.LogWarning(ToText(message));
         }
 
         /// <summary>Writes the error; with requiredThrowException it also throws it.</summary>
         public static void LogError(object message, bool requiredThrowException) {
             string text = ToText(message);
-            Console.Error.WriteLine("Error: " + text);
+            Debug.LogError(text);
             if(requiredThrowException) {
                 Exception exception = message as Exception;
                 throw exception ?? new Exception(text);

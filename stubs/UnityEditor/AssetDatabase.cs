@@ -14,6 +14,7 @@ namespace UnityEditor {
     /// its GUID on disk beside a placeholder file. GUIDs of other assets are read from the .meta files on disk.</summary>
     public static class AssetDatabase {
         private static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+        private static readonly HashSet<string> readFromDisk = new HashSet<string>();
         private static readonly Dictionary<string, string> guidToPath = new Dictionary<string, string>();
         private static readonly Regex guidLine = new Regex(@"^guid:\s*([0-9a-fA-F]{32})\s*$");
         private static string scannedFolder;
@@ -29,7 +30,7 @@ namespace UnityEditor {
             if(GetAssetPath(asset) != "") throw new ArgumentException("Couldn't add object to asset file because it is already an asset.");
             string file = FullPath(path);
             Directory.CreateDirectory(Path.GetDirectoryName(file));
-            File.WriteAllText(file, "# Stand-in placeholder: the " + asset.GetType().Name + " asset is kept in memory.\n");
+            File.WriteAllText(file, Describe(asset));
             string guid = ReadGuid(file + ".meta");
             if(guid == null) {
                 guid = Guid.NewGuid().ToString("N");
@@ -133,12 +134,94 @@ namespace UnityEditor {
             return "";
         }
 
+        /// <summary>The assets at path: for a script library, a script for each MonoBehaviour and ScriptableObject class
+        /// of the loaded assembly of that name; else the one asset there.</summary>
+        public static Object[] LoadAllAssetsAtPath(string assetPath) {
+            string path = Normalize(assetPath);
+            if(path != null && path.EndsWith(".dll") && File.Exists(FullPath(path))) {
+                var scripts = new List<Object>();
+                foreach(var type in StandInTypes.All()) {
+                    if(type.Assembly.GetName().Name != Path.GetFileNameWithoutExtension(path)) continue;
+                    if(typeof(MonoBehaviour).IsAssignableFrom(type) || typeof(ScriptableObject).IsAssignableFrom(type)) scripts.Add(new MonoScript(type));
+                }
+                return scripts.ToArray();
+            }
+            Object asset = Find(path);
+            return asset != null ? new[] { asset } : new Object[0];
+        }
+
+        /// <summary>The path, or with " 1", " 2"... before the extension when an asset is there already.</summary>
+        public static string GenerateUniqueAssetPath(string path) {
+            path = Normalize(path);
+            string stem = path.Substring(0, path.Length - Path.GetExtension(path).Length), candidate = path;
+            for(int i = 1; File.Exists(FullPath(candidate)) || Directory.Exists(FullPath(candidate)) || assets.ContainsKey(candidate); i++) {
+                candidate = stem + " " + i + Path.GetExtension(path);
+            }
+            return candidate;
+        }
+
+        public static void SaveAssets() {}
+
+        /// <summary>Assets read from disk are read again on their next load.</summary>
+        public static void Refresh() {
+            foreach(var path in readFromDisk) assets.Remove(path);
+            readFromDisk.Clear();
+        }
+
+        /// <summary>An asset created in this run, else what is on disk there: a folder, a script or a text file.</summary>
         private static Object Find(string path) {
             Object asset;
-            if(path == null || !assets.TryGetValue(path, out asset)) return null;
-            if(asset != null) return asset;
-            assets.Remove(path); // destroyed meanwhile
-            return null;
+            if(path != null && assets.TryGetValue(path, out asset)) {
+                if(asset != null) return asset;
+                assets.Remove(path); // destroyed meanwhile
+            }
+            asset = path != null ? ReadFromDisk(path) : null;
+            if(asset == null) return null;
+            asset.name = Path.GetFileNameWithoutExtension(path);
+            assets[path] = asset;
+            readFromDisk.Add(path);
+            return asset;
+        }
+
+        private static Object ReadFromDisk(string path) {
+            string file = FullPath(path);
+            if(Directory.Exists(file)) return new DefaultAsset();
+            if(!File.Exists(file)) return null;
+            switch(Path.GetExtension(path)) {
+                case ".cs":
+                    Type type = null;
+                    foreach(var t in StandInTypes.All()) if(t.Name == Path.GetFileNameWithoutExtension(path)) { type = t; break; }
+                    return new MonoScript(type);
+                case ".json":
+                case ".txt":
+                case ".bytes": return new TextAsset(File.ReadAllText(file));
+                case ".asset":
+                case ".prefab": return Read(File.ReadAllLines(file));
+                default: return null;
+            }
+        }
+
+        // The stand-in's asset file: the asset's type ("StandInAsset: <type>"), and for a game object the full names of
+        // its components' types ("component: <type>"). Field values stay in memory only: an asset read from such a file
+        // is a new object of that type with those components.
+        private static string Describe(Object asset) {
+            var text = new System.Text.StringBuilder("StandInAsset: " + asset.GetType().FullName + "\n");
+            var go = asset as GameObject;
+            if(go != null) foreach(var c in go.GetComponents<Component>()) if(!(c is Transform)) text.Append("component: " + c.GetType().FullName + "\n");
+            return text.ToString();
+        }
+
+        private static Object Read(string[] lines) {
+            Func<string, Type> type = name => { foreach(var t in StandInTypes.All()) if(t.FullName == name) return t; return null; };
+            if(lines.Length == 0 || !lines[0].StartsWith("StandInAsset: ")) return null;
+            Type assetType = type(lines[0].Substring("StandInAsset: ".Length).Trim());
+            if(assetType == typeof(GameObject)) {
+                var go = new GameObject("");
+                go.Detach();
+                foreach(var line in lines) if(line.StartsWith("component: ") && type(line.Substring(11).Trim()) != null) go.AddComponent(type(line.Substring(11).Trim()));
+                return go;
+            }
+            return assetType != null && typeof(ScriptableObject).IsAssignableFrom(assetType) ? ScriptableObject.CreateInstance(assetType) : null;
         }
 
         private static void ScanMetaFiles() {
@@ -162,7 +245,7 @@ namespace UnityEditor {
         }
 
         private static string Normalize(string path) {
-            return string.IsNullOrEmpty(path) ? null : path.Replace('\\', '/').Trim().TrimEnd('/');
+            return string.IsNullOrEmpty(path) ? null : Regex.Replace(path.Replace('\\', '/').Trim(), "/+", "/").TrimEnd('/');
         }
 
         private static string FullPath(string assetPath) { return Path.Combine(Application.projectFolder, assetPath); }
@@ -238,17 +321,25 @@ namespace UnityEditor {
             return unique;
         }
 
-        /// <summary>Makes child a child of parent (positions are not kept by the stand-in, so there is nothing to align).</summary>
+        /// <summary>Makes child a child of parent, on the parent's layer, at the parent's origin.</summary>
         public static void SetParentAndAlign(GameObject child, GameObject parent) {
             if(child == null || parent == null) return;
             child.transform.SetParent(parent.transform, false);
+            child.layer = parent.layer;
+            child.transform.localRotation = Quaternion.identity;
+            child.transform.localScale = Vector3.one;
         }
     }
 
     public enum BuildTargetGroup {
         Unknown = 0,
         Standalone = 1,
+        Android = 7,
+        XboxOne = 25,
     }
+
+    /// <summary>A folder, as an asset.</summary>
+    public sealed class DefaultAsset : Object {}
 
     public static class PlayerSettings {
         private static readonly Dictionary<BuildTargetGroup, string> symbols = new Dictionary<BuildTargetGroup, string>();
@@ -264,6 +355,21 @@ namespace UnityEditor {
     }
 
     public static class EditorUserBuildSettings {
+        public static Action activeBuildTargetChanged;
+
+        public static BuildTarget activeBuildTarget { get; private set; } = BuildTarget.StandaloneWindows;
+
+        public static BuildTargetGroup selectedBuildTargetGroup { get; set; } = BuildTargetGroup.Standalone;
+
+        /// <summary>Switches the build target and runs the build-target-changed callback.</summary>
+        public static bool SwitchActiveBuildTarget(BuildTargetGroup targetGroup, BuildTarget target) {
+            selectedBuildTargetGroup = targetGroup;
+            if(activeBuildTarget == target) return true;
+            activeBuildTarget = target;
+            if(activeBuildTargetChanged != null) activeBuildTargetChanged();
+            return true;
+        }
+
         /// <summary>The defines of an editor on this machine building for its own standalone platform, then the
         /// scripting define symbols of the Standalone group.</summary>
         public static string[] activeScriptCompilationDefines {

@@ -44,6 +44,12 @@ namespace UnityEditor {
         /// <summary>Called once per step of the host's editor loop.</summary>
         public static CallbackFunction update;
 
+        /// <summary>The editor is in edit mode: there is no play mode here.</summary>
+        public static bool isPlaying { get { return false; } set {} }
+
+        /// <summary>Scripts are compiled before the host loads them.</summary>
+        public static bool isCompiling { get { return false; } }
+
         /// <summary>Runs the [MenuItem(path)] method; false when there is none or its validate item says no.</summary>
         public static bool ExecuteMenuItem(string menuItemPath) {
             MethodInfo item = null, validate = null;
@@ -73,6 +79,18 @@ namespace UnityEditor {
     }
 
     public static class EditorUtility {
+        /// <summary>Assets are kept in memory and changed in place: nothing waits to be saved.</summary>
+        public static void SetDirty(UnityEngine.Object target) {}
+
+        public static void FocusProjectWindow() {}
+
+        /// <summary>Three buttons: 0 for ok, 1 for cancel, 2 for alt; the queued answer, else ok.</summary>
+        public static int DisplayDialogComplex(string title, string message, string ok, string cancel, string alt) {
+            StandInInput.Notice("[Dialog] " + title + ": " + message);
+            string answer = StandInInput.TakeAnswer();
+            return answer == null || answer == ok ? 0 : answer == cancel ? 1 : 2;
+        }
+
         /// <summary>Shows the dialog as a screen line; answers the button queued with StandInInput.Answer, else ok.</summary>
         public static bool DisplayDialog(string title, string message, string ok) { return DisplayDialog(title, message, ok, ""); }
 

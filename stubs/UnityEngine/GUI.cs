@@ -248,6 +248,9 @@ namespace UnityEngine {
             return StandInInput.Button(GUILayoutUtility.GetRect(0f, 18f, options), content);
         }
 
+        public static bool Toggle(bool value, GUIContent content, params GUILayoutOption[] options) { return StandInInput.Toggle(GUILayoutUtility.GetRect(0f, 16f, options), content, value, "Toggle"); }
+        public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { return Toggle(value, new GUIContent(text), options); }
+
         public static void BeginHorizontal(params GUILayoutOption[] options) { groups.Push("horizontal"); }
         public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { groups.Push("horizontal"); }
         public static void EndHorizontal() { End("horizontal"); }

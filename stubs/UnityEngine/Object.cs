@@ -44,10 +44,29 @@ namespace UnityEngine {
 
         internal virtual void OnDestroyed() { destroyed = true; }
 
-        /// <summary>Copies the object (a game object or a component: its whole hierarchy). The stand-in's transforms keep no position or rotation.</summary>
+        /// <summary>Copies the object (a game object or a component: its whole hierarchy); the copy's root takes the
+        /// rotation. The stand-in's transforms keep no position.</summary>
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
             if(original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+            var copy = Copy(original, original.name + "(Clone)");
+            var root = copy is Component ? ((Component)copy).gameObject : copy as GameObject;
+            if(!ReferenceEquals(root, null)) root.transform.localRotation = rotation;
+            return (T)copy;
+        }
+
+        /// <summary>Copies the object (a game object or a component: its whole hierarchy), named "name(Clone)".</summary>
+        public static T Instantiate<T>(T original) where T : Object {
+            if(original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             return (T)Copy(original, original.name + "(Clone)");
+        }
+
+        /// <summary>The first active object of the type in the open scene (a game object or a component; depth first,
+        /// roots in order), else null. Assets are not searched.</summary>
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+
+        public static Object FindObjectOfType(Type type) {
+            if(type == null) throw new ArgumentNullException("type");
+            return OpenScene.FindOfType(type);
         }
 
         /// <summary>Copies an object; a game object (or a component's game object) is copied with its children and

@@ -14,6 +14,9 @@ namespace Rewired.ComponentControls {
         [SerializeField]
         private CreateCustomControllerSettings _createCustomControllerSettings = new CreateCustomControllerSettings();
 
+        /// <summary>The input manager whose data defines the custom controller.</summary>
+        public InputManager_Base rewiredInputManager { get { return _rewiredInputManager; } set { _rewiredInputManager = value; } }
+
         public CreateCustomControllerSettings createCustomControllerSettings { get { return _createCustomControllerSettings; } }
 
         public CustomControllerSelector customControllerSelector { get { return _customControllerSelector; } }

@@ -13,6 +13,7 @@ namespace Rewired {
         private static int nextControllerId;
 
         public static bool isReady { get; private set; }
+        public static string programVersion { get { return "1.1.2.0"; } }
         public static PlayerHelper players { get { return _players; } }
         public static ControllerHelper controllers { get { return _controllers; } }
 

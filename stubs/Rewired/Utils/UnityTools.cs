@@ -3,27 +3,44 @@ namespace Rewired.Utils {
 
     public static class UnityTools {
 
-        // The replacement runs under the Unity stand-in, which plays this Unity version.
-        private const string runningUnityVersion = "2019.4.0";
+        /// <summary>The running Unity version (UnityEngine.Application.unityVersion); compare it with the UnityVersion values.</summary>
+        public static UnityVersion unityVersion { get { return ToUnityVersion(UnityEngine.Application.unityVersion); } }
 
-        /// <summary>The running Unity version; compare it with the UnityVersion values.</summary>
-        public static UnityVersion unityVersion { get { return ToUnityVersion(runningUnityVersion); } }
+        public static bool supportsUnityUI { get { return unityVersion >= UnityVersion.Unity_4_6; } }
 
-        /// <summary>"major.minor.patch" as major * 10000 + minor * 100 + patch, the encoding of the UnityVersion values.</summary>
+        public static bool supportsTouchControls { get { return supportsUnityUI; } }
+
+        /// <summary>Windows 8 store apps: from Unity 4.5 up to before 2017.</summary>
+        public static bool supportsWindowsAppStore { get { return unityVersion >= UnityVersion.Unity_4_5 && unityVersion < UnityVersion.Unity_2017_1; } }
+
+        public static bool supportsWindowsUWP { get { return unityVersion >= UnityVersion.Unity_5_2; } }
+
+        public static bool supportsWindowsUWP_IL2CPP { get { return unityVersion >= UnityVersion.Unity_5_3; } }
+
+        public static bool supportsXboxOne { get { return unityVersion >= UnityVersion.Unity_5_0; } }
+
+        /// <summary>"major.minor.patch..." as major * 10000 + minor * 100 + patch (the leading digits of each part), the encoding of the UnityVersion values.</summary>
         private static UnityVersion ToUnityVersion(string version) {
             string[] parts = version.Split('.');
             int value = 0;
             int[] weights = { 10000, 100, 1 };
             for(int i = 0; i < weights.Length && i < parts.Length; i++) {
-                int part;
-                if(int.TryParse(parts[i], out part)) value += part * weights[i];
+                int digits = 0;
+                while(digits < parts[i].Length && char.IsDigit(parts[i][digits])) digits++;
+                if(digits > 0) value += int.Parse(parts[i].Substring(0, digits)) * weights[i];
             }
             return (UnityVersion)value;
         }
 
         public enum UnityVersion {
             Unknown = 0,
-            Unity_5_4_1 = 50401
+            Unity_4_5 = 40500,
+            Unity_4_6 = 40600,
+            Unity_5_0 = 50000,
+            Unity_5_2 = 50200,
+            Unity_5_3 = 50300,
+            Unity_5_4_1 = 50401,
+            Unity_2017_1 = 20170100
         }
     }
 }

@@ -54,6 +54,7 @@ namespace Rewired.Editor {
         public const string WindowsBytesName = "Rewired_Windows.bytes";
         public const string OsxBytesName = "Rewired_OSX.bytes";
         public const string LinuxBytesName = "Rewired_Linux.bytes";
+        public const string InputManagerScriptGuid = "8585f7dd92f1408baa6b387bf5293e42";
 
         private const string IgnoreInputManagerEntryWarningKey = "Rewired.Editor.IgnoreInputManagerEntryWarning";
 

@@ -7,6 +7,10 @@ using System.Security.Cryptography;
 using Rewired.Utils;
 using Rewired.Editor.EditorUtils;
 using Rewired.Editor.Libraries.Ionic.Zip;
+using UnityTools = Rewired.Utils.UnityTools;
+using ZipFile = Ionic.Zip.ZipFile;
+using ZipEntry = Ionic.Zip.ZipEntry;
+using ExtractExistingFileAction = Ionic.Zip.ExtractExistingFileAction;
 
 namespace Rewired.Editor {
 	using UnityEditorInternal;
@@ -1238,6 +1242,15 @@ namespace Rewired.Editor {
                     }
                 }
             }
+        }
+
+        // The packaged resources' key and IV are not part of this source: packaged resources cannot be decrypted here.
+        static byte[] DesCryptKey() {
+            throw new NotSupportedException("Encrypted packages cannot be decrypted here.");
+        }
+
+        static byte[] DesCryptIV() {
+            throw new NotSupportedException("Encrypted packages cannot be decrypted here.");
         }
     }
 }
