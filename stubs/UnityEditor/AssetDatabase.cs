@@ -12,7 +12,7 @@ namespace UnityEditor {
     /// <summary>Asset paths are relative to the project folder (Application.projectFolder), with forward slashes
     /// ("Assets/Data/Pad.asset"). Assets created in this run are kept in memory by path; each has a .meta file with
     /// its GUID on disk beside a placeholder file. GUIDs of other assets are read from the .meta files on disk.</summary>
-    public static class AssetDatabase {
+    public static partial class AssetDatabase {
         private static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
         private static readonly HashSet<string> readFromDisk = new HashSet<string>();
         private static readonly Dictionary<string, string> guidToPath = new Dictionary<string, string>();
@@ -260,7 +260,7 @@ namespace UnityEditor {
     }
 
     /// <summary>Records the names of the undo steps, nothing more.</summary>
-    public static class Undo {
+    public static partial class Undo {
         private static readonly List<string> recorded = new List<string>();
 
         /// <summary>Stand-in only: the names of the undo steps recorded so far, oldest first.</summary>
@@ -341,7 +341,7 @@ namespace UnityEditor {
     /// <summary>A folder, as an asset.</summary>
     public sealed class DefaultAsset : Object {}
 
-    public static class PlayerSettings {
+    public static partial class PlayerSettings {
         private static readonly Dictionary<BuildTargetGroup, string> symbols = new Dictionary<BuildTargetGroup, string>();
 
         public static string GetScriptingDefineSymbolsForGroup(BuildTargetGroup targetGroup) {
@@ -354,7 +354,7 @@ namespace UnityEditor {
         }
     }
 
-    public static class EditorUserBuildSettings {
+    public static partial class EditorUserBuildSettings {
         public static Action activeBuildTargetChanged;
 
         public static BuildTarget activeBuildTarget { get; private set; } = BuildTarget.StandaloneWindows;

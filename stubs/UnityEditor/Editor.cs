@@ -38,7 +38,7 @@ namespace UnityEditor {
         public readonly int priority;
     }
 
-    public static class EditorApplication {
+    public static partial class EditorApplication {
         public delegate void CallbackFunction();
 
         /// <summary>Called once per step of the host's editor loop.</summary>
@@ -78,7 +78,7 @@ namespace UnityEditor {
         }
     }
 
-    public static class EditorUtility {
+    public static partial class EditorUtility {
         /// <summary>Assets are kept in memory and changed in place: nothing waits to be saved.</summary>
         public static void SetDirty(UnityEngine.Object target) {}
 
@@ -101,7 +101,7 @@ namespace UnityEditor {
         }
     }
 
-    public class Editor : ScriptableObject {
+    public partial class Editor : ScriptableObject {
         private SerializedObject _serializedObject;
 
         public UnityEngine.Object target { get; set; }
@@ -143,7 +143,7 @@ namespace UnityEditor {
         public void Repaint() {}
     }
 
-    public abstract class PropertyDrawer {
+    public abstract partial class PropertyDrawer {
         private static readonly Stack<string> drawing = new Stack<string>();
 
         public PropertyAttribute attribute { get; private set; }

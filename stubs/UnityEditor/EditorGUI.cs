@@ -15,7 +15,7 @@ namespace UnityEditor {
 
     public enum EditorSkin { Game, Inspector, Scene }
 
-    public static class EditorStyles {
+    public static partial class EditorStyles {
         private static GUIStyle Style(string name) { return GUI.skin.FindStyle(name); }
 
         public static GUIStyle label { get { return Style("label"); } }
@@ -26,7 +26,7 @@ namespace UnityEditor {
         public static GUIStyle colorField { get { return Style("colorfield"); } }
     }
 
-    public static class EditorGUIUtility {
+    public static partial class EditorGUIUtility {
         public static bool isProSkin { get { return false; } }
         public static float labelWidth { get; set; } = 150f;
 
@@ -38,7 +38,7 @@ namespace UnityEditor {
         public static void AddCursorRect(Rect position, MouseCursor mouse) {}
     }
 
-    public static class EditorGUI {
+    public static partial class EditorGUI {
         private static readonly Stack<bool> changeChecks = new Stack<bool>();
 
         public static int indentLevel { get; set; }
@@ -181,7 +181,7 @@ namespace UnityEditor {
         }
     }
 
-    public static class EditorGUILayout {
+    public static partial class EditorGUILayout {
         private static Rect Next(params GUILayoutOption[] options) { return GUILayoutUtility.GetRect(0f, 16f, options); }
 
         public static void Space() { GUILayoutUtility.GetRect(0f, 6f); }

@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace UnityEditor {
 
-    public class EditorWindow : ScriptableObject {
+    public partial class EditorWindow : ScriptableObject {
         private static readonly List<EditorWindow> open = new List<EditorWindow>();
 
         public string title { get; set; }

@@ -21,7 +21,7 @@ namespace UnityEditor {
     /// A view of one object's serialized fields. Nothing is cached but the layout of the type: every read goes to the
     /// object's fields and every write lands in them at once.
     /// </summary>
-    public class SerializedObject {
+    public partial class SerializedObject {
         private readonly Object target;
         internal readonly PropertyNode root;
         internal bool modified;
@@ -60,7 +60,7 @@ namespace UnityEditor {
     /// A cursor on one serialized value, named by its Unity property path (<c>a.b</c>, <c>list.Array.size</c>,
     /// <c>list.Array.data[3]._name</c>). Typed getters of another type give the default value; their setters do nothing.
     /// </summary>
-    public class SerializedProperty {
+    public partial class SerializedProperty {
         private static readonly ConditionalWeakTable<Object, Dictionary<string, bool>> expandedStates = new ConditionalWeakTable<Object, Dictionary<string, bool>>();
         private readonly SerializedObject so;
         private PropertyNode node;

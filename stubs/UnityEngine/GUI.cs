@@ -14,7 +14,7 @@ namespace UnityEngine {
 
     public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
-    public sealed class Event {
+    public sealed partial class Event {
         private static Event _current = new Event { type = EventType.Layout };
 
         public static Event current {
@@ -39,7 +39,7 @@ namespace UnityEngine {
 
     public class Texture2D : Texture {}
 
-    public class GUIContent {
+    public partial class GUIContent {
         public GUIContent() : this("", null, "") {}
         public GUIContent(string text) : this(text, null, "") {}
         public GUIContent(string text, string tooltip) : this(text, null, tooltip) {}
@@ -59,7 +59,7 @@ namespace UnityEngine {
         public Texture2D background { get; set; }
     }
 
-    public class GUIStyle {
+    public partial class GUIStyle {
         public GUIStyle() {
             name = "";
             normal = new GUIStyleState(); hover = new GUIStyleState(); active = new GUIStyleState(); focused = new GUIStyleState();
@@ -112,7 +112,7 @@ namespace UnityEngine {
         public static implicit operator GUIStyle(string name) { return GUI.skin.FindStyle(name) ?? new GUIStyle { name = name }; }
     }
 
-    public sealed class GUISkin : ScriptableObject {
+    public sealed partial class GUISkin : ScriptableObject {
         private readonly Dictionary<string, GUIStyle> styles = new Dictionary<string, GUIStyle>();
 
         private GUIStyle Get(string name) {
@@ -142,7 +142,7 @@ namespace UnityEngine {
         internal readonly float value;
     }
 
-    public static class GUI {
+    public static partial class GUI {
         private static GUISkin _skin;
         private static readonly Stack<Rect> groups = new Stack<Rect>();
 
@@ -186,7 +186,7 @@ namespace UnityEngine {
         public static float VerticalScrollbar(Rect position, float value, float size, float topValue, float bottomValue, GUIStyle style) { return value; }
     }
 
-    public static class GUIUtility {
+    public static partial class GUIUtility {
         private static int nextControlId;
 
         public static int keyboardControl { get; set; }
@@ -194,7 +194,7 @@ namespace UnityEngine {
         public static int GetControlID(int hint, FocusType focus) { return ++nextControlId; }
     }
 
-    public static class GUILayoutUtility {
+    public static partial class GUILayoutUtility {
         private static float y;
         private static Rect last;
 
@@ -218,7 +218,7 @@ namespace UnityEngine {
         public static Rect GetLastRect() { return last; }
     }
 
-    public static class GUILayout {
+    public static partial class GUILayout {
         private static readonly Stack<string> groups = new Stack<string>();
 
         public static GUILayoutOption Width(float width) { return new GUILayoutOption("width", width); }

@@ -7,7 +7,7 @@ namespace UnityEngine {
 
     /// <summary>A game object: its components (the first is always its Transform or RectTransform) and its place in the
     /// hierarchy. A new game object joins the open scene as a root.</summary>
-    public sealed class GameObject : Object {
+    public sealed partial class GameObject : Object {
         internal readonly List<Component> components = new List<Component>();
         internal readonly List<GameObject> children = new List<GameObject>();
         internal GameObject parent;
@@ -165,7 +165,7 @@ namespace UnityEngine {
         }
     }
 
-    public class Component : Object {
+    public partial class Component : Object {
         internal GameObject owner;
 
         public GameObject gameObject { get { return owner; } }
@@ -197,7 +197,7 @@ namespace UnityEngine {
 
     /// <summary>A game object's place in the hierarchy; enumerating it yields its direct children. The local rotation and
     /// scale are stored values; there is no world space (a new parent keeps them as they are).</summary>
-    public class Transform : Component, IEnumerable {
+    public partial class Transform : Component, IEnumerable {
         [SerializeField] private Quaternion m_LocalRotation = Quaternion.identity;
         [SerializeField] private Vector3 m_LocalScale = Vector3.one;
 
@@ -231,7 +231,7 @@ namespace UnityEngine {
 
     /// <summary>A transform with a rectangle: plain stored values with Unity's defaults (anchors and pivot at the
     /// middle, 100 by 100).</summary>
-    public sealed class RectTransform : Transform {
+    public sealed partial class RectTransform : Transform {
         [SerializeField] private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         [SerializeField] private Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
         [SerializeField] private Vector2 m_AnchoredPosition;
@@ -251,9 +251,9 @@ namespace UnityEngine {
         public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
     }
 
-    public class Behaviour : Component {}
+    public partial class Behaviour : Component {}
 
-    public class MonoBehaviour : Behaviour {}
+    public partial class MonoBehaviour : Behaviour {}
 
     /// <summary>A UI canvas; its game object gets a RectTransform.</summary>
     public sealed class Canvas : Behaviour {

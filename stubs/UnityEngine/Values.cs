@@ -94,7 +94,7 @@ namespace UnityEngine {
         public int vertical { get { return top + bottom; } }
     }
 
-    public static class Mathf {
+    public static partial class Mathf {
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
