@@ -12,7 +12,12 @@ namespace Rewired {
         [SerializeField]
         private ControllerDataFiles _controllerDataFiles;
 
+        [SerializeField]
+        private bool _dontDestroyOnLoad = true;
+
         public UserData userData { get { return _userData; } }
+
+        public ControllerDataFiles dataFiles { get { return _controllerDataFiles; } }
     }
 
     /// <summary>The input manager component a scene holds.</summary>

@@ -261,6 +261,11 @@ namespace UnityEditor {
 
     /// <summary>Records the names of the undo steps, nothing more.</summary>
     public static partial class Undo {
+        public delegate void UndoRedoCallback();
+
+        /// <summary>Called after an undo or redo; nothing is ever undone here.</summary>
+        public static UndoRedoCallback undoRedoPerformed;
+
         private static readonly List<string> recorded = new List<string>();
 
         /// <summary>Stand-in only: the names of the undo steps recorded so far, oldest first.</summary>
@@ -293,6 +298,10 @@ namespace UnityEditor {
             set { active = value; }
         }
 
+        public static GameObject[] gameObjects {
+            get { return activeGameObject != null ? new[] { activeGameObject } : new GameObject[0]; }
+        }
+
         public static GameObject activeGameObject {
             get { return activeObject as GameObject; }
             set { active = value; }
@@ -300,6 +309,9 @@ namespace UnityEditor {
     }
 
     public static class PrefabUtility {
+        /// <summary>Scene objects here are never linked to a prefab.</summary>
+        public static Object GetPrefabParent(Object source) { return null; }
+
         /// <summary>Copies the prefab like Object.Instantiate; the copy keeps the prefab's name.</summary>
         public static Object InstantiatePrefab(Object target) {
             if(target == null) throw new ArgumentException("The prefab you want to instantiate is null.");

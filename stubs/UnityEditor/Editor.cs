@@ -84,6 +84,12 @@ namespace UnityEditor {
 
         public static void FocusProjectWindow() {}
 
+        /// <summary>The path typed for the panel's title (StandInInput.Type(title, path)); "" as if canceled when none is queued.</summary>
+        public static string SaveFilePanelInProject(string title, string defaultName, string extension, string message) {
+            StandInInput.Notice("[Save] " + title + ": " + defaultName + "." + extension);
+            return StandInInput.TakeTyped(title) ?? "";
+        }
+
         /// <summary>Three buttons: 0 for ok, 1 for cancel, 2 for alt; the queued answer, else ok.</summary>
         public static int DisplayDialogComplex(string title, string message, string ok, string cancel, string alt) {
             StandInInput.Notice("[Dialog] " + title + ": " + message);

@@ -43,6 +43,15 @@ namespace UnityEditor {
 
         public static int indentLevel { get; set; }
 
+        private static readonly Stack<bool> disabledGroups = new Stack<bool>();
+
+        public static void BeginDisabledGroup(bool disabled) {
+            disabledGroups.Push(GUI.enabled);
+            GUI.enabled = GUI.enabled && !disabled;
+        }
+
+        public static void EndDisabledGroup() { GUI.enabled = disabledGroups.Count == 0 || disabledGroups.Pop(); }
+
         public static void BeginChangeCheck() {
             changeChecks.Push(GUI.changed);
             GUI.changed = false;

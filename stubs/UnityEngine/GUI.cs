@@ -6,13 +6,15 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 
-    public enum EventType { MouseDown, MouseUp, MouseMove, MouseDrag, KeyDown, KeyUp, ScrollWheel, Repaint, Layout, DragUpdated, DragPerform, Ignore, Used }
+    public enum EventType { MouseDown, MouseUp, MouseMove, MouseDrag, KeyDown, KeyUp, ScrollWheel, Repaint, Layout, DragUpdated, DragPerform, Ignore, Used, ValidateCommand, ExecuteCommand }
 
     public enum KeyCode { None, UpArrow, DownArrow }
 
     public enum FocusType { Passive, Keyboard }
 
     public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+
+    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
     public sealed partial class Event {
         private static Event _current = new Event { type = EventType.Layout };
@@ -27,6 +29,7 @@ namespace UnityEngine {
         public Vector2 delta { get; set; }
         public int button { get; set; }
         public KeyCode keyCode { get; set; }
+        public string commandName { get; set; }
         public bool isKey { get { return type == EventType.KeyDown || type == EventType.KeyUp; } }
 
         public void Use() { type = EventType.Used; }
@@ -37,7 +40,20 @@ namespace UnityEngine {
         public int height { get; protected set; }
     }
 
-    public class Texture2D : Texture {}
+    public class Texture2D : Texture {
+        private readonly Color[] pixels;
+
+        public Texture2D(int width, int height) {
+            this.width = width;
+            this.height = height;
+            pixels = new Color[width * height];
+        }
+
+        public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
+
+        /// <summary>Nothing is uploaded anywhere here.</summary>
+        public void Apply() {}
+    }
 
     public partial class GUIContent {
         public GUIContent() : this("", null, "") {}
@@ -93,6 +109,8 @@ namespace UnityEngine {
         public RectOffset padding { get; set; }
         public float lineHeight { get; private set; }
         public bool wordWrap { get; set; }
+        public FontStyle fontStyle { get; set; }
+        public TextAnchor alignment { get; set; }
 
         /// <summary>Text size at 7 pixels a character, one line high, plus padding.</summary>
         public Vector2 CalcSize(GUIContent content) {
@@ -132,6 +150,17 @@ namespace UnityEngine {
         public GUIStyle scrollView { get { return Get("scrollview"); } set { styles["scrollview"] = value; } }
         public GUIStyle window { get { return Get("window"); } set { styles["window"] = value; } }
 
+        /// <summary>Styles added by name; FindStyle finds them.</summary>
+        public GUIStyle[] customStyles {
+            get { return customs; }
+            set {
+                customs = value ?? new GUIStyle[0];
+                foreach(var style in customs) styles[style.name.ToLowerInvariant()] = style;
+            }
+        }
+
+        private GUIStyle[] customs = new GUIStyle[0];
+
         /// <summary>The skin's style of that name; every style asked for exists once.</summary>
         public GUIStyle FindStyle(string styleName) { return Get(styleName.ToLowerInvariant()); }
     }
@@ -143,6 +172,8 @@ namespace UnityEngine {
     }
 
     public static partial class GUI {
+        public delegate void WindowFunction(int id);
+
         private static GUISkin _skin;
         private static readonly Stack<Rect> groups = new Stack<Rect>();
 
@@ -157,9 +188,7 @@ namespace UnityEngine {
         public static void Label(Rect position, string text) { Label(position, new GUIContent(text), null); }
         public static void Label(Rect position, GUIContent content) { Label(position, content, null); }
         public static void Label(Rect position, string text, GUIStyle style) { Label(position, new GUIContent(text), style); }
-        public static void Label(Rect position, GUIContent content, GUIStyle style) {
-            if(StandInInput.Text(content).Length > 0) StandInInput.Write(StandInInput.Text(content));
-        }
+        public static void Label(Rect position, GUIContent content, GUIStyle style) { StandInInput.WriteLabel(content); }
 
         public static bool Button(Rect position, string text) { return StandInInput.Button(position, new GUIContent(text)); }
         public static bool Button(Rect position, GUIContent content) { return StandInInput.Button(position, content); }
@@ -169,6 +198,8 @@ namespace UnityEngine {
         public static void Box(Rect position, string text) { Label(position, text); }
         public static void Box(Rect position, GUIContent content) { Label(position, content); }
         public static void Box(Rect position, GUIContent content, GUIStyle style) { Label(position, content); }
+
+        public static void FocusWindow(int windowID) {}
 
         public static void DrawTexture(Rect position, Texture image) {}
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) {}
@@ -223,11 +254,18 @@ namespace UnityEngine {
 
         public static GUILayoutOption Width(float width) { return new GUILayoutOption("width", width); }
         public static GUILayoutOption Height(float height) { return new GUILayoutOption("height", height); }
+        public static GUILayoutOption MinWidth(float minWidth) { return new GUILayoutOption("minwidth", minWidth); }
         public static GUILayoutOption MinHeight(float minHeight) { return new GUILayoutOption("minheight", minHeight); }
         public static GUILayoutOption MaxHeight(float maxHeight) { return new GUILayoutOption("maxheight", maxHeight); }
         public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption("expandwidth", expand ? 1f : 0f); }
 
         public static void Space(float pixels) { GUILayoutUtility.GetRect(0f, pixels); }
+
+        /// <summary>A window inside the editor window: its contents are drawn in place.</summary>
+        public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options) {
+            func(id);
+            return screenRect;
+        }
         public static void FlexibleSpace() {}
 
         public static void Label(string text, params GUILayoutOption[] options) { Label(new GUIContent(text), null, options); }
@@ -250,6 +288,11 @@ namespace UnityEngine {
 
         public static bool Toggle(bool value, GUIContent content, params GUILayoutOption[] options) { return StandInInput.Toggle(GUILayoutUtility.GetRect(0f, 16f, options), content, value, "Toggle"); }
         public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { return Toggle(value, new GUIContent(text), options); }
+
+        /// <summary>Buttons of which one is selected: Click(item) selects it.</summary>
+        public static int SelectionGrid(int selected, GUIContent[] content, int xCount, params GUILayoutOption[] options) {
+            return StandInInput.Toolbar(GUILayoutUtility.GetRect(0f, 18f, options), selected, Array.ConvertAll(content, c => c.text));
+        }
 
         public static void BeginHorizontal(params GUILayoutOption[] options) { groups.Push("horizontal"); }
         public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { groups.Push("horizontal"); }

@@ -12,6 +12,8 @@ namespace UnityEngine {
         internal bool destroyed;
 
         /// <summary>A component shares its game object's name, as in Unity.</summary>
+        public HideFlags hideFlags { get; set; }
+
         public string name {
             get { return NameHolder.nameValue; }
             set { NameHolder.nameValue = value; }
@@ -147,6 +149,9 @@ namespace UnityEngine {
         /// <summary>The first game object of the open scene with this name (depth first, roots in order), or null.</summary>
         public static GameObject FindInScene(string name) { return OpenScene.Find(name); }
     }
+
+    [Flags]
+    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute {}

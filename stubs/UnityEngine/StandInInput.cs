@@ -31,14 +31,14 @@ namespace UnityEngine {
             get {
                 Pending p = pending.Find(x => x.kind == Kind.Click);
                 Rect rect;
-                return p != null && clickRects.TryGetValue(p.target, out rect) ? rect : (Rect?)null;
+                return p != null && clickRects.TryGetValue(Norm(p.target), out rect) ? rect : (Rect?)null;
             }
         }
 
         /// <summary>Whether any queued input waits for a control.</summary>
         public static bool HasPending { get { return pending.Exists(p => p.kind != Kind.Answer); } }
 
-        /// <summary>The next button, toggle, foldout or popup item whose shown text equals text reports a click once.</summary>
+        /// <summary>The next button, toggle, foldout, toolbar or popup item whose shown text equals text reports a click once.</summary>
         public static void Click(string text) { pending.Add(new Pending { kind = Kind.Click, target = text }); }
 
         /// <summary>The next text, int or float field with that label returns value once.</summary>
@@ -61,6 +61,7 @@ namespace UnityEngine {
         public static void BeginPass() {
             lines = new List<string>();
             prefixLabel = null;
+            prefixLine = -1;
             clickRects.Clear();
         }
 
@@ -81,7 +82,7 @@ namespace UnityEngine {
         public static void Write(string line) { lines.Add(line); }
 
         internal static bool TakeClick(string text, Rect rect) {
-            if(!clickRects.ContainsKey(text)) clickRects[text] = rect;
+            if(!clickRects.ContainsKey(Norm(text))) clickRects[Norm(text)] = rect;
             return InputPass && Take(Kind.Click, text) != null;
         }
 
@@ -103,7 +104,7 @@ namespace UnityEngine {
 
         private static Pending Take(Kind kind, string target) {
             if(target == null || !InputPass) return null;
-            Pending p = pending.Find(x => x.kind == kind && x.target == target);
+            Pending p = pending.Find(x => x.kind == kind && Norm(x.target) == Norm(target));
             if(p != null) pending.Remove(p);
             return p;
         }
@@ -113,16 +114,38 @@ namespace UnityEngine {
         internal static string Text(GUIContent content) { return content != null ? content.text ?? "" : ""; }
 
         private static GUIContent prefixLabel;
+        private static int prefixLine = -1;
 
         /// <summary>A prefix label belongs to the next control, as in Unity.</summary>
-        public static void PrefixLabel(GUIContent label) { prefixLabel = label; }
+        public static void PrefixLabel(GUIContent label) {
+            prefixLabel = label;
+            prefixLine = -1;
+        }
 
-        /// <summary>The control's own label, else the prefix label drawn before it.</summary>
+        /// <summary>A plain label; drawn just before a control without a label of its own, it labels that control.</summary>
+        public static void WriteLabel(GUIContent label) {
+            if(Text(label).Length == 0) return;
+            Write(Text(label));
+            prefixLabel = label;
+            prefixLine = lines.Count - 1;
+        }
+
+        /// <summary>The control's own label, else the prefix label or the plain label drawn just before it (whose line it takes over).</summary>
         public static GUIContent Label(GUIContent label) {
             GUIContent prefix = prefixLabel;
+            int line = prefixLine;
             prefixLabel = null;
-            return Text(label).Length > 0 || prefix == null ? label : prefix;
+            prefixLine = -1;
+            if(Text(label).Length > 0 || prefix == null) return label;
+            if(line >= 0) {
+                if(line != lines.Count - 1) return label;
+                lines.RemoveAt(line);
+            }
+            return prefix;
         }
+
+        /// <summary>Labels match with or without a closing colon.</summary>
+        private static string Norm(string text) { return text == null ? null : text.Trim().TrimEnd(':').Trim(); }
 
         public static bool Button(Rect rect, GUIContent content) {
             string text = Text(content);
@@ -132,7 +155,7 @@ namespace UnityEngine {
 
         public static bool Toggle(Rect rect, GUIContent label, bool value, string kind) {
             string text = Text(Label(label));
-            Write("[" + kind + "] " + text + ": " + (value ? "on" : "off"));
+            Write("[" + kind + "] " + Norm(text) + ": " + (value ? "on" : "off"));
             if(GUI.enabled && TakeClick(text, rect)) {
                 Changed();
                 return !value;
@@ -142,7 +165,7 @@ namespace UnityEngine {
 
         public static string TextField(GUIContent label, string value) {
             string text = Text(Label(label));
-            Write((text.Length > 0 ? text + ": " : "[Text] ") + value);
+            Write((text.Length > 0 ? Norm(text) + ": " : "[Text] ") + value);
             string typed = GUI.enabled ? TakeTyped(text) : null;
             if(typed == null || typed == value) return value;
             Changed();
@@ -164,7 +187,7 @@ namespace UnityEngine {
         /// <summary>A popup: Choose(label, option) or Click(option) picks that option.</summary>
         public static int Popup(Rect rect, GUIContent label, int selected, string[] options) {
             string text = Text(Label(label));
-            Write("[Popup] " + (text.Length > 0 ? text + ": " : "") + (selected >= 0 && selected < options.Length ? options[selected] : ""));
+            Write("[Popup] " + (text.Length > 0 ? Norm(text) + ": " : "") + (selected >= 0 && selected < options.Length ? options[selected] : ""));
             if(!GUI.enabled) return selected;
             string chosen = TakeChosen(text);
             int index = chosen != null ? Array.IndexOf(options, chosen) : -1;
@@ -174,6 +197,19 @@ namespace UnityEngine {
             if(index < 0 || index == selected) return selected;
             Changed();
             return index;
+        }
+
+        /// <summary>A row of buttons of which one is selected: Click(item) selects it.</summary>
+        public static int Toolbar(Rect rect, int selected, string[] items) {
+            Write("[Toolbar] " + string.Join(" | ", Array.ConvertAll(items, i => Array.IndexOf(items, i) == selected ? "*" + i + "*" : i)));
+            if(!GUI.enabled) return selected;
+            for(int i = 0; i < items.Length; i++) {
+                if(TakeClick(items[i], rect)) {
+                    if(i != selected) Changed();
+                    return i;
+                }
+            }
+            return selected;
         }
 
         private static bool Changed() {

@@ -5,6 +5,9 @@ namespace Rewired.Platforms {
     public enum Platform {
         Unknown = 0,
         Windows,
+        Windows8Store,
+        WindowsUWP,
+        OSX,
         Mac,
         Linux,
         WindowsAppStore,

@@ -45,5 +45,18 @@ namespace Rewired.Utils {
             Array.Copy(other, 0, result, length, other.Length);
             array = result;
         }
+    
+        /// <summary>A new array of a's elements then b's; null when both are null.</summary>
+        public static T[] Combine<T>(T[] a, T[] b) {
+            if(a == null && b == null) return null;
+            T[] result = ShallowCopy(a) ?? new T[0];
+            Combine(ref result, b);
+            return result;
+        }
+
+        /// <summary>The index of the first element equal to value, else -1; a null array gives -1.</summary>
+        public static int IndexOf<T>(T[] array, T value) {
+            return array == null ? -1 : Array.IndexOf(array, value);
+        }
     }
 }

@@ -156,7 +156,7 @@ namespace Rewired.Editor {
             if(layout == null) return;
             // Builds a key of the form "<key>.Array.data[<index>]." for this row. The field names
             // are appended to it, giving each row its own stored field state.
-            string editorPrefsKey = FormatTwo("{0}.Array.data[{1}].", mouseLayoutsKey, container.SelectedIndex);
+            string editorPrefsKey = FormatTwo("{0}.Array.data[{1}].", MouseLayoutsPath, container.SelectedIndex);
 
             // Display Id
             GUITools.DragFieldTools.Label(NewLabeledContent("Layout Id:", "Can be used to get the layout via scripting."), new GUIContent(GetLayoutId(layout).ToString()));
@@ -167,11 +167,11 @@ namespace Rewired.Editor {
                 GUI.enabled = false;
             // The list of existing names and the selected index are passed in, presumably so the
             // field can check the new name against the other names and skip this row's own name.
-            if(GUITools.DrawTextField(owner, layout.name, editorPrefsKey + "_name", mouseLayoutNameContent, true, userData.GetMouseLayoutNames(), container.SelectedIndex))
+            if(GUITools.DrawTextField(owner, layout.name, editorPrefsKey + "_name", mouseNameField, true, userData.GetMouseLayoutNames(), container.SelectedIndex))
                 container.NeedsRefresh = true;
             if(selIsNone)
                 GUI.enabled = true; // re-enable
-            if(GUITools.DrawTextField(owner, layout.descriptiveName, editorPrefsKey + "_descriptiveName", mouseLayoutDescriptiveNameContent, true, null, -1))
+            if(GUITools.DrawTextField(owner, layout.descriptiveName, editorPrefsKey + "_descriptiveName", mouseDescriptionField, true, null, -1))
                 container.NeedsRefresh = true;
         }
 
@@ -181,7 +181,7 @@ namespace Rewired.Editor {
         /// </summary>
         private void EditCustomControllerLayouts(bool changed) {
             if(changed) {
-                SetEnabledFlag(customControllerLayoutsContainer, true);
+                SetEnabledFlag(customControllerLayoutList, true);
             }
             DrawLabel("Custom Controller Layouts:", new GUILayoutOption[0]);
             GetDefaultRect();
@@ -193,7 +193,7 @@ namespace Rewired.Editor {
                 ResetLayoutState();
                 GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(EditorPanelWidth) });
                 {
-                    DrawCustomControllerLayoutProperties(customControllerLayoutsContainer);
+                    DrawCustomControllerLayoutProperties(customControllerLayoutList);
                 }
                 ResetLayoutState();
             }
@@ -206,8 +206,8 @@ namespace Rewired.Editor {
             // A null names array counts as an empty list, which shows the "Please create a
             // Layout." prompt.
             int count = names != null ? names.Length : 0;
-            this.customControllerLayoutsContainer.DrawItems(count, monitoredIds, names, "Please create a Layout.", true, colWidth, ListBoxHeight2, false, -1);
-            DrawCustomControllerLayoutsListBoxButtons(this.customControllerLayoutsContainer, colWidth, "Layout");
+            this.customControllerLayoutList.DrawItems(count, monitoredIds, names, "Please create a Layout.", true, colWidth, ListBoxHeight2, false, -1);
+            DrawCustomControllerLayoutsListBoxButtons(this.customControllerLayoutList, colWidth, "Layout");
         }
 
 
@@ -346,18 +346,18 @@ namespace Rewired.Editor {
             bool selIsNone = container.SelectedIndex == 0;
             InputLayout layout = GetCustomControllerLayout(userData, container.SelectedIndex);
             if(layout == null) return;
-            string editorPrefsKey = FormatTwo("{0}.Array.data[{1}].", customControllerLayoutsKey, container.SelectedIndex);
+            string editorPrefsKey = FormatTwo("{0}.Array.data[{1}].", CustomControllerLayoutsPath, container.SelectedIndex);
 
             // Display Id
             GUITools.DragFieldTools.Label(NewLabeledContent("Layout Id:", "Can be used to get the layout via scripting."), new GUIContent(GetLayoutId(layout).ToString()));
 
             if(selIsNone)
                 GUI.enabled = false;
-            if(GUITools.DrawTextField(owner, layout.name, editorPrefsKey + "_name", customControllerLayoutNameContent, true, userData.GetCustomControllerLayoutNames(), container.SelectedIndex))
+            if(GUITools.DrawTextField(owner, layout.name, editorPrefsKey + "_name", customControllerNameField, true, userData.GetCustomControllerLayoutNames(), container.SelectedIndex))
                 container.NeedsRefresh = true;
             if(selIsNone)
                 GUI.enabled = true; // re-enable
-            if(GUITools.DrawTextField(owner, layout.descriptiveName, editorPrefsKey + "_descriptiveName", customControllerLayoutDescriptiveNameContent, true, null, -1))
+            if(GUITools.DrawTextField(owner, layout.descriptiveName, editorPrefsKey + "_descriptiveName", customControllerDescriptionField, true, null, -1))
                 container.NeedsRefresh = true;
         }
 

@@ -43,7 +43,7 @@ namespace Rewired.Editor {
             // Serialized path to the selected element map; with mapIndex 2 and selected index 5 it
             // ends in "data[2].actionElementMaps.Array.data[5]." and each field name is appended
             // to it.
-            string pathRoot_Element = FormatThree("{0}.Array.data[{1}].actionElementMaps.Array.data[{2}].", RPQNWYmeNeFeiQLhuQArsqtidiSE, mapIndex, container.SelectedIndex);
+            string pathRoot_Element = FormatThree("{0}.Array.data[{1}].actionElementMaps.Array.data[{2}].", CustomControllerMapsPath, mapIndex, container.SelectedIndex);
 
             // Splits the column into label and field widths; with colWidth 300 the label gets 150
             // and the field gets 150 minus ColumnSpacing.

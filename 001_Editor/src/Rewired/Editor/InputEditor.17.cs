@@ -15,9 +15,9 @@ namespace Rewired.Editor {
             // ------------------------------
             
             bool dirty = false;
-            this.GetRectForStyle(this.buttonStyle, new UnityEngine.GUILayoutOption[] {
-                        this.WidthOption(colWidth),
-                        this.HeightOption(ButtonWidth)});
+            GetRectForStyle(this.buttonStyle, new UnityEngine.GUILayoutOption[] {
+                        WidthOption(colWidth),
+                        HeightOption(ButtonWidth)});
             bool hasSelection = false;
             if (container.HasSelection && container.SelectedIndex >= 0) {
                 hasSelection = true;
@@ -25,11 +25,11 @@ namespace Rewired.Editor {
             int selectedIndex = container.SelectedIndex;
             {
                 // Move Up
-                this.SetGuiEnabled(hasSelection && this.ReorderControllerElement(controller, elementType, selectedIndex, false, false));
-                content = this.NewLabeledContent("UP", this.ConcatThree("Move selected ", objectName, " up"));
-                if (this.DrawButtonContent(content, new UnityEngine.GUILayoutOption[0])) {
-                    this.RegisterUndoState(this.owner, this.ConcatStrings("Reorder ", objectName));
-                    this.ReorderControllerElement(controller, elementType, selectedIndex, false, true);
+                SetGuiEnabled(hasSelection && ReorderControllerElement(controller, elementType, selectedIndex, false, false));
+                content = NewLabeledContent("UP", ConcatThree("Move selected ", objectName, " up"));
+                if (DrawButtonContent(content, new UnityEngine.GUILayoutOption[0])) {
+                    RegisterUndoState(this.owner, ConcatStrings("Reorder ", objectName));
+                    ReorderControllerElement(controller, elementType, selectedIndex, false, true);
                     // The selection moves with the element. The button is enabled only when the
                     // reorder check passed, so selectedIndex - 1 points at the element's new slot.
                     container.SelectIndex((selectedIndex - 1), false);
@@ -37,57 +37,57 @@ namespace Rewired.Editor {
                 }
                 
                 // Move Down
-                this.SetGuiEnabled(hasSelection && this.ReorderControllerElement(controller, elementType, selectedIndex, true, false));
-                content = this.NewLabeledContent("DN", this.ConcatThree("Move selected ", objectName, " down"));
-                if (this.DrawButtonContent(content, new UnityEngine.GUILayoutOption[0])) {
-                    this.RegisterUndoState(this.owner, this.ConcatStrings("Reorder ", objectName));
-                    this.ReorderControllerElement(controller, elementType, selectedIndex, true, true);
+                SetGuiEnabled(hasSelection && ReorderControllerElement(controller, elementType, selectedIndex, true, false));
+                content = NewLabeledContent("DN", ConcatThree("Move selected ", objectName, " down"));
+                if (DrawButtonContent(content, new UnityEngine.GUILayoutOption[0])) {
+                    RegisterUndoState(this.owner, ConcatStrings("Reorder ", objectName));
+                    ReorderControllerElement(controller, elementType, selectedIndex, true, true);
                     // Same rule as Move Up: the selection follows the element to selectedIndex +
                     // 1.
                     container.SelectIndex((selectedIndex + 1), false);
                     dirty = true;
                 }
                 
-                this.AddSpace(10f);
+                AddSpace(10f);
                 
                 // Add _Button
-                this.SetGuiEnabled(true);
-                content = this.NewLabeledContent("New", this.ConcatStrings("Add new ", objectName));
-                if (this.DrawButtonContent(content, new UnityEngine.GUILayoutOption[0])) {
-                    this.RegisterUndoState(this.owner, this.ConcatStrings("Add ", objectName));
-                    this.AddControllerElement(controller, elementType);
+                SetGuiEnabled(true);
+                content = NewLabeledContent("New", ConcatStrings("Add new ", objectName));
+                if (DrawButtonContent(content, new UnityEngine.GUILayoutOption[0])) {
+                    RegisterUndoState(this.owner, ConcatStrings("Add ", objectName));
+                    AddControllerElement(controller, elementType);
                     dirty = true;
                 }
                 
                 // Insert
-                this.SetGuiEnabled(hasSelection);
-                content = this.NewLabeledContent("Ins", this.ConcatStrings("Insert new ", objectName));
-                if (this.DrawButtonContent(content, new UnityEngine.GUILayoutOption[0])) {
-                    this.RegisterUndoState(this.owner, this.ConcatStrings("Insert ", objectName));
-                    this.InsertControllerElement(controller, elementType, selectedIndex);
+                SetGuiEnabled(hasSelection);
+                content = NewLabeledContent("Ins", ConcatStrings("Insert new ", objectName));
+                if (DrawButtonContent(content, new UnityEngine.GUILayoutOption[0])) {
+                    RegisterUndoState(this.owner, ConcatStrings("Insert ", objectName));
+                    InsertControllerElement(controller, elementType, selectedIndex);
                     dirty = true;
                 }
                 
                 // Duplicate
-                this.SetGuiEnabled(hasSelection);
-                content = this.NewLabeledContent("Dup", this.ConcatStrings("Duplicate ", objectName));
-                if (this.DrawButtonContent(content, new UnityEngine.GUILayoutOption[0])) {
-                    this.RegisterUndoState(this.owner, this.ConcatStrings("Duplicate ", objectName));
-                    this.DuplicateControllerElement(controller, elementType, selectedIndex);
+                SetGuiEnabled(hasSelection);
+                content = NewLabeledContent("Dup", ConcatStrings("Duplicate ", objectName));
+                if (DrawButtonContent(content, new UnityEngine.GUILayoutOption[0])) {
+                    RegisterUndoState(this.owner, ConcatStrings("Duplicate ", objectName));
+                    DuplicateControllerElement(controller, elementType, selectedIndex);
                     dirty = true;
                 }
                 
-                this.AddSpace(10f);
+                AddSpace(10f);
                 
                 // Delete
-                this.SetGuiEnabled(hasSelection);
-                content = this.NewLabeledContent("DEL", this.ConcatStrings("Delete ", objectName));
-                if (this.DrawButtonContent(content, new UnityEngine.GUILayoutOption[0])) {
+                SetGuiEnabled(hasSelection);
+                content = NewLabeledContent("DEL", ConcatStrings("Delete ", objectName));
+                if (DrawButtonContent(content, new UnityEngine.GUILayoutOption[0])) {
                     // The undo state is registered only after the dialog is confirmed, so a
                     // cancelled delete leaves no undo step.
-                    if (this.ShowDialog(this.ConcatStrings("Delete ", objectName), this.ConcatThree("Are you sure you want to delete this ", objectName, "?"), "Delete", "Cancel")) {
-                        this.RegisterUndoState(this.owner, this.ConcatStrings("Delete ", objectName));
-                        this.DeleteControllerElement(controller, elementType, selectedIndex);
+                    if (ShowDialog(ConcatStrings("Delete ", objectName), ConcatThree("Are you sure you want to delete this ", objectName, "?"), "Delete", "Cancel")) {
+                        RegisterUndoState(this.owner, ConcatStrings("Delete ", objectName));
+                        DeleteControllerElement(controller, elementType, selectedIndex);
                         // The list's selected item is removed as well, so the selection does not
                         // stay on an index that now belongs to the next element.
                         container.RemoveSelectedItem();
@@ -97,16 +97,16 @@ namespace Rewired.Editor {
                 
                 // GUI enabled is set back to true so that controls drawn after this method are not
                 // left greyed out by the last button's state.
-                if (!this.IsGuiEnabled()) {
-                    this.SetGuiEnabled(true);
+                if (!IsGuiEnabled()) {
+                    SetGuiEnabled(true);
                 }
             }
-            this.ResetLayoutCache();
+            ResetLayoutCache();
             // The owner is marked dirty and the container flagged only when a button actually
             // changed the data.
             if (dirty) {
-                this.SetDirtyObject(this.owner);
-                this.SetEnabledFlag(container, true);
+                SetDirtyObject(this.owner);
+                SetEnabledFlag(container, true);
             }
         }
         
@@ -120,14 +120,14 @@ namespace Rewired.Editor {
             }
             // The secondary state of the element list holds the list that selects the controller.
             // Both selections must be non-negative before any controller or element is read.
-            global::SelectionList<int> container = ((global::SelectionList<int>)(this.GetSecondaryState(elementList)));
+            global::SelectionList<int> container = ((global::SelectionList<int>)(GetSecondaryState(elementList)));
             if ((container == null)) {
                 return;
             }
             if ((container.SelectedIndex < 0)) {
                 return;
             }
-            Rewired.Data.CustomController_Editor controller = this.GetCustomControllerAt(this.userData, container.SelectedIndex);
+            Rewired.Data.CustomController_Editor controller = GetCustomControllerAt(this.userData, container.SelectedIndex);
             if ((controller == null)) {
                 return;
             }
@@ -150,14 +150,14 @@ namespace Rewired.Editor {
             // These are serialized property paths. With controller 2 and button 0 the paths become
             // "<CustomControllersPath>.Array.data[2]." and then that prefix followed by
             // "_buttons.Array.data[0].".
-            string controllerPath = this.FormatTwo("{0}.Array.data[{1}].", CustomControllersPath, container.SelectedIndex);
-            string typeString = this.FormatThree("{0}{1}.Array.data[{2}].", controllerPath, propertyName_elemArray, elementList.SelectedIndex);
+            string controllerPath = FormatTwo("{0}.Array.data[{1}].", CustomControllersPath, container.SelectedIndex);
+            string typeString = FormatThree("{0}{1}.Array.data[{2}].", controllerPath, propertyName_elemArray, elementList.SelectedIndex);
             // A fixed 132-pixel gap sits above the properties block.
-            this.AddSpace(132f);
+            AddSpace(132f);
             
-            this.DrawLabel(this.ConcatTwo(elementType, " Properties:"), new UnityEngine.GUILayoutOption[0]);
-            this.AddSpace(5f);
-            Rewired.Editor.EditorUtils.GUITools.DragFieldTools.Label(this.NewLabeledContent("Id:", "The element identifier id of the element. Can be used in scripting."), new UnityEngine.GUIContent(elem.elementIdentifierId.ToString()));
+            DrawLabel(ConcatTwo(elementType, " Properties:"), new UnityEngine.GUILayoutOption[0]);
+            AddSpace(5f);
+            Rewired.Editor.EditorUtils.GUITools.DragFieldTools.Label(NewLabeledContent("Id:", "The element identifier id of the element. Can be used in scripting."), new UnityEngine.GUIContent(elem.elementIdentifierId.ToString()));
             
             // Element Name
             string[] eleIdNames = controller.GetElementIdentifierNames();
@@ -186,7 +186,7 @@ namespace Rewired.Editor {
                 if (!axis.doNotCalibrateRange) {
                     // Calibration (zero, min, max)
                     Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.zero, (typeString + "zero"), this.zeroLabel);
-                    Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.min, (typeString + "min"), this.ulyVDBjrmCUethffRRejNTLKSAY);
+                    Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.min, (typeString + "min"), this.minLabel);
                     Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.max, (typeString + "max"), this.maxLabel);
                 }
                 
@@ -198,7 +198,7 @@ namespace Rewired.Editor {
         private void RegisterUndoEvent() {
             // The undo callback is registered only at version value 16 or higher. Lower versions
             // are handled by HandleLegacyUndo.
-            if ((int)this.GetUnityVersion() >= 16) {
+            if ((int)GetUnityVersion() >= 16) {
                 RegisterUndoEvent_43Plus();
             }
         }
@@ -206,15 +206,15 @@ namespace Rewired.Editor {
         private void RegisterUndoEvent_43Plus() {
             // The handler is combined into the global callback. Each call adds it again, so
             // calling this more than once makes OnUndoRedo run several times per undo.
-            UnityEditor.Undo.undoRedoPerformed = ((UnityEditor.Undo.UndoRedoCallback)(this.CombineDelegates(UnityEditor.Undo.undoRedoPerformed, new UnityEditor.Undo.UndoRedoCallback(this.OnUndoRedo))));
+            UnityEditor.Undo.undoRedoPerformed = ((UnityEditor.Undo.UndoRedoCallback)(CombineDelegates(UnityEditor.Undo.undoRedoPerformed, new UnityEditor.Undo.UndoRedoCallback(this.OnUndoRedo))));
         }
         
         private void HandleLegacyUndo() {
-            if ((int)this.GetUnityVersion() < 16) {
+            if ((int)GetUnityVersion() < 16) {
                 // Older versions have no callback, so the undo/redo command is detected from the
                 // ValidateCommand event by its name.
-                if (this.GetEventType(this.GetCurrentEvent()) == UnityEngine.EventType.ValidateCommand) {
-                    if (this.AreStringsEqual(this.EventCommandName(this.GetCurrentEvent()), "UndoRedoPerformed")) {
+                if (GetEventType(GetCurrentEvent()) == UnityEngine.EventType.ValidateCommand) {
+                    if (AreStringsEqual(EventCommandName(GetCurrentEvent()), "UndoRedoPerformed")) {
                         this.OnUndoRedo();
                     }
                 }
@@ -226,9 +226,9 @@ namespace Rewired.Editor {
             // After an undo, every controller editor is flagged so that it redraws from the
             // restored data.
             foreach (global::EditorControl child in this.controllerEditors) {
-                this.SetPrimaryFlag(child, true);
+                SetPrimaryFlag(child, true);
             }
-            this.RepaintWindow(this);
+            RepaintWindow(this);
         }
         
         private void NotInitialized() {
@@ -241,7 +241,7 @@ namespace Rewired.Editor {
         /// the frame where play starts and the frame where it stops return false.
         /// </summary>
         private bool HandleEditorPlayModeChanges() {
-            if (this.IsEditorPlaying()) {
+            if (IsEditorPlaying()) {
                 this.EditorPlayStarted();
                 return false;
             }
@@ -257,7 +257,7 @@ namespace Rewired.Editor {
         private void EditorPlayStarted() {
             // Force the window to refresh if waiting to initialize
             this.editorIsPlaying = true;
-            this.RepaintWindow(this);
+            RepaintWindow(this);
         }
         
         private void EditorPlayStopped() {
@@ -274,7 +274,7 @@ namespace Rewired.Editor {
         }
         
         private void UpdateUnitySelection() {
-            UnityEngine.GameObject[] gameObjects = this.GetSelectedGameObjects();
+            UnityEngine.GameObject[] gameObjects = GetSelectedGameObjects();
             if ((gameObjects == null)) {
                 return;
             }
@@ -282,16 +282,16 @@ namespace Rewired.Editor {
             for (int i = 0; (i < gameObjects.Length); i = (i + 1)) {
                 // Selected objects without an InputManager_Base are skipped.
                 InputManager_Base owner_temp = gameObjects[i].GetComponent<InputManager_Base>();
-                if (this.IsSameObject(owner_temp, null)) {
+                if (IsSameObject(owner_temp, null)) {
                     continue;
                 }
                 // don't switch windows if we've already selected this owner somehow
-                if (this.IsSameObject(gameObjects[i], this.owner)) {
+                if (IsSameObject(gameObjects[i], this.owner)) {
                     return;
                 }
                 // Only the first matching object in the selection is used. The loop returns right
                 // after it.
-                this.InitializeEditor(this, owner_temp, true);
+                InitializeEditor(this, owner_temp, true);
                 return;
             }
         }
@@ -299,32 +299,32 @@ namespace Rewired.Editor {
         private void PageChanged() {
             // Keyboard focus is cleared so that a text field from the old page does not keep
             // focus.
-            this.SetKeyboardControl(0);
+            SetKeyboardControl(0);
         }
         
         private void CreateStyles() {
             // Each style is a copy, so changing it does not alter the shared skin style.
-            this.errorStyle = this.CopyStyle(this.GetLabelStyle(this.GetGuiSkin()));
-            this.SetWordWrap(this.errorStyle, true);
-            this.SetTextColor(this.GetNormalState(this.errorStyle), UnityEngine.Color.red);
+            this.errorStyle = CopyStyle(GetLabelStyle(GetGuiSkin()));
+            SetWordWrap(this.errorStyle, true);
+            SetTextColor(GetNormalState(this.errorStyle), UnityEngine.Color.red);
             
-            this.warningStyle = this.CopyStyle(this.GetLabelStyle(this.GetGuiSkin()));
-            this.SetTextColor(this.GetNormalState(this.warningStyle), UnityEngine.Color.yellow);
-            this.SetWordWrap(this.warningStyle, true);
+            this.warningStyle = CopyStyle(GetLabelStyle(GetGuiSkin()));
+            SetTextColor(GetNormalState(this.warningStyle), UnityEngine.Color.yellow);
+            SetWordWrap(this.warningStyle, true);
             
-            this.MessageStyle = this.CopyStyle(this.GetLabelStyle(this.GetGuiSkin()));
-            this.SetAlignment(this.MessageStyle, UnityEngine.TextAnchor.MiddleCenter);
+            this.MessageStyle = CopyStyle(GetLabelStyle(GetGuiSkin()));
+            SetAlignment(this.MessageStyle, UnityEngine.TextAnchor.MiddleCenter);
             
-            this.headerStyle = this.CopyStyle(this.GetBoxStyle(this.GetGuiSkin()));
+            this.headerStyle = CopyStyle(GetBoxStyle(GetGuiSkin()));
             
-            this.centeredStyle = this.CopyStyle(this.GetLabelStyle(this.GetGuiSkin()));
-            this.SetAlignment(this.centeredStyle, UnityEngine.TextAnchor.MiddleRight);
+            this.centeredStyle = CopyStyle(GetLabelStyle(GetGuiSkin()));
+            SetAlignment(this.centeredStyle, UnityEngine.TextAnchor.MiddleRight);
             // On the light skin, the error and warning text is bold and the warning colour changes
             // from yellow to blue.
-            if (!this.IsProSkin()) {
-                this.SetFontStyle(this.errorStyle, UnityEngine.FontStyle.Bold);
-                this.SetFontStyle(this.warningStyle, UnityEngine.FontStyle.Bold);
-                this.SetTextColor(this.GetNormalState(this.warningStyle), UnityEngine.Color.blue);
+            if (!IsProSkin()) {
+                SetFontStyle(this.errorStyle, UnityEngine.FontStyle.Bold);
+                SetFontStyle(this.warningStyle, UnityEngine.FontStyle.Bold);
+                SetTextColor(GetNormalState(this.warningStyle), UnityEngine.Color.blue);
             }
             
             this.stylesCreated = true;
@@ -335,11 +335,11 @@ namespace Rewired.Editor {
         /// "&lt;color=white&gt;Fire *&lt;/color&gt;".
         /// </summary>
         private string TagHasMap(string str) {
-            if (this.IsNullOrEmptyText(str)) {
+            if (IsNullOrEmptyText(str)) {
                 return str;
             }
-            string colorString = this.IsProSkin() ? "white" : "#1e1eff";
-            return this.JoinStrings(new string[] { "<color=", colorString, ">", str, " *</color>" });
+            string colorString = IsProSkin() ? "white" : "#1e1eff";
+            return JoinStrings(new string[] { "<color=", colorString, ">", str, " *</color>" });
         }
         
         /// <summary>

@@ -38,10 +38,10 @@ namespace Rewired.Editor
 			pageNames = new string[] { settingsPage, toolsPage, playersPage, actionsPage, inputBehaviorsPage, actionCategoriesPage, joystickLayoutsPage, keyboardLayoutsPage, mouseLayoutsPage, customControllerLayoutsPage, mapCategoriesPage, joystickMapsPage, keyboardMapsPage, mouseMapsPage, customControllerMapsPage, customControllersPage };
 			keyCodeLabels = ListTools.ToArray<string>(Consts.keyboardKeyNames);
 			keyCodeValues = ListTools.ToArray<int>(Consts.keyboardKeyValues);
-			platformContents = new GUIContent[platformNames.Length];
+			pageContents = new GUIContent[platformNames.Length];
 			for (int i = 0; i < platformNames.Length; i++)
 			{
-				platformContents[i] = NewContent(platformNames[i]);
+				pageContents[i] = NewContent(platformNames[i]);
 			}
 
 			// Register undo event
@@ -126,8 +126,8 @@ namespace Rewired.Editor
 			buttonStyle.padding = new RectOffset(0, 0, 5, 5);
 			boxStyle = new GUIStyle();
 			boxStyle.padding = new RectOffset(5, 5, 0, 0);
-			paddedBoxStyle = new GUIStyle();
-			paddedBoxStyle.padding = new RectOffset(10, 10, 10, 10);
+			labelStyle = new GUIStyle();
+			labelStyle.padding = new RectOffset(10, 10, 10, 10);
 
 			// Initialize all GUI elements
 			InitializeListBoxes(guiSkin);
@@ -167,7 +167,7 @@ namespace Rewired.Editor
 			joystickElementList = new SelectionList<int>(skin, true, true);
 			elementList2 = new SelectionList<int>(skin, true, true);
 			joystickActionList = new SelectionList<int>(skin, false, true);
-			joystickActionList2 = new SelectionList<int>(skin, false, true);
+			keyboardCategoryList = new SelectionList<int>(skin, false, true);
 			categoryList3 = new SelectionList<int>(skin, true, false);
 			keyboardMapList = new SelectionList<int>(skin, true, true);
 			keyboardElementList = new SelectionList<int>(skin, true, true);
@@ -177,13 +177,13 @@ namespace Rewired.Editor
 			mouseLayoutList = new SelectionList<int>(skin, true, true);
 			elementList = new SelectionList<int>(skin, true, true);
 			actionList = new SelectionList<int>(skin, false, true);
-			actionList2 = new SelectionList<int>(skin, false, true);
+			mouseActionList = new SelectionList<int>(skin, false, true);
 			customControllerList = new SelectionList<int>(skin, true, false);
 			categoriesList = new SelectionList<int>(skin, true, false);
 			customControllerCategoryList = new SelectionList<int>(skin, true, true);
 			elementMapList = new SelectionList<int>(skin, true, true);
 			selectedActionIndex = new SelectionList<int>(skin, false, true);
-			selectedActionIndex2 = new SelectionList<int>(skin, false, true);
+			customControllerActionList = new SelectionList<int>(skin, false, true);
 			controllerList = new SelectionList<int>(skin, true, true);
 			elementList3 = new SelectionList<int>(skin, true, true);
 
@@ -212,7 +212,7 @@ namespace Rewired.Editor
 			SetLinkedItem(joystickElementList, categoryList);
 			SetLinkedItem(elementList2, joystickElementList);
 			SetLinkedItem(joystickActionList, elementList2);
-			SetLinkedItem(joystickActionList2, elementList2);
+			SetLinkedItem(keyboardCategoryList, elementList2);
 			SetLinkedItem(keyboardMapList, categoryList3);
 			SetLinkedItem(keyboardElementList, keyboardMapList);
 			SetLinkedItem(keyCodeSelector, keyboardElementList);
@@ -220,24 +220,24 @@ namespace Rewired.Editor
 			SetLinkedItem(mouseLayoutList, categoryList2);
 			SetLinkedItem(elementList, mouseLayoutList);
 			SetLinkedItem(actionList, elementList);
-			SetLinkedItem(actionList2, elementList);
+			SetLinkedItem(mouseActionList, elementList);
 			SetLinkedItem(categoriesList, customControllerList);
 			SetLinkedItem(customControllerCategoryList, categoriesList);
 			SetLinkedItem(elementMapList, customControllerCategoryList);
 			SetLinkedItem(selectedActionIndex, elementMapList);
-			SetLinkedItem(selectedActionIndex2, elementMapList);
+			SetLinkedItem(customControllerActionList, elementMapList);
 			SetLinkedItem(elementList3, controllerList);
 
 			// The item action is wired only for the action and key selectors at the end of each
 			// chain. Each one is bound to the same parent it was linked to above.
 			InvokeItemAction(joystickActionList, elementList2);
-			InvokeItemAction(joystickActionList2, elementList2);
+			InvokeItemAction(keyboardCategoryList, elementList2);
 			InvokeItemAction(keyCodeSelector, keyboardElementList);
 			InvokeItemAction(actionSelector, keyboardElementList);
 			InvokeItemAction(actionList, elementList);
-			InvokeItemAction(actionList2, elementList);
+			InvokeItemAction(mouseActionList, elementList);
 			InvokeItemAction(selectedActionIndex, elementMapList);
-			InvokeItemAction(selectedActionIndex2, elementMapList);
+			InvokeItemAction(customControllerActionList, elementMapList);
 		}
 
 		private void InitializePropertyFields()

@@ -174,7 +174,7 @@ namespace Rewired.Editor {
 
             bool changed = false;
 
-            this.scrollPosition = ScrollViewPosition(this.scrollPosition, this.scrollViewStyle, new GUILayoutOption[0]);
+            this.mainScrollPosition = ScrollViewPosition(this.mainScrollPosition, this.scrollViewStyle, new GUILayoutOption[0]);
             GetLastRect();
             BeginHorizontalGroup(new GUILayoutOption[0]);
             DrawLabel(ConcatStrings("Current Manager: ", GetObjectName(this.owner)), new GUILayoutOption[0]);

@@ -15,7 +15,7 @@ namespace Rewired.Editor {
             ConfigVars configVars = GetConfigVars(userData);
             if(configVars == null) return;
 
-            string basePath = FormatOne("{0}.", configVarsPropertyName);
+            string basePath = FormatOne("{0}.", ConfigVarsPath);
             // The column is split 70/30 between labels and sliders. Example: a width of 300 gives
             // labels 210 and sliders 90.
             float labelColWidth = colWidth * 0.7f;
@@ -28,9 +28,9 @@ namespace Rewired.Editor {
             // Bit 1 of the update-loop flags is the Update loop. If the toggle just cleared it,
             // the value is written back with that bit set, so Update always stays selected.
             // Example: choosing only FixedUpdate gives value 2 in the check, and 3 is stored.
-            if((updateLoopSetting.value & 1) == 0) {
+            if((updateLoopSetting.MaskValue & 1) == 0) {
                 // Force Update loop to be enabled
-                SetSerializedValue(owner, basePath + "updateLoop", updateLoopSetting.value | 1);
+                SetSerializedValue(owner, basePath + "updateLoop", updateLoopSetting.MaskValue | 1);
             }
             EndVerticalGroup();
             AddSpace(10f);
@@ -62,7 +62,7 @@ namespace Rewired.Editor {
             ConfigVars configVars = GetConfigVars(userData);
             if(configVars == null) return;
 
-            string basePath = FormatOne("{0}.", configVarsPropertyName);
+            string basePath = FormatOne("{0}.", ConfigVarsPath);
             float labelColWidth = colWidth * 0.7f;
             ApplySliderRange(labelColWidth, colWidth - labelColWidth);
 
@@ -88,34 +88,34 @@ namespace Rewired.Editor {
 
         private void DrawPerPlatformSettings(string basePath, ConfigVars configVars) {
 
-            selectedPlatformIndex = DrawSelectionGrid(selectedPlatformIndex, platformContents, 3, new GUILayoutOption[0]);
+            toolbarIndex = DrawSelectionGrid(toolbarIndex, pageContents, 3, new GUILayoutOption[0]);
             // An out-of-range selection, such as -1 from an empty grid, draws only the grid and no
             // settings page.
-            if(selectedPlatformIndex < 0 || selectedPlatformIndex >= platformNames.Length) return;
+            if(toolbarIndex < 0 || toolbarIndex >= platformNames.Length) return;
 
-            string selectedValue = platformNames[selectedPlatformIndex];
+            string selectedValue = platformNames[toolbarIndex];
 
             AddSpace(10f);
             ShowLabelField("Platform: " + selectedValue, new GUILayoutOption[0]);
 
             switch(selectedValue) {
-                case platformName_all: DrawPlatformSettings_All(basePath, configVars); break;
-                case platformName_android: DrawPlatformSettings_Android(basePath, configVars); break;
-                case platformName_iOS: DrawPlatformSettings_iOS(basePath, configVars); break;
-                case platformName_linux: DrawPlatformSettings_Linux(basePath, configVars); break;
-                case platformName_osx: DrawPlatformSettings_OSX(basePath, configVars); break;
-                case platformName_ps3: DrawPlatformSettings_PS3(basePath, configVars); break;
-                case platformName_ps4: DrawPlatformSettings_PS4(basePath, configVars); break;
-                case platformName_psVita: DrawPlatformSettings_PSVita(basePath, configVars); break;
-                case platformName_tvOS: DrawPlatformSettings_tvOS(basePath, configVars); break;
-                case platformName_wii: DrawPlatformSettings_Wii(basePath, configVars); break;
-                case platformName_wiiU: DrawPlatformSettings_WiiU(basePath, configVars); break;
-                case platformName_webGL: DrawPlatformSettings_WebGL(basePath, configVars); break;
-                case platformName_windows: DrawPlatformSettings_Windows(basePath, configVars); break;
-                case platformName_windows8Store: DrawPlatformSettings_Windows8Store(basePath, configVars); break;
-                case platformName_windowsUWP: DrawPlatformSettings_WindowsUWP(basePath, configVars); break;
-                case platformName_xbox360: DrawPlatformSettings_Xbox360(basePath, configVars); break;
-                case platformName_xboxOne: DrawPlatformSettings_XboxOne(basePath, configVars); break;
+                case PlatformAll: DrawPlatformSettings_All(basePath, configVars); break;
+                case PlatformAndroid: DrawPlatformSettings_Android(basePath, configVars); break;
+                case PlatformIOS: DrawPlatformSettings_iOS(basePath, configVars); break;
+                case PlatformLinux: DrawPlatformSettings_Linux(basePath, configVars); break;
+                case PlatformOSX: DrawPlatformSettings_OSX(basePath, configVars); break;
+                case PlatformPS3: DrawPlatformSettings_PS3(basePath, configVars); break;
+                case PlatformPS4: DrawPlatformSettings_PS4(basePath, configVars); break;
+                case PlatformPSVita: DrawPlatformSettings_PSVita(basePath, configVars); break;
+                case PlatformTvOS: DrawPlatformSettings_tvOS(basePath, configVars); break;
+                case PlatformWii: DrawPlatformSettings_Wii(basePath, configVars); break;
+                case PlatformWiiU: DrawPlatformSettings_WiiU(basePath, configVars); break;
+                case PlatformWebGL: DrawPlatformSettings_WebGL(basePath, configVars); break;
+                case PlatformWindows: DrawPlatformSettings_Windows(basePath, configVars); break;
+                case PlatformWin8Store: DrawPlatformSettings_Windows8Store(basePath, configVars); break;
+                case PlatformWindowsUWP: DrawPlatformSettings_WindowsUWP(basePath, configVars); break;
+                case PlatformXbox360: DrawPlatformSettings_Xbox360(basePath, configVars); break;
+                case PlatformXboxOne: DrawPlatformSettings_XboxOne(basePath, configVars); break;
                 // Each entry in platformNames must have a case here. An unmatched name throws
                 // while the window is drawing.
                 default: throw NewNotImplemented();

@@ -46,7 +46,7 @@ namespace Rewired.Editor {
                 GUITools.DrawTextField(owner, e.positiveDescriptiveName, path + "_positiveDescriptiveName", positiveName, false, null, -1);
                 GUITools.DrawTextField(owner, e.negativeDescriptiveName, path + "_negativeDescriptiveName", negativeName, false, null, -1);
             }
-            GUITools.DrawEnumPopup(owner, e.behaviorId, path + "_behaviorId", actionBehavior, userData.GetInputBehaviorNames(), userData.GetInputBehaviorIds());
+            GUITools.DrawEnumPopup(owner, e.behaviorId, path + "_behaviorId", actionType, userData.GetInputBehaviorNames(), userData.GetInputBehaviorIds());
             GUITools.DrawToggle(owner, e.userAssignable, path + "_userAssignable", userAssignable);
         }
 

@@ -27,7 +27,7 @@ namespace Rewired.Editor {
             // Path prefix into the serialized player array element, with a trailing dot so field
             // names can be appended directly, e.g. index 2 gives "<array>.Array.data[2]." and then
             // "_name".
-            string spPath = string.Format("{0}.Array.data[{1}].", DOqCrbgQsNiOFQIMkKkqagUivLgU, container.SelectedIndex);
+            string spPath = string.Format("{0}.Array.data[{1}].", PlayersPath, container.SelectedIndex);
 
             GetDefaultRect();
             GetRectWithOptions(new GUILayoutOption[] { WidthOption(col1Width) });

@@ -164,6 +164,9 @@ namespace Rewired.Editor
 
         private Vector2 mainScrollPosition;
         private Vector2 pageScrollPosition;
+        private GUIStyle scrollViewStyle;
+        private float scrollOffset;
+        private int actionCategoryCollectionSplitView_selectedItemId;
         /// <summary>
         /// The page names and page contents are presumably kept parallel, so selectedPageIndex
         /// indexes both and must stay within their length.
