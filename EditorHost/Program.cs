@@ -122,10 +122,11 @@ namespace EditorHost {
             gameObject.AddComponent(type);
         }
 
-        /// <summary>Selects the object and opens its inspector: one editor per component of a GameObject.</summary>
+        /// <summary>Selects the object (open windows hear of it) and opens its inspector: one editor per component of a GameObject.</summary>
         private void Select(string pathOrName) {
             UnityEngine.Object obj = Find(pathOrName);
             Selection.activeObject = obj;
+            foreach(var window in EditorWindow.openWindows.ToArray()) StandIn.SendMessage(window, "OnSelectionChange");
             inspectors.Clear();
             var gameObject = obj as GameObject;
             IEnumerable<UnityEngine.Object> targets = gameObject != null ? gameObject.GetComponents<Component>().Where(c => !(c is Transform)).Cast<UnityEngine.Object>() : new[] { obj };

@@ -61,7 +61,7 @@ namespace Rewired {
 
     /// <summary>One element of a controller definition: its id, name and type.</summary>
     [Serializable]
-    public class ControllerElementIdentifier {
+    public partial class ControllerElementIdentifier {
 
         [SerializeField] private int _id;
         [SerializeField] private string _name = "";

@@ -54,7 +54,7 @@ namespace Rewired.Data {
 namespace Rewired.Data.Mapping {
 
     /// <summary>The map of one hardware joystick's elements.</summary>
-    public sealed class HardwareJoystickMap : ScriptableObject, IHardwareControllerMap {
+    public sealed partial class HardwareJoystickMap : ScriptableObject, IHardwareControllerMap {
         [SerializeField] internal string controllerName = "";
         [SerializeField] internal string editorControllerName = "";
         [SerializeField] internal string controllerGuid = "";

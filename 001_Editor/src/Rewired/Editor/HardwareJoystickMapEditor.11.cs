@@ -275,7 +275,7 @@ namespace Rewired.Editor {
         /// This draws one button mapping: its element identifier, its source (an axis pole, a
         /// button, or a hat direction), and its buttonInfo settings.
         /// </summary>
-        void DrawButtonElement(SerializedProperty arrayProperty, int index) {
+        void DrawButtonElement2(SerializedProperty arrayProperty, int index) {
             if(arrayProperty != null) {
 
                 var button = arrayProperty.GetArrayElementAtIndex(index);
@@ -452,7 +452,7 @@ namespace Rewired.Editor {
 
         Action<SerializedProperty, int> DrawInternalDriverArrayElement_Buttons_Delegate {
             get {
-                return ZnenCbrsntaSUAViDamjtEtusqI ?? (ZnenCbrsntaSUAViDamjtEtusqI = DrawButtonElement);
+                return DrawRow52 ?? (DrawRow52 = DrawButtonElement2);
             }
         }
 

@@ -135,8 +135,8 @@ namespace Rewired.Editor {
                     DrawPage(pageChanged, "fallback_AmazonFireTV");
                 } else if(page == RazerForgeTvLabel) {
                     DrawPage(pageChanged, "fallback_RazerForgeTV");
-                } else if(page == OtherPlatformLabel) {
-                    DrawOtherPlatformPage(pageChanged);
+                } else if(page == OuyaLabel) {
+                    OnGUI_Main_OuyaPage(pageChanged);
                 } else if(page == InternalDriverLabel) {
                     DrawInternalDriverPage(pageChanged);
                 } else if(page == LinuxSdl2Label) {

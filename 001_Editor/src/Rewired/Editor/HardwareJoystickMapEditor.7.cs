@@ -10,7 +10,7 @@ namespace Rewired.Editor {
 
     public partial class HardwareJoystickMapEditor : EditorWindow {
 
-        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_Manufacturer_Delegate { get { if(DrawRow27 == null) DrawRow27 = DrawWindowsUWPArrayElement_Manufacturer; return DrawRow27; } }
+        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_Manufacturer_Delegate { get { if(DrawRow27 == null) DrawRow27 = DrawManufacturerField; return DrawRow27; } }
         Action<SerializedProperty, int> DrawWindowsUWPArrayElement_ProductName_Delegate { get { if(DrawRow28 == null) DrawRow28 = DrawProductNameField; return DrawRow28; } }
         Action<SerializedProperty, int> DrawWindowsUWPArrayElement_ProductGuid_Delegate { get { if(DrawRow29 == null) DrawRow29 = DrawProductGuidField; return DrawRow29; } }
         Action<SerializedProperty, int> DrawWindowsUWPArrayElement_ProductId_Delegate { get { if(DrawRow30 == null) DrawRow30 = DrawProductIdElement2; return DrawRow30; } }

@@ -111,7 +111,7 @@ namespace Rewired.Editor {
         private System.Action<SerializedProperty, int> DrawOuyaArrayElement_MatchingCriteria_ProductName_Delegate {
             get {
                 if (DrawRow37 == null) {
-                    DrawRow37 = new System.Action<SerializedProperty, int>(DrawProductNameArrayElement);
+                    DrawRow37 = new System.Action<SerializedProperty, int>(DrawArrayElement_ProductName);
                 }
                 return DrawRow37;
             }
