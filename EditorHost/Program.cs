@@ -171,6 +171,7 @@ namespace EditorHost {
             Event.current = e;
             GUILayoutUtility.BeginPass();
             GUILayout.ClearGroups();
+            GUI.ClearGroups();
             GUI.changed = false;
             StandInInput.BeginPass();
             try {

@@ -14,7 +14,7 @@ namespace Tests {
 
         /// <summary>A project with the runtime library, the InputManager script (with its GUID), the Input Manager
         /// settings and the Unity Input Manager's file; the packs' zips only where named.</summary>
-        private static string NewProject(params string[] zips) {
+        internal static string NewProject(params string[] zips) {
             string root = Path.Combine(Path.GetTempPath(), "editor-start-" + Guid.NewGuid().ToString("N"));
             string rewired = Path.Combine(root, "Assets/Rewired/Internal");
             Write(Path.Combine(rewired, "Libraries/Runtime/Rewired_Core.dll"), "library");

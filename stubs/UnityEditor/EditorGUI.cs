@@ -68,8 +68,8 @@ namespace UnityEditor {
         public static void EndProperty() {}
 
         public static void LabelField(Rect position, GUIContent label) { GUI.Label(position, label); }
-        public static void LabelField(Rect position, string label, string label2) { StandInInput.Write(label + ": " + label2); }
-        public static void LabelField(Rect position, GUIContent label, GUIContent label2, GUIStyle style) { StandInInput.Write(label.text + ": " + label2.text); }
+        public static void LabelField(Rect position, string label, string label2) { StandInInput.Write(StandInInput.Norm(label) + ": " + label2); }
+        public static void LabelField(Rect position, GUIContent label, GUIContent label2, GUIStyle style) { LabelField(position, label.text, label2.text); }
 
         public static void HelpBox(Rect position, string message, MessageType type) { StandInInput.Write("[" + type + "] " + message); }
 

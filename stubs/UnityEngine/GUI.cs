@@ -175,7 +175,7 @@ namespace UnityEngine {
         public delegate void WindowFunction(int id);
 
         private static GUISkin _skin;
-        private static readonly Stack<Rect> groups = new Stack<Rect>();
+        private static readonly Stack<Vector2> groups = new Stack<Vector2>();
 
         public static GUISkin skin {
             get { return _skin ?? (_skin = ScriptableObject.CreateInstance<GUISkin>()); }
@@ -204,12 +204,36 @@ namespace UnityEngine {
         public static void DrawTexture(Rect position, Texture image) {}
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) {}
 
-        public static void BeginGroup(Rect position) { groups.Push(position); }
-        public static void BeginGroup(Rect position, GUIStyle style) { groups.Push(position); }
-        public static void EndGroup() { if(groups.Count > 0) groups.Pop(); }
+        /// <summary>Controls inside a group use its coordinates; the mouse position is moved into them too, as in Unity.</summary>
+        public static void BeginGroup(Rect position) { PushOrigin(new Vector2(position.x, position.y)); }
+        public static void BeginGroup(Rect position, GUIStyle style) { BeginGroup(position); }
+        public static void EndGroup() {
+            if(groups.Count == 0) return;
+            Vector2 origin = groups.Pop();
+            offset -= origin;
+            Event.current.mousePosition += origin;
+        }
 
-        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { groups.Push(position); return scrollPosition; }
+        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) {
+            PushOrigin(new Vector2(position.x - scrollPosition.x, position.y - scrollPosition.y));
+            return scrollPosition;
+        }
         public static void EndScrollView() { EndGroup(); }
+
+        /// <summary>Where the current group's origin lies in the window.</summary>
+        internal static Vector2 offset { get; private set; }
+
+        private static void PushOrigin(Vector2 origin) {
+            groups.Push(origin);
+            offset += origin;
+            Event.current.mousePosition -= origin;
+        }
+
+        /// <summary>Stand-in only: the host starts each pass outside any group.</summary>
+        public static void ClearGroups() {
+            groups.Clear();
+            offset = new Vector2();
+        }
 
         public static float HorizontalScrollbar(Rect position, float value, float size, float leftValue, float rightValue) { return value; }
         public static float HorizontalScrollbar(Rect position, float value, float size, float leftValue, float rightValue, GUIStyle style) { return value; }

@@ -82,7 +82,7 @@ namespace UnityEngine {
         public static void Write(string line) { lines.Add(line); }
 
         internal static bool TakeClick(string text, Rect rect) {
-            if(!clickRects.ContainsKey(Norm(text))) clickRects[Norm(text)] = rect;
+            if(!clickRects.ContainsKey(Norm(text))) clickRects[Norm(text)] = new Rect(rect.x + GUI.offset.x, rect.y + GUI.offset.y, rect.width, rect.height);
             return InputPass && Take(Kind.Click, text) != null;
         }
 
@@ -145,7 +145,7 @@ namespace UnityEngine {
         }
 
         /// <summary>Labels match with or without a closing colon.</summary>
-        private static string Norm(string text) { return text == null ? null : text.Trim().TrimEnd(':').Trim(); }
+        internal static string Norm(string text) { return text == null ? null : text.Trim().TrimEnd(':').Trim(); }
 
         public static bool Button(Rect rect, GUIContent content) {
             string text = Text(content);

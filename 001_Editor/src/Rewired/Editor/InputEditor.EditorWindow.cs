@@ -210,8 +210,10 @@ namespace Rewired.Editor {
 		/// <summary>
 		/// New map entries start enabled, with category 0 and layout 0.
 		/// </summary>
-		private void AddStartingMap(SerializedProperty sp) {
-			// Set default values
+		private void AddStartingMap(SerializedProperty arraySP) {
+			// The delegate gets the array: append the new entry, then set its default values
+			arraySP.InsertArrayElementAtIndex(arraySP.arraySize);
+			SerializedProperty sp = arraySP.GetArrayElementAtIndex(arraySP.arraySize - 1);
 			SerializedProperty enabledProperty = sp.FindPropertyRelative("_enabled");
             enabledProperty.boolValue = true;
 
@@ -220,6 +222,7 @@ namespace Rewired.Editor {
 
 			cp = sp.FindPropertyRelative("_layoutId");
 			cp.intValue = 0;
+			arraySP.serializedObject.ApplyModifiedProperties();
 		}
 		private void DrawJoystickMapAssignmentCallback(SerializedProperty sp, int itemNumber) {
 			DrawMapAssignmentInner(sp, GetJoystickLayoutNames(userData), GetJoystickLayoutIds(userData), itemNumber);

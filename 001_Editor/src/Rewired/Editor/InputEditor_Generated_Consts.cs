@@ -39,7 +39,7 @@ namespace Rewired.Editor {
             document += "\n";
             
             if(vars.exportConsts_useNamespace) {
-                OpenBrace("namespace " + SanitizeClassName(vars.exportConsts_namespace), ref document, ref indent);
+                OpenBrace("namespace " + EditorUtils.CodeTools.SanitizeNamespace(vars.exportConsts_namespace), ref document, ref indent);
             }
             if(vars.exportConsts_useParentClass) {
                 OpenBrace("public static partial class " + SanitizeClassName(vars.exportConsts_parentClassName), ref document, ref indent);
