@@ -268,9 +268,6 @@ namespace UnityEditor {
 
         private static readonly List<string> recorded = new List<string>();
 
-        /// <summary>Stand-in only: the names of the undo steps recorded so far, oldest first.</summary>
-        public static IList<string> recordedNames { get { return recorded.AsReadOnly(); } }
-
         public static void RecordObject(Object objectToUndo, string name) { recorded.Add(name); }
 
         public static void RegisterCreatedObjectUndo(Object objectToUndo, string name) { recorded.Add(name); }
