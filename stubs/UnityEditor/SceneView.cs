@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace UnityEditor {
 
-    public class SceneView : EditorWindow {
+    public partial class SceneView : EditorWindow {
         private static readonly ArrayList open = new ArrayList();
         private static SceneView lastActive;
 

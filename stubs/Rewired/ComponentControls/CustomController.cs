@@ -21,6 +21,9 @@ namespace Rewired.ComponentControls {
 
         public CustomControllerSelector customControllerSelector { get { return _customControllerSelector; } }
 
+        /// <summary>Whether the component makes or finds a custom controller: always for a plain custom controller.</summary>
+        public virtual bool GetUseCustomController() { return true; }
+
         /// <summary>
         /// Checks the selector against the definition this component uses (the one it creates, or
         /// the one its selector names): 1 when the definition has the element, 0 when it lacks it,

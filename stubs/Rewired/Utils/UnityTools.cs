@@ -1,4 +1,7 @@
-// Replacement of the input system's core runtime (not the real library): facts about the Unity version it runs under.
+// Replacement of the input system's core runtime (not the real library): facts about the Unity version it runs under, and object and hierarchy helpers.
+using System.Collections.Generic;
+using UnityEngine;
+
 namespace Rewired.Utils {
 
     public static class UnityTools {
@@ -18,6 +21,30 @@ namespace Rewired.Utils {
         public static bool supportsWindowsUWP_IL2CPP { get { return unityVersion >= UnityVersion.Unity_5_3; } }
 
         public static bool supportsXboxOne { get { return unityVersion >= UnityVersion.Unity_5_0; } }
+
+        /// <summary>Whether UI graphics can be left out of raycasts (Graphic.raycastTarget): from Unity 5.3 on.</summary>
+        public static bool supportsUnityUIGraphicRaycastTarget { get { return unityVersion >= UnityVersion.Unity_5_3; } }
+
+        /// <summary>True for null and for a destroyed Unity object (which compares equal to null).</summary>
+        public static bool IsNullOrDestroyed(object obj) {
+            if(obj == null) return true;
+            var unityObject = obj as UnityEngine.Object;
+            return !ReferenceEquals(unityObject, null) && unityObject == null;
+        }
+
+        /// <summary>The components of type T on the transform's game object, then on its children, depth first.</summary>
+        public static List<T> GetComponentsInSelfAndChildren<T>(Transform transform) {
+            var found = new List<T>();
+            if(transform == null) return found;
+            found.AddRange(transform.gameObject.GetComponents<T>());
+            foreach(Transform child in transform) found.AddRange(GetComponentsInSelfAndChildren<T>(child));
+            return found;
+        }
+
+        /// <summary>Whether the component exists and its game object is active in the scene.</summary>
+        public static bool IsActiveAndEnabled(Component component) {
+            return component != null && component.gameObject.activeInHierarchy;
+        }
 
         /// <summary>"major.minor.patch..." as major * 10000 + minor * 100 + patch (the leading digits of each part), the encoding of the UnityVersion values.</summary>
         private static UnityVersion ToUnityVersion(string version) {

@@ -7,9 +7,15 @@ namespace Rewired.ComponentControls.Effects {
     public class TouchInteractableTransitioner : MonoBehaviour {
 
         [SerializeField]
+        private bool _visible = true;
+        [SerializeField]
         private TouchInteractable.TransitionTypeFlags _transitionType = TouchInteractable.TransitionTypeFlags.ColorTint;
         [SerializeField]
         private ColorBlock _transitionColorTint = TouchInteractable.DefaultColorTint();
+        [SerializeField]
+        private SpriteState _transitionSpriteState;
+        [SerializeField]
+        private AnimationTriggers _transitionAnimationTriggers = new AnimationTriggers();
         [SerializeField]
         private Graphic _targetGraphic;
         [SerializeField]
@@ -20,6 +26,9 @@ namespace Rewired.ComponentControls.Effects {
         public TouchInteractable.TransitionTypeFlags transitionType { get { return _transitionType; } set { _transitionType = value; } }
 
         public ColorBlock transitionColorTint { get { return _transitionColorTint; } set { _transitionColorTint = value; } }
+
+        /// <summary>The animator triggers of the four states (Animation transition).</summary>
+        public AnimationTriggers transitionAnimationTriggers { get { return _transitionAnimationTriggers; } set { _transitionAnimationTriggers = value; } }
 
         public Graphic targetGraphic { get { return _targetGraphic; } set { _targetGraphic = value; } }
 

@@ -308,7 +308,7 @@ namespace Rewired.Editor.ComponentControls {
 
                 for(var i = 0; i < sourceComponents.Count; i++) {
 
-                    var element = sourceComponents[i] as Component;
+                    var element = sourceComponents[i] as UnityEngine.Component;
 
                     // Skips entries that are not Components or have been destroyed; these are also
                     // left out of the count.

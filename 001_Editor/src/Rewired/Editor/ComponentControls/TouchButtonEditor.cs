@@ -342,7 +342,7 @@ namespace Rewired.Editor.ComponentControls {
 
                 // Features that toggle Graphic.raycastTarget depend on engine support. The option
                 // stays editable but a warning is shown.
-                if(!UnityTools.supportsUnityUIGraphicRaycastTarget) {
+                if(!Rewired.Utils.UnityTools.supportsUnityUIGraphicRaycastTarget) {
                     EditorGUILayout.HelpBox("You are using Unity " + Application.unityVersion + " which does not support Graphic.raycastTarget. Certain features that require toggling of the raycast target state will not work correctly. Upgrade to Unity 5.3+ for full support.", MessageType.Warning);
                 }
                 EditorGUILayout.Space();

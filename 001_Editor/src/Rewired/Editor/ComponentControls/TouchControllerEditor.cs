@@ -118,7 +118,7 @@ namespace Rewired.Editor.ComponentControls {
                     // The scripted button is offered only when none of the button template GUIDs
                     // resolve to an asset, so the section never ends up empty. Joysticks have no
                     // such fallback.
-                    if (prefabCount == 0) {
+                    if (prefabCount == 0 && UnityEngine.GUILayout.Button("Touch Button")) {
                         // Scripted
                         SelectCreatedControl(TouchControlFactory.CreateTouchButton(touchController.transform, true));
                     }
@@ -201,7 +201,7 @@ namespace Rewired.Editor.ComponentControls {
                     if (sel >= 0) {
                         // The chosen index is used directly against the GUID array, so it relies
                         // on the names coming back in the same order as the GUIDs.
-                        return UnityTools.InstantiatePrefabByGuid(prefabSetIds[sel], prefabName, parent, true, true);
+                        return Rewired.Editor.EditorUtils.UnityTools.InstantiatePrefabByGuid(prefabSetIds[sel], prefabName, parent, true, true);
                     }
                 }
             }

@@ -209,7 +209,7 @@ namespace Rewired.Editor.ComponentControls {
                                 // Animator is added in that case.
                                 if(controller != null) {
                                     if(animator == null)
-                                        animator = ((Component)transitioner).gameObject.AddComponent<Animator>();
+                                        animator = ((UnityEngine.Component)transitioner).gameObject.AddComponent<Animator>();
                                     AnimatorController.SetAnimatorController(animator, controller);
                                 }
                             }

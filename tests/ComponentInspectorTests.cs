@@ -1,0 +1,199 @@
+using System;
+using System.IO;
+using Rewired.ComponentControls;
+using UnityEditor;
+using UnityEngine;
+using Xunit;
+
+namespace Tests {
+
+    /// <summary>
+    /// The inspectors of the touch and custom controller components, as EditorHost joins them: controls built by
+    /// the touch-control creation calls run in their own EditorHost process (a fresh scene and fresh foldout
+    /// preferences); others run in-process.
+    /// </summary>
+    public class ComponentInspectorTests {
+
+        private const string WaitsForInputEditor = "CustomControllerEditor.cs (the base of TouchControllerEditor.cs) comes in with the Rewired Editor window (InputEditor)";
+
+        private static string Run(string script) {
+            string project = Path.Combine(Path.GetTempPath(), "inspectors-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(project, "Assets"));
+            return EditorStartTests.Run(project, script);
+        }
+
+        /// <summary>The output from the last time the command ran.</summary>
+        private static string After(string output, string command) { return output.Substring(output.LastIndexOf("> " + command)); }
+
+        [Fact(Skip = WaitsForInputEditor)]
+        public void CustomControllerFindsItsControllerOrCreatesOneFromTheInputManager() {
+            string output = Run(@"
+add Pad CustomController
+select Pad
+click Find Using Source Id
+click Find In Player
+draw
+type Source Id = 3
+type Player Id = 1
+draw
+menu Window/Rewired/Create/Input Manager
+select Pad
+click Find Rewired Input Manager
+click Create Custom Controller
+draw
+show Pad");
+            Assert.Contains("[Popup] Custom Controller: None", output);
+            Assert.Contains("[Popup] Assign to Player: None", output);
+            Assert.Contains("[Button] Edit Custom Controllers", output);
+            Assert.Contains("_rewiredInputManager = Rewired Input Manager", output);
+            Assert.Contains("_customControllerSelector._sourceId = 3", output);
+            Assert.Contains("_customControllerSelector._playerId = 1", output);
+            Assert.Contains("_createCustomControllerSettings._createCustomController = true", output);
+        }
+
+        [Fact(Skip = WaitsForInputEditor)]
+        public void TouchControllerAddsChildControlsWhenAsked() {
+            string project = Path.Combine(Path.GetTempPath(), "inspectors-" + Guid.NewGuid().ToString("N"));
+            EditorStartTests.Write(Path.Combine(project, "Assets/Prefabs/TouchJoystickFixed.prefab"), "StandInAsset: UnityEngine.GameObject\ncomponent: Rewired.ComponentControls.TouchJoystick");
+            EditorStartTests.Write(Path.Combine(project, "Assets/Prefabs/TouchJoystickFixed.prefab.meta"), "guid: f68923a9dd2b9cc488a21461e114fa87");
+            string output = EditorStartTests.Run(project, @"
+call MenuItems.CreateTouchButton
+select Touch Controller
+draw
+draw
+click Touch Joystick Fixed
+click Touch Button
+click Add Touch Pad
+click Use Custom Controller
+draw
+show Touch Controller");
+            Assert.Contains("[Grid] Touch Joystick Fixed", output);
+            Assert.Contains("(parent: Rewired Touch Control Canvas, children: Touch Button, Touch Joystick, Touch Button (1), Touch Pad)", output);
+            Assert.DoesNotContain("Custom Controller Options", After(output, "draw"));
+            Assert.Contains("_useCustomController = false", output);
+        }
+
+        [Fact]
+        public void TouchControlSectionsWriteTheirFields() {
+            string output = Run(@"
+call MenuItems.CreateTouchButton
+select Touch Controller
+call MenuItems.CreateTouchJoystick
+select Touch Controller
+call MenuItems.CreateTouchPad
+select Touch Controller
+call MenuItems.CreateTouchRegion
+select Touch Controller
+call MenuItems.CreateTiltControl
+select Touch Button
+choose Button Type = ToggleSwitch
+click Follow Touch Position
+type Digital Axis Sensitivity = 5
+draw
+select Touch Joystick
+choose Joystick Mode = Digital
+click Allow Tap
+draw
+type Digital Mode Dead Zone = 0.2
+type Tap Timeout = 0.5
+draw
+select Touch Pad
+choose Axes To Use = Horizontal
+click Allow Press
+draw
+select Touch Region
+click Hide At Runtime
+draw
+select Tilt Control
+choose Allowed Tilt Directions = Forward
+draw
+show Touch Button
+show Touch Joystick
+show Touch Pad
+show Touch Region
+show Tilt Control");
+            Assert.Contains("[Toggle] Return On Release: on", output);
+            Assert.Contains("Tap Custom Controller Element", output);
+            Assert.Contains("Press Start Delay: 0.5", output);
+            string pad = After(output, "select Touch Pad");
+            Assert.DoesNotContain("Vertical Axis", pad.Substring(0, pad.IndexOf("> select Touch Region")));
+            string tilt = After(output, "select Tilt Control");
+            Assert.DoesNotContain("Horizontal Tilt Custom Controller Element", tilt.Substring(0, tilt.IndexOf("> show")));
+            Assert.DoesNotContain("Invert Horizontal Tilt", tilt.Substring(0, tilt.IndexOf("> show")));
+            foreach(string line in new[] { "_buttonType = ToggleSwitch", "_stayActiveOnSwipeOut = true", "_digitalAxisSensitivity = 5", "_joystickMode = Digital",
+                "_digitalModeDeadZone = 0.2", "_tapTimeout = 0.5", "_axesToUse = Horizontal", "_allowPress = true", "_hideAtRuntime = false", "_allowedTiltDirections = Forward" }) {
+                Assert.Contains(line, output);
+            }
+        }
+
+        [Fact]
+        public void ControlsWithoutAControllerOrCustomControllerUseHideThatSection() {
+            string output = Run(@"
+add Lone TouchButton
+select Lone
+draw
+call MenuItems.CreateTouchButton
+select Touch Controller
+click Use Custom Controller
+draw
+select Touch Button
+draw");
+            Assert.Contains("[Error] TouchController component could not be found. You must have a TouchController component on this or a parent GameObject.", output);
+            Assert.DoesNotContain("Custom Controller Options", After(output, "select Lone").Substring(0, After(output, "select Lone").IndexOf("> call")));
+            Assert.Contains("[Foldout] Button Options: on", After(output, "select Touch Button"));
+            Assert.DoesNotContain("Custom Controller Options", After(output, "select Touch Button"));
+        }
+
+        [Fact]
+        public void TransitionTypesShowTheirSectionsAndAutoGenerateAnimationWritesAController() {
+            string output = Run(@"
+call MenuItems.CreateTouchButton
+select Touch Button
+choose Transition Type = Animation
+draw
+click Auto Generate Animation
+draw
+click Auto Generate Animation
+type New Animation Contoller = Assets/Button
+draw
+select Fill
+choose Transition Type = Animation
+draw
+click Auto Generate Animation
+type New Animation Contoller = Assets/Fill.controller
+draw
+select Text
+choose Transition Type = SpriteSwap
+draw
+show Touch Button
+show Fill
+show Assets/Button.controller");
+            Assert.Contains("[Save] New Animation Contoller: Create a new animator for the game object 'Touch Button': (canceled)", output);
+            Assert.Contains("Animator Touch Button:\n    m_Controller = Button", output.Replace("\r", ""));
+            Assert.Contains("Animator Fill:\n    m_Controller = Fill", output.Replace("\r", ""));
+            Assert.Contains("[Warning] You must have a Image target in order to use a Sprite Swap transition.", output);
+            Assert.Contains("m_ChildStates.Array.data[3].m_Name = \"Disabled\"", output);
+            Assert.Contains("m_AnyStateTransitions.Array.data[2].m_Conditions.Array.data[0].m_ConditionEvent = \"Pressed\"", output);
+            Assert.Contains("m_AnimatorParameters.Array.data[1].m_Type = Trigger", output);
+        }
+
+        [Fact]
+        public void JoystickIndicatorsWriteTheirFields() {
+            string output = BoltUnitsTests.Run(@"
+add Indicators TouchJoystickAngleIndicator
+add Indicators TouchJoystickRadialIndicator
+select Indicators
+click Target Angle From Rotation
+click Preserve Sprite Aspect Ratio
+draw
+type Target Angle = 45
+type Aspect Ratio X = 2
+click Fade With Value
+click Fade With Angle
+draw
+show Indicators");
+            Assert.DoesNotContain("Fade Range", After(output, "draw"));
+            foreach(string line in new[] { "_targetAngle = 45", "_fadeWithAngle = false", "_preserveSpriteAspectRatio = false", "_aspectRatioX = 2" }) Assert.Contains(line, output);
+        }
+    }
+}
