@@ -8,9 +8,9 @@ using Xunit;
 namespace Tests {
 
     /// <summary>
-    /// The inspectors of the touch and custom controller components, as EditorHost joins them: controls built by
-    /// the touch-control creation calls run in their own EditorHost process (a fresh scene and fresh foldout
-    /// preferences); others run in-process.
+    /// The inspectors of the touch and custom controller components and the property drawers, as EditorHost joins
+    /// them: controls built by the touch-control creation calls run in their own EditorHost process (a fresh scene
+    /// and fresh foldout preferences); the user's script (ExampleComponent) runs in-process.
     /// </summary>
     public class ComponentInspectorTests {
 
@@ -24,6 +24,8 @@ namespace Tests {
 
         /// <summary>The output from the last time the command ran.</summary>
         private static string After(string output, string command) { return output.Substring(output.LastIndexOf("> " + command)); }
+
+        // ---- issue 9: the component inspectors ----
 
         [Fact(Skip = WaitsForInputEditor)]
         public void CustomControllerFindsItsControllerOrCreatesOneFromTheInputManager() {
@@ -194,6 +196,110 @@ draw
 show Indicators");
             Assert.DoesNotContain("Fade Range", After(output, "draw"));
             foreach(string line in new[] { "_targetAngle = 45", "_fadeWithAngle = false", "_preserveSpriteAspectRatio = false", "_aspectRatioX = 2" }) Assert.Contains(line, output);
+        }
+
+        // ---- issue 10: the property drawers ----
+
+        [Fact]
+        public void ActionIdPopupStoresTheChosenConstant() {
+            string output = BoltUnitsTests.Run(@"
+add ActionExample ExampleComponent
+select ActionExample
+draw
+choose Action = Menu/Open Menu
+draw
+show ActionExample");
+            Assert.Contains("[Popup] Action: None", output);
+            Assert.Contains("[Popup] Action: Menu/Open Menu", output);
+            Assert.Contains("action = 2", output);
+        }
+
+        [Fact]
+        public void PlayerIdPopupStoresTheChosenConstant() {
+            string output = BoltUnitsTests.Run(@"
+add PlayerExample ExampleComponent
+select PlayerExample
+choose Player = System
+draw
+show PlayerExample");
+            Assert.Contains("[Popup] Player: System", output);
+            Assert.Contains("player = 9999999", output);
+        }
+
+        [Fact]
+        public void AxisCalibrationShowsTheFieldsOfItsChoicesAndItsHeightFollowsTheFoldout() {
+            EditorPrefs.SetBool("Rewired.Editor.AxisCalibrationPropertyDrawer.Show", true);
+            string output = BoltUnitsTests.Run(@"
+add Calibrated TouchButton
+select Calibrated
+click Advanced
+draw
+choose Sensitivity Type = Curve
+click Apply Range Calibration
+draw
+show Calibrated");
+            string last = After(output, "draw");
+            Assert.Contains("[Foldout] Sensitivity Curve: off", last);
+            Assert.DoesNotContain("Sensitivity: 1", last);
+            Assert.Contains("Calibrated Max: 1", last);
+            Assert.Contains("_axis._calibration._sensitivityType = Curve", output);
+            Assert.Contains("_axis._calibration._applyRangeCalibration = true", output);
+            SerializedProperty calibration = new SerializedObject(StandIn.FindInScene("Calibrated").GetComponent<TouchButton>()).FindProperty("_axis._calibration");
+            float open = EditorGUI.GetPropertyHeight(calibration);
+            BoltUnitsTests.Run("select Calibrated\nclick Calibration\ndraw");
+            Assert.Equal(18f, EditorGUI.GetPropertyHeight(calibration));
+            Assert.Equal(18f * 10, open);
+        }
+
+        [Fact]
+        public void CustomControllerSelectorShowsTheFieldOfEachFindMethod() {
+            string output = BoltUnitsTests.Run(@"
+add SelectorExample ExampleComponent
+select SelectorExample
+click Find Using Source Id
+click Find Using Tag
+draw
+type Source Id = 4
+type Tag = Pad
+draw
+show SelectorExample");
+            Assert.DoesNotContain("Player Id", output);
+            foreach(string line in new[] { "Source Id: 4", "Tag: Pad", "controller._sourceId = 4", "controller._tag = \"Pad\"" }) Assert.Contains(line, output);
+        }
+
+        [Fact]
+        public void ElementSelectorShowsTheFieldOfTheChosenSelectorType() {
+            string output = Run(@"
+call MenuItems.CreateTouchButton
+select Touch Button
+choose Find Element By = ElementName
+draw
+type Name = Fire
+choose Element Type = Button
+draw
+show Touch Button");
+            string last = After(output, "draw");
+            Assert.Contains("Name: Fire", last);
+            Assert.DoesNotContain("Id: -1", last);
+            Assert.DoesNotContain("[Toggle] Invert: ", last);
+            Assert.Contains("_targetCustomControllerElement._target._element._elementName = \"Fire\"", output);
+            Assert.Contains("_targetCustomControllerElement._target._element._elementType = Button", output);
+        }
+
+        [Fact]
+        public void TargetSetShowsOneTargetOrSplitPositiveAndNegativeTargets() {
+            string output = BoltUnitsTests.Run(@"
+add TargetExample ExampleComponent
+select TargetExample
+draw
+click Split Value
+draw
+show TargetExample");
+            Assert.Contains("[Foldout] Target: off", output);
+            Assert.DoesNotContain("[Foldout] Target: off", After(output, "draw"));
+            Assert.Contains("[Foldout] Positive Target: off", output);
+            Assert.Contains("[Foldout] Negative Target: off", output);
+            Assert.Contains("target._splitValue = true", output);
         }
     }
 }
