@@ -19,8 +19,6 @@ namespace Rewired {
 
     public enum ControllerElementType { Axis = 0, Button = 1, CompoundElement = 2 }
 
-    public enum AxisSensitivityType { Multiplier = 0, Power = 1, Curve = 2 }
-
     public enum DeadZone2DType { Radial = 0, Axial = 1 }
 
     /// <summary>A modifier key an element map requires; ModifierKeyFlags has one bit per value (1 &lt;&lt; (key - 1)).</summary>
