@@ -43,15 +43,6 @@ namespace UnityEditor {
 
         public static int indentLevel { get; set; }
 
-        private static readonly Stack<bool> disabledGroups = new Stack<bool>();
-
-        public static void BeginDisabledGroup(bool disabled) {
-            disabledGroups.Push(GUI.enabled);
-            GUI.enabled = GUI.enabled && !disabled;
-        }
-
-        public static void EndDisabledGroup() { GUI.enabled = disabledGroups.Count == 0 || disabledGroups.Pop(); }
-
         public static void BeginChangeCheck() {
             changeChecks.Push(GUI.changed);
             GUI.changed = false;
@@ -68,8 +59,8 @@ namespace UnityEditor {
         public static void EndProperty() {}
 
         public static void LabelField(Rect position, GUIContent label) { GUI.Label(position, label); }
-        public static void LabelField(Rect position, string label, string label2) { StandInInput.Write(label + ": " + label2); }
-        public static void LabelField(Rect position, GUIContent label, GUIContent label2, GUIStyle style) { StandInInput.Write(label.text + ": " + label2.text); }
+        public static void LabelField(Rect position, string label, string label2) { StandInInput.Write(StandInInput.Norm(label) + ": " + label2); }
+        public static void LabelField(Rect position, GUIContent label, GUIContent label2, GUIStyle style) { LabelField(position, label.text, label2.text); }
 
         public static void HelpBox(Rect position, string message, MessageType type) { StandInInput.Write("[" + type + "] " + message); }
 
