@@ -54,7 +54,7 @@ namespace UnityEditor {
         public static bool ExecuteMenuItem(string menuItemPath) {
             MethodInfo item = null, validate = null;
             foreach(var method in StandInTypes.All().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))) {
-                foreach(MenuItem attr in method.GetCustomAttributes(typeof(MenuItem), false)) {
+                foreach(MenuItem attr in StandInTypes.Attributes<MenuItem>(method)) {
                     if(attr.menuItem != menuItemPath) continue;
                     if(attr.validate) validate = method;
                     else item = method;
@@ -230,6 +230,11 @@ namespace UnityEditor {
                 try { types = assembly.GetTypes(); } catch(ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
                 foreach(var t in types) yield return t;
             }
+        }
+
+        /// <summary>The member's attributes of that type; none when another attribute on it cannot be loaded.</summary>
+        public static IEnumerable<T> Attributes<T>(MemberInfo member) where T : Attribute {
+            try { return member.GetCustomAttributes(typeof(T), false).Cast<T>().ToArray(); } catch(TypeLoadException) { return new T[0]; }
         }
 
         public static object Invoke(MethodInfo method, object target, object[] args) {
