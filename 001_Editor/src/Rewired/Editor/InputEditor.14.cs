@@ -45,12 +45,12 @@ namespace Rewired.Editor {
                     InputAction action = GetActionItem(userData, ActionIdOf(aem));
                     bool isButton = ElementTypeOf(aem) == ControllerElementType.Button;
                     bool isAxis = ElementTypeOf(aem) == ControllerElementType.Axis;
-                    bool noAxisType = AxisTypeOf(aem) == AxisType.None;
+                    bool isSplit = AxisTypeOf(aem) == AxisType.Split;
 
-                    // Buttons and axes with no axis type get a signed label. A custom descriptive
+                    // Buttons and split axes get a signed label. A custom descriptive
                     // name is used when one is set, otherwise the action name with " +" or " -" is
                     // used. Any contribution other than Positive counts as negative.
-                    if(isButton || noAxisType) {
+                    if(isButton || isSplit) {
                         if(action != null) {
                             if(AxisContributionOf(aem) != Pole.Positive) {
                                 if(StringsDiffer(NegativeDescriptiveNameOf(action), string.Empty)) label = ConcatStrings(label, NegativeDescriptiveNameOf(action));
@@ -60,9 +60,9 @@ namespace Rewired.Editor {
                                 else label = ConcatThree(label, InputActionName(action), " +");
                             }
                         }
-                        // For an axis with no type, the sign comes from its range, so "+" appears
+                        // For a split axis, the sign comes from its range, so "+" appears
                         // only when the range is Positive.
-                        if(noAxisType) {
+                        if(isSplit) {
                             if(AxisRangeOf(aem) == AxisRange.Positive) buttonLabel = ConcatStrings(buttonLabel, " +");
                             else buttonLabel = ConcatStrings(buttonLabel, " -");
                         }
@@ -253,7 +253,7 @@ namespace Rewired.Editor {
                     // The method is reached through reflection by name and is called as static
                     // with no target. The returned object is cast straight to
                     // ControllerElementType, so the call must return that enum.
-                    object mouseButtonType = InvokeMemberOf(mouseSourceType, "GetHardwareElementType", BindingFlags.InvokeMethod | BindingFlags.Static, null, null, new object[] { ElementIdentifierIdOf(elementMap) });
+                    object mouseButtonType = InvokeMemberOf(mouseSourceType, "GetHardwareElementType", BindingFlags.InvokeMethod | BindingFlags.Static | BindingFlags.Public, null, null, new object[] { ElementIdentifierIdOf(elementMap) });
                     ControllerElementType hardwareType = (ControllerElementType)mouseButtonType;
                     SetSerializedValue(owner, ConcatStrings(mmText, "_elementType"), hardwareType);
                 }
@@ -272,8 +272,8 @@ namespace Rewired.Editor {
             ControllerElementType elementType = ElementTypeOf(elementMap);
             AxisType axisType = AxisTypeOf(elementMap);
 
-            // Buttons edit only the contribution. Axes edit the range, plus inversion when split
-            // or contribution when the axis type is None.
+            // Buttons edit only the contribution. Axes edit the range, plus inversion when normal
+            // or contribution when split.
             if(elementType == ControllerElementType.Button) {
 
                 // Axis Contribution
@@ -286,13 +286,13 @@ namespace Rewired.Editor {
 
                 DrawEnumPopupField(owner, (int)AxisRangeOf(elementMap), ConcatStrings(mmText, "_axisRange"), axisRangeSetting);
 
-                if(axisType == AxisType.Split) {
+                if(axisType == AxisType.Normal) {
 
                     // Invert Axis
 
                     DrawToggleField(owner, IsInverted(elementMap), ConcatStrings(mmText, "_invert"), invertSetting);
 
-                } else if(axisType == AxisType.None) {
+                } else if(axisType == AxisType.Split) {
                     DrawEnumPopupField(owner, (int)AxisContributionOf(elementMap), ConcatStrings(mmText, "_axisContribution"), axisContributionSetting);
                 }
             }
