@@ -35,6 +35,7 @@ namespace EditorHost {
         private readonly TextWriter output;
         private readonly List<KeyValuePair<Unit, GraphStack>> units = new List<KeyValuePair<Unit, GraphStack>>();
         private readonly List<UnityEditor.Editor> inspectors = new List<UnityEditor.Editor>();
+        private readonly Queue<KeyCode> keys = new Queue<KeyCode>();
 
         /// <summary>Opens the Unity project folder and loads the editor assembly, running its load hooks once.</summary>
         public Host(string projectFolder, TextWriter output) {
@@ -58,7 +59,7 @@ namespace EditorHost {
                 output.WriteLine("> " + line);
                 try {
                     string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                    if(!new[] { "click", "type", "choose", "answer" }.Contains(words[0])) EditorApplication.Step();
+                    if(!new[] { "click", "type", "choose", "answer", "key" }.Contains(words[0])) EditorApplication.Step();
                     Execute(words);
                 } catch(Exception e) {
                     failures++;
@@ -91,6 +92,7 @@ namespace EditorHost {
                 case "type": StandInInput.Type(Rest(words, 1).Split('=')[0].Trim(), Rest(words, 1).Split(new[] { '=' }, 2)[1].Trim()); break;
                 case "choose": StandInInput.Choose(Rest(words, 1).Split('=')[0].Trim(), Rest(words, 1).Split(new[] { '=' }, 2)[1].Trim()); break;
                 case "answer": StandInInput.Answer(Rest(words, 1)); break;
+                case "key": keys.Enqueue((KeyCode)(int)(KeyboardKeyCode)Enum.Parse(typeof(KeyboardKeyCode), words[1])); break;
                 case "draw": Draw(); break;
                 case "show": Show(Find(Rest(words, 1))); break;
                 default: throw new ArgumentException("unknown command " + words[0]);
@@ -135,7 +137,8 @@ namespace EditorHost {
         /// <summary>
         /// The events of a frame to every open window and inspector: Layout; when input is
         /// queued, the input event (a MouseDown at the clicked control, as drawn in the Layout) and
-        /// Layout again; then Repaint, whose screen lines are printed.
+        /// Layout again; a queued key (a KeyDown away from the mouse, to the first frame only) and Layout again;
+        /// then Repaint, whose screen lines are printed.
         /// </summary>
         private void Draw() {
             foreach(var window in EditorWindow.openWindows.ToArray()) {
@@ -161,6 +164,10 @@ namespace EditorHost {
                 } finally {
                     StandInInput.InputPass = false;
                 }
+                Pass(new Event { type = EventType.Layout }, onGUI);
+            }
+            if(keys.Count > 0) {
+                Pass(new Event { type = EventType.KeyDown, keyCode = keys.Dequeue(), mousePosition = new Vector2(-10000f, -10000f) }, onGUI);
                 Pass(new Event { type = EventType.Layout }, onGUI);
             }
             Pass(new Event { type = EventType.Repaint }, onGUI);

@@ -179,7 +179,7 @@ namespace UnityEditor {
                     property.isExpanded = Foldout(position, property.isExpanded, label, true);
                     if(!property.isExpanded || !includeChildren) return property.isExpanded;
                     indentLevel++;
-                    SerializedProperty child = property.serializedObject.FindProperty(property.propertyPath);
+                    SerializedProperty child = property.serializedObject.FindProperty(property.propertyPath + (property.isArray ? ".Array" : ""));
                     for(bool more = child.Next(true); more && child.propertyPath.StartsWith(property.propertyPath + "."); more = child.Next(false)) {
                         PropertyField(position, child, null, true);
                     }

@@ -33,8 +33,13 @@ namespace UnityEditor {
 
         public void Repaint() {}
 
-        public void BeginWindows() {}
+        public void BeginWindows() { GUILayout.windows = new List<Action>(); }
 
-        public void EndWindows() {}
+        /// <summary>Draws the windows made since BeginWindows.</summary>
+        public void EndWindows() {
+            List<Action> windows = GUILayout.windows;
+            GUILayout.windows = null;
+            if(windows != null) windows.ForEach(w => w());
+        }
     }
 }

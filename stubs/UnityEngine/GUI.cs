@@ -8,7 +8,8 @@ namespace UnityEngine {
 
     public enum EventType { MouseDown, MouseUp, MouseMove, MouseDrag, KeyDown, KeyUp, ScrollWheel, Repaint, Layout, DragUpdated, DragPerform, Ignore, Used, ValidateCommand, ExecuteCommand }
 
-    public enum KeyCode { None, UpArrow, DownArrow }
+    /// <summary>The engine's key codes (the keyboard keys of the input system have the same numbers).</summary>
+    public enum KeyCode { None = 0, UpArrow = 273, DownArrow = 274 }
 
     public enum FocusType { Passive, Keyboard }
 
@@ -285,9 +286,11 @@ namespace UnityEngine {
 
         public static void Space(float pixels) { GUILayoutUtility.GetRect(0f, pixels); }
 
-        /// <summary>A window inside the editor window: its contents are drawn in place.</summary>
+        /// <summary>A window inside the editor window: its contents are drawn when the window block ends
+        /// (EditorWindow.EndWindows), as in Unity, else in place.</summary>
         public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options) {
-            func(id);
+            if(windows != null) windows.Add(() => func(id));
+            else func(id);
             return screenRect;
         }
         public static void FlexibleSpace() {}

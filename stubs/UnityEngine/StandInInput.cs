@@ -147,10 +147,11 @@ namespace UnityEngine {
         /// <summary>Labels match with or without a closing colon.</summary>
         internal static string Norm(string text) { return text == null ? null : text.Trim().TrimEnd(':').Trim(); }
 
+        /// <summary>A button: Click(text) with its text, or with its tooltip (telling apart buttons of the same text).</summary>
         public static bool Button(Rect rect, GUIContent content) {
             string text = Text(content);
             Write("[Button] " + text);
-            return GUI.enabled && TakeClick(text, rect) && Changed();
+            return GUI.enabled && (TakeClick(text, rect) || (content != null && !string.IsNullOrEmpty(content.tooltip) && TakeClick(content.tooltip, rect))) && Changed();
         }
 
         public static bool Toggle(Rect rect, GUIContent label, bool value, string kind) {
