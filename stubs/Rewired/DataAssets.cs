@@ -68,7 +68,7 @@ namespace Rewired.Data.Mapping {
     }
 
     /// <summary>A template of elements that hardware joystick maps share.</summary>
-    public sealed class HardwareJoystickTemplateMap : ScriptableObject, IHardwareControllerMap {
+    public sealed partial class HardwareJoystickTemplateMap : ScriptableObject, IHardwareControllerMap {
         [SerializeField] internal string controllerName = "";
         [SerializeField] internal string templateGuid = "";
         [SerializeField] private ControllerElementIdentifier[] elementIdentifiers = new ControllerElementIdentifier[0];

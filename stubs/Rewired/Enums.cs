@@ -17,7 +17,8 @@ namespace Rewired {
     /// <summary>The editor shows the positive/negative names only for the first value (0).</summary>
     public enum InputActionType { Axis = 0, Button = 1 }
 
-    public enum ControllerElementType { Axis = 0, Button = 1, CompoundElement = 2 }
+    /// <summary>Axes and buttons below 100; from 100 up, elements made of other elements.</summary>
+    public enum ControllerElementType { Axis = 0, Button = 1, CompoundElement = 100 }
 
     public enum AxisSensitivityType { Multiplier = 0, Power = 1, Curve = 2 }
 

@@ -290,7 +290,7 @@ namespace UnityEditor {
         }
     }
 
-    public static class Selection {
+    public static partial class Selection {
         private static Object active;
 
         public static Object activeObject {

@@ -3,7 +3,7 @@ using System;
 
 namespace Rewired.Utils {
 
-    public static class ArrayTools {
+    public static partial class ArrayTools {
 
         /// <summary>A new array with the same elements; null gives null.</summary>
         public static T[] ShallowCopy<T>(T[] array) {

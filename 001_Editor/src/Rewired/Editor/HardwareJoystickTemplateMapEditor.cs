@@ -413,7 +413,7 @@ namespace Rewired.Editor {
         /// Registers the undo/redo callback on Unity versions that support it.
         /// </summary>
         private void RegisterUndoRedoCallbackIfSupported() {
-            if((int)UnityTools.unityVersion >= (int)UnityTools.UnityVersion.Unity_5_3) {
+            if((int)Rewired.Utils.UnityTools.unityVersion >= (int)Rewired.Utils.UnityTools.UnityVersion.Unity_5_3) {
                 RegisterUndoRedoCallback();
             }
         }
@@ -422,7 +422,7 @@ namespace Rewired.Editor {
         /// Handles the undo/redo command on Unity versions without the undo/redo callback.
         /// </summary>
         private void CorrectKeyboardControlForVersion() {
-            if((int)UnityTools.unityVersion < (int)UnityTools.UnityVersion.Unity_5_3) {
+            if((int)Rewired.Utils.UnityTools.unityVersion < (int)Rewired.Utils.UnityTools.UnityVersion.Unity_5_3) {
                 // On older Unity versions undo/redo arrives only as a validate command, so it is
                 // caught here instead of through Undo.undoRedoPerformed.
                 if(Event.current.type == EventType.ValidateCommand) {

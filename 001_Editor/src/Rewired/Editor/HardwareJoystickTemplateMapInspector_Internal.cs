@@ -28,7 +28,7 @@ namespace Rewired.Editor {
                 // GetWindow reuses an open window of this type, so the target of that window is
                 // replaced.
                 editor = (HardwareJoystickTemplateMapEditor)EditorWindow.GetWindow(typeof(HardwareJoystickTemplateMapEditor));
-                editor.title = "Hardware Joystick Map Editor";
+                editor.title = "Hardware Joystick Template Map Editor";
                 editor.minSize = new Vector2(400f, 400f);
                 editor.Show();
                 // The target is cast to HardwareJoystickTemplateMap, so this inspector only fits
