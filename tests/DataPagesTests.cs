@@ -211,7 +211,7 @@ draw");
 
         [Fact]
         public void JoystickMapsBindTheHardwareMapsElements() {
-            // A hardware joystick map with an axis and a button (made in its editor window), listed in the data files (through the default inspector).
+            // A hardware joystick map with an axis and a button (made in its editor window), listed in the data files (through their inspector).
             string output = Open(@"
 select Assets/Rewired/Data
 menu Assets/Create/Rewired/Hardware Joystick Map
@@ -232,11 +232,9 @@ choose Element Type = Axis
 choose Element Type = Button
 draw
 select Assets/Rewired/Data/ControllerDataFiles.asset
-click Hardware Joystick Maps
+click Add to Hardware Joystick Maps
 draw
-type Size = 1
-draw
-choose Element 0 = Assets/Rewired/Data/New HardwareJoystickMap.asset
+choose Hardware Joystick Maps 0 = Assets/Rewired/Data/New HardwareJoystickMap.asset
 draw
 select Rewired Input Manager
 " + TwoActions + @"

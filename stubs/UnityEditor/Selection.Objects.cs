@@ -1,4 +1,4 @@
-// Stand-in for the Unity Editor API: the selected objects as an array (one object is selected at a time here).
+// Stand-in for the Unity Editor API: the selected objects (here at most the one active object).
 using UnityEngine;
 
 namespace UnityEditor {
