@@ -54,40 +54,30 @@ namespace Rewired.Data {
 namespace Rewired.Data.Mapping {
 
     /// <summary>The map of one hardware joystick's elements.</summary>
-    public sealed partial class HardwareJoystickMap : ScriptableObject, IHardwareControllerMap {
+    public sealed partial class HardwareJoystickMap : HardwareControllerMap {
         [SerializeField] internal string controllerName = "";
         [SerializeField] internal string editorControllerName = "";
         [SerializeField] internal string controllerGuid = "";
-        [SerializeField] private ControllerElementIdentifier[] elementIdentifiers = new ControllerElementIdentifier[0];
-
-        public string[] GetElementIdentifierNames() { return ElementIdentifiers.GetNames(elementIdentifiers); }
-        public int[] GetElementIdentifierIds() { return ElementIdentifiers.GetIds(elementIdentifiers); }
-        public bool ContainsElementIdentifier(int id) { return GetElementIdentifier(id) != null; }
-        public ControllerElementIdentifier GetElementIdentifier(int id) { return Array.Find(elementIdentifiers, e => e != null && e.id == id); }
-        public int GetMappableElementIdentifierInfo(out string[] names, out int[] ids) { return ElementIdentifiers.GetMappable(elementIdentifiers, out names, out ids); }
     }
 
     /// <summary>A template of elements that hardware joystick maps share.</summary>
-    public sealed partial class HardwareJoystickTemplateMap : ScriptableObject, IHardwareControllerMap {
+    public sealed partial class HardwareJoystickTemplateMap : HardwareControllerMap {
         [SerializeField] internal string controllerName = "";
         [SerializeField] internal string templateGuid = "";
-        [SerializeField] private ControllerElementIdentifier[] elementIdentifiers = new ControllerElementIdentifier[0];
-
-        public string[] GetElementIdentifierNames() { return ElementIdentifiers.GetNames(elementIdentifiers); }
-        public int[] GetElementIdentifierIds() { return ElementIdentifiers.GetIds(elementIdentifiers); }
-        public bool ContainsElementIdentifier(int id) { return GetElementIdentifier(id) != null; }
-        public ControllerElementIdentifier GetElementIdentifier(int id) { return Array.Find(elementIdentifiers, e => e != null && e.id == id); }
-        public int GetMappableElementIdentifierInfo(out string[] names, out int[] ids) { return ElementIdentifiers.GetMappable(elementIdentifiers, out names, out ids); }
     }
 
-    internal static class ElementIdentifiers {
-        public static string[] GetNames(ControllerElementIdentifier[] list) { return Array.ConvertAll(Array.FindAll(list, e => e != null), e => e.name); }
+    /// <summary>A map asset of a hardware controller's element identifiers.</summary>
+    public abstract class HardwareControllerMap : ScriptableObject, IHardwareControllerMap {
+        [SerializeField] private ControllerElementIdentifier[] elementIdentifiers = new ControllerElementIdentifier[0];
 
-        public static int[] GetIds(ControllerElementIdentifier[] list) { return Array.ConvertAll(Array.FindAll(list, e => e != null), e => e.id); }
+        public string[] GetElementIdentifierNames() { return Array.ConvertAll(Array.FindAll(elementIdentifiers, e => e != null), e => e.name); }
+        public int[] GetElementIdentifierIds() { return Array.ConvertAll(Array.FindAll(elementIdentifiers, e => e != null), e => e.id); }
+        public bool ContainsElementIdentifier(int id) { return GetElementIdentifier(id) != null; }
+        public ControllerElementIdentifier GetElementIdentifier(int id) { return Array.Find(elementIdentifiers, e => e != null && e.id == id); }
 
         /// <summary>The axes and buttons (compound elements are mapped through them); returns their count.</summary>
-        public static int GetMappable(ControllerElementIdentifier[] list, out string[] names, out int[] ids) {
-            ControllerElementIdentifier[] mappable = Array.FindAll(list, e => e != null && e.elementType != ControllerElementType.CompoundElement);
+        public int GetMappableElementIdentifierInfo(out string[] names, out int[] ids) {
+            ControllerElementIdentifier[] mappable = Array.FindAll(elementIdentifiers, e => e != null && e.elementType != ControllerElementType.CompoundElement);
             names = Array.ConvertAll(mappable, e => e.name);
             ids = Array.ConvertAll(mappable, e => e.id);
             return mappable.Length;
