@@ -89,8 +89,8 @@ namespace EditorHost {
                 case "add": AddComponent(words[1], words[2]); break;
                 case "select": Select(Rest(words, 1)); break;
                 case "click": StandInInput.Click(Rest(words, 1)); break;
-                case "type": StandInInput.Type(Rest(words, 1).Split('=')[0].Trim(), Rest(words, 1).Split(new[] { '=' }, 2)[1].Trim()); break;
-                case "choose": StandInInput.Choose(Rest(words, 1).Split('=')[0].Trim(), Rest(words, 1).Split(new[] { '=' }, 2)[1].Trim()); break;
+                case "type": StandInInput.Type(Assignment(words)[0], Assignment(words)[1]); break;
+                case "choose": StandInInput.Choose(Assignment(words)[0], Assignment(words)[1]); break;
                 case "answer": StandInInput.Answer(Rest(words, 1)); break;
                 case "key": keys.Enqueue((KeyCode)(int)(KeyboardKeyCode)Enum.Parse(typeof(KeyboardKeyCode), words[1])); break;
                 case "draw": Draw(); break;
@@ -100,6 +100,9 @@ namespace EditorHost {
         }
 
         private static string Rest(string[] words, int from) { return string.Join(" ", words.Skip(from)); }
+
+        /// <summary>"label = value" after the command word, trimmed.</summary>
+        private static string[] Assignment(string[] words) { return Rest(words, 1).Split(new[] { '=' }, 2).Select(p => p.Trim()).ToArray(); }
 
         // ---- the Unity Editor: selection, inspectors, drawing ----
 
