@@ -34,6 +34,7 @@ namespace EditorHost {
 
         private readonly TextWriter output;
         private readonly List<KeyValuePair<Unit, GraphStack>> units = new List<KeyValuePair<Unit, GraphStack>>();
+        private readonly Dictionary<GraphStack, int> graphs = new Dictionary<GraphStack, int>();
         private readonly List<UnityEditor.Editor> inspectors = new List<UnityEditor.Editor>();
         private readonly Queue<KeyCode> keys = new Queue<KeyCode>();
 
@@ -76,7 +77,7 @@ namespace EditorHost {
             switch(words[0]) {
                 case "unit": CreateUnit(words); break;
                 case "stop":
-                    foreach(var u in units.Where(u => u.Key.GetType().Name == words[1]).ToArray()) {
+                    foreach(var u in units.Where(u => u.Key.GetType().Name == words[1] && (words.Length < 3 || words[2] == "graph=" + graphs[u.Value])).ToArray()) {
                         StopListening(u.Key, u.Value);
                         units.Remove(u);
                     }
@@ -235,6 +236,12 @@ namespace EditorHost {
         private void CreateUnit(string[] words) {
             Type type = unitsAssembly.GetTypes().FirstOrDefault(t => t.Name == words[1] && typeof(Unit).IsAssignableFrom(t) && !t.IsAbstract);
             if(type == null) throw new ArgumentException("no unit " + words[1]);
+            if(words.Length == 3 && words[2].StartsWith("graph=")) {
+                // the last unit of that type (one macro) also listens on another graph stack
+                Unit existing = units.Last(u => u.Key.GetType() == type).Key;
+                Listen(existing, int.Parse(words[2].Substring(6)));
+                return;
+            }
             var unit = (Unit)Activator.CreateInstance(type);
             var portValues = new List<string[]>();
             foreach(var option in words.Skip(2).Select(w => w.Split(new[] { '=' }, 2))) {
@@ -248,14 +255,20 @@ namespace EditorHost {
                 if(port == null) throw new ArgumentException(words[1] + " has no option or input " + option[0]);
                 port.SetDefaultValue(Parse(option[1], port.type));
             }
-            var recorder = new Recorder(unit, output);
+            var recorder = new Recorder(unit, output, graphs);
             recorder.Define();
             ControlOutput trigger = unit.controlOutputs.First(p => p.key == "trigger");
             trigger.ConnectTo(recorder.enter);
+            Listen(unit, 1);
+        }
+
+        private void Listen(Unit unit, int graph) {
             var stack = new GraphStack();
-            type.GetMethod("StartListening", new[] { typeof(GraphStack) }).Invoke(unit, new object[] { stack });
+            graphs[stack] = graph;
+            unit.GetType().GetMethod("StartListening", new[] { typeof(GraphStack) }).Invoke(unit, new object[] { stack });
             units.Add(new KeyValuePair<Unit, GraphStack>(unit, stack));
-            output.WriteLine("  listening: " + type.Name + " (" + string.Join(", ", unit.valueInputs.Select(p => p.key + " = " + Format(p.GetValue()))) + ")");
+            output.WriteLine("  listening: " + unit.GetType().Name + (graph != 1 ? " (graph " + graph + ")" : "") + " ("
+                + string.Join(", ", unit.valueInputs.Select(p => p.key + " = " + Format(p.GetValue()))) + ")");
         }
 
         private static void StopListening(Unit unit, GraphStack stack) {
@@ -281,20 +294,23 @@ namespace EditorHost {
             return "{" + string.Join(", ", members) + "}";
         }
 
-        /// <summary>The unit connected to an event unit's trigger: prints which unit fired and its outputs.</summary>
+        /// <summary>The unit connected to an event unit's trigger: prints which unit fired (on which graph, when not the first) and its outputs.</summary>
         private sealed class Recorder : Unit {
             private readonly Unit source;
             private readonly TextWriter output;
+            private readonly Dictionary<GraphStack, int> graphs;
 
-            public Recorder(Unit source, TextWriter output) {
+            public Recorder(Unit source, TextWriter output, Dictionary<GraphStack, int> graphs) {
                 this.source = source;
                 this.output = output;
+                this.graphs = graphs;
             }
 
             public ControlInput enter { get; private set; }
 
             protected override void Definition() {
-                enter = ControlInput("enter", flow => output.WriteLine("  fired " + source.GetType().Name + ": "
+                enter = ControlInput("enter", flow => output.WriteLine("  fired " + source.GetType().Name
+                    + (graphs[flow.reference.stack] != 1 ? " (graph " + graphs[flow.reference.stack] + ")" : "") + ": "
                     + string.Join(", ", source.valueOutputs.Select(p => p.key + " = " + Format(flow.GetValue(p))))));
             }
         }

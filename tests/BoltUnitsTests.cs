@@ -180,6 +180,23 @@ device mapper start 0 Jump");
         }
 
         [Fact]
+        public void GlobalEventFiresOnEachListeningGraph() {
+            string output = Run(@"
+device init P0 Jump
+unit ReInput_ControllerConnectedEvent
+unit ReInput_ControllerConnectedEvent graph=2
+device connect Pad A
+stop ReInput_ControllerConnectedEvent graph=1
+device connect Pad B
+stop ReInput_ControllerConnectedEvent graph=2
+device connect Pad C");
+            Assert.Equal(1, Count(output, "fired ReInput_ControllerConnectedEvent: output = {controllerName: Pad A"));
+            Assert.Equal(1, Count(output, "fired ReInput_ControllerConnectedEvent (graph 2): output = {controllerName: Pad A"));
+            Assert.Equal(1, Count(output, "fired ReInput_ControllerConnectedEvent (graph 2): output = {controllerName: Pad B"));
+            Assert.Equal(3, Count(output, "fired"));
+        }
+
+        [Fact]
         public void UnitsStopFiringAfterStopListening() {
             string output = Run(@"
 device init P0 Jump
