@@ -85,6 +85,8 @@ namespace EditorHost {
                 case "device": Device(words); break;
                 case "menu": if(!EditorApplication.ExecuteMenuItem(Rest(words, 1))) output.WriteLine("  no menu item " + Rest(words, 1)); break;
                 case "call": Call(words[1]); break;
+                // the editor's Play button; the editor loop runs on as the mode changes
+                case "play": EditorApplication.isPlaying = words[1] == "on"; EditorApplication.Step(); break;
                 case "target": EditorUserBuildSettings.SwitchActiveBuildTarget(EditorUserBuildSettings.selectedBuildTargetGroup, (BuildTarget)Enum.Parse(typeof(BuildTarget), words[1])); break;
                 case "build": BuildPipeline.BuildPlayer(new string[0], Rest(words, 2), (BuildTarget)Enum.Parse(typeof(BuildTarget), words[1]), BuildOptions.None); break;
                 case "add": AddComponent(words[1], words[2]); break;

@@ -65,8 +65,13 @@ click Add Template Guid
 draw
 type Guid = 0f0e0d0c-0b0a-0908-0706-050403020100
 type Guid = 11111111-2222-3333-4444-555555555555
+draw
+play on
+draw
+play off
 draw");
-            Assert.Contains("Editing: My Pad", output);
+            Assert.Contains("> play on\n> draw\n  == Hardware Joystick Map Editor window\n  [Info] The editor is disabled in Play mode.", output);
+            Assert.Contains("> play off\n> draw\n  == Hardware Joystick Map Editor window\n  Editing: My Pad", output);
             Assert.Contains("controllerName = \"Pad\"", output);
             Assert.Contains("editorControllerName = \"My Pad\"", output);
             Assert.Contains("description = \"A test pad\"", output);

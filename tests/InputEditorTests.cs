@@ -21,13 +21,15 @@ namespace Tests {
             string script = "";
             foreach(string page in new[] { "Players", "Actions", "Input Behaviors", "Tools", "Map Categories", "Action Categories", "Custom Controllers", "Joystick Layouts", "Keyboard Layouts", "Mouse Layouts", "Custom Controller Layouts", "Joystick Maps", "Keyboard Maps", "Mouse Maps", "Custom Controller Maps", "Settings" })
                 script += "click " + page + "\ndraw\n";
-            string output = Open(EditorStartTests.NewProject(), script + "click Don't Destroy On Load\nchoose Data Files = None\ndraw\nclick Launch Rewired Editor\ndraw\nshow Rewired Input Manager");
+            string output = Open(EditorStartTests.NewProject(), script + "play on\ndraw\nplay off\ndraw\nclick Don't Destroy On Load\nchoose Data Files = None\ndraw\nclick Launch Rewired Editor\ndraw\nshow Rewired Input Manager");
             Assert.DoesNotContain("error", output);
             Assert.Contains("== Rewired Editor window", output);
             Assert.Contains("Custom Controller Maps:", output);
             Assert.Contains("_dontDestroyOnLoad = false", output);
             Assert.Contains("_controllerDataFiles = None", output);
             Assert.Contains("(not taken: click Launch Rewired Editor)", output);
+            Assert.Contains("> play on\n> draw\n  == Rewired Editor window\n  The editor is disabled in Play mode.", output);
+            Assert.Matches(@"> play off\n> draw\n  == Rewired Editor window\n(  .*\n){0,3}  \[Toggle\] Settings: on", output);
         }
 
         [Fact]
@@ -94,6 +96,8 @@ draw
 click Dup
 draw
 click 2 : Hero 2
+draw
+select Rewired Input Manager
 draw
 click UP
 draw

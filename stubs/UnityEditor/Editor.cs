@@ -44,8 +44,8 @@ namespace UnityEditor {
         /// <summary>Called once per step of the host's editor loop.</summary>
         public static CallbackFunction update;
 
-        /// <summary>The editor is in edit mode: there is no play mode here.</summary>
-        public static bool isPlaying { get { return false; } set {} }
+        /// <summary>Whether the editor is in play mode: set by the host (the editor's Play button).</summary>
+        public static bool isPlaying { get; set; }
 
         /// <summary>Scripts are compiled before the host loads them.</summary>
         public static bool isCompiling { get { return false; } }
@@ -75,6 +75,7 @@ namespace UnityEditor {
         /// <summary>Stand-in only: one step of the editor loop.</summary>
         public static void Step() {
             if(update != null) update();
+            foreach(var window in EditorWindow.openWindows.ToArray()) StandIn.SendMessage(window, "Update");
         }
     }
 

@@ -259,6 +259,7 @@ namespace Rewired.Editor {
                     RepaintWindow(this);
                 }
             }
+            if(!TryHandlePlayModeChange()) return;
             // Redraws at most every 0.5 seconds of real time, about twice a second, even with no
             // input. lastPollTime starts at 0, so the first Update always repaints.
             if(GetRealtimeSinceStartup() >= lastPollTime + 0.5f) {

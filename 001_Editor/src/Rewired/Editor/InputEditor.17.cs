@@ -286,7 +286,7 @@ namespace Rewired.Editor {
                     continue;
                 }
                 // don't switch windows if we've already selected this owner somehow
-                if (IsSameObject(gameObjects[i], this.owner)) {
+                if (IsSameObject(owner_temp, this.owner)) {
                     return;
                 }
                 // Only the first matching object in the selection is used. The loop returns right
