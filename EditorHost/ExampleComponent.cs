@@ -1,6 +1,7 @@
 // A user's script, as the example of the property drawers' jobs: fields with the bitmask, range, action id and
-// player id attributes and fields of the custom controller data types, drawn in its inspector (add it with
-// "add <object> ExampleComponent"); ExampleConsts is the kind of class the Rewired Editor's Tools page exports.
+// player id attributes (and a wrong use of the last three) and fields of the custom controller data types, drawn in
+// its inspector (add it with "add <object> ExampleComponent"); ExampleConsts is the kind of class the Rewired
+// Editor's Tools page exports.
 using Rewired;
 using Rewired.ComponentControls.Data;
 using Rewired.Utils.Attributes;
@@ -17,6 +18,8 @@ namespace EditorHost {
         [FieldRange(0, 10)] public string title;
         [ActionIdProperty(typeof(ExampleConsts.Action))] public int action = -1;
         [PlayerIdProperty(typeof(ExampleConsts.Player))] public int player = -1;
+        [ActionIdProperty(typeof(ExampleConsts.Action))] public string actionName;
+        [PlayerIdProperty(typeof(ExampleConsts))] public int owner = -1;
         public CustomControllerSelector controller = new CustomControllerSelector();
         public CustomControllerElementTargetSetForFloat target = new CustomControllerElementTargetSetForFloat();
     }

@@ -225,6 +225,20 @@ show PlayerExample");
         }
 
         [Fact]
+        public void IdDrawersShowAWrongUseFromTheirFirstDraw() {
+            string output = BoltUnitsTests.Run(@"
+add WrongIds ExampleComponent
+select WrongIds
+draw
+choose Player = Player 1
+draw
+show WrongIds");
+            Assert.Contains("Action Name: Property must be an integer.", output);
+            Assert.Contains("Owner: No constants found in EditorHost.ExampleConsts.", After(output, "draw"));
+            Assert.Contains("player = 0", output);
+        }
+
+        [Fact]
         public void AxisCalibrationShowsTheFieldsOfItsChoicesAndItsHeightFollowsTheFoldout() {
             EditorPrefs.SetBool("Rewired.Editor.AxisCalibrationPropertyDrawer.Show", true);
             string output = BoltUnitsTests.Run(@"

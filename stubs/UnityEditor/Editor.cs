@@ -5,6 +5,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace UnityEditor {
@@ -145,6 +147,7 @@ namespace UnityEditor {
 
     public abstract partial class PropertyDrawer {
         private static readonly Stack<string> drawing = new Stack<string>();
+        private static readonly ConditionalWeakTable<UnityEngine.Object, Dictionary<string, PropertyDrawer>> kept = new ConditionalWeakTable<UnityEngine.Object, Dictionary<string, PropertyDrawer>>();
 
         public PropertyAttribute attribute { get; private set; }
         public FieldInfo fieldInfo { get; private set; }
@@ -156,23 +159,33 @@ namespace UnityEditor {
         public virtual float GetPropertyHeight(SerializedProperty property, GUIContent label) { return 16f; }
 
         /// <summary>
-        /// The drawer registered for the property's field attribute or type. A property field drawn
-        /// inside its own drawer gets the default control, as in Unity.
+        /// The drawer registered for the property's field attribute or type, made once per target object
+        /// and property path and kept across events (array elements share one, as in Unity). A property
+        /// field drawn inside its own drawer gets the default control, as in Unity.
         /// </summary>
         internal static PropertyDrawer For(SerializedProperty property) {
-            string key = property.serializedObject.targetObject.GetInstanceID() + ":" + property.propertyPath;
-            if(drawing.Contains(key)) return null;
+            if(drawing.Contains(Key(property))) return null;
+            Dictionary<string, PropertyDrawer> drawers = kept.GetOrCreateValue(property.serializedObject.targetObject);
+            string path = Regex.Replace(property.propertyPath, @"\[\d+\]", "[]");
+            PropertyDrawer drawer;
+            if(!drawers.TryGetValue(path, out drawer)) drawers[path] = drawer = Find(property);
+            return drawer;
+        }
+
+        private static string Key(SerializedProperty property) { return property.serializedObject.targetObject.GetInstanceID() + ":" + property.propertyPath; }
+
+        private static PropertyDrawer Find(SerializedProperty property) {
             FieldInfo field = property.fieldInfo;
             if(field == null) return null;
             Type fieldType = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType.IsGenericType ? field.FieldType.GetGenericArguments()[0] : field.FieldType;
             bool isElement = property.propertyPath.EndsWith("]");
             foreach(var attr in field.GetCustomAttributes(typeof(PropertyAttribute), true).Cast<PropertyAttribute>()) {
                 Type drawerType = DrawerTypeFor(attr.GetType());
-                if(drawerType != null) return Create(drawerType, attr, field, key);
+                if(drawerType != null) return Create(drawerType, attr, field);
             }
             if(field.FieldType != fieldType && !isElement) return null;
             Type typeDrawer = DrawerTypeFor(fieldType);
-            return typeDrawer != null ? Create(typeDrawer, null, field, key) : null;
+            return typeDrawer != null ? Create(typeDrawer, null, field) : null;
         }
 
         private static Type DrawerTypeFor(Type type) {
@@ -184,11 +197,11 @@ namespace UnityEditor {
             return null;
         }
 
-        private static PropertyDrawer Create(Type drawerType, PropertyAttribute attr, FieldInfo field, string key) {
+        private static PropertyDrawer Create(Type drawerType, PropertyAttribute attr, FieldInfo field) {
             var drawer = (PropertyDrawer)Activator.CreateInstance(drawerType, true);
             drawer.attribute = attr;
             drawer.fieldInfo = field;
-            return new Guarded(drawer, key);
+            return new Guarded(drawer);
         }
 
         /// <summary>Unity's display name: "m_" and "_" prefixes dropped, words split at capitals, array elements "Element i".</summary>
@@ -208,12 +221,11 @@ namespace UnityEditor {
         /// <summary>Marks the property as drawn by its drawer while the drawer runs.</summary>
         private sealed class Guarded : PropertyDrawer {
             private readonly PropertyDrawer inner;
-            private readonly string key;
 
-            public Guarded(PropertyDrawer inner, string key) { this.inner = inner; this.key = key; attribute = inner.attribute; fieldInfo = inner.fieldInfo; }
+            public Guarded(PropertyDrawer inner) { this.inner = inner; attribute = inner.attribute; fieldInfo = inner.fieldInfo; }
 
             public override void OnGUI(Rect position, SerializedProperty property, GUIContent label) {
-                drawing.Push(key);
+                drawing.Push(Key(property));
                 try { inner.OnGUI(position, property, label); } finally { drawing.Pop(); }
             }
 
