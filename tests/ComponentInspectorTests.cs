@@ -178,6 +178,24 @@ show Assets/Button.controller");
         }
 
         [Fact]
+        public void TouchButtonTakesATouchRegionAndStoresItsOptions() {
+            string output = Run(@"
+call MenuItems.CreateTouchButton
+select Touch Controller
+call MenuItems.CreateTouchRegion
+select Touch Button
+choose Touch Region = Touch Region
+draw
+click Use Touch Region Only
+draw
+show Touch Button");
+            Assert.Contains("[Object] Touch Region: Touch Region", output);
+            Assert.Contains("[Toggle] Use Touch Region Only: on", output);
+            Assert.Contains("_touchRegion = Touch Region", output);
+            Assert.Contains("_useTouchRegionOnly = true", output);
+        }
+
+        [Fact]
         public void JoystickIndicatorsWriteTheirFields() {
             string output = BoltUnitsTests.Run(@"
 add Indicators TouchJoystickAngleIndicator

@@ -100,13 +100,15 @@ namespace UnityEditor {
 
         public static UnityEngine.Object ObjectField(Rect position, UnityEngine.Object obj, Type objType, bool allowSceneObjects) { return ObjectField(position, GUIContent.none, obj, objType, allowSceneObjects); }
 
-        /// <summary>Shows the object's name; Choose(label, asset path or scene object name) assigns another object, "None" clears it.</summary>
+        /// <summary>Shows the object's name; Choose(label, asset path or scene object name) assigns another object of the
+        /// field's type (a scene object's component of that type), "None" clears it; an object without one is refused.</summary>
         public static UnityEngine.Object ObjectField(Rect position, GUIContent label, UnityEngine.Object obj, Type objType, bool allowSceneObjects) {
             string text = StandInInput.Text(StandInInput.Label(label));
             StandInInput.Write("[Object] " + (text.Length > 0 ? text + ": " : "") + (obj != null ? obj.name : "None"));
             string chosen = GUI.enabled ? StandInInput.TakeChosen(text) : null;
             if(chosen == null) return obj;
             UnityEngine.Object found = chosen == "None" ? null : StandInObjects.Find(chosen, objType);
+            if(found == null && chosen != "None") return obj;
             if(found != obj) GUI.changed = true;
             return found;
         }
@@ -165,7 +167,7 @@ namespace UnityEditor {
                 case SerializedPropertyType.Color: property.colorValue = ColorField(label, property.colorValue); break;
                 case SerializedPropertyType.Vector2: property.vector2Value = Vector2Field(position, label.text, property.vector2Value); break;
                 case SerializedPropertyType.Vector3: property.vector3Value = Vector3Field(position, label.text, property.vector3Value); break;
-                case SerializedPropertyType.ObjectReference: property.objectReferenceValue = ObjectField(position, label, property.objectReferenceValue, typeof(UnityEngine.Object), true); break;
+                case SerializedPropertyType.ObjectReference: property.objectReferenceValue = ObjectField(position, label, property.objectReferenceValue, property.valueType, true); break;
                 default:
                     property.isExpanded = Foldout(position, property.isExpanded, label, true);
                     if(!property.isExpanded || !includeChildren) return property.isExpanded;
