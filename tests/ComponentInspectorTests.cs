@@ -196,6 +196,23 @@ show Touch Button");
         }
 
         [Fact]
+        public void RenamedTriggerGoesIntoTheGeneratedAnimator() {
+            string output = Run(@"
+call MenuItems.CreateTouchButton
+select Touch Button
+choose Transition Type = Animation
+draw
+type Pressed Trigger = Push
+click Auto Generate Animation
+type New Animation Contoller = Assets/Button
+draw
+show Assets/Button.controller");
+            Assert.Contains("Pressed Trigger: Push", output);
+            Assert.Contains("m_AnimatorParameters.Array.data[2].m_Name = \"Push\"", output);
+            Assert.Contains("m_ChildStates.Array.data[2].m_Name = \"Push\"", output);
+        }
+
+        [Fact]
         public void JoystickIndicatorsWriteTheirFields() {
             string output = BoltUnitsTests.Run(@"
 add Indicators TouchJoystickAngleIndicator

@@ -1,5 +1,6 @@
 // Stand-in for the Unity Editor API: the inspectors' default drawing of the remaining properties, multi-object
-// editing, scene-view repaints, the save panel (answered from scripted input) and sub-assets.
+// editing, scene-view repaints, the save panel (answered from scripted input), sub-assets, and Unity UI's drawers
+// of a selectable's transition settings (UnityEditor.UI).
 using System;
 using System.IO;
 using UnityEngine;
@@ -44,5 +45,19 @@ namespace UnityEditor {
 
         /// <summary>Assets made in this run are kept in memory: there is nothing to import.</summary>
         public static void ImportAsset(string path) {}
+    }
+}
+
+namespace UnityEditor.UI {
+
+    /// <summary>Unity UI's drawers of the colour tint, sprite swap and animation settings: each field of the block on
+    /// its own line under its own name, no foldout (the block's label is not shown).</summary>
+    [CustomPropertyDrawer(typeof(UnityEngine.UI.ColorBlock), true)]
+    [CustomPropertyDrawer(typeof(UnityEngine.UI.SpriteState), true)]
+    [CustomPropertyDrawer(typeof(UnityEngine.UI.AnimationTriggers), true)]
+    internal sealed class TransitionSettingsDrawer : PropertyDrawer {
+        public override void OnGUI(Rect position, SerializedProperty property, GUIContent label) {
+            foreach(var field in SerializedValues.SerializedFields(property.valueType)) EditorGUI.PropertyField(position, property.FindPropertyRelative(field.Name));
+        }
     }
 }
