@@ -178,6 +178,41 @@ show Assets/Button.controller");
         }
 
         [Fact]
+        public void TouchButtonTakesATouchRegionAndStoresItsOptions() {
+            string output = Run(@"
+call MenuItems.CreateTouchButton
+select Touch Controller
+call MenuItems.CreateTouchRegion
+select Touch Button
+choose Touch Region = Touch Region
+draw
+click Use Touch Region Only
+draw
+show Touch Button");
+            Assert.Contains("[Object] Touch Region: Touch Region", output);
+            Assert.Contains("[Toggle] Use Touch Region Only: on", output);
+            Assert.Contains("_touchRegion = Touch Region", output);
+            Assert.Contains("_useTouchRegionOnly = true", output);
+        }
+
+        [Fact]
+        public void RenamedTriggerGoesIntoTheGeneratedAnimator() {
+            string output = Run(@"
+call MenuItems.CreateTouchButton
+select Touch Button
+choose Transition Type = Animation
+draw
+type Pressed Trigger = Push
+click Auto Generate Animation
+type New Animation Contoller = Assets/Button
+draw
+show Assets/Button.controller");
+            Assert.Contains("Pressed Trigger: Push", output);
+            Assert.Contains("m_AnimatorParameters.Array.data[2].m_Name = \"Push\"", output);
+            Assert.Contains("m_ChildStates.Array.data[2].m_Name = \"Push\"", output);
+        }
+
+        [Fact]
         public void JoystickIndicatorsWriteTheirFields() {
             string output = BoltUnitsTests.Run(@"
 add Indicators TouchJoystickAngleIndicator
@@ -222,6 +257,20 @@ draw
 show PlayerExample");
             Assert.Contains("[Popup] Player: System", output);
             Assert.Contains("player = 9999999", output);
+        }
+
+        [Fact]
+        public void IdDrawersShowAWrongUseFromTheirFirstDraw() {
+            string output = BoltUnitsTests.Run(@"
+add WrongIds ExampleComponent
+select WrongIds
+draw
+choose Player = Player 1
+draw
+show WrongIds");
+            Assert.Contains("Action Name: Property must be an integer.", output);
+            Assert.Contains("Owner: No constants found in EditorHost.ExampleConsts.", After(output, "draw"));
+            Assert.Contains("player = 0", output);
         }
 
         [Fact]
