@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests {
@@ -116,6 +117,19 @@ show Control Mapper");
             string manual = output.Substring(output.IndexOf("> menu Window/Rewired/Setup/Run Installer"));
             Assert.Contains("[Dialog] Rewired Installation Canceled", manual);
             Assert.DoesNotContain("Script execution order", manual);
+        }
+
+        [Fact]
+        public void SecondStartReadsTheSavedAssetsAndRunsNoUpgrade() {
+            string project = NewProject();
+            string first = Run(project, Install + "menu Assets/Create/Rewired/Hardware Joystick Map\nshow Assets/New HardwareJoystickMap.asset");
+            string second = Run(project, "draw\nshow Assets/Rewired/Data/EditorSettings.asset\nshow Assets/New HardwareJoystickMap.asset");
+            Assert.DoesNotContain("[Log] Rewired has been upgraded", second);
+            Assert.DoesNotContain("[Dialog]", second);
+            Assert.Contains("programVersion3 = 2", second);
+            string guid = Regex.Match(first, "controllerGuid = \"[0-9a-f-]{36}\"").Value;
+            Assert.Contains(guid, second);
+            Assert.NotEqual("", guid);
         }
 
         [Fact]

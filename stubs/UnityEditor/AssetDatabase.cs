@@ -1,6 +1,7 @@
 // Stand-in for the Unity Editor API: asset database, undo, selection, prefabs and game object tools, build settings.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
@@ -10,8 +11,9 @@ using Object = UnityEngine.Object;
 namespace UnityEditor {
 
     /// <summary>Asset paths are relative to the project folder (Application.projectFolder), with forward slashes
-    /// ("Assets/Data/Pad.asset"). Assets created in this run are kept in memory by path; each has a .meta file with
-    /// its GUID on disk beside a placeholder file. GUIDs of other assets are read from the .meta files on disk.</summary>
+    /// ("Assets/Data/Pad.asset"). Assets created or loaded in this run are kept in memory by path; each has a .meta file
+    /// with its GUID on disk beside the asset file, which holds its type and serialized values as last saved. GUIDs of
+    /// other assets are read from the .meta files on disk.</summary>
     public static partial class AssetDatabase {
         private static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
         private static readonly HashSet<string> readFromDisk = new HashSet<string>();
@@ -19,7 +21,7 @@ namespace UnityEditor {
         private static readonly Regex guidLine = new Regex(@"^guid:\s*([0-9a-fA-F]{32})\s*$");
         private static string scannedFolder;
 
-        /// <summary>Keeps the object as the asset at path (a game object leaves the scene), writes a placeholder file
+        /// <summary>Keeps the object as the asset at path (a game object leaves the scene), writes the asset file
         /// and a .meta file with a new GUID (the GUID already in a .meta file there is kept). Missing folders are created.</summary>
         public static void CreateAsset(Object asset, string path) {
             if(asset == null) throw new ArgumentNullException("asset");
@@ -30,7 +32,6 @@ namespace UnityEditor {
             if(GetAssetPath(asset) != "") throw new ArgumentException("Couldn't add object to asset file because it is already an asset.");
             string file = FullPath(path);
             Directory.CreateDirectory(Path.GetDirectoryName(file));
-            File.WriteAllText(file, Describe(asset));
             string guid = ReadGuid(file + ".meta");
             if(guid == null) {
                 guid = Guid.NewGuid().ToString("N");
@@ -43,6 +44,7 @@ namespace UnityEditor {
             asset.name = Path.GetFileNameWithoutExtension(path);
             var go = asset as GameObject;
             if(go != null) go.Detach();
+            File.WriteAllText(file, Describe(asset));
         }
 
         /// <summary>The in-memory asset at path if it is of the type (for a game object asset and a component type: that
@@ -160,7 +162,15 @@ namespace UnityEditor {
             return candidate;
         }
 
-        public static void SaveAssets() {}
+        /// <summary>Writes the file of every asset created or loaded in this run (Unity writes the dirty ones; here every
+        /// asset counts as dirty). An asset whose file has gone is not written again.</summary>
+        public static void SaveAssets() {
+            foreach(var pair in assets) {
+                if(pair.Value == null || !(pair.Value is ScriptableObject || pair.Value is GameObject)) continue;
+                string file = FullPath(pair.Key);
+                if(File.Exists(file)) File.WriteAllText(file, Describe(pair.Value));
+            }
+        }
 
         /// <summary>Assets read from disk are read again on their next load.</summary>
         public static void Refresh() {
@@ -180,6 +190,10 @@ namespace UnityEditor {
             asset.name = Path.GetFileNameWithoutExtension(path);
             assets[path] = asset;
             readFromDisk.Add(path);
+            if(asset is ScriptableObject) {
+                ReadValues(asset, File.ReadAllLines(FullPath(path)));  // once known by path, so a reference back to it finds it
+                StandIn.SendMessage(asset, "OnEnable");
+            }
             return asset;
         }
 
@@ -202,13 +216,68 @@ namespace UnityEditor {
         }
 
         // The stand-in's asset file: the asset's type ("StandInAsset: <type>"), and for a game object the full names of
-        // its components' types ("component: <type>"). Field values stay in memory only: an asset read from such a file
-        // is a new object of that type with those components.
+        // its components' types ("component: <type>"); for a scriptable object one line a serialized value
+        // ("<property path> = <value>") in Unity's order, an array's size before its elements. A string is quoted with
+        // \\, \n and \r escaped; an object reference is the referenced asset's GUID, or None. A game object's
+        // component values stay in memory only.
         private static string Describe(Object asset) {
             var text = new System.Text.StringBuilder("StandInAsset: " + asset.GetType().FullName + "\n");
             var go = asset as GameObject;
             if(go != null) foreach(var c in go.GetComponents<Component>()) if(!(c is Transform)) text.Append("component: " + c.GetType().FullName + "\n");
+            if(!(asset is ScriptableObject)) return text.ToString();
+            SerializedProperty p = new SerializedObject(asset).GetIterator();
+            string value = null;
+            for(bool more = p.Next(true); more; more = p.Next(value == null)) {
+                value = ValueText(p);
+                if(value != null) text.Append(p.propertyPath + " = " + value + "\n");
+            }
             return text.ToString();
+        }
+
+        /// <summary>The value as the asset file holds it; null for a value with children (and a curve or gradient, not kept).</summary>
+        private static string ValueText(SerializedProperty p) {
+            switch(p.propertyType) {
+                case SerializedPropertyType.Integer:
+                case SerializedPropertyType.Enum:
+                case SerializedPropertyType.ArraySize:
+                case SerializedPropertyType.LayerMask:
+                case SerializedPropertyType.Character: return p.intValue.ToString(CultureInfo.InvariantCulture);
+                case SerializedPropertyType.Boolean: return p.boolValue ? "true" : "false";
+                case SerializedPropertyType.Float: return p.floatValue.ToString("R", CultureInfo.InvariantCulture);
+                case SerializedPropertyType.String: return "\"" + p.stringValue.Replace("\\", "\\\\").Replace("\n", "\\n").Replace("\r", "\\r") + "\"";
+                case SerializedPropertyType.ObjectReference: {
+                    string guid = AssetPathToGUID(GetAssetPath(p.objectReferenceValue));
+                    return guid != "" ? guid : "None";
+                }
+                default: return null;
+            }
+        }
+
+        /// <summary>Sets each value of the file's lines, in order, through SerializedObject (a size line resizes the array
+        /// before its elements are set). Paths the type no longer has are skipped.</summary>
+        private static void ReadValues(Object asset, string[] lines) {
+            var so = new SerializedObject(asset);
+            foreach(var line in lines) {
+                int at = line.IndexOf(" = ", StringComparison.Ordinal);
+                SerializedProperty p = at > 0 ? so.FindProperty(line.Substring(0, at)) : null;
+                if(p == null) continue;
+                string value = line.Substring(at + 3);
+                switch(p.propertyType) {
+                    case SerializedPropertyType.Integer:
+                    case SerializedPropertyType.Enum:
+                    case SerializedPropertyType.ArraySize:
+                    case SerializedPropertyType.LayerMask:
+                    case SerializedPropertyType.Character: p.intValue = int.Parse(value, CultureInfo.InvariantCulture); break;
+                    case SerializedPropertyType.Boolean: p.boolValue = value == "true"; break;
+                    case SerializedPropertyType.Float: p.floatValue = float.Parse(value, CultureInfo.InvariantCulture); break;
+                    case SerializedPropertyType.String:
+                        p.stringValue = Regex.Replace(value.Substring(1, value.Length - 2), @"\\(.)", m => m.Groups[1].Value == "n" ? "\n" : m.Groups[1].Value == "r" ? "\r" : m.Groups[1].Value);
+                        break;
+                    case SerializedPropertyType.ObjectReference:
+                        p.objectReferenceValue = value == "None" ? null : LoadAssetAtPath(GUIDToAssetPath(value), typeof(Object));
+                        break;
+                }
+            }
         }
 
         private static Object Read(string[] lines) {
@@ -221,7 +290,8 @@ namespace UnityEditor {
                 foreach(var line in lines) if(line.StartsWith("component: ") && type(line.Substring(11).Trim()) != null) go.AddComponent(type(line.Substring(11).Trim()));
                 return go;
             }
-            return assetType != null && typeof(ScriptableObject).IsAssignableFrom(assetType) ? ScriptableObject.CreateInstance(assetType) : null;
+            // OnEnable comes after the values are read, as when Unity loads an asset.
+            return assetType != null && typeof(ScriptableObject).IsAssignableFrom(assetType) ? (Object)Activator.CreateInstance(assetType, true) : null;
         }
 
         private static void ScanMetaFiles() {

@@ -79,7 +79,7 @@ namespace UnityEditor {
     }
 
     public static partial class EditorUtility {
-        /// <summary>Assets are kept in memory and changed in place: nothing waits to be saved.</summary>
+        /// <summary>Assets are changed in place, and AssetDatabase.SaveAssets writes every asset of the run: nothing needs marking.</summary>
         public static void SetDirty(UnityEngine.Object target) {}
 
         public static void FocusProjectWindow() {}

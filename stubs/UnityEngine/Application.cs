@@ -37,7 +37,7 @@ namespace UnityEngine {
     }
 
     public static class Resources {
-        /// <summary>The stand-in keeps its assets in memory only (it cannot load them again from disk), so nothing is unloaded.</summary>
+        /// <summary>The stand-in keeps a loaded asset in memory for the run (its file is read again only after AssetDatabase.Refresh), so nothing is unloaded.</summary>
         public static void UnloadAsset(Object assetToUnload) {}
     }
 }
