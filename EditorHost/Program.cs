@@ -50,7 +50,7 @@ namespace EditorHost {
         }
 
         /// <summary>Runs each command of the script, one editor step (EditorApplication.update) before each but those
-        /// that queue input (which so reaches what comes next); at the end every unit stops listening, as when the graph is disabled.</summary>
+        /// that queue input (which so reaches what comes next); at the end, as when the editor quits, every unit stops listening and the assets are saved.</summary>
         public int Run(TextReader script) {
             int failures = 0;
             string line;
@@ -70,6 +70,7 @@ namespace EditorHost {
             }
             foreach(var u in units.ToArray()) StopListening(u.Key, u.Value);
             units.Clear();
+            AssetDatabase.SaveAssets();
             return failures == 0 ? 0 : 1;
         }
 
