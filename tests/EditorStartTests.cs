@@ -117,6 +117,10 @@ show Control Mapper");
             string manual = output.Substring(output.IndexOf("> menu Window/Rewired/Setup/Run Installer"));
             Assert.Contains("[Dialog] Rewired Installation Canceled", manual);
             Assert.DoesNotContain("Script execution order", manual);
+            project = NewProject();
+            Write(Path.Combine(project, "ProjectSettings/InputManager.asset"), "InputManager:\n  m_Axes: []\n");
+            Run(project, Install);
+            Assert.StartsWith("InputManager:\n  m_Axes:\n  - serializedVersion: 3\n    m_Name: Joy1Axis1\n", File.ReadAllText(Path.Combine(project, "ProjectSettings/InputManager.asset")));
         }
 
         [Fact]
@@ -168,10 +172,11 @@ draw");
         [Fact]
         public void LoadHooksScheduleTheInstallAndTheAxesWarningAndCheckBuildTargets() {
             string project = NewProject();
-            string output = Run(project, "answer Cancel\nanswer Close\nanswer Cancel\ntarget WSAPlayer");
+            string output = Run(project, "answer Cancel\nanswer Close\nanswer Cancel\ntarget WSAPlayer\ntarget PS4\ntarget Android\ntarget PS4");
             Assert.Contains("[Dialog] Installing Rewired: Thank you for installing Rewired!", output);
             Assert.Contains("[Dialog] Rewired Installation Issue Detected", output);
             Assert.Contains("[Dialog] Rewired Windows 8 Store: Required files are missing", output);
+            Assert.Equal(1, Regex.Matches(output, "Rewired_Core.dll: compatible with PS4").Count);
         }
 
         [Fact]

@@ -9,7 +9,7 @@ using UnityEngine;
 
 namespace UnityEditor {
 
-    public enum BuildTarget { StandaloneOSX = 2, StandaloneWindows = 5, Android = 13, WSAPlayer = 21, StandaloneLinux64 = 24 }
+    public enum BuildTarget { StandaloneOSX = 2, StandaloneWindows = 5, Android = 13, WSAPlayer = 21, StandaloneLinux64 = 24, PS4 = 31, XboxOne = 33, tvOS = 37, Switch = 38 }
 
     public enum WSASDK { SDK80, SDK81, PhoneSDK81, UniversalSDK81, UWP }
 
@@ -33,14 +33,21 @@ namespace UnityEditor {
             if(!File.Exists(Path.Combine(Application.projectFolder, path))) return null;
             AssetImporter importer;
             if(!importers.TryGetValue(path, out importer)) importers[path] = importer = path.EndsWith(".dll") ? new PluginImporter() : new AssetImporter();
+            importer.path = path;
             return importer;
         }
 
-        public void SaveAndReimport() {}
+        private string path;
+
+        /// <summary>Shows the reimport as a notice: the file and, for a plugin, the platforms it is compatible with.</summary>
+        public void SaveAndReimport() {
+            var plugin = this as PluginImporter;
+            StandInInput.Notice("[Reimport] " + path + (plugin != null ? ": compatible with " + string.Join(", ", plugin.compatible) : ""));
+        }
     }
 
     public sealed class PluginImporter : AssetImporter {
-        private readonly HashSet<BuildTarget> compatible = new HashSet<BuildTarget>();
+        internal readonly HashSet<BuildTarget> compatible = new HashSet<BuildTarget>();
 
         public bool GetCompatibleWithPlatform(BuildTarget platform) { return compatible.Contains(platform); }
 

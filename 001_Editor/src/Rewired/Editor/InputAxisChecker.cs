@@ -33,6 +33,8 @@ namespace Rewired.Editor {
                 List<string> lines = File.Exists(InputManagerAssetPath)
                     ? new List<string>(File.ReadAllLines(InputManagerAssetPath))
                     : new List<string> { "%YAML 1.1", "%TAG !u! tag:unity3d.com,2011:", "--- !u!13 &1", "InputManager:", "  m_ObjectHideFlags: 0", "  serializedVersion: 2", "  m_Axes:" };
+                int empty = lines.FindIndex(l => l.Trim() == "m_Axes: []"); // an empty list, as Unity writes it
+                if(empty >= 0) lines[empty] = lines[empty].Replace("m_Axes: []", "m_Axes:");
                 if(!lines.Exists(l => l.Trim() == "m_Axes:")) return -1;
                 List<string> defined = GetAxisNames(lines.ToArray());
                 var added = new StringBuilder();
