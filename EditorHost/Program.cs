@@ -270,9 +270,12 @@ namespace EditorHost {
             graphs[stack] = graph;
             unit.GetType().GetMethod("StartListening", new[] { typeof(GraphStack) }).Invoke(unit, new object[] { stack });
             units.Add(new KeyValuePair<Unit, GraphStack>(unit, stack));
-            output.WriteLine("  listening: " + unit.GetType().Name + (graph != 1 ? " (graph " + graph + ")" : "") + " ("
+            output.WriteLine("  listening: " + unit.GetType().Name + OnGraph(graph) + " ("
                 + string.Join(", ", unit.valueInputs.Select(p => p.key + " = " + Format(p.GetValue()))) + ")");
         }
+
+        /// <summary>" (graph n)" for a graph stack other than the first.</summary>
+        private static string OnGraph(int graph) { return graph != 1 ? " (graph " + graph + ")" : ""; }
 
         private static void StopListening(Unit unit, GraphStack stack) {
             unit.GetType().GetMethod("StopListening", new[] { typeof(GraphStack) }).Invoke(unit, new object[] { stack });
@@ -313,7 +316,7 @@ namespace EditorHost {
 
             protected override void Definition() {
                 enter = ControlInput("enter", flow => output.WriteLine("  fired " + source.GetType().Name
-                    + (graphs[flow.reference.stack] != 1 ? " (graph " + graphs[flow.reference.stack] + ")" : "") + ": "
+                    + OnGraph(graphs[flow.reference.stack]) + ": "
                     + string.Join(", ", source.valueOutputs.Select(p => p.key + " = " + Format(flow.GetValue(p))))));
             }
         }

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -148,7 +147,7 @@ namespace UnityEditor {
 
     public abstract partial class PropertyDrawer {
         private static readonly Stack<string> drawing = new Stack<string>();
-        private static readonly ConditionalWeakTable<UnityEngine.Object, Dictionary<string, PropertyDrawer>> kept = new ConditionalWeakTable<UnityEngine.Object, Dictionary<string, PropertyDrawer>>();
+        private static readonly Dictionary<string, PropertyDrawer> kept = new Dictionary<string, PropertyDrawer>();
 
         public PropertyAttribute attribute { get; private set; }
         public FieldInfo fieldInfo { get; private set; }
@@ -166,10 +165,9 @@ namespace UnityEditor {
         /// </summary>
         internal static PropertyDrawer For(SerializedProperty property) {
             if(drawing.Contains(Key(property))) return null;
-            Dictionary<string, PropertyDrawer> drawers = kept.GetOrCreateValue(property.serializedObject.targetObject);
-            string path = Regex.Replace(property.propertyPath, @"\[\d+\]", "[]");
+            string key = Regex.Replace(Key(property), @"\[\d+\]", "[]");
             PropertyDrawer drawer;
-            if(!drawers.TryGetValue(path, out drawer)) drawers[path] = drawer = Find(property);
+            if(!kept.TryGetValue(key, out drawer)) kept[key] = drawer = Find(property);
             return drawer;
         }
 
