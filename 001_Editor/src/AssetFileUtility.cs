@@ -102,9 +102,9 @@ internal static class AssetFileUtility {
         
         string symbols = PlayerSettings.GetScriptingDefineSymbolsForGroup(targetGroup) ?? string.Empty;
 
-        // The symbol is used as a regular expression pattern, and every match is removed along
-        // with any semicolons directly before it. For example, "A;B;C" with "B" gives "A;C".
-        PlayerSettings.SetScriptingDefineSymbolsForGroup(targetGroup, Regex.Replace(symbols, "[;]*" + symbolToRemove, ""));
+        // Every whole entry equal to the symbol after trimming is removed, and the rest are joined
+        // with semicolons. For example, "A;B;C" with "B" gives "A;C".
+        PlayerSettings.SetScriptingDefineSymbolsForGroup(targetGroup, string.Join(";", Array.FindAll(symbols.Split(';'), s => !s.Trim().Equals(symbolToRemove))));
     }
 
     ///<summary>
