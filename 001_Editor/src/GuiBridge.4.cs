@@ -81,6 +81,10 @@ internal static partial class GuiBridge
                     return;
                 }
             }
+            if (index >= count)
+            {
+                index = -1;
+            }
             // Flags a rebuild for the next draw.
             IsVisible = true;
             SelectedIndex = index;
