@@ -118,7 +118,7 @@ internal class IndexPopup : EditorControl
         options = GetOptions(inOptions);
         // An index past the new end becomes -1; shrinking from 5 options to 3 with index 4
         // selected gives -1.
-        if(this.SelectedIndex >= options.Length) this.SelectedIndex = -1;
+        if(options != null && this.SelectedIndex >= options.Length) this.SelectedIndex = -1;
     }
 
     GUIContent[] GetOptions(string[] inOptions)
