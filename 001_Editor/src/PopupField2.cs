@@ -174,7 +174,10 @@ internal class PopupField2 : GuiElement
             return false;
         }
         optionIndex = index;
-        IsChanged = true;
+        if(notify)
+        {
+            IsChanged = true;
+        }
         // Options and values may differ in length; an index with no paired value keeps the
         // previous SelectedValue.
         if(_values != null && optionIndex < _values.Length)
