@@ -60,8 +60,8 @@ namespace Rewired.Editor {
         #region Private Fields
 
         /// <summary>
-        /// Lazily filled from the first property seen; Unity may reuse one drawer instance across
-        /// several properties, and these cached references are never refreshed.
+        /// Filled from the property being drawn or measured; Unity may reuse one drawer instance across
+        /// several properties, so these cached references are refreshed on each call.
         /// </summary>
         private Dictionary<string, SerializedProperty> _properties;
         private Dictionary<string, bool> _visibilities;
@@ -77,10 +77,7 @@ namespace Rewired.Editor {
         #region Public OnGUI
         
         public override void OnGUI(Rect position, SerializedProperty property, GUIContent label) {
-            
-            if(!_initialized) {
-                Init(property);
-            }
+            Init(property);
             
             var toggleLabel = new GUIContent(CodeTools.VariableNameToDisplayName(property.name), property.tooltip);
             
@@ -196,10 +193,7 @@ namespace Rewired.Editor {
         /// Unity calls this before OnGUI, so initialization also has to happen here.
         /// </summary>
         public override float GetPropertyHeight(SerializedProperty property, GUIContent label) {
-            
-            if(!_initialized) {
-                Init(property);
-            }
+            Init(property);
 
             SetupPropertyVisibilities();
 
