@@ -62,8 +62,6 @@ namespace Rewired.Editor.ComponentControls {
             m_SyncColorTintWithTransitionEvent = serializedObject.FindProperty("_syncColorTintWithTransitionEvent");
 
             // Paths skipped by DrawPropertiesExcluding because this inspector draws them by hand.
-            // The sync color tint toggle is not in the list, so the built-in editor draws it
-            // twice.
             _defaultPropertyExclusions = new string[] {
                 m_Script.propertyPath,
                 m_Visible.propertyPath,
@@ -73,7 +71,8 @@ namespace Rewired.Editor.ComponentControls {
                 m_TransitionAnimationTriggers.propertyPath,
                 m_TargetGraphic.propertyPath,
                 m_TransitionColorTintFadeDuration.propertyPath,
-                m_SyncFadeDurationWithTransitionEvent.propertyPath
+                m_SyncFadeDurationWithTransitionEvent.propertyPath,
+                m_SyncColorTintWithTransitionEvent.propertyPath
             };
 
             // Sets the starting values directly so the sections open already in place instead of
@@ -259,9 +258,9 @@ namespace Rewired.Editor.ComponentControls {
 
         private bool FirstDerivedOccurenceFoundBeforeBuiltin() {
             // Returns true for every subclass and false only when this instance is exactly
-            // TouchInteractableEditor, so the script field and the leftover default properties are
+            // TouchInteractableTransitionerEditor, so the script field and the leftover default properties are
             // drawn only by that built-in editor and never twice by a derived one.
-            return this.GetType() != typeof(TouchInteractableEditor);
+            return this.GetType() != typeof(TouchInteractableTransitionerEditor);
         }
 
         private static TouchInteractable.TransitionTypeFlags GetTransitionType(SerializedProperty property) {
