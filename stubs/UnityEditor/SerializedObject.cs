@@ -333,6 +333,9 @@ namespace UnityEditor {
 
         public SerializedProperty FindPropertyRelative(string relativePropertyPath) { return Find(so, node, relativePropertyPath); }
 
+        /// <summary>A second cursor at the same place; moving one leaves the other where it is.</summary>
+        public SerializedProperty Copy() { return new SerializedProperty(so, node); }
+
         /// <summary>
         /// Moves to the next property in Unity's order: into the children first when enterChildren (an array's child is
         /// Array, whose children are size, data[0], data[1]...), else to the next sibling or the parent's next sibling.

@@ -611,6 +611,7 @@ namespace Rewired.Editor.EditorUtils {
         /// </summary>
         private static bool WrapArraySerializedProperty(SerializedProperty property, object variableValue) {
             var arrayElements = (Array)variableValue;
+            property = property.Copy();
 
             // The first Next(true) enters the array's children and the second lands on the size
             // entry. Both steps are needed before the size can be written.
