@@ -31,7 +31,8 @@ namespace Rewired.Editor.EditorUtils {
             // Built with "/" because AssetDatabase paths use forward slashes, so this check
             // matches the path that RenameAsset will produce.
             string newFilePath = filePath + "/" + newFileOnly + ext;
-            if(File.Exists(newFilePath)) {
+            bool samePath = String.Equals(newFilePath.Replace('\\', '/'), oldFilePath.Replace('\\', '/'), StringComparison.OrdinalIgnoreCase);
+            if(File.Exists(newFilePath) && !samePath) {
                 if(deleteConflicts) {
                     // This goes through AssetDatabase rather than File.Delete so the asset's .meta
                     // file and its database entry are removed too.
@@ -113,11 +114,10 @@ namespace Rewired.Editor.EditorUtils {
             if(!ContainsScriptingSymbol(group, symbol)) return;
 
             string symbols = PlayerSettings.GetScriptingDefineSymbolsForGroup(group) ?? String.Empty; // the currently defined symbols
-            // The symbol is placed into a regex pattern unescaped. The pattern removes the symbol
-            // together with any separators before it, so "A;B;C" without "B" becomes "A;C". The
-            // pattern is not anchored to whole entries, so it also removes matching text inside
-            // longer symbols.
-            PlayerSettings.SetScriptingDefineSymbolsForGroup(group, Regex.Replace(symbols, "[;]*" + symbol, ""));
+            // The symbol is escaped into a regex pattern. The pattern removes the symbol
+            // together with the separator before it, so "A;B;C" without "B" becomes "A;C". The
+            // pattern is anchored to whole entries, so text inside longer symbols is kept.
+            PlayerSettings.SetScriptingDefineSymbolsForGroup(group, Regex.Replace(symbols, "(^|;)\\s*" + Regex.Escape(symbol) + "\\s*(?=;|$)", ""));
         }
 
         /// <summary>
@@ -273,8 +273,10 @@ namespace Rewired.Editor.EditorUtils {
 
                 // Fallback for defines missing from the table. A suffix that parses
                 // case-insensitively as a Platform name is accepted. Enum.Parse also accepts
-                // numeric strings and comma-separated lists, so such suffixes parse too. Defines
-                // that fail to parse throw, are swallowed, and the scan continues.
+                // numeric strings and comma-separated lists; suffixes starting with a digit, such as
+                // version defines, are skipped. Defines that fail to parse throw, are swallowed, and
+                // the scan continues.
+                if(Char.IsDigit(s[0])) continue;
                 try {
                     return (Rewired.Platforms.Platform)Enum.Parse(typeof(Rewired.Platforms.Platform), s, true);
                 } catch {
