@@ -108,6 +108,9 @@ namespace Rewired.Editor.EditorUtils
 						return;
 				}
 				
+				if(selectedNew >= num)
+					selectedNew = -1;
+				
 				// Setting IsVisible makes the next Draw rebuild the entries.
 				IsVisible = true;
 				Index = selectedNew;
