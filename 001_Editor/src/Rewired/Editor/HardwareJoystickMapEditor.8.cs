@@ -293,10 +293,10 @@ namespace Rewired.Editor
 						{
 							SetArraySize(requiredButtons, newRequiredCount);
 						}
-						// The loop runs to the count read before the resize. A larger new count
+						// The loop runs to the smaller of the old and new counts. A larger new count
 						// shows its extra rows on the next repaint, and a smaller one stops before
 						// indexes that were just removed.
-						for(int index = 0; index < requiredCount; index++)
+						for(int index = 0; index < Math.Min(requiredCount, newRequiredCount); index++)
 						{
 							GUITools.DrawEnumPopup(FindRelativeProperty(p, "requiredButtons.Array.data[" + index + "]"), new GUIContent(index.ToString()), typeof(Rewired.Platforms.UnityButton));
 						}
@@ -319,9 +319,9 @@ namespace Rewired.Editor
 						{
 							SerializedObjectTools.SetArraySize(ignoreButtons, newIgnoreCount);
 						}
-						// The loop bound is the count read before the resize, for the same reason
+						// The loop bound is the smaller of the old and new counts, for the same reason
 						// as the required buttons list above.
-						for(int index = 0; index < ignoreCount; index++)
+						for(int index = 0; index < Math.Min(ignoreCount, newIgnoreCount); index++)
 						{
 							GUITools.DrawEnumPopup(p.FindPropertyRelative("ignoreIfButtonsActiveButtons.Array.data[" + index + "]"), new GUIContent(index.ToString()), typeof(Rewired.Platforms.UnityButton));
 						}
