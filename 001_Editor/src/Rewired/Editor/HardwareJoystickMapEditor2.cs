@@ -221,7 +221,7 @@ namespace Rewired.Editor {
                         // Loops over the size read before the resize, so a new size takes effect
                         // on the next repaint; this stops the loop from touching elements
                         // SetArraySize just removed.
-                        for(int x = 0; x < requiredButtonsCount; x++) {
+                        for(int x = 0; x < requiredButtonsCount && x < requiredButtonsProp.arraySize; x++) {
                             EditorUtils.GUITools.DrawIntField(element.FindPropertyRelative(string.Concat("requiredButtons.Array.data[", x, "]")), new GUIContent(x.ToString()), 0, 127);
                         }
 
@@ -245,7 +245,7 @@ namespace Rewired.Editor {
                         }
                         // Uses the count taken before any resize, the same as the required-buttons
                         // loop, so elements removed this frame are never looked up.
-                        for(int i = 0; i < ignoreIfButtonsActiveButtonsCount; i++) {
+                        for(int i = 0; i < ignoreIfButtonsActiveButtonsCount && i < ignoreIfButtonsActiveButtonsProp.arraySize; i++) {
                             EditorUtils.GUITools.DrawIntField(element.FindPropertyRelative(string.Concat("ignoreIfButtonsActiveButtons.Array.data[", i, "]")), new GUIContent(i.ToString()), 0, 127);
                         }
                     }
