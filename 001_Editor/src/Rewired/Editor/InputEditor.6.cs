@@ -178,13 +178,14 @@ namespace Rewired.Editor
 
             // Export button
             bool prevEnabled = IsGuiEnabled();
-            // Export stays disabled while any shown name is invalid, or when none of actions, map
-            // categories or layouts is chosen; exporting only players or custom controllers is not
-            // enough to enable it.
+            // Export stays disabled while any shown name is invalid, or when none of players,
+            // actions, map categories, layouts or custom controllers is chosen.
             if (hasErrors ||
-                !(configVars.editorSettings.exportConsts_actions ||
+                !(configVars.editorSettings.exportConsts_players ||
+                  configVars.editorSettings.exportConsts_actions ||
                   configVars.editorSettings.exportConsts_mapCategories ||
-                  configVars.editorSettings.exportConsts_layouts)) {
+                  configVars.editorSettings.exportConsts_layouts ||
+                  configVars.editorSettings.exportConsts_customControllers)) {
                 SetGuiEnabled(false);
             }
             if (DrawButton("Export", new GUILayoutOption[0])) {
