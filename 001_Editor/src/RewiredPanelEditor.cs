@@ -435,6 +435,10 @@ internal static class StyleHelper
             return;
         }
 
+        if (style == null)
+        {
+            style = CreateStyle();
+        }
         SetBackground(GetNormalState(style), texture);
         DrawStyle(style, rect, GUIContent.none, false, false, false, false);
     }
