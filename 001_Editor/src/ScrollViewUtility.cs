@@ -36,13 +36,13 @@ internal static class ScrollViewUtility
             Rect horizontalScrollBarRect = new Rect(position.x, position.y + position.height - horizontalScrollBarHeight, position.width - verticalScrollBarWidth, horizontalScrollBarHeight);
             if (hScrollBar == null)
             {
-                // Page size is the visible width and the range is 0 to the content width, so the
-                // thumb covers position.width / viewRect.width of the track.
-                scrollPosition.x = GUI.HorizontalScrollbar(horizontalScrollBarRect, scrollPosition.x, position.width, 0.0f, viewRect.width);
+                // Page size is the visible width beside the vertical bar and the range is 0 to the
+                // content width.
+                scrollPosition.x = GUI.HorizontalScrollbar(horizontalScrollBarRect, scrollPosition.x, horizontalScrollBarRect.width, 0.0f, viewRect.width);
             }
             else
             {
-                scrollPosition.x = GUI.HorizontalScrollbar(horizontalScrollBarRect, scrollPosition.x, position.width, 0.0f, viewRect.width, hScrollBar);
+                scrollPosition.x = GUI.HorizontalScrollbar(horizontalScrollBarRect, scrollPosition.x, horizontalScrollBarRect.width, 0.0f, viewRect.width, hScrollBar);
             }
         }
 
@@ -51,11 +51,11 @@ internal static class ScrollViewUtility
             Rect verticalScrollBarRect = new Rect(position.x + position.width - verticalScrollBarWidth, position.y, verticalScrollBarWidth, position.height - horizontalScrollBarHeight);
             if (vScrollBar == null)
             {
-                scrollPosition.y = GUI.VerticalScrollbar(verticalScrollBarRect, scrollPosition.y, position.height, 0.0f, viewRect.height);
+                scrollPosition.y = GUI.VerticalScrollbar(verticalScrollBarRect, scrollPosition.y, verticalScrollBarRect.height, 0.0f, viewRect.height);
             }
             else
             {
-                scrollPosition.y = GUI.VerticalScrollbar(verticalScrollBarRect, scrollPosition.y, position.height, 0.0f, viewRect.height, vScrollBar);
+                scrollPosition.y = GUI.VerticalScrollbar(verticalScrollBarRect, scrollPosition.y, verticalScrollBarRect.height, 0.0f, viewRect.height, vScrollBar);
             }
         }
 
@@ -151,6 +151,7 @@ internal static class ScrollViewUtility
         {
             // The content is only offset when some bar is shown; with no bars the scroll position
             // has no effect on layout.
+            scrollPosition.y = Mathf.Clamp(scrollPosition.y, 0f, Mathf.Max(0f, viewRect.height - position.height));
             viewRect.x -= scrollPosition.x;
             viewRect.y -= scrollPosition.y;
         }
