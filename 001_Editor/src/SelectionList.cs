@@ -150,6 +150,10 @@ using Rewired.Utils;
             rect.height = newMaxHeight;
             layoutFinished = treeView.ProcessEvents(rect, scrollToSelection);
             int index = treeView.GetSelectedIndex();
+            // The drawer may keep an index from rows built in an earlier pass. An index at or
+            // past listCount is treated as no selection.
+            if (index >= listCount)
+                index = -1;
 
             // When the drawer reports no change, the handler is not called if the item is already
             // the one shown, or if nothing is selected on either side.
@@ -157,10 +161,6 @@ using Rewired.Utils;
             {
                 if (index == -1 && EqualityComparer<T>.Default.Equals(SelectedItem, default(T)))
                     return;
-                // The drawer may keep an index from rows built in an earlier pass. An index at or
-                // past listCount is treated as no selection.
-                if (index >= listCount)
-                    index = -1;
                 if (index >= 0 && EqualityComparer<T>.Default.Equals(SelectedItem, list[index]))
                     return;
             }
@@ -176,6 +176,10 @@ using Rewired.Utils;
                 SelectedItem = list[SelectedIndex];
                 if (selectionChangeDelegate != null)
                     selectionChangeDelegate(true, SelectedItem);
+            }
+            else
+            {
+                SelectedItem = default(T);
             }
 
             // After an auto-select or a forced scroll, Changed is reported as true so the caller
