@@ -28,7 +28,8 @@ internal static class AssetFileUtility {
 
         // This check uses the filename as passed, so a filename like "new.txt" probes
         // "new.txt.asset" even though the rename below uses "new".
-        if(System.IO.File.Exists(newFilePath)) {
+        bool samePath = string.Equals(newFilePath.Replace('\\', '/'), path.Replace('\\', '/'), StringComparison.OrdinalIgnoreCase);
+        if(System.IO.File.Exists(newFilePath) && !samePath) {
             if(allowDeleteExisting) {
                 // Deletion goes through AssetDatabase so the asset's meta file and import state
                 // are removed with it.
@@ -205,6 +206,8 @@ internal static class AssetFileUtility {
                     return Rewired.Platforms.Platform.WebGL;
             }
             Rewired.Platforms.Platform platform;
+            // Suffixes starting with a digit, such as version defines, are skipped.
+            if(Char.IsDigit(ued[0])) continue;
             try {
                 // Any remaining suffix that names a Platform member, ignoring case, is accepted.
                 // Unparsable ones fall through to the next define.
