@@ -44,6 +44,7 @@ internal static class ScrollHelper
         // own origin whatever scrollPosition holds.
         if (needsScroll)
         {
+            scrollPosition.y = Mathf.Clamp(scrollPosition.y, 0f, Mathf.Max(0f, viewRect.height - rect.height));
             viewRect.x -= scrollPosition.x;
             viewRect.y -= scrollPosition.y;
         }
@@ -89,9 +90,9 @@ internal static class ScrollHelper
                                           outer.y + outer.height - horizontalScrollbarHeight,
                                           outer.width - verticalScrollbarWidth,
                                           horizontalScrollbarHeight);
-            // The visible size passed as the thumb size is outer.width before the vertical bar is
-            // removed, because outer is only shrunk after both bars are drawn.
-            scrollPosition.x = (horizontalScrollbar != null) ? GUI.HorizontalScrollbar(horizontalRect, scrollPosition.x, outer.width, 0, viewRect.width, horizontalScrollbar) : GUI.HorizontalScrollbar(horizontalRect, scrollPosition.x, outer.width, 0, viewRect.width);
+            // The visible size passed as the thumb size is the bar's own length, the width left
+            // beside the vertical bar.
+            scrollPosition.x = (horizontalScrollbar != null) ? GUI.HorizontalScrollbar(horizontalRect, scrollPosition.x, horizontalRect.width, 0, viewRect.width, horizontalScrollbar) : GUI.HorizontalScrollbar(horizontalRect, scrollPosition.x, horizontalRect.width, 0, viewRect.width);
         }
 
         if (needsVertical)
@@ -100,7 +101,7 @@ internal static class ScrollHelper
                                 outer.y,
                                 verticalScrollbarWidth,
                                 outer.height - horizontalScrollbarHeight);
-            scrollPosition.y = (verticalScrollbar != null) ? GUI.VerticalScrollbar(rect, scrollPosition.y, outer.height, 0, viewRect.height, verticalScrollbar) : GUI.VerticalScrollbar(rect, scrollPosition.y, outer.height, 0, viewRect.height);
+            scrollPosition.y = (verticalScrollbar != null) ? GUI.VerticalScrollbar(rect, scrollPosition.y, rect.height, 0, viewRect.height, verticalScrollbar) : GUI.VerticalScrollbar(rect, scrollPosition.y, rect.height, 0, viewRect.height);
         }
 
         // Outer is reduced only after both bars are placed, so each bar's rectangle is computed
