@@ -137,15 +137,15 @@ internal class SelectableListView<T> : GuiElement {
 		// later.
 		needsRedraw = listBox.ProcessEntries(rect, scrollToSelection);
 		int highlighted = listBox.GetHighlightedIndex();
+		// The highlight can point past count when the label array is shorter than the entries
+		// built on an earlier pass, so it is treated as no selection.
+		if(highlighted >= count) highlighted = -1;
 
 		// With no highlight change, the selection stands if the highlight still matches
 		// SelectedItem, or if both are empty. Otherwise SelectedItem has gone stale (SelectNext
 		// and SelectIndex set it to default) and is refilled below.
 		if(!needsRedraw) {
 			if(highlighted == -1 && EqualityComparer<T>.Default.Equals(SelectedItem, default(T))) return;
-			// The highlight can point past count when the label array is shorter than the entries
-			// built on an earlier pass, so it is treated as no selection.
-			if(highlighted >= count) highlighted = -1;
 			if(highlighted >= 0 && EqualityComparer<T>.Default.Equals(SelectedItem, listItems[highlighted])) return;
 		}
 
@@ -157,6 +157,8 @@ internal class SelectableListView<T> : GuiElement {
 		if(SelectedIndex >= 0) {
 			SelectedItem = listItems[SelectedIndex];
 			if(selectionChangedHandler != null) selectionChangedHandler(true, SelectedItem);
+		} else {
+			SelectedItem = default(T);
 		}
 
 		// After a forced scroll or an auto-select, a repaint is requested so the new scroll
