@@ -119,7 +119,7 @@ internal class OptionPopup : GuiElement {
 
     public void SetOptions(string[] names, int[] values) {
         options = ToGUIContentArray(names);
-        if (selectedIndex >= options.Length) selectedIndex = -1;
+        if (options != null && selectedIndex >= options.Length) selectedIndex = -1;
         filteredValues = ArrayTools.ShallowCopy<int>(values);
     }
 

@@ -79,7 +79,7 @@ internal class PopupField : GuiElement {
         options = ConstructOptions(newOptions);
         // A shorter list drops an out-of-range selection to -1. For example, index 4 with three
         // new options becomes -1.
-        if(SelectedIndex >= options.Length) {
+        if(options != null && SelectedIndex >= options.Length) {
             SelectedIndex = -1;
         }
     }

@@ -197,7 +197,7 @@ internal class PopupField2 : GuiElement
         _options = ConvertStringArrayToGUIContent(options);
         // Marks the old selection as out of range for the new list; the next SelectIndex then maps
         // -1 to the first option.
-        if(optionIndex >= _options.Length)
+        if(_options != null && optionIndex >= _options.Length)
         {
             optionIndex = -1;
         }

@@ -146,7 +146,7 @@ internal class PopupList : GuiElement {
         options = SafeStringToContent(a);
         // -1 marks that no option is selected when the new list is too short, for example an index
         // of 4 after switching to 3 options. SetOptions does not set IsDirty.
-        if(SelectedIndex >= options.Length)
+        if(options != null && SelectedIndex >= options.Length)
             SelectedIndex = -1;
     }
 

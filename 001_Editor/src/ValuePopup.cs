@@ -171,8 +171,7 @@ internal class ValuePopup : EditorControl
     public void SetOptions(string[] inOptions, int[] values)
     {
         options = GetOptions(inOptions);
-        // options is not null-checked here, so passing null option names throws.
-        if(this.selectedIndex >= options.Length) this.selectedIndex = -1;
+        if(options != null && this.selectedIndex >= options.Length) this.selectedIndex = -1;
         optionValues = Rewired.Utils.ArrayTools.ShallowCopy(values);
     }
 }
