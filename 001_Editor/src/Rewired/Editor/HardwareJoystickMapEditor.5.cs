@@ -38,16 +38,16 @@ namespace Rewired.Editor
                     if (multiButtonSource) {
                         var requiredButtonsProp = FindRelativeProperty(elementProp, "requiredButtons");
                         int requiredButtonsListLength = GetArraySize(requiredButtonsProp);
-                        // The new length is only applied to the array after the fields for this
-                        // frame are drawn. The loop below still uses the old length, so a resize
-                        // shows up on the next repaint.
+                        // The array is resized as soon as a new length is typed. The loop below
+                        // runs to the smaller of the old and new lengths, so added rows show up
+                        // on the next repaint and removed ones are not looked up.
                         int requiredButtonsListNewLength = GetIntFieldHeight(CreateGuiContentWithTooltip("Required Buttons", "An array of source buttons required to activate this button corresponding to OSX button indices"), requiredButtonsListLength);
                         if (requiredButtonsListNewLength != requiredButtonsListLength) {
                             SetArraySize(requiredButtonsProp, requiredButtonsListNewLength);
                         }
                         // Each required button index is clamped to 0..127, the same range as a
                         // single source button.
-                        for (int i = 0; i < requiredButtonsListLength; i++) {
+                        for (int i = 0; i < requiredButtonsListLength && i < requiredButtonsListNewLength; i++) {
                             // Array elements are reached by their serialized path, for example
                             // "requiredButtons.Array.data[2]" for the third entry.
                             GUITools.DrawIntField(FindRelativeProperty(elementProp, ConcatThreeObjects("requiredButtons.Array.data[", i, "]")), new GUIContent(i.ToString()), 0, 127);
@@ -66,9 +66,8 @@ namespace Rewired.Editor
                         if (ignoreIfButtonActiveButtonsListNewLength != ignoreIfButtonActiveButtonsListLength) {
                             SerializedObjectTools.SetArraySize(ignoreIfButtonActiveButtonsProp, ignoreIfButtonActiveButtonsListNewLength);
                         }
-                        // As with the required buttons, this loop runs to the old length, so a
-                        // changed size takes effect on the next repaint.
-                        for (int i = 0; i < ignoreIfButtonActiveButtonsListLength; i++) {
+                        // As with the required buttons, this loop runs to the smaller length.
+                        for (int i = 0; i < ignoreIfButtonActiveButtonsListLength && i < ignoreIfButtonActiveButtonsListNewLength; i++) {
                             GUITools.DrawIntField(elementProp.FindPropertyRelative("ignoreIfButtonsActiveButtons.Array.data[" + i + "]"), new GUIContent(i.ToString()), 0, 127);
                         }
                     }

@@ -98,10 +98,10 @@ namespace Rewired.Editor {
                         if ((newCount != count)) {
                             SetArraySize(requiredButtons, newCount);
                         }
-                        // The loop runs over the count read before any resize, so rows added this
-                        // frame first appear on the next repaint, and when the array shrinks this
-                        // pass still asks for the old indices beyond the new end.
-                        for (int i = 0; (i < count); i = (i + 1)) {
+                        // The loop runs to the smaller of the old and new counts, so rows added this
+                        // frame first appear on the next repaint, and removed ones are not asked
+                        // for.
+                        for (int i = 0; (i < count && i < newCount); i = (i + 1)) {
                             Rewired.Editor.EditorUtils.GUITools.DrawIntField(FindRelativeProperty(element, (("requiredButtons.Array.data[" + i) 
                                             + "]")), new UnityEngine.GUIContent(i.ToString()), 0, 255);
                         }
@@ -119,9 +119,8 @@ namespace Rewired.Editor {
                         if ((newCount != count)) {
                             Rewired.Editor.EditorUtils.SerializedObjectTools.SetArraySize(ignoreButtons, newCount);
                         }
-                        // The loop uses the size read before any resize, so rows added or removed
-                        // this frame show up only on the next repaint.
-                        for (int i = 0; (i < count); i = (i + 1)) {
+                        // The loop runs to the smaller of the old and new sizes, as above.
+                        for (int i = 0; (i < count && i < newCount); i = (i + 1)) {
                             Rewired.Editor.EditorUtils.GUITools.DrawIntField(element.FindPropertyRelative((("ignoreIfButtonsActiveButtons.Array.data[" + i) 
                                             + "]")), new UnityEngine.GUIContent(i.ToString()), 0, 255);
                         }

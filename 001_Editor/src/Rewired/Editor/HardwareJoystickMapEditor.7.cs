@@ -106,7 +106,7 @@ namespace Rewired.Editor {
                         int requiredButtonsArraySize = GetArraySize(requiredButtonsArray);
                         int newRequiredButtonsArraySize = GetIntFieldHeight(CreateGuiContentWithTooltip("Required Buttons", "An array of source buttons required to activate this button corresponding to WindowsUWP button indices"), requiredButtonsArraySize);
                         if(newRequiredButtonsArraySize != requiredButtonsArraySize) SetArraySize(requiredButtonsArray, newRequiredButtonsArraySize);
-                        for(int i = 0; i < requiredButtonsArraySize; i++) {
+                        for(int i = 0; i < Math.Min(requiredButtonsArraySize, newRequiredButtonsArraySize); i++) {
                             GUITools.DrawIntField(FindRelativeProperty(element, "requiredButtons.Array.data[" + i + "]"), new GUIContent(i.ToString()), 0, 255);
                         }
                     } else {
@@ -121,7 +121,7 @@ namespace Rewired.Editor {
                         int ignoreIfButtonsActiveArraySize = ignoreIfButtonsActiveArray.arraySize;
                         int newIgnoreIfButtonsActiveArraySize = GUITools.DragFieldTools.IntField(new GUIContent("Ignore Buttons", "An array of source buttons, which if any are active, this button will be ignored. Buttons correspond to WindowsUWP button indices"), ignoreIfButtonsActiveArraySize);
                         if(newIgnoreIfButtonsActiveArraySize != ignoreIfButtonsActiveArraySize) SerializedObjectTools.SetArraySize(ignoreIfButtonsActiveArray, newIgnoreIfButtonsActiveArraySize);
-                        for(int i = 0; i < ignoreIfButtonsActiveArraySize; i++) {
+                        for(int i = 0; i < Math.Min(ignoreIfButtonsActiveArraySize, newIgnoreIfButtonsActiveArraySize); i++) {
                             GUITools.DrawIntField(element.FindPropertyRelative("ignoreIfButtonsActiveButtons.Array.data[" + i + "]"), new GUIContent(i.ToString()), 0, 255);
                         }
                     }
