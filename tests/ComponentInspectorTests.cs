@@ -169,6 +169,8 @@ show Touch Button
 show Fill
 show Assets/Button.controller");
             Assert.Contains("[Save] New Animation Contoller: Create a new animator for the game object 'Touch Button': (canceled)", output);
+            Assert.Contains("== TouchInteractableTransitioner inspector\n  [Object] Script:", output);
+            Assert.DoesNotContain("Sync Color Tint With Transition Event: on\n  [Toggle] Sync Color Tint With Transition Event", output);
             Assert.Contains("Animator Touch Button:\n    m_Controller = Button", output.Replace("\r", ""));
             Assert.Contains("Animator Fill:\n    m_Controller = Fill", output.Replace("\r", ""));
             Assert.Contains("[Warning] You must have a Image target in order to use a Sprite Swap transition.", output);

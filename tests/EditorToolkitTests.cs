@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using Rewired.Editor.EditorUtils;
+using UnityEditor;
 using UnityEngine;
 using Xunit;
 
@@ -61,6 +62,31 @@ show RangeExample");
             list.Refresh();
             Assert.False(list.HasSelection);
             Assert.Equal("False 20", changes[changes.Count - 1]);
+        }
+
+        /// <summary>A shorter list whose rows are not rebuilt yet: its stale last row is no selection, and the
+        /// cleared selection is told once.</summary>
+        [Fact]
+        public void SelectionListTakesAStaleRowPastAShorterListAsNoSelection() {
+            var host = NewHost();
+            var changes = new List<string>();
+            var list = new SelectionList<int>(GUI.skin, (selected, item) => changes.Add(selected + " " + item), false, false);
+            host.Frame(() => list.DrawItems(3, new[] { 10, 20, 30 }, new[] { "Jump", "Fire", "Crouch" }, "No actions", false, 200f, 100f, false, -1));
+            StandInInput.Click("Fire");
+            host.Frame(() => list.DrawItems(3, new[] { 10, 20, 30 }, new[] { "Jump", "Fire", "Crouch" }, "No actions", false, 200f, 100f, false, -1));
+            System.Action shorter = () => list.DrawItems(2, new[] { 10, 20 }, new[] { "Jump", "Fire" }, "No actions", false, 200f, 100f, false, -1);
+            StandInInput.Click("Crouch");
+            host.Frame(shorter);
+            host.Frame(shorter);
+            Assert.False(list.HasSelection);
+            Assert.Equal(new[] { "False 0", "True 20", "False 20" }, changes);
+        }
+
+        [Fact]
+        public void RemovingADefineSymbolKeepsTheSymbolsThatContainIt() {
+            PlayerSettings.SetScriptingDefineSymbolsForGroup(BuildTargetGroup.Android, "REWIRED_OUYA_X;REWIRED_OUYA;MY_REWIRED_OUYA");
+            UnityTools.RemoveScriptingSymbol(BuildTargetGroup.Android, "REWIRED_OUYA");
+            Assert.Equal("REWIRED_OUYA_X;MY_REWIRED_OUYA", PlayerSettings.GetScriptingDefineSymbolsForGroup(BuildTargetGroup.Android));
         }
 
         [Fact]

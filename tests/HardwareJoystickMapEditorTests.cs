@@ -177,6 +177,26 @@ draw");
             Assert.Contains("rawInput.variants.Array.data[0].matchingCriteria.productName_useRegex = true", output);
         }
 
+        [Fact]
+        public void LoweringTheRequiredButtonsCountDrawsTheRowsLeft() {
+            string output = Run(AddEntries(1) + @"
+click Windows Fallback
+draw
+click Buttons
+draw
+click Add Button
+draw
+click Multiple Buttons
+draw
+type Required Buttons = 3
+draw
+type Required Buttons = 1
+draw");
+            AssertNoError(output);
+            Assert.Contains("Required Buttons: 1\n  [Popup] 0: Button0\n  [Toggle] Ignore If Buttons Active: off", output);
+            Assert.Contains("requiredButtons.Array.size = 1", output);
+        }
+
         /// <summary>Ids come from the counter and are never reused; deleting an element identifier leaves the axes,
         /// buttons and compound elements that name it as they are.</summary>
         [Fact]

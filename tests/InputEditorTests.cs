@@ -77,6 +77,25 @@ draw");
         }
 
         [Fact]
+        public void ToolsExportThePlayersAlone() {
+            string project = EditorStartTests.NewProject();
+            Open(project, @"
+click Tools
+draw
+click Export Actions
+click Export Map Categories
+click Export Layouts
+click Export Custom Controllers
+draw
+type Save File = Assets/Players.cs
+click Export
+draw");
+            string consts = File.ReadAllText(Path.Combine(project, "Assets/Players.cs"));
+            Assert.Contains("public static partial class Player {", consts);
+            Assert.DoesNotContain("class Action", consts);
+        }
+
+        [Fact]
         public void PlayersAreAddedEditedDuplicatedMovedAndDeleted() {
             string output = Open(EditorStartTests.NewProject(), @"
 click Players
