@@ -23,7 +23,7 @@ namespace Tests {
         /// <summary>The output from the last time the command ran.</summary>
         private static string After(string output, string command) { return output.Substring(output.LastIndexOf("> " + command)); }
 
-        // ---- issue 9: the component inspectors ----
+        // ---- the component inspectors ----
 
         [Fact]
         public void CustomControllerFindsItsControllerOrCreatesOneFromTheInputManager() {
@@ -233,7 +233,7 @@ show Indicators");
             foreach(string line in new[] { "_targetAngle = 45", "_fadeWithAngle = false", "_preserveSpriteAspectRatio = false", "_aspectRatioX = 2" }) Assert.Contains(line, output);
         }
 
-        // ---- issue 10: the property drawers ----
+        // ---- the property drawers ----
 
         [Fact]
         public void ActionIdPopupStoresTheChosenConstant() {
