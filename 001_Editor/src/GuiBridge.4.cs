@@ -10,18 +10,18 @@ internal static partial class GuiBridge
         {
             ResetExpansion();
             // Starts false so early returns report no click-driven change for this draw.
-            mrflZpnCGSViKNGugeNpHeDTCpZ = false;
+            isLoaded = false;
             if (count == 0)
             {
-                puBTJjHNfLUzTLFiYfJXimEeEgG.DrawHeader(LayoutRect(width, height), header);
+                innerState.DrawHeader(LayoutRect(width, height), header);
                 ResetState();
                 return;
             }
             // Labels are rebuilt only when a rebuild is flagged. Otherwise the scroller keeps the
             // rows from the last rebuild.
-            if (IsRedrawPending(this) || DRcyiWruXOuxzweOfpZdmVtZDgK)
+            if (IsRedrawPending(this) || isDirty)
             {
-                puBTJjHNfLUzTLFiYfJXimEeEgG.ClearItems();
+                innerState.ClearItems();
                 for (int i = 0; i < count; i++)
                 {
                     string text = labels[i];
@@ -29,20 +29,20 @@ internal static partial class GuiBridge
                     {
                         text = ConcatText(i, " : ", text);
                     }
-                    puBTJjHNfLUzTLFiYfJXimEeEgG.AddItem(text);
+                    innerState.AddItem(text);
                 }
                 if (IsRedrawPending(this))
                 {
                     SetRedrawPending(this, false);
                 }
-                if (DRcyiWruXOuxzweOfpZdmVtZDgK)
+                if (isDirty)
                 {
                     IsDirty = false;
                 }
             }
             // A selection outside the rebuilt list is dropped. ResetState also flags another
             // rebuild.
-            if (puBTJjHNfLUzTLFiYfJXimEeEgG.ItemCount <= 0 || SelectedIndex >= puBTJjHNfLUzTLFiYfJXimEeEgG.ItemCount)
+            if (innerState.ItemCount <= 0 || SelectedIndex >= innerState.ItemCount)
             {
                 ResetState();
             }
@@ -54,16 +54,16 @@ internal static partial class GuiBridge
             {
                 SelectedIndex = 0;
             }
-            puBTJjHNfLUzTLFiYfJXimEeEgG.SelectIndex(SelectedIndex);
+            innerState.SelectIndex(SelectedIndex);
             // Reserves layout space, but the rect is then forced to the exact requested size.
             UnityEngine.Rect rect = LayoutRect(width, height);
             rect.width = width;
             rect.height = height;
-            mrflZpnCGSViKNGugeNpHeDTCpZ = puBTJjHNfLUzTLFiYfJXimEeEgG.DrawItems(rect);
-            int index = puBTJjHNfLUzTLFiYfJXimEeEgG.GetSelectedIndex();
+            isLoaded = innerState.DrawItems(rect);
+            int index = innerState.GetSelectedIndex();
             // With no click, a selection that still matches CurrentItem returns without marking
             // anything.
-            if (!mrflZpnCGSViKNGugeNpHeDTCpZ)
+            if (!isLoaded)
             {
                 if (index == -1)
                 {
@@ -97,7 +97,7 @@ internal static partial class GuiBridge
         public void ResetIfLast()
 		{
 			// On an empty list ItemCount - 1 is -1, so an unselected control is reset as well.
-			if (SelectedIndex == puBTJjHNfLUzTLFiYfJXimEeEgG.ItemCount - 1)
+			if (SelectedIndex == innerState.ItemCount - 1)
 			{
 				ResetState();
 			}
@@ -114,14 +114,14 @@ internal static partial class GuiBridge
         public override void Clear()
 		{
 			ResetState();
-			puBTJjHNfLUzTLFiYfJXimEeEgG = new ItemScroller(ycCQrAjOtiJpQZGyRdwdcUdkGaCA);
+			innerState = new ItemScroller(skin);
 			SetRedrawPending(this, true);
 		}
 
 		public void ResetState()
 		{
 			// -1 means nothing is selected.
-			gvzrdnScnnnaCwbvdsmSYTjuYLh = -1;
+			currentIndex = -1;
             CurrentItem = default(T);
             IsActive = false;
             SetRedrawPending(this, true);
@@ -138,11 +138,11 @@ internal static partial class GuiBridge
 				ResetState();
 				return;
 			}
-			if (index >= puBTJjHNfLUzTLFiYfJXimEeEgG.ItemCount || index == gvzrdnScnnnaCwbvdsmSYTjuYLh)
+			if (index >= innerState.ItemCount || index == currentIndex)
 			{
 				return;
 			}
-			gvzrdnScnnnaCwbvdsmSYTjuYLh = index;
+			currentIndex = index;
             // Cleared so the old value cannot match the newly chosen row.
             CurrentItem = default(T);
 			SetRedrawPending(this, true);
