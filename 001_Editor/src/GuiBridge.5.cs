@@ -9,40 +9,40 @@ internal static partial class GuiBridge
 		{
 			private void InitializeStyles()
 			{
-				isEmpty = true;
+				stylesInitialized = true;
 				GUISkin currentSkin = GetSkin();
-				lineStyle = FindStyle(skin, "listbox");
+				measureStyle = FindStyle(skin, "listbox");
 
-				if (lineStyle != null)
+				if (measureStyle != null)
 				{
 					// Both branches clone, so the colour changes below never alter the shared skin
 					// style.
-					buttonStyle = CloneStyle(lineStyle);
+					itemStyle = CloneStyle(measureStyle);
 				}
 				else
 				{
 					LogMessage("No \"listbox\" style found in GUI skin! Substituting label style...");
-					buttonStyle = CloneStyle(GetLabelStyle(currentSkin));
+					itemStyle = CloneStyle(GetLabelStyle(currentSkin));
 				}
 
 				// List rows take their text colours from the skin's button style, so rows read
 				// like buttons whatever base style was found.
-				SetTextColor(GetNormalState(buttonStyle), GetTextColor(GetNormalState(GetButtonStyle(currentSkin))));
-				SetTextColor(GetHoverState(buttonStyle), GetTextColor(GetHoverState(GetButtonStyle(currentSkin))));
-				SetTextColor(GetActiveState(buttonStyle), GetTextColor(GetActiveState(GetButtonStyle(currentSkin))));
-				SetTextColor(GetFocusedState(buttonStyle), GetTextColor(GetFocusedState(GetButtonStyle(currentSkin))));
+				SetTextColor(GetNormalState(itemStyle), GetTextColor(GetNormalState(GetButtonStyle(currentSkin))));
+				SetTextColor(GetHoverState(itemStyle), GetTextColor(GetHoverState(GetButtonStyle(currentSkin))));
+				SetTextColor(GetActiveState(itemStyle), GetTextColor(GetActiveState(GetButtonStyle(currentSkin))));
+				SetTextColor(GetFocusedState(itemStyle), GetTextColor(GetFocusedState(GetButtonStyle(currentSkin))));
 
-				selectedButtonStyle = CloneStyle(buttonStyle);
+				selectedItemStyle = CloneStyle(itemStyle);
 				// The selected style is cloned only after the text colours above are applied, so
 				// it starts with them and then overrides each state below.
-				SetBackground(GetNormalState(selectedButtonStyle), GetBackground(GetOnNormalState(buttonStyle)));
-				SetTextColor(GetNormalState(selectedButtonStyle), GetTextColor(GetOnNormalState(buttonStyle)));
-				SetBackground(GetHoverState(selectedButtonStyle), GetBackground(GetOnHoverState(buttonStyle)));
-				SetTextColor(GetHoverState(selectedButtonStyle), GetTextColor(GetOnHoverState(buttonStyle)));
-				SetBackground(GetActiveState(selectedButtonStyle), GetBackground(GetOnActiveState(buttonStyle)));
-				SetTextColor(GetActiveState(selectedButtonStyle), GetTextColor(GetOnActiveState(buttonStyle)));
-				SetBackground(GetFocusedState(selectedButtonStyle), GetBackground(GetOnFocusedState(buttonStyle)));
-				SetTextColor(GetFocusedState(selectedButtonStyle), GetTextColor(GetOnFocusedState(buttonStyle)));
+				SetBackground(GetNormalState(selectedItemStyle), GetBackground(GetOnNormalState(itemStyle)));
+				SetTextColor(GetNormalState(selectedItemStyle), GetTextColor(GetOnNormalState(itemStyle)));
+				SetBackground(GetHoverState(selectedItemStyle), GetBackground(GetOnHoverState(itemStyle)));
+				SetTextColor(GetHoverState(selectedItemStyle), GetTextColor(GetOnHoverState(itemStyle)));
+				SetBackground(GetActiveState(selectedItemStyle), GetBackground(GetOnActiveState(itemStyle)));
+				SetTextColor(GetActiveState(selectedItemStyle), GetTextColor(GetOnActiveState(itemStyle)));
+				SetBackground(GetFocusedState(selectedItemStyle), GetBackground(GetOnFocusedState(itemStyle)));
+				SetTextColor(GetFocusedState(selectedItemStyle), GetTextColor(GetOnFocusedState(itemStyle)));
 			}
 
 			internal static void DrawBox(Rect position, string text)
