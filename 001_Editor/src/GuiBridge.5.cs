@@ -247,14 +247,14 @@ internal static partial class GuiBridge
 		public static void Initialize3()
 		{
 			isInitialized = true;
-			titleContent = bgb("X");
+			titleContent = CreateContent("X");
 
-			bgc();
-			bgd();
-			bge();
+			CallReset();
+			InitializeEditorSupport();
+			InitializeLayoutBridge();
 
-			bgf();
-			bgg();
+			InitializeLabelHelpers();
+			InitializeDragFieldControls();
 		}
 
 		public static void Update()
@@ -263,15 +263,15 @@ internal static partial class GuiBridge
 			// touched.
 			if (!isInitialized)
 			{
-				bgh("Engine has not been initialized and you are calling Update! Call Initialize() first in OnEnable().");
+				LogError("Engine has not been initialized and you are calling Update! Call Initialize() first in OnEnable().");
 				return;
 			}
 
 			ResetFrame();
-			bgc();
+			CallReset();
 
-			bgi();
-			bgj();
+			ResetLayoutBridge();
+			ResetDragFieldControls();
 		}
 
 		private static void ResetFrame()
@@ -287,67 +287,67 @@ internal static partial class GuiBridge
 			currentState = GuiPhase.Disabled;
 			labelWidth = 0f;
 			defaultWidth = 0f;
-			bgk();
+			CallResetState();
 		}
 
 		public static Rect GetRect()
 		{
-			return bgl();
+			return BeginHorizontalDefault();
 		}
 
 		public static Rect GetRect(GUIStyle style)
 		{
-			return bgm(style);
+			return BeginHorizontalWithStyle(style);
 		}
 
 		public static Rect GetRect(GUIStyle style, params GUILayoutOption[] options)
 		{
-			return bgn(style, options);
+			return BeginHorizontalWithStyleAndOptions(style, options);
 		}
 
 		public static Rect GetRect(params GUILayoutOption[] options)
 		{
-			return bgo(options);
+			return BeginHorizontalWithOptions(options);
 		}
 
 		public static void EndArea()
 		{
-			bgp();
+			CallEndHorizontal();
 		}
 
 		public static Rect ReserveRect()
 		{
-			return bgq();
+			return BeginHorizontalGroupDefault();
 		}
 
 		public static Rect ReserveRect(GUIStyle style)
 		{
-			return bgr(style);
+			return BeginHorizontalGroupWithStyle(style);
 		}
 
 		public static Rect ReserveRect(GUIStyle style, params GUILayoutOption[] options)
 		{
-			return bgs(style, options);
+			return BeginHorizontalGroupWithStyleAndOptions(style, options);
 		}
 
 		public static Rect ReserveRect(params GUILayoutOption[] options)
 		{
-			return bgt(options);
+			return BeginHorizontalGroupWithOptions(options);
 		}
 
 		public static void BeginVertical()
 		{
-			bgu();
+			CallClearStack();
 		}
 
 		public static void DrawBox(GUIStyle style = null)
 		{
-			bgv(style);
+			CallSyncStyle(style);
 		}
 
 		public static void EndVertical()
 		{
-			bgw();
+			CallRefreshIndex();
 		}
 
 		public static void BeginScrollView(Vector2 scrollPosition)
@@ -355,13 +355,13 @@ internal static partial class GuiBridge
 			// scopeDepth counts open scroll views. Every BeginScrollView needs a matching
 			// EndScrollView to bring it back to zero.
 			scopeDepth++;
-			bgx(scrollPosition);
+			PushEditorNode(scrollPosition);
 		}
 
 		public static void EndScrollView()
 		{
 			scopeDepth--;
-			bgy();
+			PopEditorNode();
 		}
 
 		public static void SetLayoutSize(float labelSize, float defaultSize = 50f)
@@ -374,7 +374,7 @@ internal static partial class GuiBridge
 			}
 
 			currentState = GuiPhase.Enabled;
-			bgz(labelSize, defaultSize);
+			LookLikeControls(labelSize, defaultSize);
 			labelWidth = labelSize;
 			defaultWidth = defaultSize;
 		}
@@ -385,7 +385,7 @@ internal static partial class GuiBridge
 			// SetLayoutSize call made from Disabled.
 			groupDepth--;
 			currentState = GuiPhase.Disabled;
-			bha();
+			LookLikeControlsDefault();
 		}
 
 		/// <summary>
@@ -395,10 +395,10 @@ internal static partial class GuiBridge
 		public static Rect CalculateRect(float size, GUIStyle style)
 		{
 			float leadingOffset;
-			Rect rect = bhb(size, style, out leadingOffset);
+			Rect rect = CalculateRectWithMargins(size, style, out leadingOffset);
 			float trailingOffset;
-			Rect adjustedRect = bhc(rect, leadingOffset, out trailingOffset);
-			return bhd(adjustedRect, trailingOffset);
+			Rect adjustedRect = DrawIndentedLabel(rect, leadingOffset, out trailingOffset);
+			return CallOffsetRect(adjustedRect, trailingOffset);
 		}
 
 		/// <summary>
@@ -412,31 +412,31 @@ internal static partial class GuiBridge
 			float leadingMargin;
 			float trailingMargin;
 
-			GUIStyle baseStyle = bhf(bhe());
+			GUIStyle baseStyle = GetLabelStyle(GetSkin());
 
-			baseSize = bhg(baseStyle);
+			baseSize = GetLineHeight(baseStyle);
 
 			// Without a style, only the base style's values are used. With one, each side takes
 			// the larger of the two values.
 			if (style == null)
 			{
-				leadingOffset = bhi(bhh(baseStyle));
-				trailingOffset = bhj(bhh(baseStyle));
-				leadingMargin = bhi(bhk(baseStyle));
-				trailingMargin = bhj(bhk(baseStyle));
+				leadingOffset = GetTop(GetPadding(baseStyle));
+				trailingOffset = GetBottom(GetPadding(baseStyle));
+				leadingMargin = GetTop(GetMargin(baseStyle));
+				trailingMargin = GetBottom(GetMargin(baseStyle));
 			}
 			else
 			{
 				// For example, a base leading offset of 2 and a style leading offset of 4 gives 4.
-				leadingOffset = Mathf.Max(bhi(bhh(style)), bhi(bhh(baseStyle)));
-				trailingOffset = Mathf.Max(bhj(bhh(style)), bhj(bhh(baseStyle)));
-				leadingMargin = Mathf.Max(bhi(bhk(style)), bhi(bhk(baseStyle)));
-				trailingMargin = Mathf.Max(bhj(bhk(style)), bhj(bhk(baseStyle)));
+				leadingOffset = Mathf.Max(GetTop(GetPadding(style)), GetTop(GetPadding(baseStyle)));
+				trailingOffset = Mathf.Max(GetBottom(GetPadding(style)), GetBottom(GetPadding(baseStyle)));
+				leadingMargin = Mathf.Max(GetTop(GetMargin(style)), GetTop(GetMargin(baseStyle)));
+				trailingMargin = Mathf.Max(GetBottom(GetMargin(style)), GetBottom(GetMargin(baseStyle)));
 			}
 
 			// The height is baseSize plus both offsets and both margins. For example, 16 + 4 + 2 +
 			// 1 + 1 = 24.
-			Rect rect = bhm(size, baseSize + leadingOffset + trailingOffset + trailingMargin + leadingMargin, bhl(false));
+			Rect rect = GetLayoutRect(size, baseSize + leadingOffset + trailingOffset + trailingMargin + leadingMargin, ExpandWidth(false));
 
 			return rect;
 		}
@@ -449,16 +449,16 @@ internal static partial class GuiBridge
 			float trailingOffset;
 			GUIStyle baseStyle;
 
-			baseStyle = bhf(bhe());
+			baseStyle = GetLabelStyle(GetSkin());
 
-			baseSize = bhg(baseStyle);
+			baseSize = GetLineHeight(baseStyle);
 
-			leadingOffset = bhi(bhh(baseStyle));
+			leadingOffset = GetTop(GetPadding(baseStyle));
 			// The width comes from the last SetLayoutSize call. The height leaves out margins,
 			// unlike CalculateRectWithMargins.
 			width = labelWidth;
-			trailingOffset = bhj(bhh(baseStyle));
-			rect = bhm(width, baseSize + leadingOffset + trailingOffset, bhl(false));
+			trailingOffset = GetBottom(GetPadding(baseStyle));
+			rect = GetLayoutRect(width, baseSize + leadingOffset + trailingOffset, ExpandWidth(false));
 
 			return rect;
 		}
