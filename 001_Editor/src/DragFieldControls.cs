@@ -206,7 +206,7 @@ internal static partial class GuiBridge {
         /// same option pass-through as the other controls.
         /// </summary>
         static int ShowIntFieldCore(int value, GUILayoutOption[] options = null) {
-            return bkq(value, options);
+            return DragFieldState.DraggableIntField(value, options);
         }
         #endregion
         #endregion
@@ -231,7 +231,7 @@ internal static partial class GuiBridge {
         }
         #region [Function]
         static float ShowFloatFieldCore(float value, GUILayoutOption[] options = null) {
-            return bkr(value, options);
+            return DragFieldState.DraggableFloatField(value, options);
         }
         #endregion
         #endregion
@@ -256,7 +256,7 @@ internal static partial class GuiBridge {
         }
         #region [Function]
         static Vector2 ShowVector2FieldCore(Vector2 value, GUILayoutOption[] options = null) {
-            return bks(value, options);
+            return DragFieldState.DraggableVector2Field(value, options);
         }
         #endregion
         #endregion
