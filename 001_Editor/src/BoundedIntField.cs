@@ -108,10 +108,10 @@ internal class BoundedIntField : GuiElement {
         int sameCheckValue = Value;
 
         if(areaWidth > 0) {
-            Value = Rewired.Editor.EditorUtils.GUITools.btFSNSyqJUdTXYJglbBLkQwLLmvG.kgKIdsGbAlaMgJNKYAsUtzlkbMtc(Label, Value, new GUILayoutOption[] { GUILayout.Width(areaWidth) });
+            Value = Rewired.Editor.EditorUtils.GUITools.DragFieldTools.IntField(Label, Value, new GUILayoutOption[] { GUILayout.Width(areaWidth) });
 
         } else {
-            Value = Rewired.Editor.EditorUtils.GUITools.btFSNSyqJUdTXYJglbBLkQwLLmvG.kgKIdsGbAlaMgJNKYAsUtzlkbMtc(Label, Value);
+            Value = Rewired.Editor.EditorUtils.GUITools.DragFieldTools.IntField(Label, Value);
         }
 
         // Clamping is applied only on events other than Layout.

@@ -107,7 +107,7 @@ internal class PopupList : GuiElement {
         int previousIndex = SelectedIndex;
         // SelectedIndex takes the value returned by the drawing helper, and that value is compared
         // with the previous index to report a change.
-        SelectedIndex = Rewired.Editor.EditorUtils.GUITools.btFSNSyqJUdTXYJglbBLkQwLLmvG.yqCxqPKjwKfaZVuxkKauNDuQEDbe(label, SelectedIndex, options);
+        SelectedIndex = Rewired.Editor.EditorUtils.GUITools.DragFieldTools.Popup(label, SelectedIndex, options);
         if(previousIndex == SelectedIndex)
             return false;
 
