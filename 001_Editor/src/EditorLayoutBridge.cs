@@ -178,8 +178,8 @@ internal static partial class GuiBridge
                     CurrentIndex = -1;
                     return;
                 }
-                // Index comes from the entry's own layout id.
-                CurrentIndex = GetLayoutId(CurrentEntry);
+                // Index moves back to the enclosing group: the entry's ParentLayoutId.
+                CurrentIndex = GetParentLayoutId(CurrentEntry);
             }
 
             //internal:: Methods

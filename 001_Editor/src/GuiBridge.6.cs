@@ -26,9 +26,9 @@ internal static partial class GuiBridge
                 UnityEditor.EditorGUILayout.EndVertical();
             }
 
-            private static int GetLayoutId(GuiBridge.EditorLayoutHelpers.EditorLayoutBridge.LayoutEntry a)
+            private static int GetParentLayoutId(GuiBridge.EditorLayoutHelpers.EditorLayoutBridge.LayoutEntry a)
             {
-                return a.LayoutId;
+                return a.ParentLayoutId;
             }
 
             #endregion Methods
@@ -43,7 +43,7 @@ internal static partial class GuiBridge
                 /// Returns -1 for an entry without a parent. Otherwise it returns the parent's
                 /// LayoutIndex, not this entry's own index.
                 /// </summary>
-                public int LayoutId
+                public int ParentLayoutId
                 {
                     get
                     {
