@@ -11,14 +11,14 @@ internal static partial class GuiBridge
         {
             #region Methods
 
-            internal static UnityEngine.Rect BeginVerticalWithOptions(UnityEngine.GUILayoutOption[] a)
+            internal static UnityEngine.Rect BeginVerticalWithOptions(UnityEngine.GUILayoutOption[] options)
             {
-                return UnityEditor.EditorGUILayout.BeginVertical(a);
+                return UnityEditor.EditorGUILayout.BeginVertical(options);
             }
 
-            internal static UnityEngine.Rect BeginVerticalWithStyle(UnityEngine.GUIStyle a, UnityEngine.GUILayoutOption[] c)
+            internal static UnityEngine.Rect BeginVerticalWithStyle(UnityEngine.GUIStyle style, UnityEngine.GUILayoutOption[] options)
             {
-                return UnityEditor.EditorGUILayout.BeginVertical(a, c);
+                return UnityEditor.EditorGUILayout.BeginVertical(style, options);
             }
             
             internal static void EndVerticalLayout()
@@ -26,9 +26,9 @@ internal static partial class GuiBridge
                 UnityEditor.EditorGUILayout.EndVertical();
             }
 
-            private static int GetParentLayoutId(GuiBridge.EditorLayoutHelpers.EditorLayoutBridge.LayoutEntry a)
+            private static int GetParentLayoutId(GuiBridge.EditorLayoutHelpers.EditorLayoutBridge.LayoutEntry entry)
             {
-                return a.ParentLayoutId;
+                return entry.ParentLayoutId;
             }
 
             #endregion Methods
@@ -141,10 +141,10 @@ internal static partial class GuiBridge
         /// </summary>
         public static void InitializeStyles()
         {
-            UnityEngine.GUISkin a = GetBuiltinSkin(UnityEditor.EditorSkin.Inspector);
+            UnityEngine.GUISkin inspectorSkin = GetBuiltinSkin(UnityEditor.EditorSkin.Inspector);
             // The style is copied so that turning on word wrap and padding does not alter the
             // shared inspector skin's text area style.
-            popupStyle = CloneStyle(GetTextAreaStyle(a));
+            popupStyle = CloneStyle(GetTextAreaStyle(inspectorSkin));
             SetWordWrap(popupStyle, true);
             SetPadding(popupStyle, CreatePadding(5, 5, 5, 5));
             tooltipContent = CreateContent();
@@ -183,8 +183,8 @@ internal static partial class GuiBridge
         {
             // The popup is drawn with GUI enabled so it does not appear greyed out inside disabled
             // sections. The caller's enabled state is restored at the end.
-            bool a = IsGuiEnabled();
-            if (a == false)
+            bool wasEnabled = IsGuiEnabled();
+            if (wasEnabled == false)
             {
                 SetGuiEnabled(true);
             }
@@ -222,45 +222,45 @@ internal static partial class GuiBridge
             // Clearing the flag here means a control that stops calling ShowTooltip is treated as
             // no longer hovered on the next repaint.
             isPopupVisible = false;
-            if (IsGuiEnabled() != a)
+            if (IsGuiEnabled() != wasEnabled)
             {
-                SetGuiEnabled(a);
+                SetGuiEnabled(wasEnabled);
             }
         }
 
         private static void DrawPopup()
         {
-            float a = 0.0f, c = 0.0f, o, s;
-            CalcMinMaxWidth(popupStyle, tooltipContent, ref a, ref c);
+            float minWidth = 0.0f, maxWidth = 0.0f, width, height;
+            CalcMinMaxWidth(popupStyle, tooltipContent, ref minWidth, ref maxWidth);
             // Width is the style's preferred width capped at MaxPopupWidth. For example, a 420 px
             // preferred width becomes 300 px, and CalcHeight then gives the height of the text
             // word-wrapped at 300 px.
-            o = (c > MaxPopupWidth) ? MaxPopupWidth : c;
-            s = CalcHeight(popupStyle, tooltipContent, o);
+            width = (maxWidth > MaxPopupWidth) ? MaxPopupWidth : maxWidth;
+            height = CalcHeight(popupStyle, tooltipContent, width);
             // The popup sits PopupGapY below the hovered rect and PopupOffsetX to the left of its
             // left edge.
-            UnityEngine.Rect w = new UnityEngine.Rect(popupRect.x - PopupOffsetX, popupRect.y + popupRect.height + PopupGapY, o, s);
+            UnityEngine.Rect rect = new UnityEngine.Rect(popupRect.x - PopupOffsetX, popupRect.y + popupRect.height + PopupGapY, width, height);
             // Keeps the popup on screen to the right. With Screen.width 800, x 700 and width 300,
             // xMax is 1000, so x moves left by 200 to 500.
-            if (w.xMax > UnityEngine.Screen.width)
+            if (rect.xMax > UnityEngine.Screen.width)
             {
-                w.x -= (w.xMax - UnityEngine.Screen.width);
+                rect.x -= (rect.xMax - UnityEngine.Screen.width);
             }
 
             // If shifting left pushed the popup past the left edge, x is brought back to 0, so a
             // popup wider than the screen overflows on the right instead.
-            if (w.xMin < 0.0f)
+            if (rect.xMin < 0.0f)
             {
-                w.x += (w.x * -1.0f);
+                rect.x += (rect.x * -1.0f);
             }
-            if (w.xMin < 0.0f)
+            if (rect.xMin < 0.0f)
             {
-                w.y += (w.xMin * -1.0f);
+                rect.y += (rect.xMin * -1.0f);
             }
             // The group clips the label to the popup rect and draws the style background behind
             // it.
-            UnityEngine.GUI.BeginGroup(w, popupStyle);
-            UnityEngine.GUI.Label(new UnityEngine.Rect(0, 0, w.width, w.height), tooltipContent.text, popupStyle);
+            UnityEngine.GUI.BeginGroup(rect, popupStyle);
+            UnityEngine.GUI.Label(new UnityEngine.Rect(0, 0, rect.width, rect.height), tooltipContent.text, popupStyle);
             UnityEngine.GUI.EndGroup();
         }
 
@@ -275,11 +275,11 @@ internal static partial class GuiBridge
         /// Call once per nested scroll view, with its scroll offset, before its contents are drawn.
         /// Every push must be matched by PopNode.
         /// </summary>
-        public static void PushNode(UnityEngine.Vector2 a)
+        public static void PushNode(UnityEngine.Vector2 offset)
         {
-            ChainedOffset c = CreateNode(a);
-            c.parentNode = currentNode;
-            currentNode = c;
+            ChainedOffset node = CreateNode(offset);
+            node.parentNode = currentNode;
+            currentNode = node;
         }
 
         public static void PopNode()
@@ -293,66 +293,66 @@ internal static partial class GuiBridge
             }
         }
 
-        public static void ShowTooltip(string a)
+        public static void ShowTooltip(string text)
         {
-            if (!ShouldShowTooltip(a))
+            if (!ShouldShowTooltip(text))
                 return;
 
-            UnityEngine.Rect c = GetLastRect();
-            SetTooltipRect(c, a);
+            UnityEngine.Rect rect = GetLastRect();
+            SetTooltipRect(rect, text);
         }
 
-        public static void ShowTooltipAt(UnityEngine.Rect a, string c)
+        public static void ShowTooltipAt(UnityEngine.Rect rect, string text)
         {
-            if (!ShouldShowTooltip(c))
+            if (!ShouldShowTooltip(text))
                 return;
 
-            SetTooltipRect(a, c);
+            SetTooltipRect(rect, text);
         }
 
-        private static bool ShouldShowTooltip(string a)
+        private static bool ShouldShowTooltip(string text)
         {
             // Any real pointer movement before the popup has been shown restarts the whole hover
             // cycle, including the scroll chain. A MouseMove with zero delta is ignored.
             if (!isRepaintPending && GetEventType(GetCurrentEvent()) == UnityEngine.EventType.MouseMove)
             {
-                UnityEngine.Vector2 c = GetDelta(GetCurrentEvent());
-                if (c.x != 0.0f || c.y != 0.0f)
+                UnityEngine.Vector2 delta = GetDelta(GetCurrentEvent());
+                if (delta.x != 0.0f || delta.y != 0.0f)
                 {
                     ResetTooltipState();
                     return false;
                 }
             }
 
-            UnityEngine.Event o = GetCurrentEvent();
+            UnityEngine.Event currentEvent = GetCurrentEvent();
             // Tooltips are registered only during Repaint, the same pass in which UpdatePopupState
             // runs.
-            if (GetEventType(o) != UnityEngine.EventType.Repaint)
+            if (GetEventType(currentEvent) != UnityEngine.EventType.Repaint)
             {
                 return false;
             }
 
-            if (a == null)
+            if (text == null)
             {
                 return false;
             }
 
-            if (IsEqual(a, ""))
+            if (IsEqual(text, ""))
             {
                 return false;
             }
 
-            UnityEngine.Vector2 s = GetMousePosition(o);
+            UnityEngine.Vector2 mousePosition = GetMousePosition(currentEvent);
             // The mouse position is converted by the current scroll chain before being
             // bounds-checked against the screen, so positions inside scrolled areas are tested in
             // screen-like space.
-            UnityEngine.Vector2 w = ToNodeSpace(s);
-            if (w.x < 0.0f || w.x > GetScreenWidth())
+            UnityEngine.Vector2 position = ToNodeSpace(mousePosition);
+            if (position.x < 0.0f || position.x > GetScreenWidth())
             {
                 return false;
             }
 
-            if (w.y < 0.0f || w.y > GetScreenHeight())
+            if (position.y < 0.0f || position.y > GetScreenHeight())
             {
                 return false;
             }
@@ -360,21 +360,21 @@ internal static partial class GuiBridge
             return true;
         }
 
-        private static void SetTooltipRect(UnityEngine.Rect a, string c)
+        private static void SetTooltipRect(UnityEngine.Rect rect, string text)
         {
             // Only the rect under the pointer claims the tooltip. When several controls call
             // ShowTooltip in one repaint, the one containing the mouse wins.
-            if (!a.Contains(GetMousePosition(GetCurrentEvent())))
+            if (!rect.Contains(GetMousePosition(GetCurrentEvent())))
                 return;
 
-            popupRect.width = a.width;
-            popupRect.height = a.height;
+            popupRect.width = rect.width;
+            popupRect.height = rect.height;
             // The rect is stored after subtracting the accumulated scroll offsets, so DrawPopup,
             // called outside the scroll views, places the popup at the control's visible position.
-            UnityEngine.Vector2 o = ToNodeSpace(new UnityEngine.Vector2(a.x, a.y));
-            popupRect.x = o.x;
-            popupRect.y = o.y;
-            tooltipContent.text = c;
+            UnityEngine.Vector2 position = ToNodeSpace(new UnityEngine.Vector2(rect.x, rect.y));
+            popupRect.x = position.x;
+            popupRect.y = position.y;
+            tooltipContent.text = text;
             // The hover start time and node are captured only when no hover, leave or delay is
             // already in progress. Moving between targets therefore does not restart the show
             // delay.
@@ -391,15 +391,15 @@ internal static partial class GuiBridge
             }
         }
 
-        private static UnityEngine.Vector2 ToNodeSpace(UnityEngine.Vector2 a)
+        private static UnityEngine.Vector2 ToNodeSpace(UnityEngine.Vector2 position)
         {
             // Before InitializeStyles or ResetToRoot has set a node, positions map to the origin.
             if (currentNode == null)
             {
                 return default(UnityEngine.Vector2);
             }
-            UnityEngine.Vector2 c = GetNodeOffset(currentNode);
-            return new UnityEngine.Vector2(a.x - c.x, a.y - c.y);
+            UnityEngine.Vector2 offset = GetNodeOffset(currentNode);
+            return new UnityEngine.Vector2(position.x - offset.x, position.y - offset.y);
         }
 
         private static void ResetTooltipState()
@@ -412,34 +412,34 @@ internal static partial class GuiBridge
             currentNode = rootNode;
         }
 
-        internal static UnityEngine.GUISkin GetBuiltinSkin(UnityEditor.EditorSkin a)
+        internal static UnityEngine.GUISkin GetBuiltinSkin(UnityEditor.EditorSkin skin)
         {
-            return UnityEditor.EditorGUIUtility.GetBuiltinSkin(a);
+            return UnityEditor.EditorGUIUtility.GetBuiltinSkin(skin);
         }
 
-        internal static UnityEngine.GUIStyle GetTextAreaStyle(UnityEngine.GUISkin a)
+        internal static UnityEngine.GUIStyle GetTextAreaStyle(UnityEngine.GUISkin skin)
         {
-            return a.textArea;
+            return skin.textArea;
         }
 
-        internal static UnityEngine.GUIStyle CloneStyle(UnityEngine.GUIStyle a)
+        internal static UnityEngine.GUIStyle CloneStyle(UnityEngine.GUIStyle style)
         {
-            return new UnityEngine.GUIStyle(a);
+            return new UnityEngine.GUIStyle(style);
         }
 
-        internal static void SetWordWrap(UnityEngine.GUIStyle a, bool c)
+        internal static void SetWordWrap(UnityEngine.GUIStyle style, bool wordWrap)
         {
-            a.wordWrap = c;
+            style.wordWrap = wordWrap;
         }
 
-        internal static UnityEngine.RectOffset CreatePadding(int a, int c, int o, int s)
+        internal static UnityEngine.RectOffset CreatePadding(int left, int right, int top, int bottom)
         {
-            return new UnityEngine.RectOffset(a, c, o, s);
+            return new UnityEngine.RectOffset(left, right, top, bottom);
         }
 
-        internal static void SetPadding(UnityEngine.GUIStyle a, UnityEngine.RectOffset c)
+        internal static void SetPadding(UnityEngine.GUIStyle style, UnityEngine.RectOffset padding)
         {
-            a.padding = c;
+            style.padding = padding;
         }
 
         internal static UnityEngine.GUIContent CreateContent()
@@ -457,9 +457,9 @@ internal static partial class GuiBridge
             return UnityEngine.Event.current;
         }
 
-        internal static UnityEngine.EventType GetEventType(UnityEngine.Event a)
+        internal static UnityEngine.EventType GetEventType(UnityEngine.Event evt)
         {
-            return a.type;
+            return evt.type;
         }
 
         internal static bool IsGuiEnabled()
@@ -467,9 +467,9 @@ internal static partial class GuiBridge
             return UnityEngine.GUI.enabled;
         }
 
-        internal static void SetGuiEnabled(bool a)
+        internal static void SetGuiEnabled(bool enabled)
         {
-            UnityEngine.GUI.enabled = a;
+            UnityEngine.GUI.enabled = enabled;
         }
 
         internal static float GetTime()
@@ -477,19 +477,19 @@ internal static partial class GuiBridge
             return UnityEngine.Time.realtimeSinceStartup;
         }
 
-        internal static void CalcMinMaxWidth(UnityEngine.GUIStyle a, UnityEngine.GUIContent c, ref float o, ref float s)
+        internal static void CalcMinMaxWidth(UnityEngine.GUIStyle style, UnityEngine.GUIContent content, ref float minWidth, ref float maxWidth)
         {
-            a.CalcMinMaxWidth(c, out o, out s);
+            style.CalcMinMaxWidth(content, out minWidth, out maxWidth);
         }
 
-        internal static float CalcHeight(UnityEngine.GUIStyle a, UnityEngine.GUIContent c, float o)
+        internal static float CalcHeight(UnityEngine.GUIStyle style, UnityEngine.GUIContent content, float width)
         {
-            return a.CalcHeight(c, o);
+            return style.CalcHeight(content, width);
         }
 
-        private static ChainedOffset CreateNode(UnityEngine.Vector2 a)
+        private static ChainedOffset CreateNode(UnityEngine.Vector2 offset)
         {
-            return new ChainedOffset(a);
+            return new ChainedOffset(offset);
         }
 
         internal static UnityEngine.Rect GetLastRect()
@@ -497,19 +497,19 @@ internal static partial class GuiBridge
             return UnityEngine.GUILayoutUtility.GetLastRect();
         }
 
-        internal static UnityEngine.Vector2 GetDelta(UnityEngine.Event a)
+        internal static UnityEngine.Vector2 GetDelta(UnityEngine.Event evt)
         {
-            return a.delta;
+            return evt.delta;
         }
 
-        internal static bool IsEqual(string a, string c)
+        internal static bool IsEqual(string first, string second)
         {
-            return a == c;
+            return first == second;
         }
 
-        internal static UnityEngine.Vector2 GetMousePosition(UnityEngine.Event a)
+        internal static UnityEngine.Vector2 GetMousePosition(UnityEngine.Event evt)
         {
-            return a.mousePosition;
+            return evt.mousePosition;
         }
 
         internal static int GetScreenWidth()
@@ -522,9 +522,9 @@ internal static partial class GuiBridge
             return UnityEngine.Screen.height;
         }
 
-        private static UnityEngine.Vector2 GetNodeOffset(ChainedOffset a)
+        private static UnityEngine.Vector2 GetNodeOffset(ChainedOffset node)
         {
-            return a.ResolvedOffset;
+            return node.ResolvedOffset;
         }
         
         #endregion Methods
@@ -563,9 +563,9 @@ internal static partial class GuiBridge
                 this.offset.y = offset.y;
             }
 
-            private static UnityEngine.Vector2 ComputeOffset(ChainedOffset a)
+            private static UnityEngine.Vector2 ComputeOffset(ChainedOffset node)
             {
-                return a.ResolvedOffset;
+                return node.ResolvedOffset;
             }
             
             public ChainedOffset parentNode;
@@ -582,48 +582,48 @@ internal static partial class GuiBridge
         {
         }
         
-        public static void DrawLabel(UnityEngine.GUIContent a)
+        public static void DrawLabel(UnityEngine.GUIContent content)
         {
             ResetGuiState();
-            RenderContent(a);
+            RenderContent(content);
             DrawDefaultLabel((UnityEngine.GUILayoutOption[])null);
         }
 
-        public static void DrawLabel(UnityEngine.GUIContent a, UnityEngine.GUIStyle c)
+        public static void DrawLabel(UnityEngine.GUIContent content, UnityEngine.GUIStyle style)
         {
             ResetGuiState();
-            RenderContent(a);
-            ApplyGuiStyle(c);
+            RenderContent(content);
+            ApplyGuiStyle(style);
             DrawDefaultLabel((UnityEngine.GUILayoutOption[])null);
         }
 
-        public static void DrawLabel(UnityEngine.GUIContent a, params UnityEngine.GUILayoutOption[] c)
+        public static void DrawLabel(UnityEngine.GUIContent content, params UnityEngine.GUILayoutOption[] options)
         {
             ResetGuiState();
-            RenderContent(a);
-            DrawDefaultLabel(c);
+            RenderContent(content);
+            DrawDefaultLabel(options);
         }
 
-        public static void DrawLabel(string a)
+        public static void DrawLabel(string text)
         {
             ResetGuiState();
-            RenderText(a);
+            RenderText(text);
             DrawDefaultLabel((UnityEngine.GUILayoutOption[])null);
         }
 
-        public static void DrawLabel(string a, params UnityEngine.GUILayoutOption[] c)
+        public static void DrawLabel(string text, params UnityEngine.GUILayoutOption[] options)
         {
             ResetGuiState();
-            RenderText(a);
-            DrawDefaultLabel(c);
+            RenderText(text);
+            DrawDefaultLabel(options);
         }
         
-        public static void DrawLabel(string a, UnityEngine.GUIStyle c, params UnityEngine.GUILayoutOption[] o)
+        public static void DrawLabel(string text, UnityEngine.GUIStyle style, params UnityEngine.GUILayoutOption[] options)
         {
             ResetGuiState();
-            RenderText(a);
-            ApplyGuiStyle(c);
-            DrawDefaultLabel(o);
+            RenderText(text);
+            ApplyGuiStyle(style);
+            DrawDefaultLabel(options);
         }
         
         #endregion Methods
