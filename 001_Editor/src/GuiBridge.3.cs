@@ -587,7 +587,7 @@ internal static partial class GuiBridge {
 
         public T CurrentItem;
 
-        private bool isLoaded;
+        private bool selectionChangedByClick;
         private bool isDirty;
 
         /// <summary>
@@ -606,7 +606,7 @@ internal static partial class GuiBridge {
             }
         }
 
-        public bool IsLoaded { get { return isLoaded; } }
+        public bool SelectionChangedByClick { get { return selectionChangedByClick; } }
 
         public bool IsDirty {
             set { isDirty = value; }

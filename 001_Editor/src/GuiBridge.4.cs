@@ -10,7 +10,7 @@ internal static partial class GuiBridge
         {
             ResetExpansion();
             // Starts false so early returns report no click-driven change for this draw.
-            isLoaded = false;
+            selectionChangedByClick = false;
             if (count == 0)
             {
                 innerState.DrawHeader(LayoutRect(width, height), header);
@@ -59,11 +59,11 @@ internal static partial class GuiBridge
             UnityEngine.Rect rect = LayoutRect(width, height);
             rect.width = width;
             rect.height = height;
-            isLoaded = innerState.DrawItems(rect);
+            selectionChangedByClick = innerState.DrawItems(rect);
             int index = innerState.GetSelectedIndex();
             // With no click, a selection that still matches CurrentItem returns without marking
             // anything.
-            if (!isLoaded)
+            if (!selectionChangedByClick)
             {
                 if (index == -1)
                 {
