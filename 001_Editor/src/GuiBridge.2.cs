@@ -450,14 +450,14 @@ internal static partial class GuiBridge {
 	/// <summary>
 	/// This returns the result of DrawPopup for the given value.
 	/// </summary>
-	internal static bool HasItemEntry(PopupField2 popup, int value) {
+	internal static bool DrawPopupField(PopupField2 popup, int value) {
 		return popup.DrawPopup(value);
 	}
 
 	/// <summary>
 	/// This returns the popup's SelectedValue.
 	/// </summary>
-	internal static int GetItemEntryCount(PopupField2 popup) {
+	internal static int GetSelectedValue(PopupField2 popup) {
 		return popup.SelectedValue;
 	}
 }

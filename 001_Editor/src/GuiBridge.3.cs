@@ -145,14 +145,14 @@ internal static partial class GuiBridge {
     }
 
     /// <summary>
-    /// Draws a text field despite the Int in its name; the property is edited as text under the
+    /// Draws a text field; the property is edited as text under the
     /// same name and length checks as DrawStringField.
     /// </summary>
-    internal static bool DrawIntPropertyPopup(SerializedProperty property, GUIContent content, bool verifyName, string[] takenNames, int maxLength) {
+    internal static bool DrawTextProperty(SerializedProperty property, GUIContent content, bool verifyName, string[] takenNames, int maxLength) {
         return TextField(property, content, verifyName, takenNames, maxLength);
     }
 
-    internal static string GetLayoutLabel(GUIContent content, string text) {
+    internal static string DrawLayoutText(GUIContent content, string text) {
         return DragFieldControls.ShowTextField(content, text);
     }
 
@@ -217,9 +217,9 @@ internal static partial class GuiBridge {
     #region Vector
 
     /// <summary>
-    /// Draws a Vector2 field and returns whatever Vector2Field returns, whatever the name suggests.
+    /// Draws a Vector2 field and returns whatever Vector2Field returns.
     /// </summary>
-    internal static bool HasPropertyFlag(SerializedProperty property, GUIContent content) {
+    internal static bool DrawVector2Property(SerializedProperty property, GUIContent content) {
         return Vector2Field(property, content);
     }
 

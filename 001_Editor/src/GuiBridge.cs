@@ -116,10 +116,10 @@ internal static partial class GuiBridge {
 
     public static bool IndexedPopupField(Object target, int value, string propertyPath, PopupField2 popup) {
         SetFirstOption(popup, true);
-        if (!HasItemEntry(popup, value)) {
+        if (!DrawPopupField(popup, value)) {
             return false;
         }
-        SetObjectValue(target, propertyPath, GetItemEntryCount(popup));
+        SetObjectValue(target, propertyPath, GetSelectedValue(popup));
         return true;
     }
 
@@ -326,7 +326,7 @@ internal static partial class GuiBridge {
 
     public static bool TextField(Object target, string propertyPath, GUIContent label, bool sanitize = false, string[] existingNames = null, int ignoreIndex = -1) {
         SerializedProperty property = FindProperty(target, propertyPath);
-        return DrawIntPropertyPopup(property, label, sanitize, existingNames, ignoreIndex);
+        return DrawTextProperty(property, label, sanitize, existingNames, ignoreIndex);
     }
 
     /// <summary>
@@ -335,7 +335,7 @@ internal static partial class GuiBridge {
     /// </summary>
     public static bool TextField(SerializedProperty property, GUIContent label, bool sanitize = false, string[] existingNames = null, int ignoreIndex = -1) {
         string oldValue = (string)GetPropertyValue(property, SerializedPropertyType.String);
-        string newValue = GetLayoutLabel(label, oldValue);
+        string newValue = DrawLayoutText(label, oldValue);
         if (!IsNotEqual(newValue, oldValue)) {
             return false;
         }
@@ -452,7 +452,7 @@ internal static partial class GuiBridge {
         if (property == null) {
             return false;
         }
-        return HasPropertyFlag(property, label);
+        return DrawVector2Property(property, label);
     }
 
     /// <summary>
