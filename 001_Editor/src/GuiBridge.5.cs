@@ -436,16 +436,13 @@ internal static partial class GuiBridge
 
 			// The height is baseSize plus both offsets and both margins. For example, 16 + 4 + 2 +
 			// 1 + 1 = 24.
-			Rect rect = GetLayoutRect(size, baseSize + leadingOffset + trailingOffset + trailingMargin + leadingMargin, ExpandWidth(false));
-
-			return rect;
+			return GetLayoutRect(size, baseSize + leadingOffset + trailingOffset + trailingMargin + leadingMargin, ExpandWidth(false));
 		}
 
 		public static Rect CalculateLabelRect(out float leadingOffset)
 		{
 			float baseSize;
 			float width;
-			Rect rect;
 			float trailingOffset;
 			GUIStyle baseStyle;
 
@@ -458,9 +455,7 @@ internal static partial class GuiBridge
 			// unlike CalculateRectWithMargins.
 			width = labelWidth;
 			trailingOffset = GetBottom(GetPadding(baseStyle));
-			rect = GetLayoutRect(width, baseSize + leadingOffset + trailingOffset, ExpandWidth(false));
-
-			return rect;
+			return GetLayoutRect(width, baseSize + leadingOffset + trailingOffset, ExpandWidth(false));
 		}
 
 	}

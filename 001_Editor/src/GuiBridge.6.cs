@@ -298,8 +298,7 @@ internal static partial class GuiBridge
             if (!ShouldShowTooltip(text))
                 return;
 
-            UnityEngine.Rect rect = GetLastRect();
-            SetTooltipRect(rect, text);
+            SetTooltipRect(GetLastRect(), text);
         }
 
         public static void ShowTooltipAt(UnityEngine.Rect rect, string text)
@@ -586,7 +585,7 @@ internal static partial class GuiBridge
         {
             ResetGuiState();
             RenderContent(content);
-            DrawDefaultLabel((UnityEngine.GUILayoutOption[])null);
+            DrawDefaultLabel(null);
         }
 
         public static void DrawLabel(UnityEngine.GUIContent content, UnityEngine.GUIStyle style)
@@ -594,7 +593,7 @@ internal static partial class GuiBridge
             ResetGuiState();
             RenderContent(content);
             ApplyGuiStyle(style);
-            DrawDefaultLabel((UnityEngine.GUILayoutOption[])null);
+            DrawDefaultLabel(null);
         }
 
         public static void DrawLabel(UnityEngine.GUIContent content, params UnityEngine.GUILayoutOption[] options)
@@ -608,7 +607,7 @@ internal static partial class GuiBridge
         {
             ResetGuiState();
             RenderText(text);
-            DrawDefaultLabel((UnityEngine.GUILayoutOption[])null);
+            DrawDefaultLabel(null);
         }
 
         public static void DrawLabel(string text, params UnityEngine.GUILayoutOption[] options)

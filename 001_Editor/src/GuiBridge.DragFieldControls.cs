@@ -131,7 +131,6 @@ internal static partial class GuiBridge
 
         static int PopupCore(int selectedValue, string[] displayedOptions, GUILayoutOption[] options = null)
         {
-            int retversion;
             // A null options array stays null here and is passed through unchanged; an empty array
             // gives an empty content array.
             GUIContent[] displayedOptionsContent = null;
@@ -145,8 +144,7 @@ internal static partial class GuiBridge
                     displayedOptionsContent[i] = new GUIContent(displayedOptions[i]);
                 }
             }
-            retversion = PopupContentCore(selectedValue, displayedOptionsContent, options);
-            return retversion;
+            return PopupContentCore(selectedValue, displayedOptionsContent, options);
         }
 
         static int PopupContentCore(int selectedValue, GUIContent[] displayedOptions, GUILayoutOption[] options = null)

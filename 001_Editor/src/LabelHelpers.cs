@@ -42,8 +42,7 @@ internal static partial class GuiBridge {
             if (GetGuiPhase() == GuiBridge.EditorLayoutHelpers.GuiPhase.Enabled) {
                 style = GetButtonStyle(GetSkin());
                 Rect rect = MeasureRect(style, ref height);
-                result = HitTestRect(rect, height);
-                return result;
+                return HitTestRect(rect, height);
             }
             // While the helper state is visible, the button shows the header content. Otherwise it
             // draws an empty-text button that still takes up layout space and can still be
