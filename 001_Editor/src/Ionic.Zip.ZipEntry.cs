@@ -62,21 +62,21 @@ internal partial class ZipEntry
 				object lockObject;
 				// Colour change, prefix and text are written as a group between this step and the
 				// one in finally, which runs even if formatting throws.
-				alu(lockObject = HhEAhnFxAocmaDKTEZnPpOlPNwXJ);
+				EnterMonitor(lockObject = _OutputLock);
 				try
 				{
-					int threadId = alw(alv());
+					int threadId = GetThreadId(GetCurrentThread());
 					// For non-negative ids this picks one of the console colours 8 to 15, so each
 					// thread keeps a fixed colour. For example, thread 13 gives 13 % 8 + 8 = 13.
-					alx((ConsoleColor)(threadId % 8 + 8));
+					SetConsoleColor((ConsoleColor)(threadId % 8 + 8));
 					// The "000" format pads the id to three digits, so thread 7 prints as "007".
-					aly("{0:000} ZipEntry.Write ", (object)threadId);
-					alz(format, args);
-					ama();
+					WriteConsole("{0:000} ZipEntry.Write ", (object)threadId);
+					WriteConsoleLine(format, args);
+					ResetConsoleColor();
 				}
 				finally
 				{
-					amb(lockObject);
+					ExitMonitor(lockObject);
 				}
 			}
 
