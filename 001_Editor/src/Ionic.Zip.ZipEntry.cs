@@ -13,23 +13,23 @@ internal partial class ZipEntry
 			/// </summary>
 			private void CopyEntryThroughUnchanged(Stream outputStream)
 			{
-				byte[] buffer = new byte[zRIBNuKRnpXhSlqfmtkkUFxPgns];
-				SeekableSegment input = aki(GetEntryStream(this));
+				byte[] buffer = new byte[_BufferSize];
+				SeekableSegment input = CreateSeekableSegment(GetEntryStream(this));
 				// This seek must come before SourceOffset is overwritten below. It reads from the
 				// old offset, and the field then points at where the entry begins in the new
 				// output.
 				SeekStream(input, SourceOffset, SeekOrigin.Begin);
 				// Zero means the total copy length has not been worked out yet. Once set, it is
 				// reused, and it also serves as the total passed on each progress call.
-				if (FBizMFylDAckBcqMBJGMwMcNijCi == 0L)
+				if (_TotalEntrySize == 0L)
 				{
-					FBizMFylDAckBcqMBJGMwMcNijCi = jbiezuWdTFvZgvlPUoNORIYxdBs + PrefixLength + AznruMNfXuRECSGpWCAEoOzmuaS;
+					_TotalEntrySize = jbiezuWdTFvZgvlPUoNORIYxdBs + PrefixLength + AznruMNfXuRECSGpWCAEoOzmuaS;
 				}
 				SeekableSegment outputSegment = outputStream as SeekableSegment;
 				// When the output is a SeekableSegment, its own length value is used as the new
 				// offset instead of Position.
 				SourceOffset = outputSegment != null ? GetSegmentLength(outputSegment) : GetStreamPosition(outputStream);
-				long remaining = FBizMFylDAckBcqMBJGMwMcNijCi;
+				long remaining = _TotalEntrySize;
 				while (remaining > 0L)
 				{
 					// The cast is safe here: this branch is taken only when remaining is no larger
@@ -42,10 +42,10 @@ internal partial class ZipEntry
 					WriteBytes(outputStream, buffer, 0, read);
 					remaining -= read;
 					// Called after every block, with the full entry length as the second argument.
-					ruGBBQdYXtvWgfpWqxesraOcINBx(alt(input), FBizMFylDAckBcqMBJGMwMcNijCi);
+					OnWriteBlock(GetBytesRead(input), _TotalEntrySize);
 					// When this flag is set, the copy stops after the current block. The output
 					// then holds only part of the entry, and SourceOffset has already been moved.
-					if (iDqxUswoXPbBxdyslIghHTHjjmv)
+					if (_IoOperationCanceled)
 					{
 						break;
 					}
@@ -302,7 +302,7 @@ internal partial class ZipEntry
 
 			internal static int GetHeaderLength(EntryHeaderInfo header)
 			{
-				return header.zRIBNuKRnpXhSlqfmtkkUFxPgns;
+				return header._BufferSize;
 			}
 
 			internal static void SetEntryTimes(ZipEntry entry, DateTime created, DateTime accessed, DateTime modified)
@@ -423,7 +423,7 @@ internal partial class ZipEntry
 
 			internal static Stream GetEntryStream(ZipEntry entry)
 			{
-				return entry.CiQDhzTzcllnfIbmLTPBNltmDSp;
+				return entry._ArchiveStream;
 			}
 
 			internal static long GetStreamLength(Stream stream)
@@ -747,7 +747,7 @@ internal partial class ZipEntry
 
 			internal static Stream GetDataStream(ZipEntry entry)
 			{
-				return entry.CiQDhzTzcllnfIbmLTPBNltmDSp;
+				return entry._ArchiveStream;
 			}
 
 			internal static int ReadStreamCount(Stream stream)
