@@ -85,14 +85,14 @@ internal partial class ZipEntry
 				// If the runtime cannot supply code page IBM437, GetEncoding throws. The type
 				// initializer then fails, and every later use of ZipEntry throws
 				// TypeInitializationException.
-				JaLMdoELvgxzupyggATLqtAlQKe = GetEncodingByName("IBM437");
+				_Ibm437 = GetEncodingByName("IBM437");
 				// The Unix epoch, in UTC.
-				QrQUwhySMmexaoLzzqVdabSPidT = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+				_UnixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 				// FromFileTimeUtc(0) is 1601-01-01 00:00 UTC, the origin of Windows file times.
-				YjdCxJECGBkypCXBwzyPtnQgLxs = DateTime.FromFileTimeUtc(0L);
+				_Win32Epoch = DateTime.FromFileTimeUtc(0L);
 				// Same instant as DateTime.MinValue, but with Kind set to Utc rather than
 				// Unspecified.
-				FulFjEJFNAXgULKcLTMXPmzRQQnF = new DateTime(1, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+				_ZeroHour = new DateTime(1, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 			}
 
 			internal static StringBuilder CreateStringBuilder()
