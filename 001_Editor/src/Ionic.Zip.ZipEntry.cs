@@ -117,22 +117,22 @@ internal partial class ZipEntry
 
 			internal static short GetVersionNeeded(ZipEntry entry)
 			{
-				return entry.CUFBGZvNiNzLdfihTQFaPCnWfSN;
+				return entry._VersionNeeded;
 			}
 
 			internal static CompressionMethod GetCompressionMethod(ZipEntry entry)
 			{
-				return entry.kBwIDniQAatgdRdRlMXhGLNAIZsq;
+				return entry._CompressionMethod;
 			}
 
 			internal static long GetUncompressedSize(ZipEntry entry)
 			{
-				return entry.zyEsexYVDsOuDDpRhfAaHWRaGHX;
+				return entry._UncompressedSize;
 			}
 
 			internal static long GetCompressedSize(ZipEntry entry)
 			{
-				return entry.gfRSYpaUZmoZsZieVICbbPHGjjgE;
+				return entry._CompressedSize;
 			}
 
 			internal static DateTime ConvertFromDosTime(int packedTime)
@@ -354,12 +354,12 @@ internal partial class ZipEntry
 
 			internal static CompressionLevel GetCompressionLevel(ZipEntry entry)
 			{
-				return entry.cKMECFkTAWqYAndnPUXJmdnbjbV;
+				return entry._CompressionLevel;
 			}
 
 			internal static EncryptionAlgorithm GetEncryptionAlgorithm(ZipEntry entry)
 			{
-				return entry.XXjvDvoWmnaaYDwrXiwmwNdLiNU;
+				return entry._Encryption;
 			}
 
 			internal static Encoding GetEntryEncoding(ZipEntry entry)
@@ -687,7 +687,7 @@ internal partial class ZipEntry
 
 			internal static DateTime GetModifiedTime(ZipEntry entry)
 			{
-				return entry.BYWqioaVOHnsDGbsQAsfevCTCQpQ;
+				return entry._ModifiedTime;
 			}
 
 			internal static DateTime NormalizeDateTime(DateTime time)
@@ -924,7 +924,7 @@ internal partial class ZipEntry
 
 			internal static void SetCompressionLevel(ZipEntry entry, CompressionLevel level)
 			{
-				entry.cKMECFkTAWqYAndnPUXJmdnbjbV = level;
+				entry._CompressionLevel = level;
 			}
 
 			internal static long GetSegmentLength(SeekableSegment segment)
@@ -939,7 +939,7 @@ internal partial class ZipEntry
 
 			internal static void SetEncryptionAlgorithm(ZipEntry entry, EncryptionAlgorithm algorithm)
 			{
-				entry.XXjvDvoWmnaaYDwrXiwmwNdLiNU = algorithm;
+				entry._Encryption = algorithm;
 			}
 
 			internal static void SetEntryName(ZipEntry entry, string name)
