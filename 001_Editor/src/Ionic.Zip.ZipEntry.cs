@@ -218,7 +218,7 @@ internal partial class ZipEntry
 			internal static void SetEntryEncoding(ZipEntry entry, Encoding encoding)
 			{
 				// Writes the same field as AssignEncoding.
-				entry.xibucxHHuFCUMaNHetrljjkZfmEk = encoding;
+				entry._AlternateEncoding = encoding;
 			}
 
 			internal static EntryHeaderInfo CreateEntryHeader(object source)
@@ -277,7 +277,7 @@ internal partial class ZipEntry
 
 			internal static void SetAlternateEncodingUsage(ZipEntry entry, ZipOption option)
 			{
-				entry.BycTGdNHpPCeSUlCVNQXpupzsZW = option;
+				entry._AlternateEncodingUsage = option;
 			}
 
 			internal static object CreateLockObject()
@@ -292,12 +292,12 @@ internal partial class ZipEntry
 
 			internal static void AssignEncoding(ZipEntry entry, Encoding encoding)
 			{
-				entry.xibucxHHuFCUMaNHetrljjkZfmEk = encoding;
+				entry._AlternateEncoding = encoding;
 			}
 
 			internal static void AssignEncodingUsage(ZipEntry entry, ZipOption option)
 			{
-				entry.BycTGdNHpPCeSUlCVNQXpupzsZW = option;
+				entry._AlternateEncodingUsage = option;
 			}
 
 			internal static int GetHeaderLength(EntryHeaderInfo header)
@@ -364,12 +364,12 @@ internal partial class ZipEntry
 
 			internal static Encoding GetEntryEncoding(ZipEntry entry)
 			{
-				return entry.xibucxHHuFCUMaNHetrljjkZfmEk;
+				return entry._AlternateEncoding;
 			}
 
 			internal static ZipOption GetEncodingUsage(ZipEntry entry)
 			{
-				return entry.BycTGdNHpPCeSUlCVNQXpupzsZW;
+				return entry._AlternateEncodingUsage;
 			}
 
 			internal static string GetFileNameOnly(string path)
@@ -757,7 +757,7 @@ internal partial class ZipEntry
 
 			internal static Encoding GetNameEncoding(ZipEntry entry)
 			{
-				return entry.xibucxHHuFCUMaNHetrljjkZfmEk;
+				return entry._AlternateEncoding;
 			}
 
 			internal static string DecodeWithEncoding(Encoding encoding, byte[] bytes, int index, int count)
@@ -796,7 +796,7 @@ internal partial class ZipEntry
 
 			internal static Encoding GetHeaderEncoding(EntryHeaderInfo header)
 			{
-				return header.xibucxHHuFCUMaNHetrljjkZfmEk;
+				return header._AlternateEncoding;
 			}
 
 			internal static void NotifyReadEntry(ZipFile zipFile, bool before, ZipEntry entry)
