@@ -448,12 +448,12 @@ internal partial class ZipEntry
 
 			internal static void SetExtractExistingAction(ZipEntry entry, ExtractExistingFileAction action)
 			{
-				entry.dSlsrdzfrpGSOvOYJCLVRbQVEcgd = action;
+				entry._ExtractExistingFile = action;
 			}
 
 			internal static string GetEntryName(EntryHeaderInfo header)
 			{
-				return header.YxtvOjhlqwdslqkuEPImrKgQgFp;
+				return header._EntryName;
 			}
 
 			internal static CountingStream OpenNamedStream(ZipEntry entry, string name)
@@ -617,7 +617,7 @@ internal partial class ZipEntry
 
 			internal static ExtractExistingFileAction GetExtractExistingAction(ZipEntry entry)
 			{
-				return entry.dSlsrdzfrpGSOvOYJCLVRbQVEcgd;
+				return entry._ExtractExistingFile;
 			}
 
 			internal static CountingStream CreateCountingStreamDefault(Stream stream)
@@ -894,7 +894,7 @@ internal partial class ZipEntry
 
 			internal static string GetEntryPath(ZipEntry entry)
 			{
-				return entry.LmAvCyCuJJpYpnnSYfqMlGyrwwl;
+				return entry._EntryPath;
 			}
 
 			internal static bool CanSeekStream(Stream stream)
@@ -909,7 +909,7 @@ internal partial class ZipEntry
 
 			internal static string GetExtractPath(ZipEntry entry)
 			{
-				return entry.rDBImmkvtuCaBNcRgzEbIgZTEjn;
+				return entry._ExtractPath;
 			}
 
 			internal static long ParseSizeText(string text)
@@ -944,7 +944,7 @@ internal partial class ZipEntry
 
 			internal static void SetEntryName(ZipEntry entry, string name)
 			{
-				entry.YxtvOjhlqwdslqkuEPImrKgQgFp = name;
+				entry._EntryName = name;
 			}
 
 			internal static int ConvertToDosTime(DateTime time)
