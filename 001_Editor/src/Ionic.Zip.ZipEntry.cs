@@ -267,7 +267,7 @@ internal partial class ZipEntry
 			internal static int ReadLocalHeader(ZipEntry entry, Stream stream, short value)
 			{
 				// Makes the same call as ReadHeaderFromStream.
-				return entry.LvRWzQsDDjcUBPWneoptxKfkRCu(stream, value);
+				return entry.ReadHeader(stream, value);
 			}
 
 			internal static Encoding GetUtf8Encoding()
@@ -307,7 +307,7 @@ internal partial class ZipEntry
 
 			internal static void SetEntryTimes(ZipEntry entry, DateTime created, DateTime accessed, DateTime modified)
 			{
-				entry.LPZOlAKDpZNaNjLgzIxbKbdhjYn(created, accessed, modified);
+				entry.SetTimes(created, accessed, modified);
 			}
 
 			internal static ZipFile GetOwnerArchive(EntryHeaderInfo header)
@@ -322,7 +322,7 @@ internal partial class ZipEntry
 
 			internal static string ConcatenatePaths(string first, string second)
 			{
-				return fSzWrGVveVgaqKjJagupKCqziiZ(first, second);
+				return JoinPaths(first, second);
 			}
 
 			internal static bool AreEqualText(string first, string second)
@@ -742,7 +742,7 @@ internal partial class ZipEntry
 
 			internal static int ReadHeaderFromStream(ZipEntry entry, Stream stream, short value)
 			{
-				return entry.LvRWzQsDDjcUBPWneoptxKfkRCu(stream, value);
+				return entry.ReadHeader(stream, value);
 			}
 
 			internal static Stream GetDataStream(ZipEntry entry)
