@@ -137,7 +137,7 @@ internal partial class ZipEntry
 
 			internal static DateTime ConvertFromDosTime(int packedTime)
 			{
-				return NativeHelpers.QgzAdrEcSJRttAfTWHLlbBxOGHI(packedTime);
+				return NativeHelpers.PackedToDateTime(packedTime);
 			}
 
 			internal static bool IsNullOrEmptyText(string text)
@@ -173,7 +173,7 @@ internal partial class ZipEntry
 
 			internal static int ReadSignature(Stream stream)
 			{
-				return NativeHelpers.oJPDNDKqrxfPpVlnZRIlkFXjQvJj(stream);
+				return NativeHelpers.ReadSignature(stream);
 			}
 
 			internal static bool IsValidSignature(int signature)
@@ -233,17 +233,17 @@ internal partial class ZipEntry
 
 			internal static string ConvertBytesToString(byte[] bytes)
 			{
-				return NativeHelpers.bVMpqIPsItDhcnQWcuKBmUPOCbn(bytes);
+				return NativeHelpers.BytesToString(bytes);
 			}
 
 			internal static string DecodeBytes(byte[] bytes, Encoding encoding)
 			{
-				return NativeHelpers.MnmsfejEeaohPzqLVEHAfTDbHroT(bytes, encoding);
+				return NativeHelpers.DecodeBytes(bytes, encoding);
 			}
 
 			internal static string NormalizePath(string path)
 			{
-				return ZipEntry.OfTHIaxTRFkfTOZQSrpcopHTPnq.mChbWGmemwHnxiRazePNImuftACf(path);
+				return ZipEntry.OfTHIaxTRFkfTOZQSrpcopHTPnq.NormalizePath(path);
 			}
 
 			internal static bool IsEntryFlagSet(ZipEntry entry)
@@ -387,7 +387,7 @@ internal partial class ZipEntry
 
 			internal static string NormalizeFolderName(string path)
 			{
-				return NativeHelpers.PAIAbCadnYsZtKMuCHZmjPTHfVv(path);
+				return NativeHelpers.NormalizeFolderName(path);
 			}
 
 			internal static DateTime GetFileLastWriteTime(string path)
@@ -692,7 +692,7 @@ internal partial class ZipEntry
 
 			internal static DateTime NormalizeDateTime(DateTime time)
 			{
-				return NativeHelpers.qsqPqgmeEebRfdAWJtpNCUVDtkg(time);
+				return NativeHelpers.NormalizeDateTime(time);
 			}
 
 			/// <summary>
@@ -914,7 +914,7 @@ internal partial class ZipEntry
 
 			internal static long ParseSizeText(string text)
 			{
-				return NativeHelpers.JfKZNiKSijdugDAmUXbGbKPsBna(text);
+				return NativeHelpers.ParseSize(text);
 			}
 
 			internal static CompressionLevelSelector GetEntryMetadata(ZipEntry entry)
@@ -949,7 +949,7 @@ internal partial class ZipEntry
 
 			internal static int ConvertToDosTime(DateTime time)
 			{
-				return NativeHelpers.IPaegqfdFohgyRzrcEISeNxNzgw(time);
+				return NativeHelpers.DateTimeToPacked(time);
 			}
 
 			internal static void SetCrcFlag(CrcState state, bool value)
