@@ -312,7 +312,7 @@ internal partial class ZipEntry
 
 			internal static ZipFile GetOwnerArchive(EntryHeaderInfo header)
 			{
-				return header.wDLnMJCSFnredcgDQIDxVjdYrtI;
+				return header._ZipFile;
 			}
 
 			internal static FileNameSpec CreateFileNameSpec(string fileName)
@@ -632,7 +632,7 @@ internal partial class ZipEntry
 
 			internal static int GetBytesCounted(CountingStream stream)
 			{
-				return stream.SsWGrZSHdIpptCKcxMJdeINDwfx;
+				return stream._BytesCounted;
 			}
 
 			internal static void DisposeObject(IDisposable disposable)
@@ -716,7 +716,7 @@ internal partial class ZipEntry
 
 			internal static PasswordKeyDerivation CreatePasswordKey(string password, ZipEntry entry)
 			{
-				return PasswordKeyDerivation.UXrJFcAZVGFEefJnhWjCclrwsFk(password, entry);
+				return PasswordKeyDerivation.Create(password, entry);
 			}
 
 			internal static string ReplaceText(string text, string oldValue, string newValue)
@@ -833,7 +833,7 @@ internal partial class ZipEntry
 
 			internal static Zip64Option GetZip64Option(EntryHeaderInfo header)
 			{
-				return header.HtwgTRgGwitacmOPbEzIqTCXnPri;
+				return header._Zip64;
 			}
 
 			internal static int GetMaxSegmentSize(ZipFile zipFile)
@@ -929,7 +929,7 @@ internal partial class ZipEntry
 
 			internal static long GetSegmentLength(SeekableSegment segment)
 			{
-				return segment.DeEdEifnmmPkDCxhfeNYmsXbFQc;
+				return segment._SegmentLength;
 			}
 
 			internal static int GetCodePage(Encoding encoding)
@@ -964,7 +964,7 @@ internal partial class ZipEntry
 
 			internal static uint GetCrcValue(CrcState state)
 			{
-				return state.bSNjxWPSDJnYoGYKlLgmpOOmhwi;
+				return state._CrcValue;
 			}
 
 			internal static FileStream OpenFileWithShare(string path, FileMode mode, FileAccess access, FileShare share)
@@ -980,7 +980,7 @@ internal partial class ZipEntry
 
 			internal static int ComputeCrcFromStream(CrcCalculator calculator, Stream stream)
 			{
-				return calculator.AlRnsQyfXYPOyYFutiqeDGMokYS(stream);
+				return calculator.GetCrc32(stream);
 			}
 
 			internal static void SetStreamPosition(Stream stream, long position)
