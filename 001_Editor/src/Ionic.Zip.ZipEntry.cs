@@ -13,23 +13,23 @@ internal partial class ZipEntry
 			/// </summary>
 			private void CopyEntryThroughUnchanged(Stream outputStream)
 			{
-				byte[] buffer = new byte[zRIBNuKRnpXhSlqfmtkkUFxPgns];
-				SeekableSegment input = aki(GetEntryStream(this));
+				byte[] buffer = new byte[_BufferSize];
+				SeekableSegment input = CreateSeekableSegment(GetEntryStream(this));
 				// This seek must come before SourceOffset is overwritten below. It reads from the
 				// old offset, and the field then points at where the entry begins in the new
 				// output.
 				SeekStream(input, SourceOffset, SeekOrigin.Begin);
 				// Zero means the total copy length has not been worked out yet. Once set, it is
 				// reused, and it also serves as the total passed on each progress call.
-				if (FBizMFylDAckBcqMBJGMwMcNijCi == 0L)
+				if (_TotalEntrySize == 0L)
 				{
-					FBizMFylDAckBcqMBJGMwMcNijCi = jbiezuWdTFvZgvlPUoNORIYxdBs + PrefixLength + AznruMNfXuRECSGpWCAEoOzmuaS;
+					_TotalEntrySize = jbiezuWdTFvZgvlPUoNORIYxdBs + PrefixLength + AznruMNfXuRECSGpWCAEoOzmuaS;
 				}
 				SeekableSegment outputSegment = outputStream as SeekableSegment;
 				// When the output is a SeekableSegment, its own length value is used as the new
 				// offset instead of Position.
 				SourceOffset = outputSegment != null ? GetSegmentLength(outputSegment) : GetStreamPosition(outputStream);
-				long remaining = FBizMFylDAckBcqMBJGMwMcNijCi;
+				long remaining = _TotalEntrySize;
 				while (remaining > 0L)
 				{
 					// The cast is safe here: this branch is taken only when remaining is no larger
@@ -42,10 +42,10 @@ internal partial class ZipEntry
 					WriteBytes(outputStream, buffer, 0, read);
 					remaining -= read;
 					// Called after every block, with the full entry length as the second argument.
-					ruGBBQdYXtvWgfpWqxesraOcINBx(alt(input), FBizMFylDAckBcqMBJGMwMcNijCi);
+					OnWriteBlock(GetBytesRead(input), _TotalEntrySize);
 					// When this flag is set, the copy stops after the current block. The output
 					// then holds only part of the entry, and SourceOffset has already been moved.
-					if (iDqxUswoXPbBxdyslIghHTHjjmv)
+					if (_IoOperationCanceled)
 					{
 						break;
 					}
@@ -62,21 +62,21 @@ internal partial class ZipEntry
 				object lockObject;
 				// Colour change, prefix and text are written as a group between this step and the
 				// one in finally, which runs even if formatting throws.
-				alu(lockObject = HhEAhnFxAocmaDKTEZnPpOlPNwXJ);
+				EnterMonitor(lockObject = _OutputLock);
 				try
 				{
-					int threadId = alw(alv());
+					int threadId = GetThreadId(GetCurrentThread());
 					// For non-negative ids this picks one of the console colours 8 to 15, so each
 					// thread keeps a fixed colour. For example, thread 13 gives 13 % 8 + 8 = 13.
-					alx((ConsoleColor)(threadId % 8 + 8));
+					SetConsoleColor((ConsoleColor)(threadId % 8 + 8));
 					// The "000" format pads the id to three digits, so thread 7 prints as "007".
-					aly("{0:000} ZipEntry.Write ", (object)threadId);
-					alz(format, args);
-					ama();
+					WriteConsole("{0:000} ZipEntry.Write ", (object)threadId);
+					WriteConsoleLine(format, args);
+					ResetConsoleColor();
 				}
 				finally
 				{
-					amb(lockObject);
+					ExitMonitor(lockObject);
 				}
 			}
 
@@ -85,14 +85,14 @@ internal partial class ZipEntry
 				// If the runtime cannot supply code page IBM437, GetEncoding throws. The type
 				// initializer then fails, and every later use of ZipEntry throws
 				// TypeInitializationException.
-				JaLMdoELvgxzupyggATLqtAlQKe = GetEncodingByName("IBM437");
+				_Ibm437 = GetEncodingByName("IBM437");
 				// The Unix epoch, in UTC.
-				QrQUwhySMmexaoLzzqVdabSPidT = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+				_UnixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 				// FromFileTimeUtc(0) is 1601-01-01 00:00 UTC, the origin of Windows file times.
-				YjdCxJECGBkypCXBwzyPtnQgLxs = DateTime.FromFileTimeUtc(0L);
+				_Win32Epoch = DateTime.FromFileTimeUtc(0L);
 				// Same instant as DateTime.MinValue, but with Kind set to Utc rather than
 				// Unspecified.
-				FulFjEJFNAXgULKcLTMXPmzRQQnF = new DateTime(1, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+				_ZeroHour = new DateTime(1, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 			}
 
 			internal static StringBuilder CreateStringBuilder()
@@ -117,27 +117,27 @@ internal partial class ZipEntry
 
 			internal static short GetVersionNeeded(ZipEntry entry)
 			{
-				return entry.CUFBGZvNiNzLdfihTQFaPCnWfSN;
+				return entry._VersionNeeded;
 			}
 
 			internal static CompressionMethod GetCompressionMethod(ZipEntry entry)
 			{
-				return entry.kBwIDniQAatgdRdRlMXhGLNAIZsq;
+				return entry._CompressionMethod;
 			}
 
 			internal static long GetUncompressedSize(ZipEntry entry)
 			{
-				return entry.zyEsexYVDsOuDDpRhfAaHWRaGHX;
+				return entry._UncompressedSize;
 			}
 
 			internal static long GetCompressedSize(ZipEntry entry)
 			{
-				return entry.gfRSYpaUZmoZsZieVICbbPHGjjgE;
+				return entry._CompressedSize;
 			}
 
 			internal static DateTime ConvertFromDosTime(int packedTime)
 			{
-				return NativeHelpers.QgzAdrEcSJRttAfTWHLlbBxOGHI(packedTime);
+				return NativeHelpers.PackedToDateTime(packedTime);
 			}
 
 			internal static bool IsNullOrEmptyText(string text)
@@ -173,7 +173,7 @@ internal partial class ZipEntry
 
 			internal static int ReadSignature(Stream stream)
 			{
-				return NativeHelpers.oJPDNDKqrxfPpVlnZRIlkFXjQvJj(stream);
+				return NativeHelpers.ReadSignature(stream);
 			}
 
 			internal static bool IsValidSignature(int signature)
@@ -218,7 +218,7 @@ internal partial class ZipEntry
 			internal static void SetEntryEncoding(ZipEntry entry, Encoding encoding)
 			{
 				// Writes the same field as AssignEncoding.
-				entry.xibucxHHuFCUMaNHetrljjkZfmEk = encoding;
+				entry._AlternateEncoding = encoding;
 			}
 
 			internal static EntryHeaderInfo CreateEntryHeader(object source)
@@ -233,17 +233,17 @@ internal partial class ZipEntry
 
 			internal static string ConvertBytesToString(byte[] bytes)
 			{
-				return NativeHelpers.bVMpqIPsItDhcnQWcuKBmUPOCbn(bytes);
+				return NativeHelpers.BytesToString(bytes);
 			}
 
 			internal static string DecodeBytes(byte[] bytes, Encoding encoding)
 			{
-				return NativeHelpers.MnmsfejEeaohPzqLVEHAfTDbHroT(bytes, encoding);
+				return NativeHelpers.DecodeBytes(bytes, encoding);
 			}
 
 			internal static string NormalizePath(string path)
 			{
-				return ZipEntry.OfTHIaxTRFkfTOZQSrpcopHTPnq.mChbWGmemwHnxiRazePNImuftACf(path);
+				return ZipEntry.OfTHIaxTRFkfTOZQSrpcopHTPnq.NormalizePath(path);
 			}
 
 			internal static bool IsEntryFlagSet(ZipEntry entry)
@@ -267,7 +267,7 @@ internal partial class ZipEntry
 			internal static int ReadLocalHeader(ZipEntry entry, Stream stream, short value)
 			{
 				// Makes the same call as ReadHeaderFromStream.
-				return entry.LvRWzQsDDjcUBPWneoptxKfkRCu(stream, value);
+				return entry.ReadHeader(stream, value);
 			}
 
 			internal static Encoding GetUtf8Encoding()
@@ -277,7 +277,7 @@ internal partial class ZipEntry
 
 			internal static void SetAlternateEncodingUsage(ZipEntry entry, ZipOption option)
 			{
-				entry.BycTGdNHpPCeSUlCVNQXpupzsZW = option;
+				entry._AlternateEncodingUsage = option;
 			}
 
 			internal static object CreateLockObject()
@@ -292,27 +292,27 @@ internal partial class ZipEntry
 
 			internal static void AssignEncoding(ZipEntry entry, Encoding encoding)
 			{
-				entry.xibucxHHuFCUMaNHetrljjkZfmEk = encoding;
+				entry._AlternateEncoding = encoding;
 			}
 
 			internal static void AssignEncodingUsage(ZipEntry entry, ZipOption option)
 			{
-				entry.BycTGdNHpPCeSUlCVNQXpupzsZW = option;
+				entry._AlternateEncodingUsage = option;
 			}
 
 			internal static int GetHeaderLength(EntryHeaderInfo header)
 			{
-				return header.zRIBNuKRnpXhSlqfmtkkUFxPgns;
+				return header._BufferSize;
 			}
 
 			internal static void SetEntryTimes(ZipEntry entry, DateTime created, DateTime accessed, DateTime modified)
 			{
-				entry.LPZOlAKDpZNaNjLgzIxbKbdhjYn(created, accessed, modified);
+				entry.SetTimes(created, accessed, modified);
 			}
 
 			internal static ZipFile GetOwnerArchive(EntryHeaderInfo header)
 			{
-				return header.wDLnMJCSFnredcgDQIDxVjdYrtI;
+				return header._ZipFile;
 			}
 
 			internal static FileNameSpec CreateFileNameSpec(string fileName)
@@ -322,7 +322,7 @@ internal partial class ZipEntry
 
 			internal static string ConcatenatePaths(string first, string second)
 			{
-				return fSzWrGVveVgaqKjJagupKCqziiZ(first, second);
+				return JoinPaths(first, second);
 			}
 
 			internal static bool AreEqualText(string first, string second)
@@ -354,22 +354,22 @@ internal partial class ZipEntry
 
 			internal static CompressionLevel GetCompressionLevel(ZipEntry entry)
 			{
-				return entry.cKMECFkTAWqYAndnPUXJmdnbjbV;
+				return entry._CompressionLevel;
 			}
 
 			internal static EncryptionAlgorithm GetEncryptionAlgorithm(ZipEntry entry)
 			{
-				return entry.XXjvDvoWmnaaYDwrXiwmwNdLiNU;
+				return entry._Encryption;
 			}
 
 			internal static Encoding GetEntryEncoding(ZipEntry entry)
 			{
-				return entry.xibucxHHuFCUMaNHetrljjkZfmEk;
+				return entry._AlternateEncoding;
 			}
 
 			internal static ZipOption GetEncodingUsage(ZipEntry entry)
 			{
-				return entry.BycTGdNHpPCeSUlCVNQXpupzsZW;
+				return entry._AlternateEncodingUsage;
 			}
 
 			internal static string GetFileNameOnly(string path)
@@ -387,7 +387,7 @@ internal partial class ZipEntry
 
 			internal static string NormalizeFolderName(string path)
 			{
-				return NativeHelpers.PAIAbCadnYsZtKMuCHZmjPTHfVv(path);
+				return NativeHelpers.NormalizeFolderName(path);
 			}
 
 			internal static DateTime GetFileLastWriteTime(string path)
@@ -423,7 +423,7 @@ internal partial class ZipEntry
 
 			internal static Stream GetEntryStream(ZipEntry entry)
 			{
-				return entry.CiQDhzTzcllnfIbmLTPBNltmDSp;
+				return entry._ArchiveStream;
 			}
 
 			internal static long GetStreamLength(Stream stream)
@@ -448,12 +448,12 @@ internal partial class ZipEntry
 
 			internal static void SetExtractExistingAction(ZipEntry entry, ExtractExistingFileAction action)
 			{
-				entry.dSlsrdzfrpGSOvOYJCLVRbQVEcgd = action;
+				entry._ExtractExistingFile = action;
 			}
 
 			internal static string GetEntryName(EntryHeaderInfo header)
 			{
-				return header.YxtvOjhlqwdslqkuEPImrKgQgFp;
+				return header._EntryName;
 			}
 
 			internal static CountingStream OpenNamedStream(ZipEntry entry, string name)
@@ -617,7 +617,7 @@ internal partial class ZipEntry
 
 			internal static ExtractExistingFileAction GetExtractExistingAction(ZipEntry entry)
 			{
-				return entry.dSlsrdzfrpGSOvOYJCLVRbQVEcgd;
+				return entry._ExtractExistingFile;
 			}
 
 			internal static CountingStream CreateCountingStreamDefault(Stream stream)
@@ -632,7 +632,7 @@ internal partial class ZipEntry
 
 			internal static int GetBytesCounted(CountingStream stream)
 			{
-				return stream.SsWGrZSHdIpptCKcxMJdeINDwfx;
+				return stream._BytesCounted;
 			}
 
 			internal static void DisposeObject(IDisposable disposable)
@@ -687,12 +687,12 @@ internal partial class ZipEntry
 
 			internal static DateTime GetModifiedTime(ZipEntry entry)
 			{
-				return entry.BYWqioaVOHnsDGbsQAsfevCTCQpQ;
+				return entry._ModifiedTime;
 			}
 
 			internal static DateTime NormalizeDateTime(DateTime time)
 			{
-				return NativeHelpers.qsqPqgmeEebRfdAWJtpNCUVDtkg(time);
+				return NativeHelpers.NormalizeDateTime(time);
 			}
 
 			/// <summary>
@@ -716,7 +716,7 @@ internal partial class ZipEntry
 
 			internal static PasswordKeyDerivation CreatePasswordKey(string password, ZipEntry entry)
 			{
-				return PasswordKeyDerivation.UXrJFcAZVGFEefJnhWjCclrwsFk(password, entry);
+				return PasswordKeyDerivation.Create(password, entry);
 			}
 
 			internal static string ReplaceText(string text, string oldValue, string newValue)
@@ -742,12 +742,12 @@ internal partial class ZipEntry
 
 			internal static int ReadHeaderFromStream(ZipEntry entry, Stream stream, short value)
 			{
-				return entry.LvRWzQsDDjcUBPWneoptxKfkRCu(stream, value);
+				return entry.ReadHeader(stream, value);
 			}
 
 			internal static Stream GetDataStream(ZipEntry entry)
 			{
-				return entry.CiQDhzTzcllnfIbmLTPBNltmDSp;
+				return entry._ArchiveStream;
 			}
 
 			internal static int ReadStreamCount(Stream stream)
@@ -757,7 +757,7 @@ internal partial class ZipEntry
 
 			internal static Encoding GetNameEncoding(ZipEntry entry)
 			{
-				return entry.xibucxHHuFCUMaNHetrljjkZfmEk;
+				return entry._AlternateEncoding;
 			}
 
 			internal static string DecodeWithEncoding(Encoding encoding, byte[] bytes, int index, int count)
@@ -796,7 +796,7 @@ internal partial class ZipEntry
 
 			internal static Encoding GetHeaderEncoding(EntryHeaderInfo header)
 			{
-				return header.xibucxHHuFCUMaNHetrljjkZfmEk;
+				return header._AlternateEncoding;
 			}
 
 			internal static void NotifyReadEntry(ZipFile zipFile, bool before, ZipEntry entry)
@@ -833,7 +833,7 @@ internal partial class ZipEntry
 
 			internal static Zip64Option GetZip64Option(EntryHeaderInfo header)
 			{
-				return header.HtwgTRgGwitacmOPbEzIqTCXnPri;
+				return header._Zip64;
 			}
 
 			internal static int GetMaxSegmentSize(ZipFile zipFile)
@@ -894,7 +894,7 @@ internal partial class ZipEntry
 
 			internal static string GetEntryPath(ZipEntry entry)
 			{
-				return entry.LmAvCyCuJJpYpnnSYfqMlGyrwwl;
+				return entry._EntryPath;
 			}
 
 			internal static bool CanSeekStream(Stream stream)
@@ -909,12 +909,12 @@ internal partial class ZipEntry
 
 			internal static string GetExtractPath(ZipEntry entry)
 			{
-				return entry.rDBImmkvtuCaBNcRgzEbIgZTEjn;
+				return entry._ExtractPath;
 			}
 
 			internal static long ParseSizeText(string text)
 			{
-				return NativeHelpers.JfKZNiKSijdugDAmUXbGbKPsBna(text);
+				return NativeHelpers.ParseSize(text);
 			}
 
 			internal static CompressionLevelSelector GetEntryMetadata(ZipEntry entry)
@@ -924,12 +924,12 @@ internal partial class ZipEntry
 
 			internal static void SetCompressionLevel(ZipEntry entry, CompressionLevel level)
 			{
-				entry.cKMECFkTAWqYAndnPUXJmdnbjbV = level;
+				entry._CompressionLevel = level;
 			}
 
 			internal static long GetSegmentLength(SeekableSegment segment)
 			{
-				return segment.DeEdEifnmmPkDCxhfeNYmsXbFQc;
+				return segment._SegmentLength;
 			}
 
 			internal static int GetCodePage(Encoding encoding)
@@ -939,17 +939,17 @@ internal partial class ZipEntry
 
 			internal static void SetEncryptionAlgorithm(ZipEntry entry, EncryptionAlgorithm algorithm)
 			{
-				entry.XXjvDvoWmnaaYDwrXiwmwNdLiNU = algorithm;
+				entry._Encryption = algorithm;
 			}
 
 			internal static void SetEntryName(ZipEntry entry, string name)
 			{
-				entry.YxtvOjhlqwdslqkuEPImrKgQgFp = name;
+				entry._EntryName = name;
 			}
 
 			internal static int ConvertToDosTime(DateTime time)
 			{
-				return NativeHelpers.IPaegqfdFohgyRzrcEISeNxNzgw(time);
+				return NativeHelpers.DateTimeToPacked(time);
 			}
 
 			internal static void SetCrcFlag(CrcState state, bool value)
@@ -964,7 +964,7 @@ internal partial class ZipEntry
 
 			internal static uint GetCrcValue(CrcState state)
 			{
-				return state.bSNjxWPSDJnYoGYKlLgmpOOmhwi;
+				return state._CrcValue;
 			}
 
 			internal static FileStream OpenFileWithShare(string path, FileMode mode, FileAccess access, FileShare share)
@@ -980,7 +980,7 @@ internal partial class ZipEntry
 
 			internal static int ComputeCrcFromStream(CrcCalculator calculator, Stream stream)
 			{
-				return calculator.AlRnsQyfXYPOyYFutiqeDGMokYS(stream);
+				return calculator.GetCrc32(stream);
 			}
 
 			internal static void SetStreamPosition(Stream stream, long position)
