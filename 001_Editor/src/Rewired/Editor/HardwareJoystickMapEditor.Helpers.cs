@@ -59,7 +59,7 @@ namespace Rewired.Editor {
             BoxStyle2 = new GUIStyle();
 
             SubscribeUndoRedoIfSupported();
-            GUITools.ButtonDrawer.Initialize2();
+            GUITools.ButtonDrawer.Initialize();
             isDirty = true;
             ownerLoaded = true;
         }

@@ -146,7 +146,7 @@ namespace Rewired.Editor {
             hardwareJoystickMapBlankErrorLabel.normal.textColor = Color.red;
 
             CreateJoystickPopup();
-            GUITools.ButtonDrawer.Initialize2();
+            GUITools.ButtonDrawer.Initialize();
 
             // Marks the window as initialized, so Update's reinitialize check does not fire again
             // until a reload or a Play mode exit.

@@ -132,7 +132,7 @@ namespace Rewired.Editor
 			// Initialize all GUI elements
 			InitializeListBoxes(guiSkin);
 			InitializePropertyFields();
-			EditorUtils.GUITools.ButtonDrawer.Initialize2();
+			EditorUtils.GUITools.ButtonDrawer.Initialize();
 
 			// isPageReady is cleared only on the success path, the reverse of the two early exits
 			// above.

@@ -224,7 +224,7 @@ namespace Rewired.Editor.EditorUtils {
             /// contents, layouts and state are built. Update refuses to run until this method has
             /// set isInitialized.
             /// </summary>
-            public static void Initialize2()
+            public static void Initialize()
             {
                 isInitialized = true;
                 markerContent = MakeContent("X");

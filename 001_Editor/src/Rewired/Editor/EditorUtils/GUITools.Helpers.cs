@@ -27,8 +27,8 @@ namespace Rewired.Editor.EditorUtils {
             // The helpers ButtonDrawer's public members hand on to: its own pieces, LayoutStack,
             // EditorStyles2, TooltipGUILayout and DragFieldTools.
             internal static void RefreshContent() { ResetLayout(); }
-            internal static void InitializeStyles() { EditorStyles2.Initialize4(); }
-            internal static void InitializeContents() { LayoutStack.Initialize3(); }
+            internal static void InitializeStyles() { EditorStyles2.InitializeTooltips(); }
+            internal static void InitializeContents() { LayoutStack.InitializeEntries(); }
             internal static void InitializeLayouts() { TooltipGUILayout.__NoObfuscationAttributesPlaceholder(); }
             internal static void InitializeState() { DragFieldTools.InitDragState(); }
             internal static void Error(string message, bool requiredThrowException) { Logger.LogError(message, requiredThrowException); }
@@ -67,7 +67,7 @@ namespace Rewired.Editor.EditorUtils {
 
         public static partial class EditorStyles2 {
 
-            // The helpers Initialize4 calls.
+            // The helpers InitializeTooltips calls.
             internal static GUISkin GetEditorSkin(EditorSkin skin) { return EditorGUIUtility.GetBuiltinSkin(skin); }
             internal static GUIStyle GetTextAreaStyle(GUISkin skin) { return skin.textArea; }
             internal static void SetWordWrap(GUIStyle style, bool wordWrap) { style.wordWrap = wordWrap; }

@@ -27,7 +27,7 @@ namespace Rewired.Editor.EditorUtils {
                 private static LayoutEntry ParentEntry { get { LayoutEntry entry = CurrentEntry; return entry != null ? entry.Parent : null; } }
                 public static GUIStyle ParentStyle { get { return ParentEntry != null ? ParentEntry.Style : null; } }
 
-                public static void Initialize3() {
+                public static void InitializeEntries() {
                     entries = new List<LayoutEntry>(20);
                 }
 
@@ -227,7 +227,7 @@ namespace Rewired.Editor.EditorUtils {
 		    private static GUITools.EditorStyles2.TooltipAnchor currentAnchor;
 		    private static GUITools.EditorStyles2.TooltipAnchor rootAnchor;
 
-		    public static void Initialize4() {
+		    public static void InitializeTooltips() {
 			    UnityEngine.GUISkin skin = GetEditorSkin(UnityEditor.EditorSkin.Inspector);
 			    showToolbar = false;
 			    showHeader = false;
