@@ -85,7 +85,7 @@ namespace Rewired.Editor.EditorUtils {
 
                 public static Rect BeginVertical(params GUILayoutOption[] options) { RecordLayoutStyle(null); return BeginVerticalLayout(options); }
 
-                public static void EndVerticalLayout() { ClearLayoutIndex(); EndVerticalLayout2(); }
+                public static void EndVerticalLayout() { ClearLayoutIndex(); EndVerticalGroup(); }
                 public static void RecordLayout(GUIStyle style = null) { RecordLayoutIndex(style); }
 
                 public static void ResetLayoutIndex() {
@@ -104,7 +104,7 @@ namespace Rewired.Editor.EditorUtils {
             	internal static void EndHorizontalLayout() { EditorGUILayout.EndHorizontal(); }
             	internal static Rect BeginVerticalLayout(GUILayoutOption[] options) { Rect returnValue = EditorGUILayout.BeginVertical(options); return returnValue;}
             	internal static Rect BeginVerticalStyled(GUIStyle style, GUILayoutOption[] options) { Rect returnValue = EditorGUILayout.BeginVertical(style, options); return returnValue;}
-            	internal static void EndVerticalLayout2() { EditorGUILayout.EndVertical(); }
+            	internal static void EndVerticalGroup() { EditorGUILayout.EndVertical(); }
             	private static int GetEntryLayoutId(LayoutEntry entry) { int returnValue = entry.ParentLayoutId; return returnValue;}
                 private class LayoutEntry {
                     public LayoutEntry Parent;
