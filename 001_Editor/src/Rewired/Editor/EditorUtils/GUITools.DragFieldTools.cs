@@ -13,7 +13,7 @@ namespace Rewired.Editor.EditorUtils {
             /// fills the padded row width; otherwise it falls back to layout popups with an optional
             /// prefix label.
             /// </summary>
-            private static int DrawPopup3(int selectedIndex, GUIContent[] displayedOptions, GUILayoutOption[] options = null) {
+            private static int DrawPopupInRow(int selectedIndex, GUIContent[] displayedOptions, GUILayoutOption[] options = null) {
                 int result;
 
                 // Start horizontal
@@ -172,8 +172,8 @@ namespace Rewired.Editor.EditorUtils {
             internal static Rect BeginRowRect(GUILayoutOption[] options) { return EditorGUILayout.BeginHorizontal(options); }
             internal static GUIStyle GetLabelStyle() { return EditorStyles.label; }
             internal static GUIStyle GetToggleStyle() { return EditorStyles.toggle; }
-            internal static int DrawIntField3(int value, GUILayoutOption[] options) { return DragFieldState.DrawDragIntField(value, options); }
-            internal static float DrawFloatField2(float value, GUILayoutOption[] options) { return DragFieldState.DragFloatField(value, options); }
+            internal static int DrawDragIntField(int value, GUILayoutOption[] options) { return DragFieldState.DrawDragIntField(value, options); }
+            internal static float DrawDragFloatField(float value, GUILayoutOption[] options) { return DragFieldState.DragFloatField(value, options); }
             internal static Vector2 DrawVectorField(Vector2 value, GUILayoutOption[] options) { return DragFieldState.DragVector2Field(value, options); }
             internal static GUIStyle GetTextFieldStyle() { return EditorStyles.textField; }
             internal static GUIStyle GetColorFieldStyle() { return EditorStyles.colorField; }

@@ -122,15 +122,15 @@ namespace Rewired.Editor.EditorUtils {
                 return result;
             }
 
-            public static int Popup(GUIContent label, int selectedIndex, GUIContent[] displayedOptions) { ResetDragState(); SetTooltip(label); return DrawPopup3(selectedIndex, displayedOptions, (GUILayoutOption[])null); }
-            public static int Popup(GUIContent label, int selectedIndex, string[] displayedOptions) { ResetDragState(); SetTooltip(label); return DrawPopup2(selectedIndex, displayedOptions, (GUILayoutOption[])null); }
-            public static int Popup(string text, int selectedIndex, string[] displayedOptions) { ResetDragState(); SetLabelText(text); return DrawPopup2(selectedIndex, displayedOptions, (GUILayoutOption[])null); }
+            public static int Popup(GUIContent label, int selectedIndex, GUIContent[] displayedOptions) { ResetDragState(); SetTooltip(label); return DrawPopupInRow(selectedIndex, displayedOptions, (GUILayoutOption[])null); }
+            public static int Popup(GUIContent label, int selectedIndex, string[] displayedOptions) { ResetDragState(); SetTooltip(label); return DrawPopupInRow(selectedIndex, displayedOptions, (GUILayoutOption[])null); }
+            public static int Popup(string text, int selectedIndex, string[] displayedOptions) { ResetDragState(); SetLabelText(text); return DrawPopupInRow(selectedIndex, displayedOptions, (GUILayoutOption[])null); }
 
             /// <summary>
             /// Wraps each string in a GUIContent and hands off to the GUIContent overload. A null
             /// array is passed on as null rather than turned into an empty array.
             /// </summary>
-            private static int DrawPopup2(int selectedIndex, string[] displayedOptions, GUILayoutOption[] options = null)
+            private static int DrawPopupInRow(int selectedIndex, string[] displayedOptions, GUILayoutOption[] options = null)
             {
                 GUIContent[] contents = null;
                 if (displayedOptions != null)
@@ -138,20 +138,20 @@ namespace Rewired.Editor.EditorUtils {
                     contents = new GUIContent[displayedOptions.Length];
                     for (int i = 0; i < contents.Length; i++) contents[i] = MakeContent(displayedOptions[i]);
                 }
-                return DrawPopup3(selectedIndex, contents, options);
+                return DrawPopupInRow(selectedIndex, contents, options);
             }
 
-            public static float FloatField(float value) { ResetDragState(); return DrawFloatField3(value, null); }
-            public static float FloatField(float value, params GUILayoutOption[] options) { ResetDragState(); return DrawFloatField3(value, options); }
+            public static float FloatField(float value) { ResetDragState(); return DrawFloatField(value, null); }
+            public static float FloatField(float value, params GUILayoutOption[] options) { ResetDragState(); return DrawFloatField(value, options); }
 
-            public static float FloatField(GUIContent label, float value) { ResetDragState(); SetTooltip(label); return DrawFloatField3(value, null); }
-            public static float FloatField(GUIContent label, float value, params GUILayoutOption[] options) { ResetDragState(); SetTooltip(label); return DrawFloatField3(value, options); }
+            public static float FloatField(GUIContent label, float value) { ResetDragState(); SetTooltip(label); return DrawFloatField(value, null); }
+            public static float FloatField(GUIContent label, float value, params GUILayoutOption[] options) { ResetDragState(); SetTooltip(label); return DrawFloatField(value, options); }
 
             /// <summary>
             /// This forwards only; both the row layout and the standard layout are handled by
-            /// DrawFloatField2.
+            /// DrawDragFloatField.
             /// </summary>
-            private static float DrawFloatField3(float value, GUILayoutOption[] options = null) { return DrawFloatField2(value, options); }
+            private static float DrawFloatField(float value, GUILayoutOption[] options = null) { return DrawDragFloatField(value, options); }
 
             public static UnityEngine.Vector2 Vector2Field(UnityEngine.Vector2 value) { ResetDragState(); return DrawVector2Field2(value, null); }
             public static UnityEngine.Vector2 Vector2Field(UnityEngine.Vector2 value, params GUILayoutOption[] options) { ResetDragState(); return DrawVector2Field2(value, options); }
@@ -164,13 +164,13 @@ namespace Rewired.Editor.EditorUtils {
             /// </summary>
             private static UnityEngine.Vector2 DrawVector2Field2(UnityEngine.Vector2 value, GUILayoutOption[] options = null) { return DrawVectorField(value, options); }
 
-            public static int IntField(int value) { ResetDragState(); return DrawIntField2(value, null); }
-            public static int IntField(int value, params GUILayoutOption[] options) { ResetDragState(); return DrawIntField2(value, options); }
+            public static int IntField(int value) { ResetDragState(); return DrawIntField(value, null); }
+            public static int IntField(int value, params GUILayoutOption[] options) { ResetDragState(); return DrawIntField(value, options); }
 
-            public static int IntField(GUIContent label, int value) { ResetDragState(); SetTooltip(label); return DrawIntField2(value, null); }
-            public static int IntField(GUIContent label, int value, params GUILayoutOption[] options) { ResetDragState(); SetTooltip(label); return DrawIntField2(value, options); }
+            public static int IntField(GUIContent label, int value) { ResetDragState(); SetTooltip(label); return DrawIntField(value, null); }
+            public static int IntField(GUIContent label, int value, params GUILayoutOption[] options) { ResetDragState(); SetTooltip(label); return DrawIntField(value, options); }
 
-            private static int DrawIntField2(int value, GUILayoutOption[] options = null) { return DrawIntField3(value, options); }
+            private static int DrawIntField(int value, GUILayoutOption[] options = null) { return DrawDragIntField(value, options); }
 
             public static bool Toggle(bool value) { ResetDragState(); return DrawToggle2(value, null); }
             public static bool Toggle(bool value, GUIStyle style) { ResetDragState(); SetStyle(style); return DrawToggle2(value, null); }
