@@ -166,7 +166,7 @@ namespace Rewired.Editor.EditorUtils {
             internal static Rect ReserveSliderRect(Rect totalRect, float buttonWidth, ref float popupWidth) { return ButtonDrawer.DrawTruncatedLabel(totalRect, buttonWidth, out popupWidth); }
             internal static GUIStyle GetDefaultStyle() { return ButtonDrawer.LabelStyle; }
             internal static GUIContent GetDefaultContent() { return ButtonDrawer.LabelContent; }
-            internal static void DrawLabel2(GUIContent content, GUILayoutOption[] options) { EditorGUILayout.LabelField(content, options); }
+            internal static void DrawUnstyledLabel(GUIContent content, GUILayoutOption[] options) { EditorGUILayout.LabelField(content, options); }
             internal static void DrawLabel(GUIContent content, GUIStyle style, GUILayoutOption[] options) { EditorGUILayout.LabelField(content, style, options); }
             internal static void ResetLayoutState() { ButtonDrawer.ShowTooltip(); }
             internal static Rect BeginRowRect(GUILayoutOption[] options) { return EditorGUILayout.BeginHorizontal(options); }

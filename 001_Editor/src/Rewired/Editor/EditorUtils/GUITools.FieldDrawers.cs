@@ -45,7 +45,7 @@ namespace Rewired.Editor.EditorUtils {
                 }
                 // With no style set, the content is drawn without a style argument. Otherwise the
                 // stored style is used.
-                if (GetDefaultStyle() == null) DrawLabel2(GetDefaultContent(), options);
+                if (GetDefaultStyle() == null) DrawUnstyledLabel(GetDefaultContent(), options);
                 else DrawLabel(GetDefaultContent(), GetDefaultStyle(), options);
                 ResetLayoutState();
             }
@@ -82,18 +82,18 @@ namespace Rewired.Editor.EditorUtils {
             public static void BeginPanel() { InitDragState(); }
             public static void EndPanel() { UpdateDragState(); }
 
-            public static string TextField(string value) { ResetDragState(); return DrawTextField2(value, null); }
-            public static string TextField(string value, params GUILayoutOption[] options) { ResetDragState(); return DrawTextField2(value, options); }
+            public static string TextField(string value) { ResetDragState(); return DrawTextFieldInRow(value, null); }
+            public static string TextField(string value, params GUILayoutOption[] options) { ResetDragState(); return DrawTextFieldInRow(value, options); }
 
-            public static string TextField(GUIContent label, string value) { ResetDragState(); SetTooltip(label); return DrawTextField2(value, null); }
-            public static string TextField(GUIContent label, string value, params GUILayoutOption[] options) { ResetDragState(); SetTooltip(label); return DrawTextField2(value, options); }
+            public static string TextField(GUIContent label, string value) { ResetDragState(); SetTooltip(label); return DrawTextFieldInRow(value, null); }
+            public static string TextField(GUIContent label, string value, params GUILayoutOption[] options) { ResetDragState(); SetTooltip(label); return DrawTextFieldInRow(value, options); }
 
             /// <summary>
             /// The row is opened before the mode check, so the single EndHorizontal at the end
             /// closes it on both paths. Moving BeginRowRect into one branch would leave the group
             /// unbalanced.
             /// </summary>
-            private static string DrawTextField2(string value, GUILayoutOption[] options = null)
+            private static string DrawTextFieldInRow(string value, GUILayoutOption[] options = null)
             {
                 string result;
                 Rect rect = BeginRowRect(options);
@@ -153,16 +153,16 @@ namespace Rewired.Editor.EditorUtils {
             /// </summary>
             private static float DrawFloatField(float value, GUILayoutOption[] options = null) { return DrawDragFloatField(value, options); }
 
-            public static UnityEngine.Vector2 Vector2Field(UnityEngine.Vector2 value) { ResetDragState(); return DrawVector2Field2(value, null); }
-            public static UnityEngine.Vector2 Vector2Field(UnityEngine.Vector2 value, params GUILayoutOption[] options) { ResetDragState(); return DrawVector2Field2(value, options); }
+            public static UnityEngine.Vector2 Vector2Field(UnityEngine.Vector2 value) { ResetDragState(); return DrawVector2Field(value, null); }
+            public static UnityEngine.Vector2 Vector2Field(UnityEngine.Vector2 value, params GUILayoutOption[] options) { ResetDragState(); return DrawVector2Field(value, options); }
 
-            public static UnityEngine.Vector2 Vector2Field(GUIContent label, UnityEngine.Vector2 value) { ResetDragState(); SetTooltip(label); return DrawVector2Field2(value, null); }
-            public static UnityEngine.Vector2 Vector2Field(GUIContent label, UnityEngine.Vector2 value, params GUILayoutOption[] options) { ResetDragState(); SetTooltip(label); return DrawVector2Field2(value, options); }
+            public static UnityEngine.Vector2 Vector2Field(GUIContent label, UnityEngine.Vector2 value) { ResetDragState(); SetTooltip(label); return DrawVector2Field(value, null); }
+            public static UnityEngine.Vector2 Vector2Field(GUIContent label, UnityEngine.Vector2 value, params GUILayoutOption[] options) { ResetDragState(); SetTooltip(label); return DrawVector2Field(value, options); }
 
             /// <summary>
             /// This forwards only. The vector drawer chooses the layout itself.
             /// </summary>
-            private static UnityEngine.Vector2 DrawVector2Field2(UnityEngine.Vector2 value, GUILayoutOption[] options = null) { return DrawVectorField(value, options); }
+            private static UnityEngine.Vector2 DrawVector2Field(UnityEngine.Vector2 value, GUILayoutOption[] options = null) { return DrawVectorField(value, options); }
 
             public static int IntField(int value) { ResetDragState(); return DrawIntField(value, null); }
             public static int IntField(int value, params GUILayoutOption[] options) { ResetDragState(); return DrawIntField(value, options); }
@@ -172,21 +172,21 @@ namespace Rewired.Editor.EditorUtils {
 
             private static int DrawIntField(int value, GUILayoutOption[] options = null) { return DrawDragIntField(value, options); }
 
-            public static bool Toggle(bool value) { ResetDragState(); return DrawToggle2(value, null); }
-            public static bool Toggle(bool value, GUIStyle style) { ResetDragState(); SetStyle(style); return DrawToggle2(value, null); }
-            public static bool Toggle(bool value, params GUILayoutOption[] options) { ResetDragState(); return DrawToggle2(value, options); }
-            public static bool Toggle(bool value, GUIStyle style, params GUILayoutOption[] options) { ResetDragState(); SetStyle(style); return DrawToggle2(value, options); }
+            public static bool Toggle(bool value) { ResetDragState(); return DrawToggleInRow(value, null); }
+            public static bool Toggle(bool value, GUIStyle style) { ResetDragState(); SetStyle(style); return DrawToggleInRow(value, null); }
+            public static bool Toggle(bool value, params GUILayoutOption[] options) { ResetDragState(); return DrawToggleInRow(value, options); }
+            public static bool Toggle(bool value, GUIStyle style, params GUILayoutOption[] options) { ResetDragState(); SetStyle(style); return DrawToggleInRow(value, options); }
 
-            public static bool Toggle(GUIContent label, bool value) { ResetDragState(); SetTooltip(label); return DrawToggle2(value, null); }
-            public static bool Toggle(GUIContent label, GUIStyle style, bool value) { ResetDragState(); SetTooltip(label); SetStyle(style); return DrawToggle2(value, null); }
-            public static bool Toggle(GUIContent label, bool value, params GUILayoutOption[] options) { ResetDragState(); SetTooltip(label); return DrawToggle2(value, options); }
-            public static bool Toggle(GUIContent label, bool value, GUIStyle style, params GUILayoutOption[] options) { ResetDragState(); SetTooltip(label); SetStyle(style); return DrawToggle2(value, options); }
+            public static bool Toggle(GUIContent label, bool value) { ResetDragState(); SetTooltip(label); return DrawToggleInRow(value, null); }
+            public static bool Toggle(GUIContent label, GUIStyle style, bool value) { ResetDragState(); SetTooltip(label); SetStyle(style); return DrawToggleInRow(value, null); }
+            public static bool Toggle(GUIContent label, bool value, params GUILayoutOption[] options) { ResetDragState(); SetTooltip(label); return DrawToggleInRow(value, options); }
+            public static bool Toggle(GUIContent label, bool value, GUIStyle style, params GUILayoutOption[] options) { ResetDragState(); SetTooltip(label); SetStyle(style); return DrawToggleInRow(value, options); }
 
             /// <summary>
-            /// Same structure as DrawTextField2: the row opened before the mode check is closed
+            /// Same structure as DrawTextFieldInRow: the row opened before the mode check is closed
             /// once at the end on either path.
             /// </summary>
-            private static bool DrawToggle2(bool value, GUILayoutOption[] options = null)
+            private static bool DrawToggleInRow(bool value, GUILayoutOption[] options = null)
             {
                 bool result;
                 Rect rect = BeginRowRect(options);
@@ -246,17 +246,17 @@ namespace Rewired.Editor.EditorUtils {
                 return result;
             }
 
-            public static UnityEngine.Object ObjectField(UnityEngine.Object value, Type objectType, bool allowSceneObjects) { ResetDragState(); return DrawObjectField2(value, objectType, allowSceneObjects, null); }
-            public static UnityEngine.Object ObjectField(UnityEngine.Object value, Type objectType, bool allowSceneObjects, params GUILayoutOption[] options) { ResetDragState(); return DrawObjectField2(value, objectType, allowSceneObjects, options); }
+            public static UnityEngine.Object ObjectField(UnityEngine.Object value, Type objectType, bool allowSceneObjects) { ResetDragState(); return DrawObjectField(value, objectType, allowSceneObjects, null); }
+            public static UnityEngine.Object ObjectField(UnityEngine.Object value, Type objectType, bool allowSceneObjects, params GUILayoutOption[] options) { ResetDragState(); return DrawObjectField(value, objectType, allowSceneObjects, options); }
 
-            public static UnityEngine.Object ObjectField(GUIContent label, UnityEngine.Object value, Type objectType, bool allowSceneObjects) { ResetDragState(); SetTooltip(label); return DrawObjectField2(value, objectType, allowSceneObjects, null); }
-            public static UnityEngine.Object ObjectField(GUIContent label, UnityEngine.Object value, Type objectType, bool allowSceneObjects, params GUILayoutOption[] options) { ResetDragState(); SetTooltip(label); return DrawObjectField2(value, objectType, allowSceneObjects, options); }
+            public static UnityEngine.Object ObjectField(GUIContent label, UnityEngine.Object value, Type objectType, bool allowSceneObjects) { ResetDragState(); SetTooltip(label); return DrawObjectField(value, objectType, allowSceneObjects, null); }
+            public static UnityEngine.Object ObjectField(GUIContent label, UnityEngine.Object value, Type objectType, bool allowSceneObjects, params GUILayoutOption[] options) { ResetDragState(); SetTooltip(label); return DrawObjectField(value, objectType, allowSceneObjects, options); }
 
             /// <summary>
             /// The row is opened and closed only in the Selected branch. The standard layout uses
             /// the plain layout call, which needs no row of its own.
             /// </summary>
-            private static UnityEngine.Object DrawObjectField2(UnityEngine.Object value, Type objectType, bool allowSceneObjects, GUILayoutOption[] options = null)
+            private static UnityEngine.Object DrawObjectField(UnityEngine.Object value, Type objectType, bool allowSceneObjects, GUILayoutOption[] options = null)
             {
                 UnityEngine.Object result;
                 if (GetLayoutMode() == ButtonDrawer.ControlState.Selected)
