@@ -400,8 +400,7 @@ namespace Rewired.Editor.EditorUtils {
                 float width = currentWidth;
                 top = GetTop(GetPadding(normalLayout));
                 float bottom = GetBottom(GetPadding(normalLayout));
-                Rect result = GetRect(width, lineHeight + top + bottom, new GUILayoutOption[] { ExpandWidth(false) });
-                return result;
+                return GetRect(width, lineHeight + top + bottom, new GUILayoutOption[] { ExpandWidth(false) });
             }
             /// <summary>
             /// The rectangle's width comes from currentHeight, which is the tempHeight of the last
@@ -414,8 +413,7 @@ namespace Rewired.Editor.EditorUtils {
                 float width = currentHeight;
                 float top = Max(GetTop(GetPadding(normalLayout)), GetTop(GetPadding(style)));
                 float bottom = Max(GetBottom(GetPadding(normalLayout)), GetBottom(GetPadding(style)));
-                Rect result = GetRect(width, lineHeight + top + bottom, new GUILayoutOption[] { ExpandWidth(false) });
-                return result;
+                return GetRect(width, lineHeight + top + bottom, new GUILayoutOption[] { ExpandWidth(false) });
             }
             /// <summary>
             /// Same as GetStyledRect, but it also returns the combined top padding through top.
@@ -427,8 +425,7 @@ namespace Rewired.Editor.EditorUtils {
                 float width = currentHeight;
                 top = Max(GetTop(GetPadding(normalLayout)), GetTop(GetPadding(style)));
                 float bottom = Max(GetBottom(GetPadding(normalLayout)), GetBottom(GetPadding(style)));
-                Rect result = GetRect(width, lineHeight + top + bottom, new GUILayoutOption[] { ExpandWidth(false) });
-                return result;
+                return GetRect(width, lineHeight + top + bottom, new GUILayoutOption[] { ExpandWidth(false) });
             }
             /// <summary>
             /// The rectangle is moved down and shrunk by the offset first, so the returned rect

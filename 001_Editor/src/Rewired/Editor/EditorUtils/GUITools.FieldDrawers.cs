@@ -23,7 +23,7 @@ namespace Rewired.Editor.EditorUtils {
             public static void Label(GUIContent label, GUIStyle style) { ResetDragState(); SetTooltip(label); SetStyle(style); DrawLabel((GUILayoutOption[])null); }
             public static void Label(GUIContent label, params GUILayoutOption[] options) { ResetDragState(); SetTooltip(label); DrawLabel(options); }
             public static void Label(GUIContent label, GUIStyle style, params GUILayoutOption[] options) { ResetDragState(); SetTooltip(label); SetStyle(style); DrawLabel(options); }
-            public static void Label(GUIContent label, GUIContent content) { ResetDragState(); SetTooltip(label); DrawLabel(content, (GUILayoutOption[])null); }
+            public static void Label(GUIContent label, GUIContent content) { ResetDragState(); SetTooltip(label); DrawLabel(content, null); }
 
             /// <summary>
             /// Draws the label held in the shared state. In the Selected layout mode it only
@@ -122,9 +122,9 @@ namespace Rewired.Editor.EditorUtils {
                 return result;
             }
 
-            public static int Popup(GUIContent label, int selectedIndex, GUIContent[] displayedOptions) { ResetDragState(); SetTooltip(label); return DrawPopupInRow(selectedIndex, displayedOptions, (GUILayoutOption[])null); }
-            public static int Popup(GUIContent label, int selectedIndex, string[] displayedOptions) { ResetDragState(); SetTooltip(label); return DrawPopupInRow(selectedIndex, displayedOptions, (GUILayoutOption[])null); }
-            public static int Popup(string text, int selectedIndex, string[] displayedOptions) { ResetDragState(); SetLabelText(text); return DrawPopupInRow(selectedIndex, displayedOptions, (GUILayoutOption[])null); }
+            public static int Popup(GUIContent label, int selectedIndex, GUIContent[] displayedOptions) { ResetDragState(); SetTooltip(label); return DrawPopupInRow(selectedIndex, displayedOptions, null); }
+            public static int Popup(GUIContent label, int selectedIndex, string[] displayedOptions) { ResetDragState(); SetTooltip(label); return DrawPopupInRow(selectedIndex, displayedOptions, null); }
+            public static int Popup(string text, int selectedIndex, string[] displayedOptions) { ResetDragState(); SetLabelText(text); return DrawPopupInRow(selectedIndex, displayedOptions, null); }
 
             /// <summary>
             /// Wraps each string in a GUIContent and hands off to the GUIContent overload. A null

@@ -36,11 +36,11 @@ namespace Rewired.Editor.EditorUtils {
                     // Ids restart at -1 on every event, so the first group of each pass gets id 0.
                     // Begin calls must happen in the same order on every event for the ids to line
                     // up with the recorded entries.
-                    layoutCounter = -1; var currentEvent = GetCurrentEvent();
+                    layoutCounter = -1;
                     // Only repaint clears the recorded tree. On layout and input events the
                     // entries from the last repaint are kept, so CurrentStyle can still read them
                     // by index while ids are handed out in the same order.
-                    if (GetEventType(currentEvent) != EventType.Repaint) return;
+                    if (GetEventType(GetCurrentEvent()) != EventType.Repaint) return;
                     entries.Clear();
                     isRecording = false;
                 }
@@ -94,18 +94,18 @@ namespace Rewired.Editor.EditorUtils {
                     CurrentIndex = CurrentEntry == null ? -1 : GetEntryLayoutId(CurrentEntry);
                 }
 
-            	internal static Event GetCurrentEvent() { Event returnValue = Event.current; return returnValue;}
-            	internal static EventType GetEventType(Event currentEvent) { EventType returnValue = currentEvent.type; return returnValue;}
-            	private static LayoutEntry CreateEntry(LayoutEntry parent, int layoutId, GUIStyle style) { LayoutEntry returnValue = new LayoutEntry(parent, layoutId, style); return returnValue;}
+            	internal static Event GetCurrentEvent() { return Event.current; }
+            	internal static EventType GetEventType(Event currentEvent) { return currentEvent.type; }
+            	private static LayoutEntry CreateEntry(LayoutEntry parent, int layoutId, GUIStyle style) { return new LayoutEntry(parent, layoutId, style); }
             	internal static void RecordLayoutStyle(GUIStyle style) { RecordLayout(style); }
-            	internal static Rect BeginHorizontalLayout(GUILayoutOption[] options) { Rect returnValue = EditorGUILayout.BeginHorizontal(options); return returnValue;}
-            	internal static Rect BeginHorizontalStyled(GUIStyle style, GUILayoutOption[] options) { Rect returnValue = EditorGUILayout.BeginHorizontal(style, options); return returnValue;}
+            	internal static Rect BeginHorizontalLayout(GUILayoutOption[] options) { return EditorGUILayout.BeginHorizontal(options); }
+            	internal static Rect BeginHorizontalStyled(GUIStyle style, GUILayoutOption[] options) { return EditorGUILayout.BeginHorizontal(style, options); }
             	internal static void ClearLayoutIndex() { ResetLayoutIndex(); }
             	internal static void EndHorizontalLayout() { EditorGUILayout.EndHorizontal(); }
-            	internal static Rect BeginVerticalLayout(GUILayoutOption[] options) { Rect returnValue = EditorGUILayout.BeginVertical(options); return returnValue;}
-            	internal static Rect BeginVerticalStyled(GUIStyle style, GUILayoutOption[] options) { Rect returnValue = EditorGUILayout.BeginVertical(style, options); return returnValue;}
+            	internal static Rect BeginVerticalLayout(GUILayoutOption[] options) { return EditorGUILayout.BeginVertical(options); }
+            	internal static Rect BeginVerticalStyled(GUIStyle style, GUILayoutOption[] options) { return EditorGUILayout.BeginVertical(style, options); }
             	internal static void EndVerticalGroup() { EditorGUILayout.EndVertical(); }
-            	private static int GetEntryLayoutId(LayoutEntry entry) { int returnValue = entry.ParentLayoutId; return returnValue;}
+            	private static int GetEntryLayoutId(LayoutEntry entry) { return entry.ParentLayoutId; }
                 private class LayoutEntry {
                     public LayoutEntry Parent;
                     public int LayoutId;
@@ -198,7 +198,7 @@ namespace Rewired.Editor.EditorUtils {
                 buttonStyle = null;
             }
 
-            internal static UnityEngine.GUIContent MakeContent(string text) { UnityEngine.GUIContent returnValue = new UnityEngine.GUIContent(text); return returnValue;}
+            internal static UnityEngine.GUIContent MakeContent(string text) { return new UnityEngine.GUIContent(text); }
 
             public enum ControlState {
                 Normal = 0,
