@@ -31,7 +31,7 @@ namespace Rewired.Editor.EditorUtils {
                 // ends, the fade timer starts. After that, the state is cleared once HoverDelay
                 // seconds have passed.
                 if(showToolbar) {
-                    if(Time.realtimeSinceStartup >= cursorOffset + 0.5f) isReady = true;
+                    if(Time.realtimeSinceStartup >= cursorOffset + HalfFactor) isReady = true;
                 } else if(showHeader) {
                     hasFocus = true;
                     hoverStartTime = Time.realtimeSinceStartup;
@@ -62,7 +62,7 @@ namespace Rewired.Editor.EditorUtils {
                 width = minmax.y > MaxWidth ? MaxWidth : minmax.y;
                 height = labelStyle.CalcHeight(titleContent, width);
                 // The tooltip sits just below the hovered rect, shifted left by OffsetX.
-                Rect tooltipRegion = new Rect(lastRect.x - OffsetX, lastRect.y + lastRect.height + 5, width, height);
+                Rect tooltipRegion = new Rect(lastRect.x - OffsetX, lastRect.y + lastRect.height + Spacing, width, height);
 
                 // Any overflow past the right screen edge is shifted back onto the screen.
                 if(tooltipRegion.xMax > Screen.width) {
