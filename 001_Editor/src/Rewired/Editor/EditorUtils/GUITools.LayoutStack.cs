@@ -207,20 +207,20 @@ namespace Rewired.Editor.EditorUtils {
         }
 
 	    public static partial class EditorStyles2 {
-		    private static bool showToolbar;
-		    private static bool showHeader;
+		    private static bool isHovered;
+		    private static bool wasHovered;
 		    private static bool isReady;
-		    private static UnityEngine.GUIContent titleContent;
-		    private static UnityEngine.Rect lastRect;
-		    private static UnityEngine.GUIStyle labelStyle;
-		    private static bool hasFocus;
-		    private static float cursorOffset;
+		    private static UnityEngine.GUIContent tooltipContent;
+		    private static UnityEngine.Rect hoveredRect;
+		    private static UnityEngine.GUIStyle tooltipStyle;
+		    private static bool isFading;
 		    private static float hoverStartTime;
+		    private static float fadeStartTime;
 
 		    private const float MaxWidth = 300f;
 		    private const float OffsetX = 25f;
 		    private const float Spacing = 5f;
-		    private const float HalfFactor = 0.5f; 
+		    private const float ShowDelay = 0.5f; 
 		    private const float HoverDelay = 0.25f; 
 
 		    private static GUITools.EditorStyles2.TooltipAnchor pendingAnchor;
@@ -229,19 +229,19 @@ namespace Rewired.Editor.EditorUtils {
 
 		    public static void InitializeTooltips() {
 			    UnityEngine.GUISkin skin = GetEditorSkin(UnityEditor.EditorSkin.Inspector);
-			    showToolbar = false;
-			    showHeader = false;
+			    isHovered = false;
+			    wasHovered = false;
 			    isReady = false;
-			    lastRect = new UnityEngine.Rect();
+			    hoveredRect = new UnityEngine.Rect();
 			    // A copy of the inspector text area style is made so word wrap and the 5px padding
 			    // do not change the shared skin style.
-			    labelStyle = CloneStyle(GetTextAreaStyle(skin)); 
-			    SetWordWrap(labelStyle, true); 
-			    SetPadding(labelStyle, CreateRectOffset(5, 5, 5, 5)); 
-			    hasFocus = false;
-			    cursorOffset = 0f;
-			    hoverStartTime = 0.0f;
-			    titleContent = CreateContent();
+			    tooltipStyle = CloneStyle(GetTextAreaStyle(skin)); 
+			    SetWordWrap(tooltipStyle, true); 
+			    SetPadding(tooltipStyle, CreateRectOffset(5, 5, 5, 5)); 
+			    isFading = false;
+			    hoverStartTime = 0f;
+			    fadeStartTime = 0.0f;
+			    tooltipContent = CreateContent();
 			    pendingAnchor = null;
 			    currentAnchor = null;
 			    // The root anchor is always created, while pending and current start out null.

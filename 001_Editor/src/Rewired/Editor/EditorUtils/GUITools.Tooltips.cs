@@ -30,21 +30,21 @@ namespace Rewired.Editor.EditorUtils {
                 // real time has passed since the hover began. On the first frame after the hover
                 // ends, the fade timer starts. After that, the state is cleared once HoverDelay
                 // seconds have passed.
-                if(showToolbar) {
-                    if(Time.realtimeSinceStartup >= cursorOffset + HalfFactor) isReady = true;
-                } else if(showHeader) {
-                    hasFocus = true;
-                    hoverStartTime = Time.realtimeSinceStartup;
-                } else if(hasFocus) {
-                    if(Time.realtimeSinceStartup >= hoverStartTime + HoverDelay) ClearTooltipState();
+                if(isHovered) {
+                    if(Time.realtimeSinceStartup >= hoverStartTime + ShowDelay) isReady = true;
+                } else if(wasHovered) {
+                    isFading = true;
+                    fadeStartTime = Time.realtimeSinceStartup;
+                } else if(isFading) {
+                    if(Time.realtimeSinceStartup >= fadeStartTime + HoverDelay) ClearTooltipState();
                 }
 
                 if(isReady) DrawTooltipLabel();
                 // The flag raised during this frame becomes next frame's "was shown last frame"
                 // flag and is then cleared, so a tooltip stays up only while some control keeps
                 // reporting the hover on every repaint.
-                showHeader = showToolbar;
-                showToolbar = false;
+                wasHovered = isHovered;
+                isHovered = false;
 
                 if(GUI.enabled != lastGUIState) GUI.enabled = lastGUIState;
             }
@@ -55,14 +55,14 @@ namespace Rewired.Editor.EditorUtils {
                 float width;
                 float height;
 
-                labelStyle.CalcMinMaxWidth(titleContent, out minmax.x, out minmax.y);
+                tooltipStyle.CalcMinMaxWidth(tooltipContent, out minmax.x, out minmax.y);
 
                 // The width is the preferred single-line width, capped at MaxWidth, and the height
                 // is computed for that wrapped width.
                 width = minmax.y > MaxWidth ? MaxWidth : minmax.y;
-                height = labelStyle.CalcHeight(titleContent, width);
+                height = tooltipStyle.CalcHeight(tooltipContent, width);
                 // The tooltip sits just below the hovered rect, shifted left by OffsetX.
-                Rect tooltipRegion = new Rect(lastRect.x - OffsetX, lastRect.y + lastRect.height + Spacing, width, height);
+                Rect tooltipRegion = new Rect(hoveredRect.x - OffsetX, hoveredRect.y + hoveredRect.height + Spacing, width, height);
 
                 // Any overflow past the right screen edge is shifted back onto the screen.
                 if(tooltipRegion.xMax > Screen.width) {
@@ -75,13 +75,13 @@ namespace Rewired.Editor.EditorUtils {
                     tooltipRegion.y += tooltipRegion.xMin * -1f;
                 }
 
-                GUI.BeginGroup(tooltipRegion, labelStyle);
-                GUI.Label(new Rect(0, 0, tooltipRegion.width, tooltipRegion.height), titleContent.text, labelStyle);
+                GUI.BeginGroup(tooltipRegion, tooltipStyle);
+                GUI.Label(new Rect(0, 0, tooltipRegion.width, tooltipRegion.height), tooltipContent.text, tooltipStyle);
                 GUI.EndGroup();
             }
 
             private static void ClearTooltipState() {
-                hasFocus = false;
+                isFading = false;
                 isReady = false;
                 pendingAnchor = null;
             }
@@ -141,22 +141,22 @@ namespace Rewired.Editor.EditorUtils {
                 // The rect is stored in root space, because the tooltip is drawn later, after
                 // every anchor has been popped.
                 Vector2 offsettedPosition = GetOffsetPosition(new Vector2(r.x, r.y));
-                lastRect.x = offsettedPosition.x;
-                lastRect.y = offsettedPosition.y;
-                lastRect.width = r.width;
-                lastRect.height = r.height;
-                titleContent.text = tooltip;
+                hoveredRect.x = offsettedPosition.x;
+                hoveredRect.y = offsettedPosition.y;
+                hoveredRect.width = r.width;
+                hoveredRect.height = r.height;
+                tooltipContent.text = tooltip;
 
                 // The start time and anchor are captured only for a fresh hover. Moving between
                 // controls while the tooltip is showing or fading keeps the old timer, so the next
                 // tooltip appears without a new delay.
-                if(!showToolbar && !showHeader && !hasFocus) {
-                    cursorOffset = Time.realtimeSinceStartup;
+                if(!isHovered && !wasHovered && !isFading) {
+                    hoverStartTime = Time.realtimeSinceStartup;
                     pendingAnchor = currentAnchor;
                 }
-                showToolbar = true;
+                isHovered = true;
                 // A new hover cancels any pending fade.
-                hasFocus = false;
+                isFading = false;
             }
 
             private static Vector2 GetOffsetPosition(Vector2 position) {
@@ -171,9 +171,9 @@ namespace Rewired.Editor.EditorUtils {
             }
 
             private static void ResetTooltip() {
-                showToolbar = false;
-                showHeader = false;
-                hasFocus = false;
+                isHovered = false;
+                wasHovered = false;
+                isFading = false;
                 isReady = false;
                 pendingAnchor = null;
                 // Any pushed anchors are discarded here as well. Call ResetAnchor or rebuild the
