@@ -17,36 +17,36 @@ namespace Rewired.Editor.EditorUtils {
                     var guiSkin = GUI.skin;
 
                     // FindStyle returns null when the skin has no "listbox" style; the assignment
-                    // keeps that null in labelStyle, and labelStyle2 then starts as a copy of the
+                    // keeps that null in listboxStyle, and itemStyle then starts as a copy of the
                     // skin's label style instead.
-                    if((labelStyle = skin.FindStyle("listbox")) == null) {
+                    if((listboxStyle = skin.FindStyle("listbox")) == null) {
                         Logger.Log("No \"listbox\" style found in GUI skin! Substituting label style...");
-                        labelStyle2 = new GUIStyle(guiSkin.label);
+                        itemStyle = new GUIStyle(guiSkin.label);
                     } else {
-                        labelStyle2 = new GUIStyle(labelStyle);
+                        itemStyle = new GUIStyle(listboxStyle);
                     }
 
                     // The list style takes on the text colors of the skin's button for each of its
                     // four states, so list entries read like buttons while keeping the list
                     // style's backgrounds.
                     var button = guiSkin.button;
-                    labelStyle2.normal.textColor = button.normal.textColor;
-                    labelStyle2.hover.textColor = button.hover.textColor;
-                    labelStyle2.active.textColor = button.active.textColor;
-                    labelStyle2.focused.textColor = button.focused.textColor;
+                    itemStyle.normal.textColor = button.normal.textColor;
+                    itemStyle.hover.textColor = button.hover.textColor;
+                    itemStyle.active.textColor = button.active.textColor;
+                    itemStyle.focused.textColor = button.focused.textColor;
 
-                    // buttonStyle is a separate copy, so the swaps below leave labelStyle2
+                    // selectedItemStyle is a separate copy, so the swaps below leave itemStyle
                     // unchanged. Each plain state takes the background and text color of its "on"
-                    // counterpart, so buttonStyle always draws as if toggled on.
-                    buttonStyle = new GUIStyle(labelStyle2);
-                    buttonStyle.normal.background = labelStyle2.onNormal.background;
-                    buttonStyle.normal.textColor = labelStyle2.onNormal.textColor;
-                    buttonStyle.hover.background = labelStyle2.onHover.background;
-                    buttonStyle.hover.textColor = labelStyle2.onHover.textColor;
-                    buttonStyle.active.background = labelStyle2.onActive.background;
-                    buttonStyle.active.textColor = labelStyle2.onActive.textColor;
-                    buttonStyle.focused.background = labelStyle2.onFocused.background;
-                    buttonStyle.focused.textColor = labelStyle2.onFocused.textColor;
+                    // counterpart, so selectedItemStyle always draws as if toggled on.
+                    selectedItemStyle = new GUIStyle(itemStyle);
+                    selectedItemStyle.normal.background = itemStyle.onNormal.background;
+                    selectedItemStyle.normal.textColor = itemStyle.onNormal.textColor;
+                    selectedItemStyle.hover.background = itemStyle.onHover.background;
+                    selectedItemStyle.hover.textColor = itemStyle.onHover.textColor;
+                    selectedItemStyle.active.background = itemStyle.onActive.background;
+                    selectedItemStyle.active.textColor = itemStyle.onActive.textColor;
+                    selectedItemStyle.focused.background = itemStyle.onFocused.background;
+                    selectedItemStyle.focused.textColor = itemStyle.onFocused.textColor;
                 }
 
                 internal static void DrawBox(Rect rect, string text) {

@@ -182,9 +182,9 @@ namespace Rewired.Editor.EditorUtils
 				
 				private GUISkin skin;
 				
-				private GUIStyle labelStyle;
-				private GUIStyle labelStyle2;
-				private GUIStyle buttonStyle;
+				private GUIStyle listboxStyle;
+				private GUIStyle itemStyle;
+				private GUIStyle selectedItemStyle;
 				private bool initialized;
 				
 				public int ItemCount
@@ -365,11 +365,11 @@ namespace Rewired.Editor.EditorUtils
 							
 							if(count == i)
 							{
-								style = buttonStyle;
+								style = selectedItemStyle;
 							}
 							else
 							{
-								style = labelStyle2;
+								style = itemStyle;
 							}
 							
 							if(GUI.Button(viewPos, name, style))
@@ -403,7 +403,7 @@ namespace Rewired.Editor.EditorUtils
 						InitializeStyles();
 					}
 					
-					Vector2 calcsize = CalcSize(labelStyle, CreateContent(text));
+					Vector2 calcsize = CalcSize(listboxStyle, CreateContent(text));
 					
 					if(calcsize.x > maxWidth)
 					{
