@@ -170,15 +170,15 @@ namespace Rewired.Editor.EditorUtils {
 
             private static GUIContent content;
 
-            private static string labelText;
+            private static string tooltipText;
 
             private static GUIStyle buttonStyle;
 
             private static ControlState currentDirection;
 
-            private static float currentWidth;
+            private static float currentLabelWidth;
 
-            private static float currentHeight;
+            private static float currentFieldWidth;
 
             private static int scrollDepth;
 
@@ -209,7 +209,7 @@ namespace Rewired.Editor.EditorUtils {
             {
                 get
                 {
-                    return labelText;
+                    return tooltipText;
                 }
             }
             public static GUIStyle LabelStyle
@@ -259,8 +259,8 @@ namespace Rewired.Editor.EditorUtils {
                 scrollDepth = 0;
                 areaDepth = 0;
                 currentDirection = ControlState.Normal;
-                currentWidth = 0.0f;
-                currentHeight = 0.0f;
+                currentLabelWidth = 0.0f;
+                currentFieldWidth = 0.0f;
                 ResetStack();
             }
             public static Rect GetLayoutRect()
@@ -327,18 +327,18 @@ namespace Rewired.Editor.EditorUtils {
             }
             /// <summary>
             /// areaDepth goes up only when no width section is open. A nested call leaves it
-            /// unchanged yet still replaces currentWidth and currentHeight, and the outer values
+            /// unchanged yet still replaces currentLabelWidth and currentFieldWidth, and the outer values
             /// are not restored.
             /// </summary>
-            public static void BeginWidthSection(float extra, float tempHeight = 50f)
+            public static void BeginWidthSection(float labelWidth, float fieldWidth = 50f)
             {
                 if(currentDirection == ControlState.Normal) {
                     areaDepth++;
                 }
                 currentDirection = ControlState.Selected;
-                BeginWidthSectionInternal(extra, tempHeight);
-                currentWidth = extra;
-                currentHeight = tempHeight;
+                BeginWidthSectionInternal(labelWidth, fieldWidth);
+                currentLabelWidth = labelWidth;
+                currentFieldWidth = fieldWidth;
             }
             /// <summary>
             /// Here areaDepth always goes down and the direction returns to Normal. After nested
@@ -397,20 +397,20 @@ namespace Rewired.Editor.EditorUtils {
             {
                 GUIStyle normalLayout = GetLabelStyle(DragFieldTools.GetSkin());
                 float lineHeight = GetLineHeight(normalLayout);
-                float width = currentWidth;
+                float width = currentLabelWidth;
                 top = GetTop(GetPadding(normalLayout));
                 float bottom = GetBottom(GetPadding(normalLayout));
                 return GetRect(width, lineHeight + top + bottom, new GUILayoutOption[] { ExpandWidth(false) });
             }
             /// <summary>
-            /// The rectangle's width comes from currentHeight, which is the tempHeight of the last
+            /// The rectangle's width comes from currentFieldWidth, which is the fieldWidth of the last
             /// BeginWidthSection. It is 50 by default and 0 after ResetLayout.
             /// </summary>
             public static Rect GetStyledRect(GUIStyle style)
             {
                 GUIStyle normalLayout = GetLabelStyle(DragFieldTools.GetSkin());
                 float lineHeight = GetLineHeight(normalLayout);
-                float width = currentHeight;
+                float width = currentFieldWidth;
                 float top = Max(GetTop(GetPadding(normalLayout)), GetTop(GetPadding(style)));
                 float bottom = Max(GetBottom(GetPadding(normalLayout)), GetBottom(GetPadding(style)));
                 return GetRect(width, lineHeight + top + bottom, new GUILayoutOption[] { ExpandWidth(false) });
@@ -422,7 +422,7 @@ namespace Rewired.Editor.EditorUtils {
             {
                 GUIStyle normalLayout = GetLabelStyle(DragFieldTools.GetSkin());
                 float lineHeight = GetLineHeight(normalLayout);
-                float width = currentHeight;
+                float width = currentFieldWidth;
                 top = Max(GetTop(GetPadding(normalLayout)), GetTop(GetPadding(style)));
                 float bottom = Max(GetBottom(GetPadding(normalLayout)), GetBottom(GetPadding(style)));
                 return GetRect(width, lineHeight + top + bottom, new GUILayoutOption[] { ExpandWidth(false) });
@@ -441,7 +441,7 @@ namespace Rewired.Editor.EditorUtils {
                 }
                 // The label's width is the current width-section width, and the rectangle's width
                 // is set to it. A tooltip is added over the same area.
-                width = currentWidth;
+                width = currentLabelWidth;
                 GUIStyle style = GUI.skin.label;
                 float indent = 0f;
                 rect.x += indent;

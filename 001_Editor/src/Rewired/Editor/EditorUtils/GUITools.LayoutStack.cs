@@ -142,25 +142,25 @@ namespace Rewired.Editor.EditorUtils {
             public static Rect OffsetRect(Rect rect, float offsetX) {
                 Rect result = rect;
                 result.x += offsetX;
-                // Width is set to the current height, which gives a square rect moved right by
-                // offsetX. For example (10,0,80,20) with offset 5 and height 20 becomes
+                // Width is set to the current field width, which gives a rect moved right by
+                // offsetX. For example (10,0,80,20) with offset 5 and field width 20 becomes
                 // (15,0,20,20).
-                result.width = currentHeight;
+                result.width = currentFieldWidth;
                 return result;
             }
 
             public static void ShowTooltip() {
                 // Nothing is shown when the tooltip text is null or empty, or when the GUI is
                 // disabled.
-                if (labelText == null || labelText == "") return;
+                if (tooltipText == null || tooltipText == "") return;
                 if (!GUI.enabled) return;
-                EditorStyles2.ShowTooltip(labelText);
+                EditorStyles2.ShowTooltip(tooltipText);
             }
 
             public static void ShowTooltip(Rect rect) {
-                if (labelText == null || labelText == "") return;
+                if (tooltipText == null || tooltipText == "") return;
                 if (!GUI.enabled) return;
-                EditorStyles2.ShowTooltipAt(rect, labelText);
+                EditorStyles2.ShowTooltipAt(rect, tooltipText);
             }
 
             public static void Reset() {
@@ -174,7 +174,7 @@ namespace Rewired.Editor.EditorUtils {
                 // show next to the custom one. The caller's object is left unchanged.
                 content = new GUIContent(newContent);
                 content.tooltip = null;
-                labelText = newContent.tooltip;
+                tooltipText = newContent.tooltip;
             }
 
             public static void SetContent(string text) {
@@ -192,7 +192,7 @@ namespace Rewired.Editor.EditorUtils {
             /// Clears content, tooltip and style so they don't carry over to the next button.
             /// </summary>
             public static void ResetState() {
-                labelText = null;
+                tooltipText = null;
                 content = null;
                 hasContent = false;
                 buttonStyle = null;
