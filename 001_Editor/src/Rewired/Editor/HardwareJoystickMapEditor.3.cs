@@ -161,7 +161,7 @@ namespace Rewired.Editor {
             }
 
             lastSelectionId = GUILayout.SelectionGrid(lastSelectionId + 1, names, 8, new GUILayoutOption[] { GUILayout.ExpandWidth(false) }) - 1;
-            EditorUtils.GUITools.DragFieldTools.InitializeLayout();
+            EditorUtils.GUITools.DragFieldTools.EndHorizontal();
 
             if(lastSelectionId < 0) {
                 prop = element;

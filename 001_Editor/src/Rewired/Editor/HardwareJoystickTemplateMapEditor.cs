@@ -235,9 +235,9 @@ namespace Rewired.Editor {
 
         private void DrawSettingsPage() {
             GUILayout.Label(pageSet.currentPage + ":");
-            GUITools.DragFieldTools.ReserveInlineRect(mapIndentStyle);
+            GUITools.DragFieldTools.BeginVertical(mapIndentStyle);
             DrawSettingsPageContents();
-            GUITools.DragFieldTools.EndFieldGroup();
+            GUITools.DragFieldTools.EndVertical();
         }
 
         private void DrawSettingsPageContents() {
@@ -249,9 +249,9 @@ namespace Rewired.Editor {
 
         private void DrawElementIdentifiersPage() {
             GUILayout.Label(pageSet.currentPage + ":");
-            GUITools.DragFieldTools.ReserveInlineRect(mapIndentStyle);
+            GUITools.DragFieldTools.BeginVertical(mapIndentStyle);
             DrawElementIdentifiersPageContents();
-            GUITools.DragFieldTools.EndFieldGroup();
+            GUITools.DragFieldTools.EndVertical();
         }
 
         private void DrawElementIdentifiersPageContents() {
@@ -290,9 +290,9 @@ namespace Rewired.Editor {
 
         private void DrawJoysticksPage() {
             GUILayout.Label(pageSet.currentPage + ":");
-            GUITools.DragFieldTools.ReserveInlineRect(mapIndentStyle);
+            GUITools.DragFieldTools.BeginVertical(mapIndentStyle);
             DrawJoysticksPageContents();
-            GUITools.DragFieldTools.EndFieldGroup();
+            GUITools.DragFieldTools.EndVertical();
         }
 
         private void DrawJoysticksPageContents() {
@@ -336,9 +336,9 @@ namespace Rewired.Editor {
 
         private void DrawMapsPage() {
             GUILayout.Label(pageSet.currentPage + ":");
-            GUITools.DragFieldTools.ReserveInlineRect(mapIndentStyle);
+            GUITools.DragFieldTools.BeginVertical(mapIndentStyle);
             DrawMapsPageContents();
-            GUITools.DragFieldTools.EndFieldGroup();
+            GUITools.DragFieldTools.EndVertical();
         }
 
         private void DrawMapsPageContents() {

@@ -290,7 +290,7 @@ namespace Rewired.Editor {
         /// This reserves a new inline rect rather than reading the last laid-out rect.
         /// </summary>
         internal static Rect GetLastRect() {
-            return EditorUtils.GUITools.DragFieldTools.ReserveInlineRect();
+            return EditorUtils.GUITools.DragFieldTools.BeginVertical();
         }
 
         /// <summary>
@@ -388,7 +388,7 @@ namespace Rewired.Editor {
         /// layout.
         /// </summary>
         internal static Rect GetDefaultRect() {
-            return EditorUtils.GUITools.DragFieldTools.ReserveRect();
+            return EditorUtils.GUITools.DragFieldTools.BeginHorizontal();
         }
 
         internal static GUILayoutOption WidthOption(float width) {
@@ -400,18 +400,18 @@ namespace Rewired.Editor {
         /// the layout.
         /// </summary>
         internal static Rect GetRectWithOptions(GUILayoutOption[] options) {
-            return EditorUtils.GUITools.DragFieldTools.ReserveInlineRect(options);
+            return EditorUtils.GUITools.DragFieldTools.BeginVertical(options);
         }
 
         /// <summary>
         /// This ends a field group in the drag-field tools. Call it only after the matching begin.
         /// </summary>
         internal static void ResetLayoutState() {
-            EditorUtils.GUITools.DragFieldTools.EndFieldGroup();
+            EditorUtils.GUITools.DragFieldTools.EndVertical();
         }
 
         internal static void ResetLayoutCache() {
-            EditorUtils.GUITools.DragFieldTools.InitializeLayout();
+            EditorUtils.GUITools.DragFieldTools.EndHorizontal();
         }
 
         /// <summary>
@@ -467,7 +467,7 @@ namespace Rewired.Editor {
         }
 
         internal static Rect GetStyleRect(GUIStyle style, GUILayoutOption[] options) {
-            return EditorUtils.GUITools.DragFieldTools.ReserveInlineRect(style, options);
+            return EditorUtils.GUITools.DragFieldTools.BeginVertical(style, options);
         }
 
         internal static ConfigVars GetConfigVars(UserData userData) {
@@ -643,7 +643,7 @@ namespace Rewired.Editor {
         }
 
         internal static Rect GetRectForStyle(GUIStyle style, GUILayoutOption[] options) {
-            return EditorUtils.GUITools.DragFieldTools.ReserveRect(style, options);
+            return EditorUtils.GUITools.DragFieldTools.BeginHorizontal(style, options);
         }
 
         /// <summary>

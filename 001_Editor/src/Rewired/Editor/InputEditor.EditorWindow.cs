@@ -103,13 +103,13 @@ namespace Rewired.Editor {
             // The width section and field group opened for the first column are closed here before
             // the second column is reserved.
             EditorUtils.GUITools.ButtonDrawer.EndWidthSection();
-            EditorUtils.GUITools.DragFieldTools.EndFieldGroup();
+            EditorUtils.GUITools.DragFieldTools.EndVertical();
 
-            EditorUtils.GUITools.DragFieldTools.ReserveInlineRect(new GUILayoutOption[] { GUILayout.Width(col2Width) });
+            EditorUtils.GUITools.DragFieldTools.BeginVertical(new GUILayoutOption[] { GUILayout.Width(col2Width) });
             EditorUtils.GUITools.DragFieldTools.Label("Assign Default Maps:");
             GUILayout.Space(10f);
 
-            EditorUtils.GUITools.DragFieldTools.ReserveRect();
+            EditorUtils.GUITools.DragFieldTools.BeginHorizontal();
             // Each toggle acts like a radio button: its result differs from the "is current page"
             // state only when it is clicked, and the index then switches to that page. Clicking
             // the active page leaves it selected, because the toggle then returns false and the
@@ -120,18 +120,18 @@ namespace Rewired.Editor {
             mapPageIndex = 
                 GUILayout.Toggle(mapPageIndex == 1, keyboardMapsPage, "Button") != (mapPageIndex == 1) ?
                 1 : mapPageIndex;
-            // Pages are drawn in two rows of two buttons, each row opened with ReserveRect and
-            // closed with InitializeLayout.
-            EditorUtils.GUITools.DragFieldTools.InitializeLayout();
+            // Pages are drawn in two rows of two buttons, each row opened with BeginHorizontal and
+            // closed with EndHorizontal.
+            EditorUtils.GUITools.DragFieldTools.EndHorizontal();
 
-            EditorUtils.GUITools.DragFieldTools.ReserveRect();
+            EditorUtils.GUITools.DragFieldTools.BeginHorizontal();
             mapPageIndex = 
                 GUILayout.Toggle(mapPageIndex == 2, mouseMapsPage, "Button") != (mapPageIndex == 2) ?
                 2 : mapPageIndex;
             mapPageIndex =
                 GUILayout.Toggle(mapPageIndex == 3, customControllerMapsPage, "Button") != (mapPageIndex == 3) ?
                 3 : mapPageIndex;
-            EditorUtils.GUITools.DragFieldTools.InitializeLayout();
+            EditorUtils.GUITools.DragFieldTools.EndHorizontal();
 
             GUILayout.Space(10f);
 
@@ -197,8 +197,8 @@ namespace Rewired.Editor {
                     break;
             }
 
-            EditorUtils.GUITools.DragFieldTools.EndFieldGroup();
-            EditorUtils.GUITools.DragFieldTools.InitializeLayout();
+            EditorUtils.GUITools.DragFieldTools.EndVertical();
+            EditorUtils.GUITools.DragFieldTools.EndHorizontal();
         }
         private void DrawDefaultMaps(string arraySPPath, GUIContent label, string itemName, Action<SerializedProperty, int> entryDrawDelegate, List<Player_Editor.Mapping> mappings, ref Vector2 scrollViewPos, float height) {
             // Maps are drawn before the duplicate check, so the warning appears below the list.

@@ -263,45 +263,45 @@ namespace Rewired.Editor.EditorUtils {
                 currentFieldWidth = 0.0f;
                 ResetStack();
             }
-            public static Rect GetLayoutRect()
+            public static Rect BeginHorizontal()
             {
-                return GetLayoutRectInternal();
+                return BeginHorizontalInternal();
             }
-            public static Rect GetLayoutRect(GUIStyle style)
+            public static Rect BeginHorizontal(GUIStyle style)
             {
-                return GetLayoutRectInternal(style);
+                return BeginHorizontalInternal(style);
             }
-            public static Rect GetLayoutRect(GUIStyle style, params GUILayoutOption[] options)
+            public static Rect BeginHorizontal(GUIStyle style, params GUILayoutOption[] options)
             {
-                return GetLayoutRectInternal(style, options);
+                return BeginHorizontalInternal(style, options);
             }
-            public static Rect GetLayoutRect(params GUILayoutOption[] options)
+            public static Rect BeginHorizontal(params GUILayoutOption[] options)
             {
-                return GetLayoutRectInternal(options);
+                return BeginHorizontalInternal(options);
             }
-            public static void BeginLayoutArea()
+            public static void EndHorizontal()
             {
-                BeginLayoutAreaInternal();
+                EndHorizontalInternal();
             }
-            public static Rect GetInnerRect()
+            public static Rect BeginVertical()
             {
-                return GetInnerRectInternal();
+                return BeginVerticalInternal();
             }
-            public static Rect GetInnerRect(GUIStyle style)
+            public static Rect BeginVertical(GUIStyle style)
             {
-                return GetInnerRectInternal(style);
+                return BeginVerticalInternal(style);
             }
-            public static Rect GetInnerRect(GUIStyle style, params GUILayoutOption[] options)
+            public static Rect BeginVertical(GUIStyle style, params GUILayoutOption[] options)
             {
-                return GetInnerRectInternal(style, options);
+                return BeginVerticalInternal(style, options);
             }
-            public static Rect GetInnerRect(params GUILayoutOption[] options)
+            public static Rect BeginVertical(params GUILayoutOption[] options)
             {
-                return GetInnerRectInternal(options);
+                return BeginVerticalInternal(options);
             }
-            public static void EndArea()
+            public static void EndVertical()
             {
-                EndAreaInternal();
+                EndVerticalInternal();
             }
             public static void BeginSection(GUIStyle style = null)
             {

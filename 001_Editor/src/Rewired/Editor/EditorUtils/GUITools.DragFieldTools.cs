@@ -49,17 +49,17 @@ namespace Rewired.Editor.EditorUtils {
 
             #region GUILayout
 
-            public static Rect ReserveRect() { return ReserveRectForward(); }
-            public static Rect ReserveRect(GUIStyle style) { return ReserveRectForward(style); }
-            public static Rect ReserveRect(GUIStyle style, params GUILayoutOption[] options) { return ReserveRectForward(style, options); }
-            public static Rect ReserveRect(params GUILayoutOption[] options) { return ReserveRectForward(options); }
+            public static Rect BeginHorizontal() { return BeginHorizontalForward(); }
+            public static Rect BeginHorizontal(GUIStyle style) { return BeginHorizontalForward(style); }
+            public static Rect BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { return BeginHorizontalForward(style, options); }
+            public static Rect BeginHorizontal(params GUILayoutOption[] options) { return BeginHorizontalForward(options); }
 
-            public static void InitializeLayout() { InitializeLayoutForward(); }
-            public static Rect ReserveInlineRect() { return ReserveInlineRectForward(); }
-            public static Rect ReserveInlineRect(GUIStyle style) { return ReserveInlineRectForward(style); }
-            public static Rect ReserveInlineRect(GUIStyle style, params GUILayoutOption[] options) { return ReserveInlineRectForward(style, options); }
-            public static Rect ReserveInlineRect(params GUILayoutOption[] options) { return ReserveInlineRectForward(options); }
-            public static void EndFieldGroup() { EndFieldGroupForward(); }
+            public static void EndHorizontal() { EndHorizontalForward(); }
+            public static Rect BeginVertical() { return BeginVerticalForward(); }
+            public static Rect BeginVertical(GUIStyle style) { return BeginVerticalForward(style); }
+            public static Rect BeginVertical(GUIStyle style, params GUILayoutOption[] options) { return BeginVerticalForward(style, options); }
+            public static Rect BeginVertical(params GUILayoutOption[] options) { return BeginVerticalForward(options); }
+            public static void EndVertical() { EndVerticalForward(); }
             public static void ApplyStyle(GUIStyle style = null) { ApplyStyleForward(style); }
             public static void ClearStyleCache() { ClearStyleCacheForward(); }
 
@@ -180,16 +180,16 @@ namespace Rewired.Editor.EditorUtils {
             internal static GUIStyle GetObjectFieldStyle() { return EditorStyles.objectField; }
             internal static GUIContent MakeContent(string s) { return new GUIContent(s); }
             internal static GUIStyle GetPopupStyle() { return EditorStyles.popup; }
-            internal static Rect ReserveRectForward() { return ButtonDrawer.GetLayoutRect(); }
-            internal static Rect ReserveRectForward(GUIStyle style) { return ButtonDrawer.GetLayoutRect(style); }
-            internal static Rect ReserveRectForward(GUIStyle style, GUILayoutOption[] options) { return ButtonDrawer.GetLayoutRect(style, options); }
-            internal static Rect ReserveRectForward(GUILayoutOption[] options) { return ButtonDrawer.GetLayoutRect(options); }
-            internal static void InitializeLayoutForward() { ButtonDrawer.BeginLayoutArea(); }
-            internal static Rect ReserveInlineRectForward() { return ButtonDrawer.GetInnerRect(); }
-            internal static Rect ReserveInlineRectForward(GUIStyle style) { return ButtonDrawer.GetInnerRect(style); }
-            internal static Rect ReserveInlineRectForward(GUIStyle style, GUILayoutOption[] options) { return ButtonDrawer.GetInnerRect(style, options); }
-            internal static Rect ReserveInlineRectForward(GUILayoutOption[] options) { return ButtonDrawer.GetInnerRect(options); }
-            internal static void EndFieldGroupForward() { ButtonDrawer.EndArea(); }
+            internal static Rect BeginHorizontalForward() { return ButtonDrawer.BeginHorizontal(); }
+            internal static Rect BeginHorizontalForward(GUIStyle style) { return ButtonDrawer.BeginHorizontal(style); }
+            internal static Rect BeginHorizontalForward(GUIStyle style, GUILayoutOption[] options) { return ButtonDrawer.BeginHorizontal(style, options); }
+            internal static Rect BeginHorizontalForward(GUILayoutOption[] options) { return ButtonDrawer.BeginHorizontal(options); }
+            internal static void EndHorizontalForward() { ButtonDrawer.EndHorizontal(); }
+            internal static Rect BeginVerticalForward() { return ButtonDrawer.BeginVertical(); }
+            internal static Rect BeginVerticalForward(GUIStyle style) { return ButtonDrawer.BeginVertical(style); }
+            internal static Rect BeginVerticalForward(GUIStyle style, GUILayoutOption[] options) { return ButtonDrawer.BeginVertical(style, options); }
+            internal static Rect BeginVerticalForward(GUILayoutOption[] options) { return ButtonDrawer.BeginVertical(options); }
+            internal static void EndVerticalForward() { ButtonDrawer.EndVertical(); }
             internal static void ApplyStyleForward(GUIStyle style) { ButtonDrawer.BeginSection(style); }
             internal static void ClearStyleCacheForward() { ButtonDrawer.EndSection(); }
             internal static Vector2 BeginScrollAreaRaw(Vector2 position, GUILayoutOption[] options) { return GUILayout.BeginScrollView(position, options); }

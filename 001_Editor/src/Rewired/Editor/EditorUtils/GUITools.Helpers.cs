@@ -35,16 +35,16 @@ namespace Rewired.Editor.EditorUtils {
             internal static void UpdateStyles() { LayoutStack.Reset(); }
             internal static void UpdateLayouts() { DragFieldTools.UpdateDragState(); }
             internal static void ResetStack() { ResetState(); }
-            internal static Rect GetLayoutRectInternal() { return LayoutStack.BeginHorizontal(); }
-            internal static Rect GetLayoutRectInternal(GUIStyle style) { return LayoutStack.BeginHorizontal(style); }
-            internal static Rect GetLayoutRectInternal(GUIStyle style, GUILayoutOption[] options) { return LayoutStack.BeginHorizontal(style, options); }
-            internal static Rect GetLayoutRectInternal(GUILayoutOption[] options) { return LayoutStack.BeginHorizontal(options); }
-            internal static void BeginLayoutAreaInternal() { LayoutStack.EndAllHorizontal(); }
-            internal static Rect GetInnerRectInternal() { return LayoutStack.BeginVertical(); }
-            internal static Rect GetInnerRectInternal(GUIStyle style) { return LayoutStack.BeginVertical(style); }
-            internal static Rect GetInnerRectInternal(GUIStyle style, GUILayoutOption[] options) { return LayoutStack.BeginVertical(style, options); }
-            internal static Rect GetInnerRectInternal(GUILayoutOption[] options) { return LayoutStack.BeginVertical(options); }
-            internal static void EndAreaInternal() { LayoutStack.EndVerticalLayout(); }
+            internal static Rect BeginHorizontalInternal() { return LayoutStack.BeginHorizontal(); }
+            internal static Rect BeginHorizontalInternal(GUIStyle style) { return LayoutStack.BeginHorizontal(style); }
+            internal static Rect BeginHorizontalInternal(GUIStyle style, GUILayoutOption[] options) { return LayoutStack.BeginHorizontal(style, options); }
+            internal static Rect BeginHorizontalInternal(GUILayoutOption[] options) { return LayoutStack.BeginHorizontal(options); }
+            internal static void EndHorizontalInternal() { LayoutStack.EndHorizontal(); }
+            internal static Rect BeginVerticalInternal() { return LayoutStack.BeginVertical(); }
+            internal static Rect BeginVerticalInternal(GUIStyle style) { return LayoutStack.BeginVertical(style); }
+            internal static Rect BeginVerticalInternal(GUIStyle style, GUILayoutOption[] options) { return LayoutStack.BeginVertical(style, options); }
+            internal static Rect BeginVerticalInternal(GUILayoutOption[] options) { return LayoutStack.BeginVertical(options); }
+            internal static void EndVerticalInternal() { LayoutStack.EndVertical(); }
             internal static void BeginSectionInternal(GUIStyle style) { LayoutStack.RecordLayout(style); }
             internal static void EndSectionInternal() { LayoutStack.ResetLayoutIndex(); }
             internal static void BeginScrollViewInternal(Vector2 scrollPos) { EditorStyles2.PushAnchor(scrollPos); }

@@ -75,7 +75,7 @@ namespace Rewired.Editor.EditorUtils {
 
                 public static Rect BeginHorizontal(params GUILayoutOption[] options) { RecordLayoutStyle(null); return BeginHorizontalLayout(options); }
 
-                public static void EndAllHorizontal() { ClearLayoutIndex(); EndHorizontalLayout(); }
+                public static void EndHorizontal() { ClearLayoutIndex(); EndHorizontalLayout(); }
 
                 public static Rect BeginVertical() { RecordLayoutStyle(null); return BeginVerticalLayout(new GUILayoutOption[0]); }
 
@@ -85,7 +85,7 @@ namespace Rewired.Editor.EditorUtils {
 
                 public static Rect BeginVertical(params GUILayoutOption[] options) { RecordLayoutStyle(null); return BeginVerticalLayout(options); }
 
-                public static void EndVerticalLayout() { ClearLayoutIndex(); EndVerticalGroup(); }
+                public static void EndVertical() { ClearLayoutIndex(); EndVerticalLayout(); }
                 public static void RecordLayout(GUIStyle style = null) { RecordLayoutIndex(style); }
 
                 public static void ResetLayoutIndex() {
@@ -104,7 +104,7 @@ namespace Rewired.Editor.EditorUtils {
             	internal static void EndHorizontalLayout() { EditorGUILayout.EndHorizontal(); }
             	internal static Rect BeginVerticalLayout(GUILayoutOption[] options) { return EditorGUILayout.BeginVertical(options); }
             	internal static Rect BeginVerticalStyled(GUIStyle style, GUILayoutOption[] options) { return EditorGUILayout.BeginVertical(style, options); }
-            	internal static void EndVerticalGroup() { EditorGUILayout.EndVertical(); }
+            	internal static void EndVerticalLayout() { EditorGUILayout.EndVertical(); }
             	private static int GetEntryLayoutId(LayoutEntry entry) { return entry.ParentLayoutId; }
                 private class LayoutEntry {
                     public LayoutEntry Parent;
