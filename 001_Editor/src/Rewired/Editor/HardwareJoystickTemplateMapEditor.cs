@@ -211,7 +211,7 @@ namespace Rewired.Editor {
             // hover highlighting and typed text current.
             if(eventType == EventType.KeyDown || eventType == EventType.MouseMove) Repaint();
 
-            viewPosition = GUITools.DragFieldTools.ScrollArea(viewPosition, mapEditorStyle, new GUILayoutOption[0]);
+            viewPosition = GUITools.DragFieldTools.BeginScrollView(viewPosition, mapEditorStyle, new GUILayoutOption[0]);
             // A page switch drops all stored scroll offsets and keyboard focus, so the new page
             // starts at the top and no field from the old page keeps focus.
             if(pageSet.DrawSelectionGrid(4)) ClearScrollViewPositions();
@@ -225,7 +225,7 @@ namespace Rewired.Editor {
                 default: break;
             }
 
-            GUITools.DragFieldTools.BeginScrollGroup();
+            GUITools.DragFieldTools.EndScrollView();
             GUITools.EditorStyles2.DrawTooltip();
             // Rewinding the cursor lets the next pass give the same scroll views the same slots in
             // the same order. Without it, each view's position would move to a new slot every

@@ -283,7 +283,7 @@ namespace Rewired.Editor {
         }
 
         internal static Vector2 ScrollViewPosition(Vector2 position, GUIStyle style, GUILayoutOption[] options) {
-            return EditorUtils.GUITools.DragFieldTools.ScrollArea(position, style, options);
+            return EditorUtils.GUITools.DragFieldTools.BeginScrollView(position, style, options);
         }
 
         /// <summary>
@@ -423,7 +423,7 @@ namespace Rewired.Editor {
         }
 
         internal static void FlushLayoutBuffer() {
-            EditorUtils.GUITools.DragFieldTools.BeginScrollGroup();
+            EditorUtils.GUITools.DragFieldTools.EndScrollView();
         }
 
         internal static void FlushEditorBuffer() {

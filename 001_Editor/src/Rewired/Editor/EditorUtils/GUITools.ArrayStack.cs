@@ -108,9 +108,9 @@ namespace Rewired.Editor.EditorUtils {
                 EndVerticalLayout(); // Header Group End
                 AddSpace(15.0f);
             }
-            // The helper cache is cleared after every item has been drawn, once per call. An early
+            // The scroll view is ended after every item has been drawn, once per call. An early
             // return above skips this step.
-            ClearHelperCache();
+            EndScrollView();
         }
 
             /// <summary>
@@ -299,7 +299,7 @@ namespace Rewired.Editor.EditorUtils {
                     EndVerticalLayout(); // Header Group End
                     AddSpace(15.0f);
                 }
-                ClearHelperCache();
+                EndScrollView();
             }
 
         /// <summary>
@@ -356,7 +356,7 @@ namespace Rewired.Editor.EditorUtils {
 
             int arraySize = (int)GetPropertyValue(arraySP, SerializedPropertyType.ArraySize);
             // When the array is empty the method returns before BeginScrollView, so no scroll area
-            // is drawn and ClearHelperCache is not called.
+            // is drawn and EndScrollView is not called.
             if(arraySize <= 0) return;
 
             // Draw items
@@ -416,7 +416,7 @@ namespace Rewired.Editor.EditorUtils {
                 EndVerticalLayout(); // Header Group End
                 AddSpace(15.0f);
             }
-            ClearHelperCache();
+            EndScrollView();
         }
 
         /// <summary>
@@ -463,7 +463,7 @@ namespace Rewired.Editor.EditorUtils {
             SerializedProperty arraySP = GetSerializedProperty(owner, arraySPPath);
             if(arraySP == null) return;
             int arraySize = (int)GetPropertyValue(arraySP, SerializedPropertyType.ArraySize);
-            // With an empty array no scroll view is opened and the helper cache is left as it is.
+            // With an empty array no scroll view is opened and EndScrollView is not called.
             if(arraySize <= 0) return;
 
             // Draw items
@@ -523,7 +523,7 @@ namespace Rewired.Editor.EditorUtils {
                 EndVerticalLayout(); // Header Group End
                 AddSpace(15.0f);
             }
-            ClearHelperCache();
+            EndScrollView();
         }
 
         /// <summary>

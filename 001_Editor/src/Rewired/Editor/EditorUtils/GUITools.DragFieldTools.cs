@@ -68,14 +68,14 @@ namespace Rewired.Editor.EditorUtils {
             #region Vector2 scrollPosition, params GUILayoutOption[] options
 
             /// <summary>
-            /// Each ScrollArea overload opens a GUILayout scroll view and hands it straight to
+            /// Each BeginScrollView overload opens a GUILayout scroll view and hands it straight to
             /// ButtonDrawer with the incoming position, not the returned one. Content the caller
-            /// draws after this call is not inside the view, and the caller must keep the returned
-            /// position for the next frame or scrolling resets.
+            /// draws after this call is inside the view until EndScrollView closes it, and the
+            /// caller must keep the returned position for the next frame or scrolling resets.
             /// </summary>
-            public static Vector2 ScrollArea(Vector2 scrollPosition, params GUILayoutOption[] options) {
-                var outPos = BeginScrollAreaRaw(scrollPosition, options);
-                EndScrollAreaRaw(scrollPosition);
+            public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) {
+                var outPos = BeginLayoutScrollView(scrollPosition, options);
+                BeginDrawerScrollView(scrollPosition);
                 return outPos;
             }
 
@@ -83,9 +83,9 @@ namespace Rewired.Editor.EditorUtils {
 
             #region Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, params GUILayoutOption[] options
 
-            public static Vector2 ScrollArea(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, params GUILayoutOption[] options) {
-                var outPos = BeginScrollAreaRaw(scrollPosition, alwaysShowHorizontal, alwaysShowVertical, options);
-                EndScrollAreaRaw(scrollPosition);
+            public static Vector2 BeginScrollView(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, params GUILayoutOption[] options) {
+                var outPos = BeginLayoutScrollView(scrollPosition, alwaysShowHorizontal, alwaysShowVertical, options);
+                BeginDrawerScrollView(scrollPosition);
                 return outPos;
             }
 
@@ -93,9 +93,9 @@ namespace Rewired.Editor.EditorUtils {
 
             #region Vector2 scrollPosition, GUIStyle background, params GUILayoutOption[] options
 
-            public static Vector2 ScrollArea(Vector2 scrollPosition, GUIStyle background, params GUILayoutOption[] options) {
-                var outPos = BeginScrollAreaRaw(scrollPosition, background, options);
-                EndScrollAreaRaw(scrollPosition);
+            public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle background, params GUILayoutOption[] options) {
+                var outPos = BeginLayoutScrollView(scrollPosition, background, options);
+                BeginDrawerScrollView(scrollPosition);
                 return outPos;
             }
 
@@ -103,9 +103,9 @@ namespace Rewired.Editor.EditorUtils {
 
             #region Vector2 scrollPosition, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, params GUILayoutOption[] options
 
-            public static Vector2 ScrollArea(Vector2 scrollPosition, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, params GUILayoutOption[] options) {
-                var outPos = BeginScrollAreaRaw(scrollPosition, horizontalScrollbar, verticalScrollbar, options);
-                EndScrollAreaRaw(scrollPosition);
+            public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, params GUILayoutOption[] options) {
+                var outPos = BeginLayoutScrollView(scrollPosition, horizontalScrollbar, verticalScrollbar, options);
+                BeginDrawerScrollView(scrollPosition);
                 return outPos;
             }
 
@@ -113,9 +113,9 @@ namespace Rewired.Editor.EditorUtils {
 
             #region Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, GUIStyle background, params GUILayoutOption[] options
 
-            public static Vector2 ScrollArea(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, GUIStyle background, params GUILayoutOption[] options) {
-                var outPos = BeginScrollAreaRaw(scrollPosition, alwaysShowHorizontal, alwaysShowVertical, horizontalScrollbar, verticalScrollbar, background, options);
-                EndScrollAreaRaw(scrollPosition);
+            public static Vector2 BeginScrollView(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, GUIStyle background, params GUILayoutOption[] options) {
+                var outPos = BeginLayoutScrollView(scrollPosition, alwaysShowHorizontal, alwaysShowVertical, horizontalScrollbar, verticalScrollbar, background, options);
+                BeginDrawerScrollView(scrollPosition);
                 return outPos;
             }
 
@@ -124,10 +124,10 @@ namespace Rewired.Editor.EditorUtils {
             #endregion BeginScrollView
 
             /// <summary>
-            /// Opens and closes the scroll group in one call, so nothing can be drawn inside it
-            /// through this method.
+            /// Closes the scroll view that BeginScrollView opened: ButtonDrawer's first, then the
+            /// GUILayout one.
             /// </summary>
-            public static void BeginScrollGroup() { BeginScrollGroupForward(); EndScrollGroup(); }
+            public static void EndScrollView() { EndDrawerScrollView(); EndLayoutScrollView(); }
 
             /// <summary>
             /// A null style falls back to the active skin's window style, read when this is called.
@@ -192,18 +192,18 @@ namespace Rewired.Editor.EditorUtils {
             internal static void EndVerticalForward() { ButtonDrawer.EndVertical(); }
             internal static void ApplyStyleForward(GUIStyle style) { ButtonDrawer.BeginSection(style); }
             internal static void ClearStyleCacheForward() { ButtonDrawer.EndSection(); }
-            internal static Vector2 BeginScrollAreaRaw(Vector2 position, GUILayoutOption[] options) { return GUILayout.BeginScrollView(position, options); }
+            internal static Vector2 BeginLayoutScrollView(Vector2 position, GUILayoutOption[] options) { return GUILayout.BeginScrollView(position, options); }
             /// <summary>
-            /// Despite its name this begins ButtonDrawer's scroll view; the pairing with the
+            /// This begins ButtonDrawer's scroll view; the pairing with the
             /// GUILayout view opened just before depends on ButtonDrawer.
             /// </summary>
-            internal static void EndScrollAreaRaw(Vector2 scrollPosition) { ButtonDrawer.BeginScrollView(scrollPosition); }
-            internal static Vector2 BeginScrollAreaRaw(Vector2 position, bool alwaysShowHorizontal, bool alwaysShowVertical, GUILayoutOption[] options) { return GUILayout.BeginScrollView(position, alwaysShowHorizontal, alwaysShowVertical, options); }
-            internal static Vector2 BeginScrollAreaRaw(Vector2 position, GUIStyle background, GUILayoutOption[] options) { return GUILayout.BeginScrollView(position, background, options); }
-            internal static Vector2 BeginScrollAreaRaw(Vector2 position, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, GUILayoutOption[] options) { return GUILayout.BeginScrollView(position, horizontalScrollbar, verticalScrollbar, options); }
-            internal static Vector2 BeginScrollAreaRaw(Vector2 position, bool alwaysShowHorizontal, bool alwaysShowVertical, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, GUIStyle background, GUILayoutOption[] options) { return GUILayout.BeginScrollView(position, alwaysShowHorizontal, alwaysShowVertical, horizontalScrollbar, verticalScrollbar, background, options); }
-            internal static void BeginScrollGroupForward() { ButtonDrawer.EndScrollView(); }
-            internal static void EndScrollGroup() { GUILayout.EndScrollView(); }
+            internal static void BeginDrawerScrollView(Vector2 scrollPosition) { ButtonDrawer.BeginScrollView(scrollPosition); }
+            internal static Vector2 BeginLayoutScrollView(Vector2 position, bool alwaysShowHorizontal, bool alwaysShowVertical, GUILayoutOption[] options) { return GUILayout.BeginScrollView(position, alwaysShowHorizontal, alwaysShowVertical, options); }
+            internal static Vector2 BeginLayoutScrollView(Vector2 position, GUIStyle background, GUILayoutOption[] options) { return GUILayout.BeginScrollView(position, background, options); }
+            internal static Vector2 BeginLayoutScrollView(Vector2 position, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, GUILayoutOption[] options) { return GUILayout.BeginScrollView(position, horizontalScrollbar, verticalScrollbar, options); }
+            internal static Vector2 BeginLayoutScrollView(Vector2 position, bool alwaysShowHorizontal, bool alwaysShowVertical, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, GUIStyle background, GUILayoutOption[] options) { return GUILayout.BeginScrollView(position, alwaysShowHorizontal, alwaysShowVertical, horizontalScrollbar, verticalScrollbar, background, options); }
+            internal static void EndDrawerScrollView() { ButtonDrawer.EndScrollView(); }
+            internal static void EndLayoutScrollView() { GUILayout.EndScrollView(); }
             internal static GUISkin GetSkin() { return GUI.skin; }
             internal static GUIStyle GetWindowStyle(GUISkin skin) { return skin.window; }
             /// <summary>

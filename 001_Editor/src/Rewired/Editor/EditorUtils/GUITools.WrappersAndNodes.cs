@@ -281,7 +281,7 @@ namespace Rewired.Editor.EditorUtils {
         /// or the view snaps back to where it started.
         /// </summary>
         internal static Vector2 BeginScrollView(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, GUILayoutOption[] options) {
-            return DragFieldTools.ScrollArea(scrollPosition, alwaysShowHorizontal, alwaysShowVertical, options);
+            return DragFieldTools.BeginScrollView(scrollPosition, alwaysShowHorizontal, alwaysShowVertical, options);
         }
         /// <summary>
         /// Must be matched by EndVerticalLayout within the same GUI pass. Unbalanced layout groups
@@ -340,8 +340,8 @@ namespace Rewired.Editor.EditorUtils {
         internal static void EndVerticalLayout() {
             GUILayout.EndVertical();
         }
-        internal static void ClearHelperCache() {
-            DragFieldTools.BeginScrollGroup();
+        internal static void EndScrollView() {
+            DragFieldTools.EndScrollView();
         }
         internal static void AddArrayItemToObject(UnityEngine.Object obj, string propertyPath) {
             SerializedObjectTools.AddArrayElement(obj, propertyPath);
