@@ -67,10 +67,10 @@ namespace Rewired.Editor.EditorUtils {
         internal static bool DrawEnumPopupSimple(UnityEngine.Object obj, int value, string propertyPath, ValuePopup popup) {
             return DrawEnumPopup(obj, value, propertyPath, popup);
         }
-        internal static bool IsEnumFlagSet(ValuePopup popup, int value) {
+        internal static bool DrawValuePopup(ValuePopup popup, int value) {
             return popup.Draw(value);
         }
-        internal static int GetEnumSelectedIndex(ValuePopup popup) {
+        internal static int GetSelectedValue(ValuePopup popup) {
             return popup.SelectedValue;
         }
         /// <summary>
@@ -151,7 +151,7 @@ namespace Rewired.Editor.EditorUtils {
         internal static bool DrawToggleSimple(GUIContent label, bool value) {
             return DragFieldTools.Toggle(label, value);
         }
-        internal static bool DrawIntSlider(MaskField2 field, ref int value, float labelWidth, GUIStyle style) {
+        internal static bool DrawMaskField(MaskField2 field, ref int value, float labelWidth, GUIStyle style) {
             return field.Draw(ref value, labelWidth, style);
         }
         internal static bool DrawTextFieldControl(UnityEngine.Object obj, string value, string propertyPath, LabeledTextControl control, bool verifyName, string[] otherNames, int index) {
@@ -255,8 +255,8 @@ namespace Rewired.Editor.EditorUtils {
         /// The scroll position is passed by ref, so the caller's stored value is updated in place
         /// and must persist between repaints.
         /// </summary>
-        internal static void DrawArrayStackPanel(SerializedProperty property, GUIContent label, string itemLabel, Action<SerializedProperty, int> drawItem, ref Vector2 scrollPosition, float minHeight, float maxHeight, bool firstFlag, bool secondFlag) {
-            DrawArrayStack(property, label, itemLabel, drawItem, ref scrollPosition, minHeight, maxHeight, firstFlag, secondFlag);
+        internal static void DrawArrayStackPanel(SerializedProperty property, GUIContent label, string itemLabel, Action<SerializedProperty, int> drawItem, ref Vector2 scrollPosition, float minHeight, float maxHeight, bool showNamesOnButtonRow, bool showIndex) {
+            DrawArrayStack(property, label, itemLabel, drawItem, ref scrollPosition, minHeight, maxHeight, showNamesOnButtonRow, showIndex);
         }
         /// <summary>
         /// A null argument is treated as an empty string, so the result is never null.
@@ -356,8 +356,8 @@ namespace Rewired.Editor.EditorUtils {
         /// Same as DrawArrayStackPanel, except that adding an element goes through the supplied
         /// addItem callback.
         /// </summary>
-        internal static void DrawArrayStackWithCustomAdd(SerializedProperty property, GUIContent label, string itemLabel, Action<SerializedProperty, int> drawItem, Action<SerializedProperty> addItem, ref Vector2 scrollPosition, float minHeight, float maxHeight, bool firstFlag, bool secondFlag) {
-            DrawArrayStack_CustomAdd(property, label, itemLabel, drawItem, addItem, ref scrollPosition, minHeight, maxHeight, firstFlag, secondFlag);
+        internal static void DrawArrayStackWithCustomAdd(SerializedProperty property, GUIContent label, string itemLabel, Action<SerializedProperty, int> drawItem, Action<SerializedProperty> addItem, ref Vector2 scrollPosition, float minHeight, float maxHeight, bool showNamesOnButtonRow, bool showIndex) {
+            DrawArrayStack_CustomAdd(property, label, itemLabel, drawItem, addItem, ref scrollPosition, minHeight, maxHeight, showNamesOnButtonRow, showIndex);
         }
         /// <summary>
         /// This is the live element count of the serialized array. Valid indices for
@@ -554,7 +554,7 @@ namespace Rewired.Editor.EditorUtils {
             public bool IsHidden { set {
                 hidden = value;
             }}
-            public int SourceIndex { get { return scroller.ItemCount; } }
+            public int ItemCount { get { return scroller.ItemCount; } }
             public DropdownList(GUISkin inSkin) { 
                 skin = inSkin;
                 ClearState();

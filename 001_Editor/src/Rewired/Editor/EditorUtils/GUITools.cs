@@ -117,13 +117,13 @@ namespace Rewired.Editor.EditorUtils {
         }
 
         /// <summary>
-        /// Returns true and writes the control's selected index only when IsEnumFlagSet reports a
+        /// Returns true and writes the control's selected value only when DrawValuePopup reports a
         /// change for the current value.
         /// </summary>
         public static bool DrawEnumPopup(UnityEngine.Object owner, int value, string spPath, ValuePopup control) {
             SetExpanded(control, true);
-            if(IsEnumFlagSet(control, value)) {
-                SetSerializedValue(owner, spPath, GetEnumSelectedIndex(control));
+            if(DrawValuePopup(control, value)) {
+                SetSerializedValue(owner, spPath, GetSelectedValue(control));
                 return true;
             }
             return false;
@@ -205,7 +205,7 @@ namespace Rewired.Editor.EditorUtils {
         public static bool DrawEnumPopup(ValuePopup control, string[] names, int[] values) {
             SetEnumChoices(control, names, values);
             
-            if(IsEnumFlagSet(control, GetEnumSelectedIndex(control))) {
+            if(DrawValuePopup(control, GetSelectedValue(control))) {
                 return true;
             }
             return false;
@@ -307,7 +307,7 @@ namespace Rewired.Editor.EditorUtils {
         public static bool DrawToggleFlags(UnityEngine.Object owner, int value, string spPath, MaskField2 control) {
             SetExpanded(control, true);
             int newValue = value;
-            if(DrawIntSlider(control, ref newValue, 0f, null)) {
+            if(DrawMaskField(control, ref newValue, 0f, null)) {
                 SetSerializedValue(owner, spPath, newValue);
                 return true;
             }
