@@ -264,27 +264,27 @@ namespace Rewired.Editor.EditorUtils
 					}
 					
 					float startOffset = 0f;
-					// count starts as the current focus and changes only when a left mouse press
+					// newFocusedIndex starts as the current focus and changes only when a left mouse press
 					// lands on a visible entry.
-					int count = focusedIndex;
+					int newFocusedIndex = focusedIndex;
 					
 					Event e = GetCurrentEvent();
 					
-					bool shiftButton = false;
+					bool leftMousePressed = false;
 					
 					float height = itemHeight * items.Count;
 					float width = maxWidth;
 					
 					if(GetEventType(e) == EventType.MouseDown && GetEventButton(GetCurrentEvent()) == 0)
 					{
-						shiftButton = true;
+						leftMousePressed = true;
 					}
 					
 					int scrollBarWidth = 15;
 					int scrollBarHeight = 15;
 					
-					float xInc = rect.width;
-					float yInc = rect.height;
+					float visibleWidth = rect.width;
+					float visibleHeight = rect.height;
 					
 					bool verticalBar = false;
 					bool horizontalBar = false;
@@ -292,35 +292,35 @@ namespace Rewired.Editor.EditorUtils
 					// A vertical bar narrows the width and a horizontal bar shortens the height,
 					// so each may make the other needed. The two checks after the first pair
 					// handle that.
-					if(height > yInc)
+					if(height > visibleHeight)
 					{
 						verticalBar = true;
-						xInc -= scrollBarWidth;
+						visibleWidth -= scrollBarWidth;
 					}
 					
-					if(width > xInc)
+					if(width > visibleWidth)
 					{
 						horizontalBar = true;
-						yInc -= scrollBarWidth;
+						visibleHeight -= scrollBarWidth;
 					}
 					
-					if(verticalBar && !horizontalBar && width > xInc)
+					if(verticalBar && !horizontalBar && width > visibleWidth)
 					{
 						horizontalBar = true;
-						yInc -= scrollBarWidth;
+						visibleHeight -= scrollBarWidth;
 					}
 					
-					if(horizontalBar && !verticalBar && height > yInc)
+					if(horizontalBar && !verticalBar && height > visibleHeight)
 					{
 						verticalBar = true;
-						xInc -= scrollBarWidth;
+						visibleWidth -= scrollBarWidth;
 					}
 					
 					// Narrow entries are widened to the visible width so that the full row can be
 					// clicked.
-					if(width < xInc)
+					if(width < visibleWidth)
 					{
-						width = xInc;
+						width = visibleWidth;
 					}
 					
 					GUI.Box(rect, string.Empty);
@@ -356,14 +356,14 @@ namespace Rewired.Editor.EditorUtils
 							
 							// The press must also lie in the viewport minus the scroll bars, so a
 							// click on a bar selects nothing.
-							if(viewPos.Contains(mousePos) && viewRect.Contains(mousePos) && shiftButton)
+							if(viewPos.Contains(mousePos) && viewRect.Contains(mousePos) && leftMousePressed)
 							{
-								count = i;
+								newFocusedIndex = i;
 							}
 							
 							GUIStyle style;
 							
-							if(count == i)
+							if(newFocusedIndex == i)
 							{
 								style = selectedItemStyle;
 							}
@@ -387,9 +387,9 @@ namespace Rewired.Editor.EditorUtils
 					
 					bool clicked = false;
 					
-					if(focusedIndex != count)
+					if(focusedIndex != newFocusedIndex)
 					{
-						SetFocusedIndex(count);
+						SetFocusedIndex(newFocusedIndex);
 						clicked = true;
 					}
 					
