@@ -229,10 +229,10 @@ namespace Rewired.Editor.EditorUtils {
                 isInitialized = true;
                 markerContent = MakeContent("X");
                 RefreshContent();
-                InitializeStyles();
-                InitializeContents();
+                InitializeTooltips();
+                InitializeLayoutStack();
                 InitializeLayouts();
-                InitializeState();
+                InitializeDragState();
             }
             public static void Update()
             {
@@ -244,8 +244,8 @@ namespace Rewired.Editor.EditorUtils {
                 }
                 EmptyHook();
                 RefreshContent();
-                UpdateStyles();
-                UpdateLayouts();
+                ResetLayoutStack();
+                UpdateDragState();
             }
             private static void EmptyHook()
             {

@@ -27,13 +27,13 @@ namespace Rewired.Editor.EditorUtils {
             // The helpers ButtonDrawer's public members hand on to: its own pieces, LayoutStack,
             // EditorStyles2, TooltipGUILayout and DragFieldTools.
             internal static void RefreshContent() { ResetLayout(); }
-            internal static void InitializeStyles() { EditorStyles2.InitializeTooltips(); }
-            internal static void InitializeContents() { LayoutStack.InitializeEntries(); }
+            internal static void InitializeTooltips() { EditorStyles2.InitializeTooltips(); }
+            internal static void InitializeLayoutStack() { LayoutStack.InitializeEntries(); }
             internal static void InitializeLayouts() { TooltipGUILayout.__NoObfuscationAttributesPlaceholder(); }
-            internal static void InitializeState() { DragFieldTools.InitDragState(); }
+            internal static void InitializeDragState() { DragFieldTools.InitDragState(); }
             internal static void Error(string message, bool requiredThrowException) { Logger.LogError(message, requiredThrowException); }
-            internal static void UpdateStyles() { LayoutStack.Reset(); }
-            internal static void UpdateLayouts() { DragFieldTools.UpdateDragState(); }
+            internal static void ResetLayoutStack() { LayoutStack.Reset(); }
+            internal static void UpdateDragState() { DragFieldTools.UpdateDragState(); }
             internal static void ResetStack() { ResetState(); }
             internal static Rect BeginHorizontalInternal() { return LayoutStack.BeginHorizontal(); }
             internal static Rect BeginHorizontalInternal(GUIStyle style) { return LayoutStack.BeginHorizontal(style); }
