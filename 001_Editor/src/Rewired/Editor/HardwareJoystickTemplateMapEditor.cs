@@ -146,7 +146,7 @@ namespace Rewired.Editor {
             hardwareJoystickMapBlankErrorLabel.normal.textColor = Color.red;
 
             CreateJoystickPopup();
-            GUITools.ButtonDrawer.Initialize2();
+            GUITools.ButtonDrawer.Initialize();
 
             // Marks the window as initialized, so Update's reinitialize check does not fire again
             // until a reload or a Play mode exit.
@@ -211,7 +211,7 @@ namespace Rewired.Editor {
             // hover highlighting and typed text current.
             if(eventType == EventType.KeyDown || eventType == EventType.MouseMove) Repaint();
 
-            viewPosition = GUITools.DragFieldTools.ScrollArea(viewPosition, mapEditorStyle, new GUILayoutOption[0]);
+            viewPosition = GUITools.DragFieldTools.BeginScrollView(viewPosition, mapEditorStyle, new GUILayoutOption[0]);
             // A page switch drops all stored scroll offsets and keyboard focus, so the new page
             // starts at the top and no field from the old page keeps focus.
             if(pageSet.DrawSelectionGrid(4)) ClearScrollViewPositions();
@@ -225,7 +225,7 @@ namespace Rewired.Editor {
                 default: break;
             }
 
-            GUITools.DragFieldTools.BeginScrollGroup();
+            GUITools.DragFieldTools.EndScrollView();
             GUITools.EditorStyles2.DrawTooltip();
             // Rewinding the cursor lets the next pass give the same scroll views the same slots in
             // the same order. Without it, each view's position would move to a new slot every
@@ -235,9 +235,9 @@ namespace Rewired.Editor {
 
         private void DrawSettingsPage() {
             GUILayout.Label(pageSet.currentPage + ":");
-            GUITools.DragFieldTools.ReserveInlineRect(mapIndentStyle);
+            GUITools.DragFieldTools.BeginVertical(mapIndentStyle);
             DrawSettingsPageContents();
-            GUITools.DragFieldTools.EndFieldGroup();
+            GUITools.DragFieldTools.EndVertical();
         }
 
         private void DrawSettingsPageContents() {
@@ -249,9 +249,9 @@ namespace Rewired.Editor {
 
         private void DrawElementIdentifiersPage() {
             GUILayout.Label(pageSet.currentPage + ":");
-            GUITools.DragFieldTools.ReserveInlineRect(mapIndentStyle);
+            GUITools.DragFieldTools.BeginVertical(mapIndentStyle);
             DrawElementIdentifiersPageContents();
-            GUITools.DragFieldTools.EndFieldGroup();
+            GUITools.DragFieldTools.EndVertical();
         }
 
         private void DrawElementIdentifiersPageContents() {
@@ -290,9 +290,9 @@ namespace Rewired.Editor {
 
         private void DrawJoysticksPage() {
             GUILayout.Label(pageSet.currentPage + ":");
-            GUITools.DragFieldTools.ReserveInlineRect(mapIndentStyle);
+            GUITools.DragFieldTools.BeginVertical(mapIndentStyle);
             DrawJoysticksPageContents();
-            GUITools.DragFieldTools.EndFieldGroup();
+            GUITools.DragFieldTools.EndVertical();
         }
 
         private void DrawJoysticksPageContents() {
@@ -336,9 +336,9 @@ namespace Rewired.Editor {
 
         private void DrawMapsPage() {
             GUILayout.Label(pageSet.currentPage + ":");
-            GUITools.DragFieldTools.ReserveInlineRect(mapIndentStyle);
+            GUITools.DragFieldTools.BeginVertical(mapIndentStyle);
             DrawMapsPageContents();
-            GUITools.DragFieldTools.EndFieldGroup();
+            GUITools.DragFieldTools.EndVertical();
         }
 
         private void DrawMapsPageContents() {

@@ -13,7 +13,7 @@ namespace Rewired.Editor.EditorUtils {
             /// fills the padded row width; otherwise it falls back to layout popups with an optional
             /// prefix label.
             /// </summary>
-            private static int DrawPopup3(int selectedIndex, GUIContent[] displayedOptions, GUILayoutOption[] options = null) {
+            private static int DrawPopupInRow(int selectedIndex, GUIContent[] displayedOptions, GUILayoutOption[] options = null) {
                 int result;
 
                 // Start horizontal
@@ -49,17 +49,17 @@ namespace Rewired.Editor.EditorUtils {
 
             #region GUILayout
 
-            public static Rect ReserveRect() { return ReserveRectForward(); }
-            public static Rect ReserveRect(GUIStyle style) { return ReserveRectForward(style); }
-            public static Rect ReserveRect(GUIStyle style, params GUILayoutOption[] options) { return ReserveRectForward(style, options); }
-            public static Rect ReserveRect(params GUILayoutOption[] options) { return ReserveRectForward(options); }
+            public static Rect BeginHorizontal() { return BeginHorizontalForward(); }
+            public static Rect BeginHorizontal(GUIStyle style) { return BeginHorizontalForward(style); }
+            public static Rect BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { return BeginHorizontalForward(style, options); }
+            public static Rect BeginHorizontal(params GUILayoutOption[] options) { return BeginHorizontalForward(options); }
 
-            public static void InitializeLayout() { InitializeLayoutForward(); }
-            public static Rect ReserveInlineRect() { return ReserveInlineRectForward(); }
-            public static Rect ReserveInlineRect(GUIStyle style) { return ReserveInlineRectForward(style); }
-            public static Rect ReserveInlineRect(GUIStyle style, params GUILayoutOption[] options) { return ReserveInlineRectForward(style, options); }
-            public static Rect ReserveInlineRect(params GUILayoutOption[] options) { return ReserveInlineRectForward(options); }
-            public static void EndFieldGroup() { EndFieldGroupForward(); }
+            public static void EndHorizontal() { EndHorizontalForward(); }
+            public static Rect BeginVertical() { return BeginVerticalForward(); }
+            public static Rect BeginVertical(GUIStyle style) { return BeginVerticalForward(style); }
+            public static Rect BeginVertical(GUIStyle style, params GUILayoutOption[] options) { return BeginVerticalForward(style, options); }
+            public static Rect BeginVertical(params GUILayoutOption[] options) { return BeginVerticalForward(options); }
+            public static void EndVertical() { EndVerticalForward(); }
             public static void ApplyStyle(GUIStyle style = null) { ApplyStyleForward(style); }
             public static void ClearStyleCache() { ClearStyleCacheForward(); }
 
@@ -68,14 +68,14 @@ namespace Rewired.Editor.EditorUtils {
             #region Vector2 scrollPosition, params GUILayoutOption[] options
 
             /// <summary>
-            /// Each ScrollArea overload opens a GUILayout scroll view and hands it straight to
+            /// Each BeginScrollView overload opens a GUILayout scroll view and hands it straight to
             /// ButtonDrawer with the incoming position, not the returned one. Content the caller
-            /// draws after this call is not inside the view, and the caller must keep the returned
-            /// position for the next frame or scrolling resets.
+            /// draws after this call is inside the view until EndScrollView closes it, and the
+            /// caller must keep the returned position for the next frame or scrolling resets.
             /// </summary>
-            public static Vector2 ScrollArea(Vector2 scrollPosition, params GUILayoutOption[] options) {
-                var outPos = BeginScrollAreaRaw(scrollPosition, options);
-                EndScrollAreaRaw(scrollPosition);
+            public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) {
+                var outPos = BeginLayoutScrollView(scrollPosition, options);
+                BeginDrawerScrollView(scrollPosition);
                 return outPos;
             }
 
@@ -83,9 +83,9 @@ namespace Rewired.Editor.EditorUtils {
 
             #region Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, params GUILayoutOption[] options
 
-            public static Vector2 ScrollArea(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, params GUILayoutOption[] options) {
-                var outPos = BeginScrollAreaRaw(scrollPosition, alwaysShowHorizontal, alwaysShowVertical, options);
-                EndScrollAreaRaw(scrollPosition);
+            public static Vector2 BeginScrollView(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, params GUILayoutOption[] options) {
+                var outPos = BeginLayoutScrollView(scrollPosition, alwaysShowHorizontal, alwaysShowVertical, options);
+                BeginDrawerScrollView(scrollPosition);
                 return outPos;
             }
 
@@ -93,9 +93,9 @@ namespace Rewired.Editor.EditorUtils {
 
             #region Vector2 scrollPosition, GUIStyle background, params GUILayoutOption[] options
 
-            public static Vector2 ScrollArea(Vector2 scrollPosition, GUIStyle background, params GUILayoutOption[] options) {
-                var outPos = BeginScrollAreaRaw(scrollPosition, background, options);
-                EndScrollAreaRaw(scrollPosition);
+            public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle background, params GUILayoutOption[] options) {
+                var outPos = BeginLayoutScrollView(scrollPosition, background, options);
+                BeginDrawerScrollView(scrollPosition);
                 return outPos;
             }
 
@@ -103,9 +103,9 @@ namespace Rewired.Editor.EditorUtils {
 
             #region Vector2 scrollPosition, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, params GUILayoutOption[] options
 
-            public static Vector2 ScrollArea(Vector2 scrollPosition, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, params GUILayoutOption[] options) {
-                var outPos = BeginScrollAreaRaw(scrollPosition, horizontalScrollbar, verticalScrollbar, options);
-                EndScrollAreaRaw(scrollPosition);
+            public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, params GUILayoutOption[] options) {
+                var outPos = BeginLayoutScrollView(scrollPosition, horizontalScrollbar, verticalScrollbar, options);
+                BeginDrawerScrollView(scrollPosition);
                 return outPos;
             }
 
@@ -113,9 +113,9 @@ namespace Rewired.Editor.EditorUtils {
 
             #region Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, GUIStyle background, params GUILayoutOption[] options
 
-            public static Vector2 ScrollArea(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, GUIStyle background, params GUILayoutOption[] options) {
-                var outPos = BeginScrollAreaRaw(scrollPosition, alwaysShowHorizontal, alwaysShowVertical, horizontalScrollbar, verticalScrollbar, background, options);
-                EndScrollAreaRaw(scrollPosition);
+            public static Vector2 BeginScrollView(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, GUIStyle background, params GUILayoutOption[] options) {
+                var outPos = BeginLayoutScrollView(scrollPosition, alwaysShowHorizontal, alwaysShowVertical, horizontalScrollbar, verticalScrollbar, background, options);
+                BeginDrawerScrollView(scrollPosition);
                 return outPos;
             }
 
@@ -124,10 +124,10 @@ namespace Rewired.Editor.EditorUtils {
             #endregion BeginScrollView
 
             /// <summary>
-            /// Opens and closes the scroll group in one call, so nothing can be drawn inside it
-            /// through this method.
+            /// Closes the scroll view that BeginScrollView opened: ButtonDrawer's first, then the
+            /// GUILayout one.
             /// </summary>
-            public static void BeginScrollGroup() { BeginScrollGroupForward(); EndScrollGroup(); }
+            public static void EndScrollView() { EndDrawerScrollView(); EndLayoutScrollView(); }
 
             /// <summary>
             /// A null style falls back to the active skin's window style, read when this is called.
@@ -166,44 +166,44 @@ namespace Rewired.Editor.EditorUtils {
             internal static Rect ReserveSliderRect(Rect totalRect, float buttonWidth, ref float popupWidth) { return ButtonDrawer.DrawTruncatedLabel(totalRect, buttonWidth, out popupWidth); }
             internal static GUIStyle GetDefaultStyle() { return ButtonDrawer.LabelStyle; }
             internal static GUIContent GetDefaultContent() { return ButtonDrawer.LabelContent; }
-            internal static void DrawLabel2(GUIContent content, GUILayoutOption[] options) { EditorGUILayout.LabelField(content, options); }
+            internal static void DrawUnstyledLabel(GUIContent content, GUILayoutOption[] options) { EditorGUILayout.LabelField(content, options); }
             internal static void DrawLabel(GUIContent content, GUIStyle style, GUILayoutOption[] options) { EditorGUILayout.LabelField(content, style, options); }
             internal static void ResetLayoutState() { ButtonDrawer.ShowTooltip(); }
             internal static Rect BeginRowRect(GUILayoutOption[] options) { return EditorGUILayout.BeginHorizontal(options); }
             internal static GUIStyle GetLabelStyle() { return EditorStyles.label; }
             internal static GUIStyle GetToggleStyle() { return EditorStyles.toggle; }
-            internal static int DrawIntField3(int value, GUILayoutOption[] options) { return DragFieldState.DrawDragIntField(value, options); }
-            internal static float DrawFloatField2(float value, GUILayoutOption[] options) { return DragFieldState.DragFloatField(value, options); }
+            internal static int DrawDragIntField(int value, GUILayoutOption[] options) { return DragFieldState.DrawDragIntField(value, options); }
+            internal static float DrawDragFloatField(float value, GUILayoutOption[] options) { return DragFieldState.DragFloatField(value, options); }
             internal static Vector2 DrawVectorField(Vector2 value, GUILayoutOption[] options) { return DragFieldState.DragVector2Field(value, options); }
             internal static GUIStyle GetTextFieldStyle() { return EditorStyles.textField; }
             internal static GUIStyle GetColorFieldStyle() { return EditorStyles.colorField; }
             internal static GUIStyle GetObjectFieldStyle() { return EditorStyles.objectField; }
             internal static GUIContent MakeContent(string s) { return new GUIContent(s); }
             internal static GUIStyle GetPopupStyle() { return EditorStyles.popup; }
-            internal static Rect ReserveRectForward() { return ButtonDrawer.GetLayoutRect(); }
-            internal static Rect ReserveRectForward(GUIStyle style) { return ButtonDrawer.GetLayoutRect(style); }
-            internal static Rect ReserveRectForward(GUIStyle style, GUILayoutOption[] options) { return ButtonDrawer.GetLayoutRect(style, options); }
-            internal static Rect ReserveRectForward(GUILayoutOption[] options) { return ButtonDrawer.GetLayoutRect(options); }
-            internal static void InitializeLayoutForward() { ButtonDrawer.BeginLayoutArea(); }
-            internal static Rect ReserveInlineRectForward() { return ButtonDrawer.GetInnerRect(); }
-            internal static Rect ReserveInlineRectForward(GUIStyle style) { return ButtonDrawer.GetInnerRect(style); }
-            internal static Rect ReserveInlineRectForward(GUIStyle style, GUILayoutOption[] options) { return ButtonDrawer.GetInnerRect(style, options); }
-            internal static Rect ReserveInlineRectForward(GUILayoutOption[] options) { return ButtonDrawer.GetInnerRect(options); }
-            internal static void EndFieldGroupForward() { ButtonDrawer.EndArea(); }
+            internal static Rect BeginHorizontalForward() { return ButtonDrawer.BeginHorizontal(); }
+            internal static Rect BeginHorizontalForward(GUIStyle style) { return ButtonDrawer.BeginHorizontal(style); }
+            internal static Rect BeginHorizontalForward(GUIStyle style, GUILayoutOption[] options) { return ButtonDrawer.BeginHorizontal(style, options); }
+            internal static Rect BeginHorizontalForward(GUILayoutOption[] options) { return ButtonDrawer.BeginHorizontal(options); }
+            internal static void EndHorizontalForward() { ButtonDrawer.EndHorizontal(); }
+            internal static Rect BeginVerticalForward() { return ButtonDrawer.BeginVertical(); }
+            internal static Rect BeginVerticalForward(GUIStyle style) { return ButtonDrawer.BeginVertical(style); }
+            internal static Rect BeginVerticalForward(GUIStyle style, GUILayoutOption[] options) { return ButtonDrawer.BeginVertical(style, options); }
+            internal static Rect BeginVerticalForward(GUILayoutOption[] options) { return ButtonDrawer.BeginVertical(options); }
+            internal static void EndVerticalForward() { ButtonDrawer.EndVertical(); }
             internal static void ApplyStyleForward(GUIStyle style) { ButtonDrawer.BeginSection(style); }
             internal static void ClearStyleCacheForward() { ButtonDrawer.EndSection(); }
-            internal static Vector2 BeginScrollAreaRaw(Vector2 position, GUILayoutOption[] options) { return GUILayout.BeginScrollView(position, options); }
+            internal static Vector2 BeginLayoutScrollView(Vector2 position, GUILayoutOption[] options) { return GUILayout.BeginScrollView(position, options); }
             /// <summary>
-            /// Despite its name this begins ButtonDrawer's scroll view; the pairing with the
+            /// This begins ButtonDrawer's scroll view; the pairing with the
             /// GUILayout view opened just before depends on ButtonDrawer.
             /// </summary>
-            internal static void EndScrollAreaRaw(Vector2 scrollPosition) { ButtonDrawer.BeginScrollView(scrollPosition); }
-            internal static Vector2 BeginScrollAreaRaw(Vector2 position, bool alwaysShowHorizontal, bool alwaysShowVertical, GUILayoutOption[] options) { return GUILayout.BeginScrollView(position, alwaysShowHorizontal, alwaysShowVertical, options); }
-            internal static Vector2 BeginScrollAreaRaw(Vector2 position, GUIStyle background, GUILayoutOption[] options) { return GUILayout.BeginScrollView(position, background, options); }
-            internal static Vector2 BeginScrollAreaRaw(Vector2 position, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, GUILayoutOption[] options) { return GUILayout.BeginScrollView(position, horizontalScrollbar, verticalScrollbar, options); }
-            internal static Vector2 BeginScrollAreaRaw(Vector2 position, bool alwaysShowHorizontal, bool alwaysShowVertical, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, GUIStyle background, GUILayoutOption[] options) { return GUILayout.BeginScrollView(position, alwaysShowHorizontal, alwaysShowVertical, horizontalScrollbar, verticalScrollbar, background, options); }
-            internal static void BeginScrollGroupForward() { ButtonDrawer.EndScrollView(); }
-            internal static void EndScrollGroup() { GUILayout.EndScrollView(); }
+            internal static void BeginDrawerScrollView(Vector2 scrollPosition) { ButtonDrawer.BeginScrollView(scrollPosition); }
+            internal static Vector2 BeginLayoutScrollView(Vector2 position, bool alwaysShowHorizontal, bool alwaysShowVertical, GUILayoutOption[] options) { return GUILayout.BeginScrollView(position, alwaysShowHorizontal, alwaysShowVertical, options); }
+            internal static Vector2 BeginLayoutScrollView(Vector2 position, GUIStyle background, GUILayoutOption[] options) { return GUILayout.BeginScrollView(position, background, options); }
+            internal static Vector2 BeginLayoutScrollView(Vector2 position, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, GUILayoutOption[] options) { return GUILayout.BeginScrollView(position, horizontalScrollbar, verticalScrollbar, options); }
+            internal static Vector2 BeginLayoutScrollView(Vector2 position, bool alwaysShowHorizontal, bool alwaysShowVertical, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, GUIStyle background, GUILayoutOption[] options) { return GUILayout.BeginScrollView(position, alwaysShowHorizontal, alwaysShowVertical, horizontalScrollbar, verticalScrollbar, background, options); }
+            internal static void EndDrawerScrollView() { ButtonDrawer.EndScrollView(); }
+            internal static void EndLayoutScrollView() { GUILayout.EndScrollView(); }
             internal static GUISkin GetSkin() { return GUI.skin; }
             internal static GUIStyle GetWindowStyle(GUISkin skin) { return skin.window; }
             /// <summary>

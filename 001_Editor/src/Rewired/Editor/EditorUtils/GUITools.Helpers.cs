@@ -27,24 +27,24 @@ namespace Rewired.Editor.EditorUtils {
             // The helpers ButtonDrawer's public members hand on to: its own pieces, LayoutStack,
             // EditorStyles2, TooltipGUILayout and DragFieldTools.
             internal static void RefreshContent() { ResetLayout(); }
-            internal static void InitializeStyles() { EditorStyles2.Initialize4(); }
-            internal static void InitializeContents() { LayoutStack.Initialize3(); }
+            internal static void InitializeTooltips() { EditorStyles2.InitializeTooltips(); }
+            internal static void InitializeLayoutStack() { LayoutStack.InitializeEntries(); }
             internal static void InitializeLayouts() { TooltipGUILayout.__NoObfuscationAttributesPlaceholder(); }
-            internal static void InitializeState() { DragFieldTools.InitDragState(); }
+            internal static void InitializeDragState() { DragFieldTools.InitDragState(); }
             internal static void Error(string message, bool requiredThrowException) { Logger.LogError(message, requiredThrowException); }
-            internal static void UpdateStyles() { LayoutStack.Reset(); }
-            internal static void UpdateLayouts() { DragFieldTools.UpdateDragState(); }
+            internal static void ResetLayoutStack() { LayoutStack.Reset(); }
+            internal static void UpdateDragState() { DragFieldTools.UpdateDragState(); }
             internal static void ResetStack() { ResetState(); }
-            internal static Rect GetLayoutRectInternal() { return LayoutStack.BeginHorizontal(); }
-            internal static Rect GetLayoutRectInternal(GUIStyle style) { return LayoutStack.BeginHorizontal(style); }
-            internal static Rect GetLayoutRectInternal(GUIStyle style, GUILayoutOption[] options) { return LayoutStack.BeginHorizontal(style, options); }
-            internal static Rect GetLayoutRectInternal(GUILayoutOption[] options) { return LayoutStack.BeginHorizontal(options); }
-            internal static void BeginLayoutAreaInternal() { LayoutStack.EndAllHorizontal(); }
-            internal static Rect GetInnerRectInternal() { return LayoutStack.BeginVertical(); }
-            internal static Rect GetInnerRectInternal(GUIStyle style) { return LayoutStack.BeginVertical(style); }
-            internal static Rect GetInnerRectInternal(GUIStyle style, GUILayoutOption[] options) { return LayoutStack.BeginVertical(style, options); }
-            internal static Rect GetInnerRectInternal(GUILayoutOption[] options) { return LayoutStack.BeginVertical(options); }
-            internal static void EndAreaInternal() { LayoutStack.EndVerticalLayout(); }
+            internal static Rect BeginHorizontalInternal() { return LayoutStack.BeginHorizontal(); }
+            internal static Rect BeginHorizontalInternal(GUIStyle style) { return LayoutStack.BeginHorizontal(style); }
+            internal static Rect BeginHorizontalInternal(GUIStyle style, GUILayoutOption[] options) { return LayoutStack.BeginHorizontal(style, options); }
+            internal static Rect BeginHorizontalInternal(GUILayoutOption[] options) { return LayoutStack.BeginHorizontal(options); }
+            internal static void EndHorizontalInternal() { LayoutStack.EndHorizontal(); }
+            internal static Rect BeginVerticalInternal() { return LayoutStack.BeginVertical(); }
+            internal static Rect BeginVerticalInternal(GUIStyle style) { return LayoutStack.BeginVertical(style); }
+            internal static Rect BeginVerticalInternal(GUIStyle style, GUILayoutOption[] options) { return LayoutStack.BeginVertical(style, options); }
+            internal static Rect BeginVerticalInternal(GUILayoutOption[] options) { return LayoutStack.BeginVertical(options); }
+            internal static void EndVerticalInternal() { LayoutStack.EndVertical(); }
             internal static void BeginSectionInternal(GUIStyle style) { LayoutStack.RecordLayout(style); }
             internal static void EndSectionInternal() { LayoutStack.ResetLayoutIndex(); }
             internal static void BeginScrollViewInternal(Vector2 scrollPos) { EditorStyles2.PushAnchor(scrollPos); }
@@ -67,7 +67,7 @@ namespace Rewired.Editor.EditorUtils {
 
         public static partial class EditorStyles2 {
 
-            // The helpers Initialize4 calls.
+            // The helpers InitializeTooltips calls.
             internal static GUISkin GetEditorSkin(EditorSkin skin) { return EditorGUIUtility.GetBuiltinSkin(skin); }
             internal static GUIStyle GetTextAreaStyle(GUISkin skin) { return skin.textArea; }
             internal static void SetWordWrap(GUIStyle style, bool wordWrap) { style.wordWrap = wordWrap; }

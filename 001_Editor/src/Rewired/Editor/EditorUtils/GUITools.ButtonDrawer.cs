@@ -17,36 +17,36 @@ namespace Rewired.Editor.EditorUtils {
                     var guiSkin = GUI.skin;
 
                     // FindStyle returns null when the skin has no "listbox" style; the assignment
-                    // keeps that null in labelStyle, and labelStyle2 then starts as a copy of the
+                    // keeps that null in listboxStyle, and itemStyle then starts as a copy of the
                     // skin's label style instead.
-                    if((labelStyle = skin.FindStyle("listbox")) == null) {
+                    if((listboxStyle = skin.FindStyle("listbox")) == null) {
                         Logger.Log("No \"listbox\" style found in GUI skin! Substituting label style...");
-                        labelStyle2 = new GUIStyle(guiSkin.label);
+                        itemStyle = new GUIStyle(guiSkin.label);
                     } else {
-                        labelStyle2 = new GUIStyle(labelStyle);
+                        itemStyle = new GUIStyle(listboxStyle);
                     }
 
                     // The list style takes on the text colors of the skin's button for each of its
                     // four states, so list entries read like buttons while keeping the list
                     // style's backgrounds.
                     var button = guiSkin.button;
-                    labelStyle2.normal.textColor = button.normal.textColor;
-                    labelStyle2.hover.textColor = button.hover.textColor;
-                    labelStyle2.active.textColor = button.active.textColor;
-                    labelStyle2.focused.textColor = button.focused.textColor;
+                    itemStyle.normal.textColor = button.normal.textColor;
+                    itemStyle.hover.textColor = button.hover.textColor;
+                    itemStyle.active.textColor = button.active.textColor;
+                    itemStyle.focused.textColor = button.focused.textColor;
 
-                    // buttonStyle is a separate copy, so the swaps below leave labelStyle2
+                    // selectedItemStyle is a separate copy, so the swaps below leave itemStyle
                     // unchanged. Each plain state takes the background and text color of its "on"
-                    // counterpart, so buttonStyle always draws as if toggled on.
-                    buttonStyle = new GUIStyle(labelStyle2);
-                    buttonStyle.normal.background = labelStyle2.onNormal.background;
-                    buttonStyle.normal.textColor = labelStyle2.onNormal.textColor;
-                    buttonStyle.hover.background = labelStyle2.onHover.background;
-                    buttonStyle.hover.textColor = labelStyle2.onHover.textColor;
-                    buttonStyle.active.background = labelStyle2.onActive.background;
-                    buttonStyle.active.textColor = labelStyle2.onActive.textColor;
-                    buttonStyle.focused.background = labelStyle2.onFocused.background;
-                    buttonStyle.focused.textColor = labelStyle2.onFocused.textColor;
+                    // counterpart, so selectedItemStyle always draws as if toggled on.
+                    selectedItemStyle = new GUIStyle(itemStyle);
+                    selectedItemStyle.normal.background = itemStyle.onNormal.background;
+                    selectedItemStyle.normal.textColor = itemStyle.onNormal.textColor;
+                    selectedItemStyle.hover.background = itemStyle.onHover.background;
+                    selectedItemStyle.hover.textColor = itemStyle.onHover.textColor;
+                    selectedItemStyle.active.background = itemStyle.onActive.background;
+                    selectedItemStyle.active.textColor = itemStyle.onActive.textColor;
+                    selectedItemStyle.focused.background = itemStyle.onFocused.background;
+                    selectedItemStyle.focused.textColor = itemStyle.onFocused.textColor;
                 }
 
                 internal static void DrawBox(Rect rect, string text) {
@@ -170,15 +170,15 @@ namespace Rewired.Editor.EditorUtils {
 
             private static GUIContent content;
 
-            private static string labelText;
+            private static string tooltipText;
 
             private static GUIStyle buttonStyle;
 
             private static ControlState currentDirection;
 
-            private static float currentWidth;
+            private static float currentLabelWidth;
 
-            private static float currentHeight;
+            private static float currentFieldWidth;
 
             private static int scrollDepth;
 
@@ -209,7 +209,7 @@ namespace Rewired.Editor.EditorUtils {
             {
                 get
                 {
-                    return labelText;
+                    return tooltipText;
                 }
             }
             public static GUIStyle LabelStyle
@@ -224,15 +224,15 @@ namespace Rewired.Editor.EditorUtils {
             /// contents, layouts and state are built. Update refuses to run until this method has
             /// set isInitialized.
             /// </summary>
-            public static void Initialize2()
+            public static void Initialize()
             {
                 isInitialized = true;
                 markerContent = MakeContent("X");
                 RefreshContent();
-                InitializeStyles();
-                InitializeContents();
+                InitializeTooltips();
+                InitializeLayoutStack();
                 InitializeLayouts();
-                InitializeState();
+                InitializeDragState();
             }
             public static void Update()
             {
@@ -244,8 +244,8 @@ namespace Rewired.Editor.EditorUtils {
                 }
                 EmptyHook();
                 RefreshContent();
-                UpdateStyles();
-                UpdateLayouts();
+                ResetLayoutStack();
+                UpdateDragState();
             }
             private static void EmptyHook()
             {
@@ -259,49 +259,49 @@ namespace Rewired.Editor.EditorUtils {
                 scrollDepth = 0;
                 areaDepth = 0;
                 currentDirection = ControlState.Normal;
-                currentWidth = 0.0f;
-                currentHeight = 0.0f;
+                currentLabelWidth = 0.0f;
+                currentFieldWidth = 0.0f;
                 ResetStack();
             }
-            public static Rect GetLayoutRect()
+            public static Rect BeginHorizontal()
             {
-                return GetLayoutRectInternal();
+                return BeginHorizontalInternal();
             }
-            public static Rect GetLayoutRect(GUIStyle style)
+            public static Rect BeginHorizontal(GUIStyle style)
             {
-                return GetLayoutRectInternal(style);
+                return BeginHorizontalInternal(style);
             }
-            public static Rect GetLayoutRect(GUIStyle style, params GUILayoutOption[] options)
+            public static Rect BeginHorizontal(GUIStyle style, params GUILayoutOption[] options)
             {
-                return GetLayoutRectInternal(style, options);
+                return BeginHorizontalInternal(style, options);
             }
-            public static Rect GetLayoutRect(params GUILayoutOption[] options)
+            public static Rect BeginHorizontal(params GUILayoutOption[] options)
             {
-                return GetLayoutRectInternal(options);
+                return BeginHorizontalInternal(options);
             }
-            public static void BeginLayoutArea()
+            public static void EndHorizontal()
             {
-                BeginLayoutAreaInternal();
+                EndHorizontalInternal();
             }
-            public static Rect GetInnerRect()
+            public static Rect BeginVertical()
             {
-                return GetInnerRectInternal();
+                return BeginVerticalInternal();
             }
-            public static Rect GetInnerRect(GUIStyle style)
+            public static Rect BeginVertical(GUIStyle style)
             {
-                return GetInnerRectInternal(style);
+                return BeginVerticalInternal(style);
             }
-            public static Rect GetInnerRect(GUIStyle style, params GUILayoutOption[] options)
+            public static Rect BeginVertical(GUIStyle style, params GUILayoutOption[] options)
             {
-                return GetInnerRectInternal(style, options);
+                return BeginVerticalInternal(style, options);
             }
-            public static Rect GetInnerRect(params GUILayoutOption[] options)
+            public static Rect BeginVertical(params GUILayoutOption[] options)
             {
-                return GetInnerRectInternal(options);
+                return BeginVerticalInternal(options);
             }
-            public static void EndArea()
+            public static void EndVertical()
             {
-                EndAreaInternal();
+                EndVerticalInternal();
             }
             public static void BeginSection(GUIStyle style = null)
             {
@@ -327,18 +327,18 @@ namespace Rewired.Editor.EditorUtils {
             }
             /// <summary>
             /// areaDepth goes up only when no width section is open. A nested call leaves it
-            /// unchanged yet still replaces currentWidth and currentHeight, and the outer values
+            /// unchanged yet still replaces currentLabelWidth and currentFieldWidth, and the outer values
             /// are not restored.
             /// </summary>
-            public static void BeginWidthSection(float extra, float tempHeight = 50f)
+            public static void BeginWidthSection(float labelWidth, float fieldWidth = 50f)
             {
                 if(currentDirection == ControlState.Normal) {
                     areaDepth++;
                 }
                 currentDirection = ControlState.Selected;
-                BeginWidthSectionInternal(extra, tempHeight);
-                currentWidth = extra;
-                currentHeight = tempHeight;
+                BeginWidthSectionInternal(labelWidth, fieldWidth);
+                currentLabelWidth = labelWidth;
+                currentFieldWidth = fieldWidth;
             }
             /// <summary>
             /// Here areaDepth always goes down and the direction returns to Normal. After nested
@@ -397,25 +397,23 @@ namespace Rewired.Editor.EditorUtils {
             {
                 GUIStyle normalLayout = GetLabelStyle(DragFieldTools.GetSkin());
                 float lineHeight = GetLineHeight(normalLayout);
-                float width = currentWidth;
+                float width = currentLabelWidth;
                 top = GetTop(GetPadding(normalLayout));
                 float bottom = GetBottom(GetPadding(normalLayout));
-                Rect result = GetRect(width, lineHeight + top + bottom, new GUILayoutOption[] { ExpandWidth(false) });
-                return result;
+                return GetRect(width, lineHeight + top + bottom, new GUILayoutOption[] { ExpandWidth(false) });
             }
             /// <summary>
-            /// The rectangle's width comes from currentHeight, which is the tempHeight of the last
+            /// The rectangle's width comes from currentFieldWidth, which is the fieldWidth of the last
             /// BeginWidthSection. It is 50 by default and 0 after ResetLayout.
             /// </summary>
             public static Rect GetStyledRect(GUIStyle style)
             {
                 GUIStyle normalLayout = GetLabelStyle(DragFieldTools.GetSkin());
                 float lineHeight = GetLineHeight(normalLayout);
-                float width = currentHeight;
+                float width = currentFieldWidth;
                 float top = Max(GetTop(GetPadding(normalLayout)), GetTop(GetPadding(style)));
                 float bottom = Max(GetBottom(GetPadding(normalLayout)), GetBottom(GetPadding(style)));
-                Rect result = GetRect(width, lineHeight + top + bottom, new GUILayoutOption[] { ExpandWidth(false) });
-                return result;
+                return GetRect(width, lineHeight + top + bottom, new GUILayoutOption[] { ExpandWidth(false) });
             }
             /// <summary>
             /// Same as GetStyledRect, but it also returns the combined top padding through top.
@@ -424,11 +422,10 @@ namespace Rewired.Editor.EditorUtils {
             {
                 GUIStyle normalLayout = GetLabelStyle(DragFieldTools.GetSkin());
                 float lineHeight = GetLineHeight(normalLayout);
-                float width = currentHeight;
+                float width = currentFieldWidth;
                 top = Max(GetTop(GetPadding(normalLayout)), GetTop(GetPadding(style)));
                 float bottom = Max(GetBottom(GetPadding(normalLayout)), GetBottom(GetPadding(style)));
-                Rect result = GetRect(width, lineHeight + top + bottom, new GUILayoutOption[] { ExpandWidth(false) });
-                return result;
+                return GetRect(width, lineHeight + top + bottom, new GUILayoutOption[] { ExpandWidth(false) });
             }
             /// <summary>
             /// The rectangle is moved down and shrunk by the offset first, so the returned rect
@@ -444,7 +441,7 @@ namespace Rewired.Editor.EditorUtils {
                 }
                 // The label's width is the current width-section width, and the rectangle's width
                 // is set to it. A tooltip is added over the same area.
-                width = currentWidth;
+                width = currentLabelWidth;
                 GUIStyle style = GUI.skin.label;
                 float indent = 0f;
                 rect.x += indent;

@@ -27,7 +27,7 @@ namespace Rewired.Editor.EditorUtils {
                 private static LayoutEntry ParentEntry { get { LayoutEntry entry = CurrentEntry; return entry != null ? entry.Parent : null; } }
                 public static GUIStyle ParentStyle { get { return ParentEntry != null ? ParentEntry.Style : null; } }
 
-                public static void Initialize3() {
+                public static void InitializeEntries() {
                     entries = new List<LayoutEntry>(20);
                 }
 
@@ -36,11 +36,11 @@ namespace Rewired.Editor.EditorUtils {
                     // Ids restart at -1 on every event, so the first group of each pass gets id 0.
                     // Begin calls must happen in the same order on every event for the ids to line
                     // up with the recorded entries.
-                    layoutCounter = -1; var currentEvent = GetCurrentEvent();
+                    layoutCounter = -1;
                     // Only repaint clears the recorded tree. On layout and input events the
                     // entries from the last repaint are kept, so CurrentStyle can still read them
                     // by index while ids are handed out in the same order.
-                    if (GetEventType(currentEvent) != EventType.Repaint) return;
+                    if (GetEventType(GetCurrentEvent()) != EventType.Repaint) return;
                     entries.Clear();
                     isRecording = false;
                 }
@@ -75,7 +75,7 @@ namespace Rewired.Editor.EditorUtils {
 
                 public static Rect BeginHorizontal(params GUILayoutOption[] options) { RecordLayoutStyle(null); return BeginHorizontalLayout(options); }
 
-                public static void EndAllHorizontal() { ClearLayoutIndex(); EndHorizontalLayout(); }
+                public static void EndHorizontal() { ClearLayoutIndex(); EndHorizontalLayout(); }
 
                 public static Rect BeginVertical() { RecordLayoutStyle(null); return BeginVerticalLayout(new GUILayoutOption[0]); }
 
@@ -85,7 +85,7 @@ namespace Rewired.Editor.EditorUtils {
 
                 public static Rect BeginVertical(params GUILayoutOption[] options) { RecordLayoutStyle(null); return BeginVerticalLayout(options); }
 
-                public static void EndVerticalLayout() { ClearLayoutIndex(); EndVerticalLayout2(); }
+                public static void EndVertical() { ClearLayoutIndex(); EndVerticalLayout(); }
                 public static void RecordLayout(GUIStyle style = null) { RecordLayoutIndex(style); }
 
                 public static void ResetLayoutIndex() {
@@ -94,18 +94,18 @@ namespace Rewired.Editor.EditorUtils {
                     CurrentIndex = CurrentEntry == null ? -1 : GetEntryLayoutId(CurrentEntry);
                 }
 
-            	internal static Event GetCurrentEvent() { Event returnValue = Event.current; return returnValue;}
-            	internal static EventType GetEventType(Event currentEvent) { EventType returnValue = currentEvent.type; return returnValue;}
-            	private static LayoutEntry CreateEntry(LayoutEntry parent, int layoutId, GUIStyle style) { LayoutEntry returnValue = new LayoutEntry(parent, layoutId, style); return returnValue;}
+            	internal static Event GetCurrentEvent() { return Event.current; }
+            	internal static EventType GetEventType(Event currentEvent) { return currentEvent.type; }
+            	private static LayoutEntry CreateEntry(LayoutEntry parent, int layoutId, GUIStyle style) { return new LayoutEntry(parent, layoutId, style); }
             	internal static void RecordLayoutStyle(GUIStyle style) { RecordLayout(style); }
-            	internal static Rect BeginHorizontalLayout(GUILayoutOption[] options) { Rect returnValue = EditorGUILayout.BeginHorizontal(options); return returnValue;}
-            	internal static Rect BeginHorizontalStyled(GUIStyle style, GUILayoutOption[] options) { Rect returnValue = EditorGUILayout.BeginHorizontal(style, options); return returnValue;}
+            	internal static Rect BeginHorizontalLayout(GUILayoutOption[] options) { return EditorGUILayout.BeginHorizontal(options); }
+            	internal static Rect BeginHorizontalStyled(GUIStyle style, GUILayoutOption[] options) { return EditorGUILayout.BeginHorizontal(style, options); }
             	internal static void ClearLayoutIndex() { ResetLayoutIndex(); }
             	internal static void EndHorizontalLayout() { EditorGUILayout.EndHorizontal(); }
-            	internal static Rect BeginVerticalLayout(GUILayoutOption[] options) { Rect returnValue = EditorGUILayout.BeginVertical(options); return returnValue;}
-            	internal static Rect BeginVerticalStyled(GUIStyle style, GUILayoutOption[] options) { Rect returnValue = EditorGUILayout.BeginVertical(style, options); return returnValue;}
-            	internal static void EndVerticalLayout2() { EditorGUILayout.EndVertical(); }
-            	private static int GetEntryLayoutId(LayoutEntry entry) { int returnValue = entry.ParentLayoutId; return returnValue;}
+            	internal static Rect BeginVerticalLayout(GUILayoutOption[] options) { return EditorGUILayout.BeginVertical(options); }
+            	internal static Rect BeginVerticalStyled(GUIStyle style, GUILayoutOption[] options) { return EditorGUILayout.BeginVertical(style, options); }
+            	internal static void EndVerticalLayout() { EditorGUILayout.EndVertical(); }
+            	private static int GetEntryLayoutId(LayoutEntry entry) { return entry.ParentLayoutId; }
                 private class LayoutEntry {
                     public LayoutEntry Parent;
                     public int LayoutId;
@@ -142,25 +142,25 @@ namespace Rewired.Editor.EditorUtils {
             public static Rect OffsetRect(Rect rect, float offsetX) {
                 Rect result = rect;
                 result.x += offsetX;
-                // Width is set to the current height, which gives a square rect moved right by
-                // offsetX. For example (10,0,80,20) with offset 5 and height 20 becomes
+                // Width is set to the current field width, which gives a rect moved right by
+                // offsetX. For example (10,0,80,20) with offset 5 and field width 20 becomes
                 // (15,0,20,20).
-                result.width = currentHeight;
+                result.width = currentFieldWidth;
                 return result;
             }
 
             public static void ShowTooltip() {
                 // Nothing is shown when the tooltip text is null or empty, or when the GUI is
                 // disabled.
-                if (labelText == null || labelText == "") return;
+                if (tooltipText == null || tooltipText == "") return;
                 if (!GUI.enabled) return;
-                EditorStyles2.ShowTooltip(labelText);
+                EditorStyles2.ShowTooltip(tooltipText);
             }
 
             public static void ShowTooltip(Rect rect) {
-                if (labelText == null || labelText == "") return;
+                if (tooltipText == null || tooltipText == "") return;
                 if (!GUI.enabled) return;
-                EditorStyles2.ShowTooltipAt(rect, labelText);
+                EditorStyles2.ShowTooltipAt(rect, tooltipText);
             }
 
             public static void Reset() {
@@ -174,7 +174,7 @@ namespace Rewired.Editor.EditorUtils {
                 // show next to the custom one. The caller's object is left unchanged.
                 content = new GUIContent(newContent);
                 content.tooltip = null;
-                labelText = newContent.tooltip;
+                tooltipText = newContent.tooltip;
             }
 
             public static void SetContent(string text) {
@@ -192,13 +192,13 @@ namespace Rewired.Editor.EditorUtils {
             /// Clears content, tooltip and style so they don't carry over to the next button.
             /// </summary>
             public static void ResetState() {
-                labelText = null;
+                tooltipText = null;
                 content = null;
                 hasContent = false;
                 buttonStyle = null;
             }
 
-            internal static UnityEngine.GUIContent MakeContent(string text) { UnityEngine.GUIContent returnValue = new UnityEngine.GUIContent(text); return returnValue;}
+            internal static UnityEngine.GUIContent MakeContent(string text) { return new UnityEngine.GUIContent(text); }
 
             public enum ControlState {
                 Normal = 0,
@@ -207,41 +207,41 @@ namespace Rewired.Editor.EditorUtils {
         }
 
 	    public static partial class EditorStyles2 {
-		    private static bool showToolbar;
-		    private static bool showHeader;
+		    private static bool isHovered;
+		    private static bool wasHovered;
 		    private static bool isReady;
-		    private static UnityEngine.GUIContent titleContent;
-		    private static UnityEngine.Rect lastRect;
-		    private static UnityEngine.GUIStyle labelStyle;
-		    private static bool hasFocus;
-		    private static float cursorOffset;
+		    private static UnityEngine.GUIContent tooltipContent;
+		    private static UnityEngine.Rect hoveredRect;
+		    private static UnityEngine.GUIStyle tooltipStyle;
+		    private static bool isFading;
 		    private static float hoverStartTime;
+		    private static float fadeStartTime;
 
 		    private const float MaxWidth = 300f;
 		    private const float OffsetX = 25f;
 		    private const float Spacing = 5f;
-		    private const float HalfFactor = 0.5f; 
+		    private const float ShowDelay = 0.5f; 
 		    private const float HoverDelay = 0.25f; 
 
 		    private static GUITools.EditorStyles2.TooltipAnchor pendingAnchor;
 		    private static GUITools.EditorStyles2.TooltipAnchor currentAnchor;
 		    private static GUITools.EditorStyles2.TooltipAnchor rootAnchor;
 
-		    public static void Initialize4() {
+		    public static void InitializeTooltips() {
 			    UnityEngine.GUISkin skin = GetEditorSkin(UnityEditor.EditorSkin.Inspector);
-			    showToolbar = false;
-			    showHeader = false;
+			    isHovered = false;
+			    wasHovered = false;
 			    isReady = false;
-			    lastRect = new UnityEngine.Rect();
+			    hoveredRect = new UnityEngine.Rect();
 			    // A copy of the inspector text area style is made so word wrap and the 5px padding
 			    // do not change the shared skin style.
-			    labelStyle = CloneStyle(GetTextAreaStyle(skin)); 
-			    SetWordWrap(labelStyle, true); 
-			    SetPadding(labelStyle, CreateRectOffset(5, 5, 5, 5)); 
-			    hasFocus = false;
-			    cursorOffset = 0f;
-			    hoverStartTime = 0.0f;
-			    titleContent = CreateContent();
+			    tooltipStyle = CloneStyle(GetTextAreaStyle(skin)); 
+			    SetWordWrap(tooltipStyle, true); 
+			    SetPadding(tooltipStyle, CreateRectOffset(5, 5, 5, 5)); 
+			    isFading = false;
+			    hoverStartTime = 0f;
+			    fadeStartTime = 0.0f;
+			    tooltipContent = CreateContent();
 			    pendingAnchor = null;
 			    currentAnchor = null;
 			    // The root anchor is always created, while pending and current start out null.
