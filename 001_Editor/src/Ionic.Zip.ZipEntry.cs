@@ -302,7 +302,7 @@ internal partial class ZipEntry
 
 			internal static int GetHeaderLength(EntryHeaderInfo header)
 			{
-				return header._BufferSize;
+				return header._HeaderLength;
 			}
 
 			internal static void SetEntryTimes(ZipEntry entry, DateTime created, DateTime accessed, DateTime modified)
