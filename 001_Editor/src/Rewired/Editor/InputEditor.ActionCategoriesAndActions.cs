@@ -11,7 +11,7 @@ namespace Rewired.Editor {
 
         private void EditActionCategories(bool changed) {
             if(changed) {
-                SetEnabledFlag(categoryIdRegistry, true);
+                SetEnabledFlag(actionCategoryList, true);
             }
             DrawLabel("Action Categories:", new GUILayoutOption[0]);
             GetDefaultRect();
@@ -23,7 +23,7 @@ namespace Rewired.Editor {
 
             // Properties
             GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(EditorPanelWidth) });
-            DrawActionCategoryProperties(categoryIdRegistry);
+            DrawActionCategoryProperties(actionCategoryList);
             ResetLayoutState();
             ResetLayoutCache();
         }
@@ -33,8 +33,8 @@ namespace Rewired.Editor {
             // ListBox
             string[] categoryNames = GetActionCategoryNames(userData);
             int[] ids = GetActionCategoryIds(userData);
-            categoryIdRegistry.DrawItems(categoryNames == null ? 0 : categoryNames.Length, ids, categoryNames, "Please create an Action Category.", true, colWidth, ListBoxHeight2, false, -1);
-            DrawActionCategoriesListBoxButtons(categoryIdRegistry, colWidth, "Action Category", "Action");
+            actionCategoryList.DrawItems(categoryNames == null ? 0 : categoryNames.Length, ids, categoryNames, "Please create an Action Category.", true, colWidth, ListBoxHeight2, false, -1);
+            DrawActionCategoriesListBoxButtons(actionCategoryList, colWidth, "Action Category", "Action");
         }
 
         private void DrawActionCategoriesListBoxButtons(SelectionList<int> container, float colWidth, string objectName = "item", string subObjectName = "sub item") {
@@ -196,7 +196,7 @@ namespace Rewired.Editor {
 
         private void EditActions(bool changed) {
             if(changed) {
-                SetEnabledFlag(categoryTabListBox, true);
+                SetEnabledFlag(actionsPageCategoryList, true);
             }
             DrawLabel("Actions:", new GUILayoutOption[0]);
             GetDefaultRect();
@@ -212,7 +212,7 @@ namespace Rewired.Editor {
 
             // Properties
             GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(EditorPanelWidth) });
-            DrawActions_Actions_Properties(actionIdRegistry);
+            DrawActions_Actions_Properties(actionsPageActionList);
             ResetLayoutState();
             ResetLayoutCache();
         }
@@ -225,7 +225,7 @@ namespace Rewired.Editor {
             int count = categoryNames == null ? 0 : categoryNames.Length;
 
             DrawLabel("Category:", new GUILayoutOption[0]);
-            categoryTabListBox.DrawItems(count, ids, categoryNames, "Please create an Action Category.", true, colWidth, ListBoxHeight2, false, -1);
+            actionsPageCategoryList.DrawItems(count, ids, categoryNames, "Please create an Action Category.", true, colWidth, ListBoxHeight2, false, -1);
 
             if(DrawButton("Edit Categories", new GUILayoutOption[0])) {
                 // If the page name is not in pageNames, IndexOf returns -1.
@@ -236,9 +236,9 @@ namespace Rewired.Editor {
         private void DrawActions_Actions_ListBox(float colWidth) {
             // Actions are grouped by category, so the action list and its buttons are hidden until
             // a category is selected.
-            if(!categoryTabListBox.HasSelection)
+            if(!actionsPageCategoryList.HasSelection)
                 return;
-            int categoryId = categoryTabListBox.SelectedItem;
+            int categoryId = actionsPageCategoryList.SelectedItem;
             // Labels and ids are requested for the same category in sorted order. The two arrays
             // need to line up index for index for DrawItems.
             string[] itemLabels = GetSortedActionNames(userData, categoryId);
@@ -247,8 +247,8 @@ namespace Rewired.Editor {
 
             DrawLabel("Action:", new GUILayoutOption[0]);
 
-            actionIdRegistry.DrawItems(count, itemIds, itemLabels, "Please create an Action.", true, colWidth, ListBoxHeight2, false, -1);
-            DrawActions_Actions_ListBoxButtons(actionIdRegistry, colWidth, "Action");
+            actionsPageActionList.DrawItems(count, itemIds, itemLabels, "Please create an Action.", true, colWidth, ListBoxHeight2, false, -1);
+            DrawActions_Actions_ListBoxButtons(actionsPageActionList, colWidth, "Action");
         }
 
         private void DrawActions_Actions_ListBoxButtons(SelectionList<int> container, float colWidth, string objectName = "item") {
@@ -262,7 +262,7 @@ namespace Rewired.Editor {
             int selectionIndex = container.SelectedIndex;
             // The value -1 is used when no category is selected. Every action operation below
             // receives this id as it is.
-            int categoryId = categoryTabListBox.HasSelection ? categoryTabListBox.SelectedItem : -1;
+            int categoryId = actionsPageCategoryList.HasSelection ? actionsPageCategoryList.SelectedItem : -1;
             // Action operations use the action id, while the list selection uses the display
             // index. The two are kept side by side.
             int actionId = container.SelectedItem;

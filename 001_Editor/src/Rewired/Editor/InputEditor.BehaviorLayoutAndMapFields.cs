@@ -115,10 +115,10 @@ namespace Rewired.Editor {
         // Mouse layouts
         private void InitializeMouseLayoutPropertyFields() {
             mouseNameField = NewTextField(NewLabeledContent("Name", "The name of the layout. Used in scripting. Must be unique."));
-            // Mouse layout fields are linked to mouseLayoutList2.
-            SetLinkedItem(mouseNameField, mouseLayoutList2);
+            // Mouse layout fields are linked to mouseLayoutList.
+            SetLinkedItem(mouseNameField, mouseLayoutList);
             mouseDescriptionField = NewTextField(NewLabeledContent("Descriptive Name", "The descriptive name that can be shown to players."));
-            SetLinkedItem(mouseDescriptionField, mouseLayoutList2);
+            SetLinkedItem(mouseDescriptionField, mouseLayoutList);
         }
 
         // Custom Controller layouts
@@ -134,27 +134,27 @@ namespace Rewired.Editor {
             // The options are passed as null because the valid elements depend on the selected
             // joystick and cannot be listed when the window is built.
             elementIdentifierPopup = NewPopupField(NewLabeledContent("Element", "The controller element."), null, null);
-            SetLinkedItem(elementIdentifierPopup, elementList2);
+            SetLinkedItem(elementIdentifierPopup, joystickMapElementList);
             // Each map field linked to a list gets InvokeItemAction, except the invert toggle.
             // Keep this pattern when adding fields so new popups behave like their neighbours.
-            InvokeItemAction(elementIdentifierPopup, elementList2);
+            InvokeItemAction(elementIdentifierPopup, joystickMapElementList);
             axisRangeField = NewPopupField(NewLabeledContent("Axis Range", "What portion of the axis's range triggers the assigned action?\n\nFull = Both positive and negative sides of the axis trigger the action.\n\nPositive = Only the positive side of the axis triggers the action.\n\nNegative = Only the negative side of the axis triggers the action."), GetEnumNames(typeof(AxisRange)), (int[])GetEnumValues(typeof(AxisRange)));
-            SetLinkedItem(axisRangeField, elementList2);
-            InvokeItemAction(axisRangeField, elementList2);
+            SetLinkedItem(axisRangeField, joystickMapElementList);
+            InvokeItemAction(axisRangeField, joystickMapElementList);
             invertToggle = NewToggleField(NewLabeledContent("Invert Axis", "Invert the axis?"));
-            SetLinkedItem(invertToggle, elementList2);
+            SetLinkedItem(invertToggle, joystickMapElementList);
             axisContributionField = NewPopupField(NewLabeledContent("Axis Contribution", "When this element is activated, does it add positive or negative value to the action's final axis value?"), GetEnumNames(typeof(Pole)), (int[])GetEnumValues(typeof(Pole)));
-            SetLinkedItem(axisContributionField, elementList2);
-            InvokeItemAction(axisContributionField, elementList2);
+            SetLinkedItem(axisContributionField, joystickMapElementList);
+            InvokeItemAction(axisContributionField, joystickMapElementList);
             // As with the element popup, the categories are passed as null here because they
             // depend on the categories the designer has defined.
             actionCategoryField2 = NewPopupField(NewLabeledContent("Action Category", "The category containing the action to be assigned to this element."), null, null);
-            SetLinkedItem(actionCategoryField2, elementList2);
-            InvokeItemAction(actionCategoryField2, elementList2);
+            SetLinkedItem(actionCategoryField2, joystickMapElementList);
+            InvokeItemAction(actionCategoryField2, joystickMapElementList);
             // The handler is registered after every field is linked, so one ApplyPrimaryItem
             // callback covers all joystick map fields. Adding a field after this line still links
             // it, but keep the registration last so all field setup stays together above it.
-            AddItemChanged(elementList2, new Action(ApplyPrimaryItem));
+            AddItemChanged(joystickMapElementList, new Action(ApplyPrimaryItem));
         }
 
         // Keyboard
@@ -199,22 +199,22 @@ namespace Rewired.Editor {
             // to the first enum value.
             ArrayTools.Insert<int>(ref elementValues, 0, -1);
             identifierIdSetting = NewPopupField(NewLabeledContent("Element", ""), elementNames, elementValues);
-            SetLinkedItem(identifierIdSetting, elementList);
-            InvokeItemAction(identifierIdSetting, elementList);
+            SetLinkedItem(identifierIdSetting, mouseMapElementList);
+            InvokeItemAction(identifierIdSetting, mouseMapElementList);
             axisContributionSetting = NewPopupField(NewLabeledContent("Axis Contribution", "When this element is activated, does it add positive or negative value to the action's final axis value?"), GetEnumNames(typeof(Pole)), (int[])GetEnumValues(typeof(Pole)));
-            SetLinkedItem(axisContributionSetting, elementList);
-            InvokeItemAction(axisContributionSetting, elementList);
+            SetLinkedItem(axisContributionSetting, mouseMapElementList);
+            InvokeItemAction(axisContributionSetting, mouseMapElementList);
             invertSetting = NewToggleField(NewLabeledContent("Invert Axis", ""));
-            SetLinkedItem(invertSetting, elementList);
+            SetLinkedItem(invertSetting, mouseMapElementList);
             axisRangeSetting = NewPopupField(NewLabeledContent("Axis Range", "What portion of the axis's range triggers the assigned action?\n\nFull = Both positive and negative sides of the axis trigger the action.\n\nPositive = Only the positive side of the axis triggers the action.\n\nNegative = Only the negative side of the axis triggers the action."), GetEnumNames(typeof(AxisRange)), (int[])GetEnumValues(typeof(AxisRange)));
-            SetLinkedItem(axisRangeSetting, elementList);
-            InvokeItemAction(axisRangeSetting, elementList);
-            actionCategoryList = NewPopupField(NewLabeledContent("Action Category", "The category containing the action to be assigned to this element."), null, null);
-            SetLinkedItem(actionCategoryList, elementList);
-            InvokeItemAction(actionCategoryList, elementList);
-            // Mouse map fields commit through ApplyTertiaryItem on elementList. Note that joystick
-            // fields use elementList2, and the two lists must not be swapped.
-            AddItemChanged(elementList, new Action(ApplyTertiaryItem));
+            SetLinkedItem(axisRangeSetting, mouseMapElementList);
+            InvokeItemAction(axisRangeSetting, mouseMapElementList);
+            mouseActionCategoryField = NewPopupField(NewLabeledContent("Action Category", "The category containing the action to be assigned to this element."), null, null);
+            SetLinkedItem(mouseActionCategoryField, mouseMapElementList);
+            InvokeItemAction(mouseActionCategoryField, mouseMapElementList);
+            // Mouse map fields commit through ApplyTertiaryItem on mouseMapElementList. Note that joystick
+            // fields use joystickMapElementList, and the two lists must not be swapped.
+            AddItemChanged(mouseMapElementList, new Action(ApplyTertiaryItem));
         }
     }
 }

@@ -111,7 +111,7 @@ namespace Rewired.Editor {
         }
         
         private void DrawCustomControllerElementProperties() {
-            global::SelectionList<int> elementList = this.elementList3;
+            global::SelectionList<int> elementList = this.customControllerElementList;
             if ((elementList == null)) {
                 return;
             }

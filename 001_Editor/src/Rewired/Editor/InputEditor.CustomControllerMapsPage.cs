@@ -10,7 +10,7 @@ namespace Rewired.Editor {
     public partial class InputEditor : EditorWindow {
 
         void DrawCustomControllerMaps_Categories_ListBox(float colWidth) {
-            if(!IsInnerFlagSet(GetInnerState(categoriesList))) return;
+            if(!IsInnerFlagSet(GetInnerState(customControllerMapCategoryList))) return;
 
             string[] names = GetMapCategoryNames(userData);
             int[] ids = GetMapCategoryIds(userData);
@@ -23,12 +23,12 @@ namespace Rewired.Editor {
             }
 
             DrawLabel("Category:", new GUILayoutOption[0]);
-            categoriesList.DrawItems(catLength, ids, names, "Please create a category.", true, colWidth, ListBoxHeight, false, -1);
+            customControllerMapCategoryList.DrawItems(catLength, ids, names, "Please create a category.", true, colWidth, ListBoxHeight, false, -1);
             if(DrawButton("Edit Categories", new GUILayoutOption[0])) selectedPageIndex = System.Array.IndexOf(pageNames, mapCategoriesPage);
         }
 
         void DrawCustomControllerMaps_Layouts_ListBox(float colWidth) {
-            if(!IsInnerFlagSet(GetInnerState(customControllerCategoryList))) return;
+            if(!IsInnerFlagSet(GetInnerState(customControllerMapLayoutList))) return;
 
             string[] names = GetCustomControllerLayoutNames(userData);
             int[] ids = GetCustomControllerLayoutIds(userData);
@@ -36,14 +36,14 @@ namespace Rewired.Editor {
                 for(int i = 0; i < ids.Length; i++) {
                     // A negative id means no map exists for this category, controller and layout
                     // combination.
-                    int mapId = GetCustomControllerMapIdOf(userData, categoriesList.SelectedItem, customControllerList.SelectedItem, ids[i]);
+                    int mapId = GetCustomControllerMapIdOf(userData, customControllerMapCategoryList.SelectedItem, customControllerList.SelectedItem, ids[i]);
                     if(mapId >= 0) names[i] = TagHasMap(names[i]);
                 }
             }
             int length = names == null ? 0 : names.Length;
 
             DrawLabel("Layout:", new GUILayoutOption[0]);
-            customControllerCategoryList.DrawItems(length, ids, names, "No layouts found!", true, colWidth, ListBoxHeight, false, -1);
+            customControllerMapLayoutList.DrawItems(length, ids, names, "No layouts found!", true, colWidth, ListBoxHeight, false, -1);
             if(DrawButton("Edit Layouts", new GUILayoutOption[0])) selectedPageIndex = System.Array.IndexOf(pageNames, customControllerLayoutsPage);
         }
 
@@ -61,7 +61,7 @@ namespace Rewired.Editor {
             if(hasMap) SetGuiEnabled(false);
             if(DrawButton("Create Map", new GUILayoutOption[0])) {
                 RegisterUndoState(owner, "Create CustomController Map");
-                CreateCustomControllerMap(userData, categoriesList.SelectedItem, customControllerList.SelectedItem, customControllerCategoryList.SelectedItem);
+                CreateCustomControllerMap(userData, customControllerMapCategoryList.SelectedItem, customControllerList.SelectedItem, customControllerMapLayoutList.SelectedItem);
                 changed = true;
             }
             // Restores the enabled state captured before the button, so disabling one button does
@@ -97,11 +97,11 @@ namespace Rewired.Editor {
         /// appear only once a layout is chosen.
         /// </summary>
         void DrawCustomControllerMaps_Elements_ListBox(float colWidth) {
-            if(!IsInnerFlagSet(customControllerCategoryList)) return;
-            if(customControllerCategoryList.SelectedIndex < 0) return;
+            if(!IsInnerFlagSet(customControllerMapLayoutList)) return;
+            if(customControllerMapLayoutList.SelectedIndex < 0) return;
 
             // Buttons
-            DrawCustomControllerMaps_MapCreationButtons(customControllerCategoryList, colWidth);
+            DrawCustomControllerMaps_MapCreationButtons(customControllerMapLayoutList, colWidth);
 
             // The creation buttons are drawn before this check so "Create Map" stays reachable
             // when the layout has no map yet.
@@ -191,8 +191,8 @@ namespace Rewired.Editor {
             }
 
             DrawLabel("Element:", new GUILayoutOption[0]);
-            elementMapList.DrawItems(count, ids, elements, "Please add an element.", true, colWidth, ElementListHeight, false, -1);
-            DrawCustomControllerMaps_Elements_ListBoxButtons(elementMapList, count, selectedMap, customController, colWidth, "Element");
+            customControllerMapElementList.DrawItems(count, ids, elements, "Please add an element.", true, colWidth, ElementListHeight, false, -1);
+            DrawCustomControllerMaps_Elements_ListBoxButtons(customControllerMapElementList, count, selectedMap, customController, colWidth, "Element");
         }
 
         /// <summary>

@@ -110,7 +110,7 @@ namespace Rewired.Editor {
                 ArrayTools.Insert<string>(ref actionNames, 0, "None");
                 ArrayTools.Insert<int>(ref actionIds, 0, -1);
 
-                DrawIdIntListBox(owner, NewLabeledContent("Action:", "The action assigned to this element."), actionIds, actionNames, ActionIdOf(selectedElementMap), selectedActionIndex, ConcatStrings(pathRoot_Element, "_actionId"), colWidth, "Please create an action.", ActionColumnWidth);
+                DrawIdIntListBox(owner, NewLabeledContent("Action:", "The action assigned to this element."), actionIds, actionNames, ActionIdOf(selectedElementMap), customControllerMapActionList, ConcatStrings(pathRoot_Element, "_actionId"), colWidth, "Please create an action.", ActionColumnWidth);
             }
 
             ClearPanelState();
@@ -119,13 +119,13 @@ namespace Rewired.Editor {
         private ControllerMap_Editor GetSelectedCustomControllerMap() {
             // All three selections must be valid. A negative index in any list means there is no
             // map to show.
-            if(categoriesList.SelectedIndex < 0 || customControllerList.SelectedIndex < 0 || customControllerCategoryList.SelectedIndex < 0) return null;
-            return GetCustomControllerMapAt(userData, categoriesList.SelectedItem, customControllerList.SelectedItem, customControllerCategoryList.SelectedItem);
+            if(customControllerMapCategoryList.SelectedIndex < 0 || customControllerList.SelectedIndex < 0 || customControllerMapLayoutList.SelectedIndex < 0) return null;
+            return GetCustomControllerMapAt(userData, customControllerMapCategoryList.SelectedItem, customControllerList.SelectedItem, customControllerMapLayoutList.SelectedItem);
         }
         private int GetSelectedCustomControllerMapId() {
             // Returns -1 under the same conditions in which the map getter returns null.
-            if(categoriesList.SelectedIndex < 0 || customControllerList.SelectedIndex < 0 || customControllerCategoryList.SelectedIndex < 0) return -1;
-            return GetCustomControllerMapIdOf(userData, categoriesList.SelectedItem, customControllerList.SelectedItem, customControllerCategoryList.SelectedItem);
+            if(customControllerMapCategoryList.SelectedIndex < 0 || customControllerList.SelectedIndex < 0 || customControllerMapLayoutList.SelectedIndex < 0) return -1;
+            return GetCustomControllerMapIdOf(userData, customControllerMapCategoryList.SelectedItem, customControllerList.SelectedItem, customControllerMapLayoutList.SelectedItem);
         }
         #endregion
         #region CONTROLLER EDITOR
@@ -342,10 +342,10 @@ namespace Rewired.Editor {
             article = ConcatStrings(article, itemType);
             int slotCount = elementNames == null ? 0 : elementNames.Length;
 
-            SelectionList<int> list = elementList3;
+            SelectionList<int> list = customControllerElementList;
             AddSpace(10f);
             list.DrawItems(slotCount, elementIds, elementNames, FormatOne("Please create {0}.", article), true, colWidth, 269f, false, -1);
-            DrawCustomControllerElementsListBoxButtons(elementList3, select, elementType, colWidth, itemType);
+            DrawCustomControllerElementsListBoxButtons(customControllerElementList, select, elementType, colWidth, itemType);
         }
 
         #endregion

@@ -43,11 +43,11 @@ namespace Rewired.Editor {
         }
 
         /// <summary>
-        /// This clears actionCategoryList only, then sets the same pending flag as the other Apply
+        /// This clears mouseActionCategoryField only, then sets the same pending flag as the other Apply
         /// methods.
         /// </summary>
         private void ApplyTertiaryItem() {
-            ClearViewState(actionCategoryList);
+            ClearViewState(mouseActionCategoryField);
             isActionCategoryAssignPending = true;
         }
 

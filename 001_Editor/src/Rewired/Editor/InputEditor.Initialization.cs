@@ -152,92 +152,92 @@ namespace Rewired.Editor
 
 		private void InitializeListBoxes(GUISkin skin)
 		{
-			playerIdRegistry = new SelectionList<int>(skin, true, true);
-			categoryTabListBox = new SelectionList<int>(skin, true, true);
-			actionIdRegistry = new SelectionList<int>(skin, true, true);
-			categoryIdRegistry = new SelectionList<int>(skin, true, true);
+			playerList = new SelectionList<int>(skin, true, true);
+			actionsPageCategoryList = new SelectionList<int>(skin, true, true);
+			actionsPageActionList = new SelectionList<int>(skin, true, true);
+			actionCategoryList = new SelectionList<int>(skin, true, true);
 			inputBehaviorList = new SelectionList<int>(skin, true, true);
 			mapCategoryList = new SelectionList<int>(skin, true, true);
 			joystickLayoutList = new SelectionList<int>(skin, true, true);
 			keyboardLayoutList = new SelectionList<int>(skin, true, true);
-			mouseLayoutList2 = new SelectionList<int>(skin, true, true);
+			mouseLayoutList = new SelectionList<int>(skin, true, true);
 			customControllerLayoutList = new SelectionList<int>(skin, true, true);
 			hardwareControllerList = new SelectionList<Guid>(skin, true, false);
-			categoryList = new SelectionList<int>(skin, true, false);
-			joystickElementList = new SelectionList<int>(skin, true, true);
-			elementList2 = new SelectionList<int>(skin, true, true);
+			joystickMapCategoryList = new SelectionList<int>(skin, true, false);
+			joystickMapLayoutList = new SelectionList<int>(skin, true, true);
+			joystickMapElementList = new SelectionList<int>(skin, true, true);
+			joystickMapActionList = new SelectionList<int>(skin, false, true);
 			joystickActionList = new SelectionList<int>(skin, false, true);
-			keyboardCategoryList = new SelectionList<int>(skin, false, true);
-			categoryList3 = new SelectionList<int>(skin, true, false);
-			keyboardMapList = new SelectionList<int>(skin, true, true);
+			keyboardMapCategoryList = new SelectionList<int>(skin, true, false);
+			keyboardMapLayoutList = new SelectionList<int>(skin, true, true);
 			keyboardElementList = new SelectionList<int>(skin, true, true);
 			keyCodeSelector = new SelectionList<int>(skin, false, true);
 			actionSelector = new SelectionList<int>(skin, false, true);
-			categoryList2 = new SelectionList<int>(skin, true, false);
-			mouseLayoutList = new SelectionList<int>(skin, true, true);
-			elementList = new SelectionList<int>(skin, true, true);
-			actionList = new SelectionList<int>(skin, false, true);
+			mouseMapCategoryList = new SelectionList<int>(skin, true, false);
+			mouseMapLayoutList = new SelectionList<int>(skin, true, true);
+			mouseMapElementList = new SelectionList<int>(skin, true, true);
+			mouseMapActionList = new SelectionList<int>(skin, false, true);
 			mouseActionList = new SelectionList<int>(skin, false, true);
 			customControllerList = new SelectionList<int>(skin, true, false);
-			categoriesList = new SelectionList<int>(skin, true, false);
-			customControllerCategoryList = new SelectionList<int>(skin, true, true);
-			elementMapList = new SelectionList<int>(skin, true, true);
-			selectedActionIndex = new SelectionList<int>(skin, false, true);
+			customControllerMapCategoryList = new SelectionList<int>(skin, true, false);
+			customControllerMapLayoutList = new SelectionList<int>(skin, true, true);
+			customControllerMapElementList = new SelectionList<int>(skin, true, true);
+			customControllerMapActionList = new SelectionList<int>(skin, false, true);
 			customControllerActionList = new SelectionList<int>(skin, false, true);
 			controllerList = new SelectionList<int>(skin, true, true);
-			elementList3 = new SelectionList<int>(skin, true, true);
+			customControllerElementList = new SelectionList<int>(skin, true, true);
 
 			controllerEditors = new List<EditorControl>();
 			// Only these lists go into controllerEditors. The dependent lists that are linked
 			// below are left out.
-			controllerEditors.Add(playerIdRegistry);
-			controllerEditors.Add(categoryIdRegistry);
-			controllerEditors.Add(categoryTabListBox);
+			controllerEditors.Add(playerList);
+			controllerEditors.Add(actionCategoryList);
+			controllerEditors.Add(actionsPageCategoryList);
 			controllerEditors.Add(inputBehaviorList);
 			controllerEditors.Add(mapCategoryList);
 			controllerEditors.Add(joystickLayoutList);
 			controllerEditors.Add(keyboardLayoutList);
-			controllerEditors.Add(mouseLayoutList2);
+			controllerEditors.Add(mouseLayoutList);
 			controllerEditors.Add(customControllerLayoutList);
 			controllerEditors.Add(hardwareControllerList);
-			controllerEditors.Add(categoryList3);
-			controllerEditors.Add(categoryList2);
+			controllerEditors.Add(keyboardMapCategoryList);
+			controllerEditors.Add(mouseMapCategoryList);
 			controllerEditors.Add(controllerList);
 
 			// SetLinkedItem(child, parent) chains the lists so that one selection feeds the next.
-			// For joysticks the chain runs hardwareControllerList, categoryList,
-			// joystickElementList, elementList2, and then both joystick action lists.
-			SetLinkedItem(actionIdRegistry, categoryTabListBox);
-			SetLinkedItem(categoryList, hardwareControllerList);
-			SetLinkedItem(joystickElementList, categoryList);
-			SetLinkedItem(elementList2, joystickElementList);
-			SetLinkedItem(joystickActionList, elementList2);
-			SetLinkedItem(keyboardCategoryList, elementList2);
-			SetLinkedItem(keyboardMapList, categoryList3);
-			SetLinkedItem(keyboardElementList, keyboardMapList);
+			// For joysticks the chain runs hardwareControllerList, joystickMapCategoryList,
+			// joystickMapLayoutList, joystickMapElementList, and then both joystick action lists.
+			SetLinkedItem(actionsPageActionList, actionsPageCategoryList);
+			SetLinkedItem(joystickMapCategoryList, hardwareControllerList);
+			SetLinkedItem(joystickMapLayoutList, joystickMapCategoryList);
+			SetLinkedItem(joystickMapElementList, joystickMapLayoutList);
+			SetLinkedItem(joystickMapActionList, joystickMapElementList);
+			SetLinkedItem(joystickActionList, joystickMapElementList);
+			SetLinkedItem(keyboardMapLayoutList, keyboardMapCategoryList);
+			SetLinkedItem(keyboardElementList, keyboardMapLayoutList);
 			SetLinkedItem(keyCodeSelector, keyboardElementList);
 			SetLinkedItem(actionSelector, keyboardElementList);
-			SetLinkedItem(mouseLayoutList, categoryList2);
-			SetLinkedItem(elementList, mouseLayoutList);
-			SetLinkedItem(actionList, elementList);
-			SetLinkedItem(mouseActionList, elementList);
-			SetLinkedItem(categoriesList, customControllerList);
-			SetLinkedItem(customControllerCategoryList, categoriesList);
-			SetLinkedItem(elementMapList, customControllerCategoryList);
-			SetLinkedItem(selectedActionIndex, elementMapList);
-			SetLinkedItem(customControllerActionList, elementMapList);
-			SetLinkedItem(elementList3, controllerList);
+			SetLinkedItem(mouseMapLayoutList, mouseMapCategoryList);
+			SetLinkedItem(mouseMapElementList, mouseMapLayoutList);
+			SetLinkedItem(mouseMapActionList, mouseMapElementList);
+			SetLinkedItem(mouseActionList, mouseMapElementList);
+			SetLinkedItem(customControllerMapCategoryList, customControllerList);
+			SetLinkedItem(customControllerMapLayoutList, customControllerMapCategoryList);
+			SetLinkedItem(customControllerMapElementList, customControllerMapLayoutList);
+			SetLinkedItem(customControllerMapActionList, customControllerMapElementList);
+			SetLinkedItem(customControllerActionList, customControllerMapElementList);
+			SetLinkedItem(customControllerElementList, controllerList);
 
 			// The item action is wired only for the action and key selectors at the end of each
 			// chain. Each one is bound to the same parent it was linked to above.
-			InvokeItemAction(joystickActionList, elementList2);
-			InvokeItemAction(keyboardCategoryList, elementList2);
+			InvokeItemAction(joystickMapActionList, joystickMapElementList);
+			InvokeItemAction(joystickActionList, joystickMapElementList);
 			InvokeItemAction(keyCodeSelector, keyboardElementList);
 			InvokeItemAction(actionSelector, keyboardElementList);
-			InvokeItemAction(actionList, elementList);
-			InvokeItemAction(mouseActionList, elementList);
-			InvokeItemAction(selectedActionIndex, elementMapList);
-			InvokeItemAction(customControllerActionList, elementMapList);
+			InvokeItemAction(mouseMapActionList, mouseMapElementList);
+			InvokeItemAction(mouseActionList, mouseMapElementList);
+			InvokeItemAction(customControllerMapActionList, customControllerMapElementList);
+			InvokeItemAction(customControllerActionList, customControllerMapElementList);
 		}
 
 		private void InitializePropertyFields()

@@ -58,7 +58,7 @@ namespace Rewired.Editor
         {
             // Categories are drawn only after the joystick list's inner flag is set, so the
             // per-category "has map" check always has a joystick to test against.
-            if(!IsInnerFlagSet(GetInnerState(categoryList))) return;
+            if(!IsInnerFlagSet(GetInnerState(joystickMapCategoryList))) return;
 
             string[] categoryNames = GetMapCategoryNames(userData);
             int[] values = GetMapCategoryIds(userData);
@@ -74,7 +74,7 @@ namespace Rewired.Editor
                 }
             }
             DrawLabel("Category:", new GUILayoutOption[0]);
-            categoryList.DrawItems(count, values, categoryNames, "Please create a category.", true, colWidth, ListBoxHeight, false, -1);
+            joystickMapCategoryList.DrawItems(count, values, categoryNames, "Please create a category.", true, colWidth, ListBoxHeight, false, -1);
 
             if(DrawButton("Edit Categories", new GUILayoutOption[0]))
             {
@@ -88,7 +88,7 @@ namespace Rewired.Editor
         {
             // The layout list is gated on the element list's state, not on the category list it
             // reads from.
-            if(!IsInnerFlagSet(GetInnerState(joystickElementList))) return;
+            if(!IsInnerFlagSet(GetInnerState(joystickMapLayoutList))) return;
 
             string[] layoutNames = GetJoystickLayoutNames(userData);
             int[] values = GetJoystickLayoutIds(userData);
@@ -99,7 +99,7 @@ namespace Rewired.Editor
                 {
                     // A negative map id means this category, joystick and layout have no map yet,
                     // so the name is left untagged.
-                    int mapId = GetJoystickMapId(userData, categoryList.SelectedItem, hardwareControllerList.SelectedItem, values[i]);
+                    int mapId = GetJoystickMapId(userData, joystickMapCategoryList.SelectedItem, hardwareControllerList.SelectedItem, values[i]);
                     if(mapId < 0) continue;
                     layoutNames[i] = TagHasMap(layoutNames[i]);
                 }
@@ -109,7 +109,7 @@ namespace Rewired.Editor
             // arrays are assumed to have the same length.
             int count = layoutNames == null ? 0 : layoutNames.Length;
             DrawLabel("Layout:", new GUILayoutOption[0]);
-            joystickElementList.DrawItems(count, values, layoutNames, "No layouts found!", true, colWidth, ListBoxHeight, false, -1);
+            joystickMapLayoutList.DrawItems(count, values, layoutNames, "No layouts found!", true, colWidth, ListBoxHeight, false, -1);
 
             if(DrawButton("Edit Layouts", new GUILayoutOption[0]))
             {
@@ -135,7 +135,7 @@ namespace Rewired.Editor
             if(DrawButton("Create Map", new GUILayoutOption[0]))
             {
                 RegisterUndoState(owner, "Create Joystick Map");
-                CreateJoystickMap(userData, categoryList.SelectedItem, hardwareControllerList.SelectedItem, joystickElementList.SelectedItem);
+                CreateJoystickMap(userData, joystickMapCategoryList.SelectedItem, hardwareControllerList.SelectedItem, joystickMapLayoutList.SelectedItem);
                 changed = true;
             }
             // Restores the caller's GUI enabled state so the disable above does not carry over to
@@ -173,10 +173,10 @@ namespace Rewired.Editor
         {
             // Nothing is drawn until a layout is selected. A SelectedIndex of -1 also returns
             // here, before the create/delete buttons.
-            if(!IsInnerFlagSet(joystickElementList)) return;
-            if(joystickElementList.SelectedIndex < 0) return;
+            if(!IsInnerFlagSet(joystickMapLayoutList)) return;
+            if(joystickMapLayoutList.SelectedIndex < 0) return;
 
-            DrawJoystickMaps_MapCreationButtons(joystickElementList, colWidth);
+            DrawJoystickMaps_MapCreationButtons(joystickMapLayoutList, colWidth);
             // Checked again after the buttons, because a click in the same frame may have just
             // created or deleted the map.
             if(GetSelectedJoystickMapId() < 0)
@@ -296,8 +296,8 @@ namespace Rewired.Editor
             }
 
             DrawLabel("Element:", new GUILayoutOption[0]);
-            elementList2.DrawItems(itemCount, values, names, "Please add an element.", true, colWidth, ElementListHeight, false, -1);
-            DrawJoystickMaps_Elements_ListBoxButtons(elementList2, itemCount, map, hardwareMap, colWidth, "Element");
+            joystickMapElementList.DrawItems(itemCount, values, names, "Please add an element.", true, colWidth, ElementListHeight, false, -1);
+            DrawJoystickMaps_Elements_ListBoxButtons(joystickMapElementList, itemCount, map, hardwareMap, colWidth, "Element");
         }
 
         /// <summary>

@@ -236,7 +236,7 @@ namespace Rewired.Editor {
         #region Mouse Layouts
 
         private void EditMouseLayouts(bool changed) {
-            if(changed) SetEnabledFlag(mouseLayoutList2, true);
+            if(changed) SetEnabledFlag(mouseLayoutList, true);
             DrawLabel("Mouse Layouts:", new UnityEngine.GUILayoutOption[0]);
             GetDefaultRect();
             GetStyleRect(boxStyle, new UnityEngine.GUILayoutOption[]{WidthOption(250f)});
@@ -244,7 +244,7 @@ namespace Rewired.Editor {
             ResetLayoutState();
             GetStyleRect(boxStyle, new UnityEngine.GUILayoutOption[]{WidthOption(EditorPanelWidth)});
             {
-                DrawMouseLayoutProperties(mouseLayoutList2);
+                DrawMouseLayoutProperties(mouseLayoutList);
             }
             ResetLayoutState();
             ResetLayoutCache();
@@ -253,8 +253,8 @@ namespace Rewired.Editor {
         private void DrawMouseLayoutsListBox(float colWidth) {
             string[] items = GetMouseLayoutNames(userData);
             int[] uuids = GetMouseLayoutIds(userData);
-            mouseLayoutList2.DrawItems(items != null ? items.Length : 0, uuids, items, "Please create a Layout.", true, colWidth, ListBoxHeight2, false, -1);
-            DrawMouseLayoutsListBoxButtons(mouseLayoutList2, colWidth, "Layout");
+            mouseLayoutList.DrawItems(items != null ? items.Length : 0, uuids, items, "Please create a Layout.", true, colWidth, ListBoxHeight2, false, -1);
+            DrawMouseLayoutsListBoxButtons(mouseLayoutList, colWidth, "Layout");
         }
 
         #endregion

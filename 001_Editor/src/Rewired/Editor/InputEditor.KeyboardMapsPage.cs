@@ -99,7 +99,7 @@ namespace Rewired.Editor {
             }
             ArrayTools.Insert<string>(ref actionNames, 0, "None");
             ArrayTools.Insert<int>(ref actionIds, 0, -1);
-            DrawIdIntListBox(owner, NewLabeledContent("Action:", "The action assigned to this element."), actionIds, actionNames, ActionIdOf(aem), joystickActionList, ConcatStrings(path, "_actionId"), colWidth, "Please create an action.", ActionColumnWidth);
+            DrawIdIntListBox(owner, NewLabeledContent("Action:", "The action assigned to this element."), actionIds, actionNames, ActionIdOf(aem), joystickMapActionList, ConcatStrings(path, "_actionId"), colWidth, "Please create an action.", ActionColumnWidth);
 
             ClearPanelState();
         }
@@ -109,10 +109,10 @@ namespace Rewired.Editor {
         /// selection.
         /// </summary>
         private ControllerMap_Editor GetSelectedJoystickMap() {
-            if (categoryList.SelectedIndex < 0) return null;
+            if (joystickMapCategoryList.SelectedIndex < 0) return null;
             if (hardwareControllerList.SelectedIndex < 0) return null;
-            if (joystickElementList.SelectedIndex < 0) return null;
-            return GetJoystickMapAt(userData, categoryList.SelectedItem, hardwareControllerList.SelectedItem, joystickElementList.SelectedItem);
+            if (joystickMapLayoutList.SelectedIndex < 0) return null;
+            return GetJoystickMapAt(userData, joystickMapCategoryList.SelectedItem, hardwareControllerList.SelectedItem, joystickMapLayoutList.SelectedItem);
         }
 
         /// <summary>
@@ -120,10 +120,10 @@ namespace Rewired.Editor {
         /// callers.
         /// </summary>
         private int GetSelectedJoystickMapId() {
-            if (categoryList.SelectedIndex < 0) return -1;
+            if (joystickMapCategoryList.SelectedIndex < 0) return -1;
             if (hardwareControllerList.SelectedIndex < 0) return -1;
-            if (joystickElementList.SelectedIndex < 0) return -1;
-            return GetJoystickMapId(userData, categoryList.SelectedItem, hardwareControllerList.SelectedItem, joystickElementList.SelectedItem);
+            if (joystickMapLayoutList.SelectedIndex < 0) return -1;
+            return GetJoystickMapId(userData, joystickMapCategoryList.SelectedItem, hardwareControllerList.SelectedItem, joystickMapLayoutList.SelectedItem);
         }
 
         /// <summary>
@@ -133,8 +133,8 @@ namespace Rewired.Editor {
         /// </summary>
         private void EditKeyboardMaps(bool changed) {
             if (changed) {
-                SetEnabledFlag(categoryList3, true);
-                SetEnabledFlag(keyboardMapList, true);
+                SetEnabledFlag(keyboardMapCategoryList, true);
+                SetEnabledFlag(keyboardMapLayoutList, true);
                 SetEnabledFlag(keyboardElementList, true);
             }
 
@@ -172,7 +172,7 @@ namespace Rewired.Editor {
             }
 
             DrawLabel("Category:", new GUILayoutOption[0]);
-            categoryList3.DrawItems(count, categoryIds, categoryNames, "Please create a category.", true, colWidth, ListBoxHeight, false, -1);
+            keyboardMapCategoryList.DrawItems(count, categoryIds, categoryNames, "Please create a category.", true, colWidth, ListBoxHeight, false, -1);
 
             if (DrawButton("Edit Categories", new GUILayoutOption[0])) {
                 selectedPageIndex = Array.IndexOf<string>(pageNames, mapCategoriesPage);
@@ -183,7 +183,7 @@ namespace Rewired.Editor {
         /// The layouts list is only drawn once the keyboard map list's inner flag is set.
         /// </summary>
         private void DrawKeyboardMaps_Layouts_ListBox(float colWidth) {
-            if (!IsInnerFlagSet(GetInnerState(keyboardMapList))) return;
+            if (!IsInnerFlagSet(GetInnerState(keyboardMapLayoutList))) return;
 
             string[] layoutNames = GetKeyboardLayoutNames(userData);
             int[] layoutIds = GetKeyboardLayoutIds(userData);
@@ -193,7 +193,7 @@ namespace Rewired.Editor {
             // arrays have the same length.
             if (layoutIds != null) {
                 for (int i = 0; i < layoutIds.Length; i++) {
-                    int mapId = GetKeyboardMapIdOf(userData, categoryList3.SelectedItem, layoutIds[i]);
+                    int mapId = GetKeyboardMapIdOf(userData, keyboardMapCategoryList.SelectedItem, layoutIds[i]);
                     if (mapId >= 0) {
                         layoutNames[i] = TagHasMap(layoutNames[i]);
                     }
@@ -201,7 +201,7 @@ namespace Rewired.Editor {
             }
 
             DrawLabel("Layout:", new GUILayoutOption[0]);
-            keyboardMapList.DrawItems(count, layoutIds, layoutNames, "No layouts found!", true, colWidth, ListBoxHeight, false, -1);
+            keyboardMapLayoutList.DrawItems(count, layoutIds, layoutNames, "No layouts found!", true, colWidth, ListBoxHeight, false, -1);
 
             if (DrawButton("Edit Layouts", new GUILayoutOption[0])) {
                 selectedPageIndex = Array.IndexOf<string>(pageNames, keyboardLayoutsPage);
@@ -223,7 +223,7 @@ namespace Rewired.Editor {
             if (hasMap) SetGuiEnabled(false);
             if (DrawButton("Create Map", new GUILayoutOption[0])) {
                 RegisterUndoState(owner, "Create Keyboard Map");
-                CreateKeyboardMap(userData, categoryList3.SelectedItem, keyboardMapList.SelectedItem);
+                CreateKeyboardMap(userData, keyboardMapCategoryList.SelectedItem, keyboardMapLayoutList.SelectedItem);
                 mapsChanged = true;
             }
             if (IsGuiEnabled() != guiEnabled) SetGuiEnabled(guiEnabled);
@@ -254,10 +254,10 @@ namespace Rewired.Editor {
         }
 
         private void DrawKeyboardMaps_Elements_ListBox(float colWidth) {
-            if (!IsInnerFlagSet(keyboardMapList)) return;
-            if (keyboardMapList.SelectedIndex < 0) return;
+            if (!IsInnerFlagSet(keyboardMapLayoutList)) return;
+            if (keyboardMapLayoutList.SelectedIndex < 0) return;
 
-            DrawKeyboardMaps_MapCreationButtons(keyboardMapList, colWidth);
+            DrawKeyboardMaps_MapCreationButtons(keyboardMapLayoutList, colWidth);
 
             // Without a map for the selected layout there are no elements to list, so only a
             // prompt is shown.

@@ -10,7 +10,7 @@ namespace Rewired.Editor {
     public partial class InputEditor : EditorWindow {
 
         /// <summary>
-        /// Builds the fields for a custom controller map element; each is linked to elementMapList,
+        /// Builds the fields for a custom controller map element; each is linked to customControllerMapElementList,
         /// which supplies the selected item they edit.
         /// </summary>
         private void InitializeCustomControllerMapPropertyFields() {
@@ -27,8 +27,8 @@ namespace Rewired.Editor {
                 actionNames = null,
                 actionValues = null
             );
-            SetLinkedItem(this.actionDrawer, this.elementMapList);
-            InvokeItemAction(this.actionDrawer, this.elementMapList);
+            SetLinkedItem(this.actionDrawer, this.customControllerMapElementList);
+            InvokeItemAction(this.actionDrawer, this.customControllerMapElementList);
 
             // The axis range popup lists every AxisRange member, with names and values taken in
             // the enum's declared order.
@@ -37,31 +37,31 @@ namespace Rewired.Editor {
                 axisRangeNames = (string[])Enum.GetNames(typeof(AxisRange)),
                 axisRangeValues = (int[])Enum.GetValues(typeof(AxisRange))
             );
-            SetLinkedItem(this.axisRangeDrawer, this.elementMapList);
-            InvokeItemAction(this.axisRangeDrawer, this.elementMapList);
+            SetLinkedItem(this.axisRangeDrawer, this.customControllerMapElementList);
+            InvokeItemAction(this.axisRangeDrawer, this.customControllerMapElementList);
 
             this.invertDrawer = NewToggleField(NewLabeledContent("Invert Axis", ""));
-            SetLinkedItem(this.invertDrawer, this.elementMapList);
+            SetLinkedItem(this.invertDrawer, this.customControllerMapElementList);
 
             this.axisContributionDrawer = NewPopupField(
                 NewLabeledContent("Axis Contribution", "When this element is activated, does it add positive or negative value to the action's final axis value?"),
                 axisContributionNames = (string[])Enum.GetNames(typeof(Pole)),
                 axisContributionValues = (int[])Enum.GetValues(typeof(Pole))
             );
-            SetLinkedItem(this.axisContributionDrawer, this.elementMapList);
-            InvokeItemAction(this.axisContributionDrawer, this.elementMapList);
+            SetLinkedItem(this.axisContributionDrawer, this.customControllerMapElementList);
+            InvokeItemAction(this.axisContributionDrawer, this.customControllerMapElementList);
 
             this.categoryDrawer = NewPopupField(
                 NewLabeledContent("Action Category", "The category containing the action to be assigned to this element."),
                 actionCategoryNames = null,
                 actionCategoryValues = null
             );
-            SetLinkedItem(this.categoryDrawer, this.elementMapList);
-            InvokeItemAction(this.categoryDrawer, this.elementMapList);
+            SetLinkedItem(this.categoryDrawer, this.customControllerMapElementList);
+            InvokeItemAction(this.categoryDrawer, this.customControllerMapElementList);
 
             // ApplyQuaternaryItem is registered last, after all the fields above are linked to
-            // elementMapList.
-            AddItemChanged(this.elementMapList, this.ApplyQuaternaryItem);
+            // customControllerMapElementList.
+            AddItemChanged(this.customControllerMapElementList, this.ApplyQuaternaryItem);
         }
 
         private void InitializeCustomControllerPropertyFields() {
@@ -79,9 +79,9 @@ namespace Rewired.Editor {
         private void InitializeCustomControllerElementPropertyFields() {
 
             this.nameFieldLabel = NewTextField(NewLabeledContent("Name", "The name of the element. This can be used in scripting and shown to players. Must be unique."));
-            // This field is linked to elementList3 but its item action is invoked against
+            // This field is linked to customControllerElementList but its item action is invoked against
             // controllerList.
-            SetLinkedItem(this.nameFieldLabel, this.elementList3);
+            SetLinkedItem(this.nameFieldLabel, this.customControllerElementList);
             InvokeItemAction(this.nameFieldLabel, this.controllerList);
             
             this.rangeEnumLabel = NewPopupField(
@@ -89,29 +89,29 @@ namespace Rewired.Editor {
                 (string[])Enum.GetNames(typeof(AxisRange)),
                 (int[])Enum.GetValues(typeof(AxisRange))
             );
-            SetLinkedItem(this.rangeEnumLabel, this.elementList3);
+            SetLinkedItem(this.rangeEnumLabel, this.customControllerElementList);
 
             // Dead zone accepts any value from 0 upward; negative values fall outside the field's
             // range.
             this.deadZoneLabel = NewFloatField(NewLabeledContent("Dead Zone", "When the axis value falls within the zero point +/- this threshold, the returned value will be zero."), 0f, float.PositiveInfinity);
-            SetLinkedItem(this.deadZoneLabel, this.elementList3);
+            SetLinkedItem(this.deadZoneLabel, this.customControllerElementList);
 
             this.doNotCalibrateLabel = NewToggleField(NewLabeledContent("Calibrate", "Scale and clamp values to a min/max range and apply other calibration transformations. Disable this if you want values to pass through unmodified."));
-            SetLinkedItem(this.doNotCalibrateLabel, this.elementList3);
+            SetLinkedItem(this.doNotCalibrateLabel, this.customControllerElementList);
 
             this.zeroLabel = NewFloatFieldSimple(NewLabeledContent("Zero", "The zero point of the axis."));
-            SetLinkedItem(this.zeroLabel, this.elementList3);
+            SetLinkedItem(this.zeroLabel, this.customControllerElementList);
 
             // Min and Max are each limited to -1 to 1; this code does not require Min to be below
             // Max.
             this.minLabel = NewFloatField(NewLabeledContent("Min", "The lowest possible value of the axis."), -1f, 1f);
-            SetLinkedItem(this.minLabel, this.elementList3);
+            SetLinkedItem(this.minLabel, this.customControllerElementList);
 
             this.maxLabel = NewFloatField(NewLabeledContent("Max", "The highest possible value of the axis."), -1f, 1f);
-            SetLinkedItem(this.maxLabel, this.elementList3);
+            SetLinkedItem(this.maxLabel, this.customControllerElementList);
 
             this.invertLabel = NewToggleField(NewLabeledContent("Invert", "Inverts the final value of the axis."));
-            SetLinkedItem(this.invertLabel, this.elementList3);
+            SetLinkedItem(this.invertLabel, this.customControllerElementList);
         }
 
         [CustomObfuscation(rename = false)]

@@ -373,10 +373,10 @@ namespace Rewired.Editor {
         private void EditJoystickMaps(bool changed) {
 
             if(changed) {
-                SetEnabledFlag(categoryList, true);
+                SetEnabledFlag(joystickMapCategoryList, true);
                 SetEnabledFlag(hardwareControllerList, true);
-                SetEnabledFlag(joystickElementList, true);
-                SetEnabledFlag(elementList2, true);
+                SetEnabledFlag(joystickMapLayoutList, true);
+                SetEnabledFlag(joystickMapElementList, true);
             }
 
             DrawLabel("Joystick Maps:", new GUILayoutOption[0]);
@@ -402,7 +402,7 @@ namespace Rewired.Editor {
                 ResetLayoutState();
                 GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
                 {
-                    DrawJoystickMaps_ElementMapProperties(elementList2, 250f);
+                    DrawJoystickMaps_ElementMapProperties(joystickMapElementList, 250f);
                 }
                 ResetLayoutState();
             }

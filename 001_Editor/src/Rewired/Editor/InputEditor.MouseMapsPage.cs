@@ -10,10 +10,10 @@ namespace Rewired.Editor {
     public partial class InputEditor : EditorWindow {
 
         private void DrawMouseMaps_Elements_ListBox(float colWidth) {
-            if(!IsInnerFlagSet(mouseLayoutList)) return;
-            if(mouseLayoutList.SelectedIndex < 0) return;
+            if(!IsInnerFlagSet(mouseMapLayoutList)) return;
+            if(mouseMapLayoutList.SelectedIndex < 0) return;
 
-            DrawMouseMaps_MapCreationButtons(mouseLayoutList, colWidth);
+            DrawMouseMaps_MapCreationButtons(mouseMapLayoutList, colWidth);
             // Without a map for the selected layout there is nothing to list, so only the creation
             // buttons and a prompt are shown.
             if(GetSelectedMouseMapId() < 0) {
@@ -90,8 +90,8 @@ namespace Rewired.Editor {
             }
 
             DrawLabel("Element:", new GUILayoutOption[0]);
-            elementList.DrawItems(containerCount, ids, layoutNames, "Please add an element.", true, colWidth, ElementListHeight, false, -1);
-            DrawMouseMaps_Elements_ListBoxButtons(elementList, containerCount, selectedMouseMap, colWidth, "Element");
+            mouseMapElementList.DrawItems(containerCount, ids, layoutNames, "Please add an element.", true, colWidth, ElementListHeight, false, -1);
+            DrawMouseMaps_Elements_ListBoxButtons(mouseMapElementList, containerCount, selectedMouseMap, colWidth, "Element");
         }
 
         private void DrawMouseMaps_Elements_ListBoxButtons(SelectionList<int> container, int itemCount, ControllerMap_Editor mouseMap, float colWidth, string objectName = "item") {
@@ -299,10 +299,10 @@ namespace Rewired.Editor {
 
             // Action
 
-            DrawMapCategoryPropertiesActionCategory(actionCategoryList, elementMap, elementOptions, elementIndices);
+            DrawMapCategoryPropertiesActionCategory(mouseActionCategoryField, elementMap, elementOptions, elementIndices);
             // With no category selected, the action lists stay null. The insert below still yields
             // a one-entry list holding only "None".
-            int actionIdx = GetPopupSelectedIndex(actionCategoryList);
+            int actionIdx = GetPopupSelectedIndex(mouseActionCategoryField);
             string[] actionIds = null;
             int[] actionIds_Int = null;
             if(actionIdx >= 0) {
@@ -315,25 +315,25 @@ namespace Rewired.Editor {
             // The id -1 pairs with the "None" label at index 0 and unassigns the action.
             Rewired.Utils.ArrayTools.Insert(ref actionIds_Int, 0, -1);
 
-            DrawIdIntListBox(owner, NewLabeledContent("Action:", "The action assigned to this element."), actionIds_Int, actionIds, ActionIdOf(elementMap), actionList, ConcatStrings(mmText, "_actionId"), colWidth, "Please create an action.", ActionColumnWidth);
+            DrawIdIntListBox(owner, NewLabeledContent("Action:", "The action assigned to this element."), actionIds_Int, actionIds, ActionIdOf(elementMap), mouseMapActionList, ConcatStrings(mmText, "_actionId"), colWidth, "Please create an action.", ActionColumnWidth);
 
             ClearPanelState();
         }
 
         private ControllerMap_Editor GetSelectedMouseMap() {
             // Both the category and the layout selection are needed to identify a map.
-            if(categoryList2.SelectedIndex < 0 || mouseLayoutList.SelectedIndex < 0) {
+            if(mouseMapCategoryList.SelectedIndex < 0 || mouseMapLayoutList.SelectedIndex < 0) {
                 return null;
             }
-            return GetMouseMapAt(userData, categoryList2.SelectedItem, mouseLayoutList.SelectedItem);
+            return GetMouseMapAt(userData, mouseMapCategoryList.SelectedItem, mouseMapLayoutList.SelectedItem);
         }
 
         private int GetSelectedMouseMapId() {
             // -1 means no map is selected. Callers test for a value below zero.
-            if(categoryList2.SelectedIndex < 0 || mouseLayoutList.SelectedIndex < 0) {
+            if(mouseMapCategoryList.SelectedIndex < 0 || mouseMapLayoutList.SelectedIndex < 0) {
                 return -1;
             }
-            return GetMouseMapIdOf(userData, categoryList2.SelectedItem, mouseLayoutList.SelectedItem);
+            return GetMouseMapIdOf(userData, mouseMapCategoryList.SelectedItem, mouseMapLayoutList.SelectedItem);
         }
 
         /// <summary>
@@ -341,10 +341,10 @@ namespace Rewired.Editor {
         /// </summary>
         private void EditCustomControllerMaps(bool changed) {
             if(changed) {
-                SetEnabledFlag(categoriesList, true);
+                SetEnabledFlag(customControllerMapCategoryList, true);
                 SetEnabledFlag(customControllerList, true);
-                SetEnabledFlag(customControllerCategoryList, true);
-                SetEnabledFlag(elementMapList, true);
+                SetEnabledFlag(customControllerMapLayoutList, true);
+                SetEnabledFlag(customControllerMapElementList, true);
             }
 
             DrawLabel("CustomController Maps:", new GUILayoutOption[0]);
@@ -365,7 +365,7 @@ namespace Rewired.Editor {
             ResetLayoutState();
 
             GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
-            DrawCustomControllerMaps_ElementMapProperties(elementMapList, 250f);
+            DrawCustomControllerMaps_ElementMapProperties(customControllerMapElementList, 250f);
             ResetLayoutState();
 
             ResetLayoutCache();

@@ -208,7 +208,7 @@ namespace Rewired.Editor
                 // The player list is re-enabled whenever the caller reports a change, before it is
                 // redrawn.
                 if (changed) {
-                    SetEnabledFlag(playerIdRegistry, true);
+                    SetEnabledFlag(playerList, true);
                 }
                 DrawLabel("Players:", new GUILayoutOption[0]);
 
@@ -221,7 +221,7 @@ namespace Rewired.Editor
                 // Right side fields
                 GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(600f) });
                 // The 600 wide panel is split into two columns of 300 each.
-                DrawPlayerProperties(playerIdRegistry, 300f, 300f);
+                DrawPlayerProperties(playerList, 300f, 300f);
                 ResetLayoutState();
                 ResetLayoutCache();
             }
@@ -233,15 +233,15 @@ namespace Rewired.Editor
                 // A null name array is treated as an empty list, so the list box shows its "Please
                 // create a Player." prompt instead of failing.
                 int iCount = playerNames == null ? 0 : playerNames.Length;
-                int prevSelected = playerIdRegistry.SelectedIndex;
-                playerIdRegistry.DrawItems(iCount, dropdownValues, playerNames, "Please create a Player.", true, colWidth, ListBoxHeight2, false, -1);
+                int prevSelected = playerList.SelectedIndex;
+                playerList.DrawItems(iCount, dropdownValues, playerNames, "Please create a Player.", true, colWidth, ListBoxHeight2, false, -1);
 
-                DrawPlayersListBoxButtons(playerIdRegistry, colWidth, "Player");
+                DrawPlayersListBoxButtons(playerList, colWidth, "Player");
 
                 // Scroll positions for the default maps, custom controllers and the last view are
                 // reset only when the selected player changes, so a new player's panels open at
                 // the top instead of keeping the previous player's offset.
-                if (playerIdRegistry.SelectedIndex != prevSelected)
+                if (playerList.SelectedIndex != prevSelected)
                 {
                     defaultMapsScrollPos.x = 0f;
                     defaultMapsScrollPos.y = 0f;

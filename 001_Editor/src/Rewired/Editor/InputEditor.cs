@@ -225,44 +225,44 @@ namespace Rewired.Editor
         /// Each SelectionList keeps the id of the chosen item rather than its position, so the
         /// selection holds when the underlying list is reordered.
         /// </summary>
-        private SelectionList<int> playerIdRegistry;
-        private SelectionList<int> categoryIdRegistry;
-        private SelectionList<int> categoryTabListBox;
-        private SelectionList<int> actionIdRegistry;
+        private SelectionList<int> playerList;
+        private SelectionList<int> actionCategoryList;
+        private SelectionList<int> actionsPageCategoryList;
+        private SelectionList<int> actionsPageActionList;
         private SelectionList<int> inputBehaviorList;
         private SelectionList<int> mapCategoryList;
         private SelectionList<int> joystickLayoutList;
         private SelectionList<int> keyboardLayoutList;
-        private SelectionList<int> mouseLayoutList2;
+        private SelectionList<int> mouseLayoutList;
         private SelectionList<int> customControllerLayoutList;
-        private SelectionList<int> categoryList;
+        private SelectionList<int> joystickMapCategoryList;
         /// <summary>
         /// Hardware controllers are identified by Guid, not by the int ids used for every other
         /// list.
         /// </summary>
         private SelectionList<Guid> hardwareControllerList;
-        private SelectionList<int> joystickElementList;
-        private SelectionList<int> elementList2;
+        private SelectionList<int> joystickMapLayoutList;
+        private SelectionList<int> joystickMapElementList;
+        private SelectionList<int> joystickMapActionList;
         private SelectionList<int> joystickActionList;
-        private SelectionList<int> keyboardCategoryList;
-        private SelectionList<int> categoryList3;
-        private SelectionList<int> keyboardMapList;
+        private SelectionList<int> keyboardMapCategoryList;
+        private SelectionList<int> keyboardMapLayoutList;
         private SelectionList<int> keyboardElementList;
         private SelectionList<int> keyCodeSelector;
         private SelectionList<int> actionSelector;
-        private SelectionList<int> categoryList2;
-        private SelectionList<int> mouseLayoutList;
-        private SelectionList<int> elementList;
-        private SelectionList<int> actionList;
+        private SelectionList<int> mouseMapCategoryList;
+        private SelectionList<int> mouseMapLayoutList;
+        private SelectionList<int> mouseMapElementList;
+        private SelectionList<int> mouseMapActionList;
         private SelectionList<int> mouseActionList;
-        private SelectionList<int> categoriesList;
+        private SelectionList<int> customControllerMapCategoryList;
         private SelectionList<int> customControllerList;
-        private SelectionList<int> customControllerCategoryList;
-        private SelectionList<int> elementMapList;
-        private SelectionList<int> selectedActionIndex;
+        private SelectionList<int> customControllerMapLayoutList;
+        private SelectionList<int> customControllerMapElementList;
+        private SelectionList<int> customControllerMapActionList;
         private SelectionList<int> customControllerActionList;
         private SelectionList<int> controllerList;
-        private SelectionList<int> elementList3;
+        private SelectionList<int> customControllerElementList;
         /// <summary>
         /// Per-platform and global option controls; each one keeps its field's editing state
         /// between GUI passes and is written back to the user data.
@@ -377,7 +377,7 @@ namespace Rewired.Editor
         private LabeledToggleControl invertSetting;
         private ValuePopup axisContributionSetting;
         private ValuePopup axisRangeSetting;
-        private ValuePopup actionCategoryList;
+        private ValuePopup mouseActionCategoryField;
         /// <summary>
         /// Three modifier key slots for a keyboard mapping.
         /// </summary>

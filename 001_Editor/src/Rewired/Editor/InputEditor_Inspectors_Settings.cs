@@ -145,60 +145,60 @@ namespace Rewired.Editor {
 
         /// <summary>
         /// Builds the fields shown for the selected player. Every field is linked to
-        /// playerIdRegistry, so each one edits the player currently selected in that registry.
+        /// playerList, so each one edits the player currently selected in that registry.
         /// </summary>
         private void InitializePlayerPropertyFields() {
             // SetLinkedItem follows each field's creation, so the field is tied to the registry
             // before it is ever drawn.
             nameFieldState2 = NewTextField(NewLabeledContent("Name", "Used to access the player via scripting. Must be unique."));
-            SetLinkedItem(nameFieldState2, playerIdRegistry);
+            SetLinkedItem(nameFieldState2, playerList);
 
             descriptionFieldState = NewTextField(NewLabeledContent("Descriptive Name", "The descriptive name which can be shown to players."));
-            SetLinkedItem(descriptionFieldState, playerIdRegistry);
+            SetLinkedItem(descriptionFieldState, playerList);
 
             // This value decides whether the player starts with isPlaying = true, which in turn
             // affects auto-assignment when Assign To Playing Players Only is enabled.
             isPlayingOnStart = NewToggleField(NewLabeledContent("Is Playing on Start", "Does this player start with isPlaying = true? This affects controller auto-assignment if you're using that option."));
-            SetLinkedItem(isPlayingOnStart, playerIdRegistry);
+            SetLinkedItem(isPlayingOnStart, playerList);
 
             assignMouseOnStart = NewToggleField(NewLabeledContent("Assign Mouse on Start", "Assign the Mouse to this Player on start."));
-            SetLinkedItem(assignMouseOnStart, playerIdRegistry);
+            SetLinkedItem(assignMouseOnStart, playerList);
 
             assignKeyboardOnStart = NewToggleField(NewLabeledContent("Assign Keyboard on Start", "Assign the Keyboard to this Player on start."));
-            SetLinkedItem(assignKeyboardOnStart, playerIdRegistry);
+            SetLinkedItem(assignKeyboardOnStart, playerList);
 
             excludeFromAutoAssignToggleState = NewToggleField(NewLabeledContent("Exclude Joy Auto-Assign", "Determines whether Joysticks can be auto-assigned to this Player."));
-            SetLinkedItem(excludeFromAutoAssignToggleState, playerIdRegistry);
+            SetLinkedItem(excludeFromAutoAssignToggleState, playerList);
         }
 
         /// <summary>
         /// Builds the fields shown for the selected action. Each field is linked to
-        /// actionIdRegistry, so it edits the action currently selected there.
+        /// actionsPageActionList, so it edits the action currently selected there.
         /// </summary>
         private void InitializeActionPropertyFields() {
 
             actionName = NewTextField(NewLabeledContent("Name", "Used to get the value of the action via scripting. Must be unique."));
-            SetLinkedItem(actionName, actionIdRegistry);
+            SetLinkedItem(actionName, actionsPageActionList);
 
             actionDescriptiveName = NewTextField(NewLabeledContent("Descriptive Name", "The descriptive name that can be shown to players when mapping controls. This name is shown for axes (when not mapped as a split axis) and for buttons."));
-            SetLinkedItem(actionDescriptiveName, actionIdRegistry);
+            SetLinkedItem(actionDescriptiveName, actionsPageActionList);
 
             // The Type popup shows each InputActionType name and stores the enum's actual value.
             // Names and values are passed as arrays read from the same enum, so they stay paired.
             var actionTypeNames = GetEnumNames(TypeFromHandle(typeof(InputActionType).TypeHandle));
             var actionTypeValues = (int[])GetEnumValues(TypeFromHandle(typeof(InputActionType).TypeHandle));
             mappingType = NewPopupField(NewLabeledContent("Type", "The type of element you expect to map to this action. This is to help with user control mapping so you can map split axes. Even if set to Button, full axis data will still be available from GetAxis."), actionTypeNames, actionTypeValues);
-            SetLinkedItem(mappingType, actionIdRegistry);
+            SetLinkedItem(mappingType, actionsPageActionList);
 
             // The positive and negative names only matter when an axis is mapped as a split axis.
             positiveName = NewTextField(NewLabeledContent("Positive Name", "Descriptive name for the positive pole of the axis. This can be shown to players if mapping a split axis."));
-            SetLinkedItem(positiveName, actionIdRegistry);
+            SetLinkedItem(positiveName, actionsPageActionList);
 
             negativeName = NewTextField(NewLabeledContent("Negative Name", "Descriptive name for the negative pole of the axis.  This can be shown to players if mapping a split axis."));
-            SetLinkedItem(negativeName, actionIdRegistry);
+            SetLinkedItem(negativeName, actionsPageActionList);
 
             userAssignable = NewToggleField(NewLabeledContent("User Assignable", "Determines whether this action appears in certain lists."));
-            SetLinkedItem(userAssignable, actionIdRegistry);
+            SetLinkedItem(userAssignable, actionsPageActionList);
 
             // The Input Behavior choices come from the current userData at the moment these fields
             // are built. Behaviors added or removed afterwards will not show in this popup until
@@ -206,29 +206,29 @@ namespace Rewired.Editor {
             var inputBehaviorNames = GetInputBehaviorNames(userData);
             var inputBehaviorIds = GetInputBehaviorIds(userData);
             actionType = NewPopupField(NewLabeledContent("Input Behavior", "The behavior that determines the final processed axis and button values of this action."), inputBehaviorNames, inputBehaviorIds);
-            SetLinkedItem(actionType, actionIdRegistry);
+            SetLinkedItem(actionType, actionsPageActionList);
 
         }
 
         /// <summary>
         /// Builds the fields shown for the selected action category. Each field is linked to
-        /// categoryIdRegistry, so it edits the category currently selected there.
+        /// actionCategoryList, so it edits the category currently selected there.
         /// </summary>
         private void InitializeActionCategoryPropertyFields() {
 
             categoryName = NewTextField(NewLabeledContent("Name", "The name of the category. Used for finding content by category in scripting. Must be unique."));
-            SetLinkedItem(categoryName, categoryIdRegistry);
+            SetLinkedItem(categoryName, actionCategoryList);
 
             categoryDescriptionField = NewTextField(NewLabeledContent("Descriptive Name", "The descriptive name that can be shown to players."));
-            SetLinkedItem(categoryDescriptionField, categoryIdRegistry);
+            SetLinkedItem(categoryDescriptionField, actionCategoryList);
 
             // A tag is free text shared by a group of categories so they can be searched as one.
             // Unlike Name, it is not required to be unique.
             categoryTag = NewTextField(NewLabeledContent("Tag", "Allows you to tag a group of categories and search for categories by tag in scripting."));
-            SetLinkedItem(categoryTag, categoryIdRegistry);
+            SetLinkedItem(categoryTag, actionCategoryList);
 
             categoryUserAssignable = NewToggleField(NewLabeledContent("User Assignable", "Determines whether this category appears in certain lists."));
-            SetLinkedItem(categoryUserAssignable, categoryIdRegistry);
+            SetLinkedItem(categoryUserAssignable, actionCategoryList);
         }
     }
 }

@@ -229,9 +229,9 @@ namespace Rewired.Editor {
         /// Returns null unless both a category and a keyboard map are selected.
         /// </summary>
         private ControllerMap_Editor GetSelectedKeyboardMap() {
-            if(categoryList3.SelectedIndex < 0) return null;
-            if(keyboardMapList.SelectedIndex < 0) return null;
-            return GetKeyboardMapAt(userData, categoryList3.SelectedItem, keyboardMapList.SelectedItem);
+            if(keyboardMapCategoryList.SelectedIndex < 0) return null;
+            if(keyboardMapLayoutList.SelectedIndex < 0) return null;
+            return GetKeyboardMapAt(userData, keyboardMapCategoryList.SelectedItem, keyboardMapLayoutList.SelectedItem);
         }
 
         /// <summary>
@@ -239,8 +239,8 @@ namespace Rewired.Editor {
         /// negative value as no map.
         /// </summary>
         private int GetSelectedKeyboardMapId() {
-            if(categoryList3.SelectedIndex < 0 || keyboardMapList.SelectedIndex < 0) return -1;
-            return GetKeyboardMapIdOf(userData, categoryList3.SelectedItem, keyboardMapList.SelectedItem);
+            if(keyboardMapCategoryList.SelectedIndex < 0 || keyboardMapLayoutList.SelectedIndex < 0) return -1;
+            return GetKeyboardMapIdOf(userData, keyboardMapCategoryList.SelectedItem, keyboardMapLayoutList.SelectedItem);
         }
 
         private void EditMouseMaps(bool changed) {
@@ -248,9 +248,9 @@ namespace Rewired.Editor {
             // When the page changes, all three mouse lists are flagged so they refresh their
             // contents.
             if(changed) {
-                SetEnabledFlag(categoryList2, true);
-                SetEnabledFlag(mouseLayoutList, true);
-                SetEnabledFlag(elementList, true);
+                SetEnabledFlag(mouseMapCategoryList, true);
+                SetEnabledFlag(mouseMapLayoutList, true);
+                SetEnabledFlag(mouseMapElementList, true);
             }
 
             DrawLabel("Mouse Maps:", new GUILayoutOption[0]);
@@ -267,7 +267,7 @@ namespace Rewired.Editor {
             ResetLayoutState();
 
             GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
-            DrawMouseMaps_ElementMapProperties(elementList, 250f);
+            DrawMouseMaps_ElementMapProperties(mouseMapElementList, 250f);
             ResetLayoutState();
 
             ResetLayoutCache();
@@ -286,7 +286,7 @@ namespace Rewired.Editor {
                 }
             }
             DrawLabel("Category:", new GUILayoutOption[0]);
-            categoryList2.DrawItems(count, categoryIds, categoryNames, "Please create a category.", true, colWidth, ListBoxHeight, false, -1);
+            mouseMapCategoryList.DrawItems(count, categoryIds, categoryNames, "Please create a category.", true, colWidth, ListBoxHeight, false, -1);
 
             if(DrawButton("Edit Categories", new GUILayoutOption[0])) {
                 // If the page name is missing, IndexOf returns -1 and that value becomes the
@@ -296,7 +296,7 @@ namespace Rewired.Editor {
         }
 
         private void DrawMouseMaps_Layouts_ListBox(float colWidth) {
-            if(!IsInnerFlagSet(GetInnerState(mouseLayoutList))) return;
+            if(!IsInnerFlagSet(GetInnerState(mouseMapLayoutList))) return;
             string[] names = GetMouseLayoutNames(userData);
             int[] ids = GetMouseLayoutIds(userData);
             int count = names == null ? 0 : names.Length;
@@ -304,7 +304,7 @@ namespace Rewired.Editor {
             // length.
             if(ids != null) {
                 for(int i = 0; i < ids.Length; i++) {
-                    int mouseMapId = GetMouseMapIdOf(userData, categoryList2.SelectedItem, ids[i]);
+                    int mouseMapId = GetMouseMapIdOf(userData, mouseMapCategoryList.SelectedItem, ids[i]);
                     // Determine if exists
                     if(mouseMapId >= 0) {
                         names[i] = TagHasMap(names[i]);
@@ -312,7 +312,7 @@ namespace Rewired.Editor {
                 }
             }
             DrawLabel("Layout:", new GUILayoutOption[0]);
-            mouseLayoutList.DrawItems(count, ids, names, "No layouts found!", true, colWidth, ListBoxHeight, false, -1);
+            mouseMapLayoutList.DrawItems(count, ids, names, "No layouts found!", true, colWidth, ListBoxHeight, false, -1);
 
             if(DrawButton("Edit Layouts", new GUILayoutOption[0])) {
                 selectedPageIndex = Array.IndexOf<string>(pageNames, mouseLayoutsPage);
@@ -334,7 +334,7 @@ namespace Rewired.Editor {
             if(mapExists) SetGuiEnabled(false);
             if(DrawButton("Create Map", new GUILayoutOption[0])) {
                 RegisterUndoState(owner, "Create Mouse Map");
-                CreateMouseMap(userData, categoryList2.SelectedItem, mouseLayoutList.SelectedItem);
+                CreateMouseMap(userData, mouseMapCategoryList.SelectedItem, mouseMapLayoutList.SelectedItem);
                 changed = true;
             }
             // Restores the entry state before the Delete button's own enable rule is applied, so
