@@ -33,7 +33,7 @@ namespace Rewired.Editor {
             // ListBox
             string[] categoryNames = GetActionCategoryNames(userData);
             int[] ids = GetActionCategoryIds(userData);
-            actionCategoryList.DrawItems(categoryNames == null ? 0 : categoryNames.Length, ids, categoryNames, "Please create an Action Category.", true, colWidth, ListBoxHeight2, false, -1);
+            actionCategoryList.DrawItems(categoryNames == null ? 0 : categoryNames.Length, ids, categoryNames, "Please create an Action Category.", true, colWidth, PageListBoxHeight, false, -1);
             DrawActionCategoriesListBoxButtons(actionCategoryList, colWidth, "Action Category", "Action");
         }
 
@@ -41,7 +41,7 @@ namespace Rewired.Editor {
 
             GUIContent guiContent;
 
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
             bool selectionMade = false;
 
             bool hasSelection = container.HasSelection && container.SelectedIndex >= 0;
@@ -225,7 +225,7 @@ namespace Rewired.Editor {
             int count = categoryNames == null ? 0 : categoryNames.Length;
 
             DrawLabel("Category:", new GUILayoutOption[0]);
-            actionsPageCategoryList.DrawItems(count, ids, categoryNames, "Please create an Action Category.", true, colWidth, ListBoxHeight2, false, -1);
+            actionsPageCategoryList.DrawItems(count, ids, categoryNames, "Please create an Action Category.", true, colWidth, PageListBoxHeight, false, -1);
 
             if(DrawButton("Edit Categories", new GUILayoutOption[0])) {
                 // If the page name is not in pageNames, IndexOf returns -1.
@@ -247,7 +247,7 @@ namespace Rewired.Editor {
 
             DrawLabel("Action:", new GUILayoutOption[0]);
 
-            actionsPageActionList.DrawItems(count, itemIds, itemLabels, "Please create an Action.", true, colWidth, ListBoxHeight2, false, -1);
+            actionsPageActionList.DrawItems(count, itemIds, itemLabels, "Please create an Action.", true, colWidth, PageListBoxHeight, false, -1);
             DrawActions_Actions_ListBoxButtons(actionsPageActionList, colWidth, "Action");
         }
 
@@ -255,7 +255,7 @@ namespace Rewired.Editor {
 
             GUIContent guiContent;
 
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
             bool selectionMade = false;
 
             bool hasSelection = container.HasSelection && container.SelectedIndex >= 0;

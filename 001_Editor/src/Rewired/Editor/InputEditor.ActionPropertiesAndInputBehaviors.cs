@@ -39,14 +39,14 @@ namespace Rewired.Editor {
                 container.NeedsRefresh = true;
             }
             GUITools.DrawTextField(owner, e.descriptiveName, path + "_descriptiveName", actionDescriptiveName, false, null, -1);
-            GUITools.DrawEnumPopup(owner, (int)e.type, path + "_type", mappingType);
+            GUITools.DrawEnumPopup(owner, (int)e.type, path + "_type", actionTypeField);
             // Positive and negative names are only shown when the first type value (0) is
             // selected.
-            if(mappingType.SelectedValue == 0) {
+            if(actionTypeField.SelectedValue == 0) {
                 GUITools.DrawTextField(owner, e.positiveDescriptiveName, path + "_positiveDescriptiveName", positiveName, false, null, -1);
                 GUITools.DrawTextField(owner, e.negativeDescriptiveName, path + "_negativeDescriptiveName", negativeName, false, null, -1);
             }
-            GUITools.DrawEnumPopup(owner, e.behaviorId, path + "_behaviorId", actionType, userData.GetInputBehaviorNames(), userData.GetInputBehaviorIds());
+            GUITools.DrawEnumPopup(owner, e.behaviorId, path + "_behaviorId", actionBehaviorField, userData.GetInputBehaviorNames(), userData.GetInputBehaviorIds());
             GUITools.DrawToggle(owner, e.userAssignable, path + "_userAssignable", userAssignable);
         }
 
@@ -72,7 +72,7 @@ namespace Rewired.Editor {
             // A null name array is treated as an empty list, so the placeholder prompt is shown
             // instead of throwing.
             int itemCount = itemNames != null ? itemNames.Length : 0;
-            inputBehaviorList.DrawItems(itemCount, itemIds, itemNames, "Please create an Input Behavior.", true, colWidth, ListBoxHeight2, false, -1);
+            inputBehaviorList.DrawItems(itemCount, itemIds, itemNames, "Please create an Input Behavior.", true, colWidth, PageListBoxHeight, false, -1);
             DrawInputBehaviorsListBoxButtons(inputBehaviorList, colWidth, "Input Behavior");
         }
 
@@ -81,7 +81,7 @@ namespace Rewired.Editor {
             bool changed = false;
             bool hasSelection = false;
 
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
 
             if(container.HasSelection && container.SelectedIndex >= 0) {
                 hasSelection = true;
@@ -278,7 +278,7 @@ namespace Rewired.Editor {
             int[] itemIds = GetMapCategoryIds(userData);
             // A null name array is treated as zero items, the same as for the behavior list.
             int itemCount = itemNames == null ? 0 : itemNames.Length;
-            mapCategoryList.DrawItems(itemCount, itemIds, itemNames, "Please create a Map Category.", true, colWidth, ListBoxHeight2, false, -1);
+            mapCategoryList.DrawItems(itemCount, itemIds, itemNames, "Please create a Map Category.", true, colWidth, PageListBoxHeight, false, -1);
             DrawMapCategoriesListBoxButtons(mapCategoryList, colWidth, "Map Category");
         }
     }

@@ -148,9 +148,9 @@ namespace Rewired.Editor {
             InvokeItemAction(axisContributionField, joystickMapElementList);
             // As with the element popup, the categories are passed as null here because they
             // depend on the categories the designer has defined.
-            actionCategoryField2 = NewPopupField(NewLabeledContent("Action Category", "The category containing the action to be assigned to this element."), null, null);
-            SetLinkedItem(actionCategoryField2, joystickMapElementList);
-            InvokeItemAction(actionCategoryField2, joystickMapElementList);
+            joystickActionCategoryField = NewPopupField(NewLabeledContent("Action Category", "The category containing the action to be assigned to this element."), null, null);
+            SetLinkedItem(joystickActionCategoryField, joystickMapElementList);
+            InvokeItemAction(joystickActionCategoryField, joystickMapElementList);
             // The handler is registered after every field is linked, so one ApplyPrimaryItem
             // callback covers all joystick map fields. Adding a field after this line still links
             // it, but keep the registration last so all field setup stays together above it.
@@ -170,12 +170,12 @@ namespace Rewired.Editor {
             modifierKey3Field = NewPopupField(NewLabeledContent("Modifier Key 3", "A modifier key that must be held for this action to return true. The order of multiple modifier key presses makes no difference.\n\nNOTE: Many modifier key combos do not work correctly in the Unity editor because the key combos are already mapped to Unity functions."), GetEnumNames(typeof(ModifierKey)), (int[])GetEnumValues(typeof(ModifierKey)));
             SetLinkedItem(modifierKey3Field, keyboardElementList);
             InvokeItemAction(modifierKey3Field, keyboardElementList);
-            axisContributionField2 = NewPopupField(NewLabeledContent("Axis Contribution", "When this key is pressed, does it add positive or negative value to the action's final axis value?"), GetEnumNames(typeof(Pole)), (int[])GetEnumValues(typeof(Pole)));
-            SetLinkedItem(axisContributionField2, keyboardElementList);
-            InvokeItemAction(axisContributionField2, keyboardElementList);
-            actionCategoryField = NewPopupField(NewLabeledContent("Action Category", "The category containing the action to be assigned to this element."), null, null);
-            SetLinkedItem(actionCategoryField, keyboardElementList);
-            InvokeItemAction(actionCategoryField, keyboardElementList);
+            keyboardAxisContributionField = NewPopupField(NewLabeledContent("Axis Contribution", "When this key is pressed, does it add positive or negative value to the action's final axis value?"), GetEnumNames(typeof(Pole)), (int[])GetEnumValues(typeof(Pole)));
+            SetLinkedItem(keyboardAxisContributionField, keyboardElementList);
+            InvokeItemAction(keyboardAxisContributionField, keyboardElementList);
+            keyboardActionCategoryField = NewPopupField(NewLabeledContent("Action Category", "The category containing the action to be assigned to this element."), null, null);
+            SetLinkedItem(keyboardActionCategoryField, keyboardElementList);
+            InvokeItemAction(keyboardActionCategoryField, keyboardElementList);
             // Keyboard map fields commit through ApplySecondaryItem. Joystick uses the primary
             // handler and mouse the tertiary one, so a field moved between sections must also move
             // to the matching list.

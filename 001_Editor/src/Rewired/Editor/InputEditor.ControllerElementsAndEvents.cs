@@ -17,7 +17,7 @@ namespace Rewired.Editor {
             bool dirty = false;
             GetRectForStyle(this.buttonStyle, new UnityEngine.GUILayoutOption[] {
                         WidthOption(colWidth),
-                        HeightOption(ButtonWidth)});
+                        HeightOption(ButtonRowHeight)});
             bool hasSelection = false;
             if (container.HasSelection && container.SelectedIndex >= 0) {
                 hasSelection = true;
@@ -166,7 +166,7 @@ namespace Rewired.Editor {
             // When the name is edited, it is also copied into the matching element identifier
             // entry. That entry is found by the element's identifier id, not by the list index, so
             // the two lists can be in different orders.
-            if (Rewired.Editor.EditorUtils.GUITools.DrawTextField(this.owner, elem.name, (typeString + "name"), this.nameFieldLabel, true, eleIdNames, eleIdIndex)) {
+            if (Rewired.Editor.EditorUtils.GUITools.DrawTextField(this.owner, elem.name, (typeString + "name"), this.elementNameField, true, eleIdNames, eleIdIndex)) {
                 int eleIdIndex_2 = controller.IndexOfElementIdentifier(elem.elementIdentifierId);
                 string typeString_2 = String.Format("{0}_elementIdentifiers.Array.data[{1}]._name", controllerPath, eleIdIndex_2);
                 Rewired.Editor.EditorUtils.SerializedObjectTools.SetSerializedProperty(this.owner, typeString_2, elem.name);
@@ -178,20 +178,20 @@ namespace Rewired.Editor {
                 Rewired.Data.CustomController_Editor.Axis axis = ((Rewired.Data.CustomController_Editor.Axis)(elem));
                 
                 // Range
-                Rewired.Editor.EditorUtils.GUITools.DrawEnumPopup(this.owner, (int)axis.range, (typeString + "range"), this.rangeEnumLabel);
-                Rewired.Editor.EditorUtils.GUITools.DrawToggle(this.owner, axis.doNotCalibrateRange, (typeString + "doNotCalibrateRange"), this.doNotCalibrateLabel, true);
+                Rewired.Editor.EditorUtils.GUITools.DrawEnumPopup(this.owner, (int)axis.range, (typeString + "range"), this.elementRangeField);
+                Rewired.Editor.EditorUtils.GUITools.DrawToggle(this.owner, axis.doNotCalibrateRange, (typeString + "doNotCalibrateRange"), this.elementCalibrateToggle, true);
                 
                 // The zero, min and max fields appear only when range calibration is on. Their
                 // stored values are kept while they are hidden.
                 if (!axis.doNotCalibrateRange) {
                     // Calibration (zero, min, max)
-                    Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.zero, (typeString + "zero"), this.zeroLabel);
-                    Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.min, (typeString + "min"), this.minLabel);
-                    Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.max, (typeString + "max"), this.maxLabel);
+                    Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.zero, (typeString + "zero"), this.elementZeroField);
+                    Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.min, (typeString + "min"), this.elementMinField);
+                    Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.max, (typeString + "max"), this.elementMaxField);
                 }
                 
-                Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.deadZone, (typeString + "deadZone"), this.deadZoneLabel);
-                Rewired.Editor.EditorUtils.GUITools.DrawToggle(this.owner, axis.invert, (typeString + "invert"), this.invertLabel);
+                Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.deadZone, (typeString + "deadZone"), this.elementDeadZoneField);
+                Rewired.Editor.EditorUtils.GUITools.DrawToggle(this.owner, axis.invert, (typeString + "invert"), this.elementInvertToggle);
             }
         }
         
@@ -231,9 +231,9 @@ namespace Rewired.Editor {
             RepaintWindow(this);
         }
         
-        private void NotInitialized() {
+        private void MarkNotInitialized() {
             this.isInitialized = false;
-            this.isPageReady = false;
+            this.initializationFailed = false;
         }
         
         /// <summary>
@@ -265,7 +265,7 @@ namespace Rewired.Editor {
             // Restore selection next update.
             this.UpdateUnitySelection();
             // Reinitialize next update
-            this.NotInitialized();
+            this.MarkNotInitialized();
         }
         
         [CustomObfuscation(rename = false)]

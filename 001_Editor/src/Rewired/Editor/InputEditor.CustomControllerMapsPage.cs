@@ -52,7 +52,7 @@ namespace Rewired.Editor {
         /// at most one map from these buttons.
         /// </summary>
         void DrawCustomControllerMaps_MapCreationButtons(SelectionList<int> container, float colWidth) {
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
             bool changed = false;
             bool guiEnabled = IsGuiEnabled();
             bool hasMap = GetSelectedCustomControllerMapId() >= 0;
@@ -219,7 +219,7 @@ namespace Rewired.Editor {
                 changed = true;
             }
 
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
 
             // Move up
             SetGuiEnabled(itemIsSelected && ReorderActionElementMapAt(customControllerMap, selectedIndex, false, false));

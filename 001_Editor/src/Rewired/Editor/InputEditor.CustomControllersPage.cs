@@ -58,12 +58,12 @@ namespace Rewired.Editor {
             // so clearing the element stores -1.
             ArrayTools.Insert<string>(ref elementNames, 0, "None");
             ArrayTools.Insert<int>(ref elementIds, 0, -1);
-            PopulatePopupData(actionDrawer, elementNames, elementIds);
+            PopulatePopupData(elementDrawer, elementNames, elementIds);
 
             // When the element changes, the stored element type is updated to match the new
             // identifier. If the new id is not an element of this controller, such as -1 for
             // "None", the old type is kept.
-            if(DrawEnumPopupField(owner, ElementIdentifierIdOf(selectedElementMap), ConcatStrings(pathRoot_Element, "_elementIdentifierId"), actionDrawer)) {
+            if(DrawEnumPopupField(owner, ElementIdentifierIdOf(selectedElementMap), ConcatStrings(pathRoot_Element, "_elementIdentifierId"), elementDrawer)) {
                 if(ContainsElementIdentifierOfController(selectedElementController, ElementIdentifierIdOf(selectedElementMap))) {
                     SetSerializedValue(owner, ConcatStrings(pathRoot_Element, "_elementType"), ElementTypeOfIdentifier(GetControllerElementIdentifierAt(selectedElementController, ElementIdentifierIdOf(selectedElementMap))));
                 }
@@ -171,7 +171,7 @@ namespace Rewired.Editor {
             int[] ids = GetCustomControllerIds(userData);
             // A null name array is treated as an empty list.
             int count = names == null ? 0 : names.Length;
-            controllerList.DrawItems(count, ids, names, "Please create a controller.", true, colWidth, ListBoxHeight2, false, -1);
+            controllerList.DrawItems(count, ids, names, "Please create a controller.", true, colWidth, PageListBoxHeight, false, -1);
             DrawCustomControllersListBoxButtons(controllerList, colWidth, "Controller");
         }
 
@@ -180,7 +180,7 @@ namespace Rewired.Editor {
         /// is modified, and marks the owner dirty afterwards.
         /// </summary>
         private void DrawCustomControllersListBoxButtons(SelectionList<int> container, float colWidth, string objectName = "item") {
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
 
             bool changed = false;
             GUIContent content;
@@ -308,7 +308,7 @@ namespace Rewired.Editor {
             CustomController_Editor select = GetCustomControllerById(userData, controllerList.SelectedItem);
             if(select == null) return;
 
-            AddSpace(ButtonWidth);
+            AddSpace(ButtonRowHeight);
             GetDefaultRect();
             // Page mode 0 shows axes and 1 shows buttons. The mode changes only when a toggle is
             // newly switched on, so clicking the active tab does not switch it off.

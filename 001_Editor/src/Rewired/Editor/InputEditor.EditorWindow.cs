@@ -52,11 +52,11 @@ namespace Rewired.Editor {
             // The existing player names and the current index are passed so the name field can
             // compare against the other players while skipping this one. Any change marks the list
             // for refresh so the new name appears in it.
-            if(EditorUtils.GUITools.DrawTextField(owner, player.name, spPath + "_name", nameFieldState2, true, userData.GetPlayerNames(), container.SelectedIndex)) container.NeedsRefresh = true;
+            if(EditorUtils.GUITools.DrawTextField(owner, player.name, spPath + "_name", playerNameField, true, userData.GetPlayerNames(), container.SelectedIndex)) container.NeedsRefresh = true;
             if(isSystemPlayer) GUI.enabled = true;
 
             // The description is checked against no other names (null list, index -1).
-            if(EditorUtils.GUITools.DrawTextField(owner, player.descriptiveName, spPath + "_descriptiveName", descriptionFieldState, true, (string[])null, -1)) container.NeedsRefresh = true;
+            if(EditorUtils.GUITools.DrawTextField(owner, player.descriptiveName, spPath + "_descriptiveName", playerDescriptiveNameField, true, (string[])null, -1)) container.NeedsRefresh = true;
 
             // Start-playing and mouse auto-assign stay disabled for the system player until
             // GUI.enabled is restored below.

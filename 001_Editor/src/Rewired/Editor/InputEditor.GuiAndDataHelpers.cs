@@ -28,17 +28,17 @@ namespace Rewired.Editor {
         /// stale state.
         /// </summary>
         private void ApplyPrimaryItem() {
-            // This clears actionCategoryField2 and leaves the other category controls as they are.
-            ClearViewState(actionCategoryField2);
+            // This clears joystickActionCategoryField and leaves the other category controls as they are.
+            ClearViewState(joystickActionCategoryField);
             isActionCategoryAssignPending = true;
         }
 
         /// <summary>
-        /// This clears actionCategoryField only, then sets the same pending flag as the other Apply
+        /// This clears keyboardActionCategoryField only, then sets the same pending flag as the other Apply
         /// methods.
         /// </summary>
         private void ApplySecondaryItem() {
-            ClearViewState(actionCategoryField);
+            ClearViewState(keyboardActionCategoryField);
             isActionCategoryAssignPending = true;
         }
 

@@ -18,19 +18,19 @@ namespace Rewired.Editor
 			controllerDataFiles = GetDataFiles(owner);
 			userData = GetUserData(owner);
 
-			// isPageReady is set to true on this early exit, and isInitialized stays as it was, so
+			// initializationFailed is set to true on this early exit, and isInitialized stays as it was, so
 			// a failed load leaves the window without list boxes or property fields built.
 			if (IsSameObject(controllerDataFiles, null)) // check for data file
 			{
 				LogError("Data files not found!", false);
-				isPageReady = true;
+				initializationFailed = true;
 				return;
 			}
 
 			if (ReferenceEquals(userData, null)) // check for user file
 			{
 				LogError("User data not found!", false);
-				isPageReady = true;
+				initializationFailed = true;
 				return;
 			}
 
@@ -38,10 +38,10 @@ namespace Rewired.Editor
 			pageNames = new string[] { settingsPage, toolsPage, playersPage, actionsPage, inputBehaviorsPage, actionCategoriesPage, joystickLayoutsPage, keyboardLayoutsPage, mouseLayoutsPage, customControllerLayoutsPage, mapCategoriesPage, joystickMapsPage, keyboardMapsPage, mouseMapsPage, customControllerMapsPage, customControllersPage };
 			keyCodeLabels = ListTools.ToArray<string>(Consts.keyboardKeyNames);
 			keyCodeValues = ListTools.ToArray<int>(Consts.keyboardKeyValues);
-			pageContents = new GUIContent[platformNames.Length];
+			platformContents = new GUIContent[platformNames.Length];
 			for (int i = 0; i < platformNames.Length; i++)
 			{
-				pageContents[i] = NewContent(platformNames[i]);
+				platformContents[i] = NewContent(platformNames[i]);
 			}
 
 			// Register undo event
@@ -134,9 +134,9 @@ namespace Rewired.Editor
 			InitializePropertyFields();
 			EditorUtils.GUITools.ButtonDrawer.Initialize2();
 
-			// isPageReady is cleared only on the success path, the reverse of the two early exits
+			// initializationFailed is cleared only on the success path, the reverse of the two early exits
 			// above.
-			isPageReady = false;
+			initializationFailed = false;
 			isInitialized = true;
 			if (clearAllVars)
 			{

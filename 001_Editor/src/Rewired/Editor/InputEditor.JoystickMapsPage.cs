@@ -51,7 +51,7 @@ namespace Rewired.Editor
                 }
             }
             DrawLabel("Joystick:", new GUILayoutOption[0]);
-            hardwareControllerList.DrawItems(nameValuesCount, values, nameValues, "No joysticks found!", true, colWidth, ListBoxHeight2, false, -1);
+            hardwareControllerList.DrawItems(nameValuesCount, values, nameValues, "No joysticks found!", true, colWidth, PageListBoxHeight, false, -1);
         }
 
         void DrawJoystickMaps_Categories_ListBox(float colWidth)
@@ -123,7 +123,7 @@ namespace Rewired.Editor
         /// </summary>
         void DrawJoystickMaps_MapCreationButtons(SelectionList<int> container, float colWidth)
         {
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
 
             bool changed = false;
             bool guiEnabled = IsGuiEnabled();
@@ -334,7 +334,7 @@ namespace Rewired.Editor
 
             #endregion
 
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
             {
                 bool guiEnabled;
 

@@ -71,14 +71,14 @@ namespace Rewired.Editor {
             int[] uuids = GetKeyboardLayoutIds(userData);
             // A null names array is treated as zero items, which makes the list show the "Please
             // create a Layout." prompt instead.
-            keyboardLayoutList.DrawItems(items != null ? items.Length : 0, uuids, items, "Please create a Layout.", true, colWidth, ListBoxHeight2, false, -1);
+            keyboardLayoutList.DrawItems(items != null ? items.Length : 0, uuids, items, "Please create a Layout.", true, colWidth, PageListBoxHeight, false, -1);
             DrawKeyboardLayoutsListBoxButtons(keyboardLayoutList, colWidth, "Layout");
         }
 
         private void DrawKeyboardLayoutsListBoxButtons(SelectionList<int> container, float colWidth, string objectName = "item") {
             UnityEngine.GUIContent buttonGUIContent;
 
-            GetRectForStyle(buttonStyle, new UnityEngine.GUILayoutOption[]{WidthOption(colWidth), HeightOption(ButtonWidth)});
+            GetRectForStyle(buttonStyle, new UnityEngine.GUILayoutOption[]{WidthOption(colWidth), HeightOption(ButtonRowHeight)});
             bool changed = false;
             {
                 bool hasValidSelection = container.HasSelection && container.SelectedIndex >= 0;
@@ -253,7 +253,7 @@ namespace Rewired.Editor {
         private void DrawMouseLayoutsListBox(float colWidth) {
             string[] items = GetMouseLayoutNames(userData);
             int[] uuids = GetMouseLayoutIds(userData);
-            mouseLayoutList.DrawItems(items != null ? items.Length : 0, uuids, items, "Please create a Layout.", true, colWidth, ListBoxHeight2, false, -1);
+            mouseLayoutList.DrawItems(items != null ? items.Length : 0, uuids, items, "Please create a Layout.", true, colWidth, PageListBoxHeight, false, -1);
             DrawMouseLayoutsListBoxButtons(mouseLayoutList, colWidth, "Layout");
         }
 

@@ -87,10 +87,10 @@ namespace Rewired.Editor {
             }
 
             // Action
-            DrawMapCategoryPropertiesActionCategory(actionCategoryField2, aem, categoryNames, categoryIds);
+            DrawMapCategoryPropertiesActionCategory(joystickActionCategoryField, aem, categoryNames, categoryIds);
             // A negative category index leaves the action arrays null; the insert below still
             // gives a list holding just "None".
-            int categoryIndex = GetPopupSelectedIndex(actionCategoryField2);
+            int categoryIndex = GetPopupSelectedIndex(joystickActionCategoryField);
             string[] actionNames = null;
             int[] actionIds = null;
             if (categoryIndex >= 0) {
@@ -214,7 +214,7 @@ namespace Rewired.Editor {
         /// restored after each button.
         /// </summary>
         private void DrawKeyboardMaps_MapCreationButtons(SelectionList<int> container, float colWidth) {
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
 
             bool mapsChanged = false;
             bool guiEnabled = IsGuiEnabled();

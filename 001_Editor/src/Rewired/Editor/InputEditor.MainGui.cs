@@ -22,13 +22,13 @@ namespace Rewired.Editor {
 
             // The action and category popups start with null names and values; their entries are
             // not set here.
-            this.actionDrawer = NewPopupField(
+            this.elementDrawer = NewPopupField(
                 NewLabeledContent("Element", ""),
                 actionNames = null,
                 actionValues = null
             );
-            SetLinkedItem(this.actionDrawer, this.customControllerMapElementList);
-            InvokeItemAction(this.actionDrawer, this.customControllerMapElementList);
+            SetLinkedItem(this.elementDrawer, this.customControllerMapElementList);
+            InvokeItemAction(this.elementDrawer, this.customControllerMapElementList);
 
             // The axis range popup lists every AxisRange member, with names and values taken in
             // the enum's declared order.
@@ -78,40 +78,40 @@ namespace Rewired.Editor {
 
         private void InitializeCustomControllerElementPropertyFields() {
 
-            this.nameFieldLabel = NewTextField(NewLabeledContent("Name", "The name of the element. This can be used in scripting and shown to players. Must be unique."));
+            this.elementNameField = NewTextField(NewLabeledContent("Name", "The name of the element. This can be used in scripting and shown to players. Must be unique."));
             // This field is linked to customControllerElementList but its item action is invoked against
             // controllerList.
-            SetLinkedItem(this.nameFieldLabel, this.customControllerElementList);
-            InvokeItemAction(this.nameFieldLabel, this.controllerList);
+            SetLinkedItem(this.elementNameField, this.customControllerElementList);
+            InvokeItemAction(this.elementNameField, this.controllerList);
             
-            this.rangeEnumLabel = NewPopupField(
+            this.elementRangeField = NewPopupField(
                 NewLabeledContent("Range", "What portion of the axis's range contributes to the value?\n\nFull = Both positive and negative sides of the axis.\n\nPositive = Only the positive side of the axis.\n\nNegative = Only the negative side of the axis."),
                 (string[])Enum.GetNames(typeof(AxisRange)),
                 (int[])Enum.GetValues(typeof(AxisRange))
             );
-            SetLinkedItem(this.rangeEnumLabel, this.customControllerElementList);
+            SetLinkedItem(this.elementRangeField, this.customControllerElementList);
 
             // Dead zone accepts any value from 0 upward; negative values fall outside the field's
             // range.
-            this.deadZoneLabel = NewFloatField(NewLabeledContent("Dead Zone", "When the axis value falls within the zero point +/- this threshold, the returned value will be zero."), 0f, float.PositiveInfinity);
-            SetLinkedItem(this.deadZoneLabel, this.customControllerElementList);
+            this.elementDeadZoneField = NewFloatField(NewLabeledContent("Dead Zone", "When the axis value falls within the zero point +/- this threshold, the returned value will be zero."), 0f, float.PositiveInfinity);
+            SetLinkedItem(this.elementDeadZoneField, this.customControllerElementList);
 
-            this.doNotCalibrateLabel = NewToggleField(NewLabeledContent("Calibrate", "Scale and clamp values to a min/max range and apply other calibration transformations. Disable this if you want values to pass through unmodified."));
-            SetLinkedItem(this.doNotCalibrateLabel, this.customControllerElementList);
+            this.elementCalibrateToggle = NewToggleField(NewLabeledContent("Calibrate", "Scale and clamp values to a min/max range and apply other calibration transformations. Disable this if you want values to pass through unmodified."));
+            SetLinkedItem(this.elementCalibrateToggle, this.customControllerElementList);
 
-            this.zeroLabel = NewFloatFieldSimple(NewLabeledContent("Zero", "The zero point of the axis."));
-            SetLinkedItem(this.zeroLabel, this.customControllerElementList);
+            this.elementZeroField = NewFloatFieldSimple(NewLabeledContent("Zero", "The zero point of the axis."));
+            SetLinkedItem(this.elementZeroField, this.customControllerElementList);
 
             // Min and Max are each limited to -1 to 1; this code does not require Min to be below
             // Max.
-            this.minLabel = NewFloatField(NewLabeledContent("Min", "The lowest possible value of the axis."), -1f, 1f);
-            SetLinkedItem(this.minLabel, this.customControllerElementList);
+            this.elementMinField = NewFloatField(NewLabeledContent("Min", "The lowest possible value of the axis."), -1f, 1f);
+            SetLinkedItem(this.elementMinField, this.customControllerElementList);
 
-            this.maxLabel = NewFloatField(NewLabeledContent("Max", "The highest possible value of the axis."), -1f, 1f);
-            SetLinkedItem(this.maxLabel, this.customControllerElementList);
+            this.elementMaxField = NewFloatField(NewLabeledContent("Max", "The highest possible value of the axis."), -1f, 1f);
+            SetLinkedItem(this.elementMaxField, this.customControllerElementList);
 
-            this.invertLabel = NewToggleField(NewLabeledContent("Invert", "Inverts the final value of the axis."));
-            SetLinkedItem(this.invertLabel, this.customControllerElementList);
+            this.elementInvertToggle = NewToggleField(NewLabeledContent("Invert", "Inverts the final value of the axis."));
+            SetLinkedItem(this.elementInvertToggle, this.customControllerElementList);
         }
 
         [CustomObfuscation(rename = false)]
@@ -119,7 +119,7 @@ namespace Rewired.Editor {
             // Deferred initialization: runs once an owner exists but the editor is not yet
             // initialized and no page is ready, then repaints so OnGUI draws the initialized
             // state.
-            if(!this.isInitialized && IsNotSameObject(this.owner, null) && !this.isPageReady) {
+            if(!this.isInitialized && IsNotSameObject(this.owner, null) && !this.initializationFailed) {
                 InitializeEditor(this, this.owner, false);
                 RepaintWindow(this);
             }
@@ -266,7 +266,7 @@ namespace Rewired.Editor {
             }
 
             ResetLayoutState();
-            AddSpace(ButtonWidth);
+            AddSpace(ButtonRowHeight);
 
             if(AreStringsEqual(path, settingsPage)) {
                 this.EditSettings(changed);

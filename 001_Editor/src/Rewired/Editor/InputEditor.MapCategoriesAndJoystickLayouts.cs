@@ -24,7 +24,7 @@ namespace Rewired.Editor {
             bool isFirst;
             int index;
 
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
             {
                 // A selection only counts when the list reports one and the index is not negative.
                 // index and isFirst are read once here, so every button in this frame works from
@@ -272,7 +272,7 @@ namespace Rewired.Editor {
             // a Layout." prompt.
             int count = names != null ? names.Length : 0;
 
-            joystickLayoutList.DrawItems(count, ids, names, "Please create a Layout.", true, colWidth, ListBoxHeight2, false, -1);
+            joystickLayoutList.DrawItems(count, ids, names, "Please create a Layout.", true, colWidth, PageListBoxHeight, false, -1);
             DrawJoystickLayoutsListBoxButtons(joystickLayoutList, colWidth, "Layout");
         }
 
@@ -287,7 +287,7 @@ namespace Rewired.Editor {
             bool isFirst;
             int index;
 
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
             {
                 if(container.HasSelection && container.SelectedIndex >= 0) hasSelection = true;
                 index = container.SelectedIndex;

@@ -14,7 +14,7 @@ namespace Rewired.Editor {
         /// list so it redraws.
         /// </summary>
         private void DrawMouseLayoutsListBoxButtons(SelectionList<int> container, float colWidth, string objectName = "item") {
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
 
             bool contentChanged = false;
 
@@ -206,7 +206,7 @@ namespace Rewired.Editor {
             // A null names array counts as an empty list, which shows the "Please create a
             // Layout." prompt.
             int count = names != null ? names.Length : 0;
-            this.customControllerLayoutList.DrawItems(count, monitoredIds, names, "Please create a Layout.", true, colWidth, ListBoxHeight2, false, -1);
+            this.customControllerLayoutList.DrawItems(count, monitoredIds, names, "Please create a Layout.", true, colWidth, PageListBoxHeight, false, -1);
             DrawCustomControllerLayoutsListBoxButtons(this.customControllerLayoutList, colWidth, "Layout");
         }
 
@@ -216,7 +216,7 @@ namespace Rewired.Editor {
         /// not moved, inserted before or deleted. The undo state is recorded before each change.
         /// </summary>
         private void DrawCustomControllerLayoutsListBoxButtons(SelectionList<int> container, float colWidth, string objectName = "item") {
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
 
             bool contentChanged = false;
 

@@ -105,7 +105,7 @@ namespace Rewired.Editor {
 
             int index = container.SelectedIndex;
 
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
 
             // Up 
             {
@@ -389,7 +389,7 @@ namespace Rewired.Editor {
             }
 
             DrawLabel("Custom Controller:", new GUILayoutOption[0]);
-            customControllerList.DrawItems(count, ids, tags, "No custom controllers found!", true, colWidth, ListBoxHeight2, false, -1);
+            customControllerList.DrawItems(count, ids, tags, "No custom controllers found!", true, colWidth, PageListBoxHeight, false, -1);
         }
 
     }

@@ -88,12 +88,12 @@ namespace Rewired.Editor {
 
         private void DrawPerPlatformSettings(string basePath, ConfigVars configVars) {
 
-            toolbarIndex = DrawSelectionGrid(toolbarIndex, pageContents, 3, new GUILayoutOption[0]);
+            selectedPlatformIndex = DrawSelectionGrid(selectedPlatformIndex, platformContents, 3, new GUILayoutOption[0]);
             // An out-of-range selection, such as -1 from an empty grid, draws only the grid and no
             // settings page.
-            if(toolbarIndex < 0 || toolbarIndex >= platformNames.Length) return;
+            if(selectedPlatformIndex < 0 || selectedPlatformIndex >= platformNames.Length) return;
 
-            string selectedValue = platformNames[toolbarIndex];
+            string selectedValue = platformNames[selectedPlatformIndex];
 
             AddSpace(10f);
             ShowLabelField("Platform: " + selectedValue, new GUILayoutOption[0]);

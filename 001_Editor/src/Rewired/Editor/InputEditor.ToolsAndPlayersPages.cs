@@ -234,7 +234,7 @@ namespace Rewired.Editor
                 // create a Player." prompt instead of failing.
                 int iCount = playerNames == null ? 0 : playerNames.Length;
                 int prevSelected = playerList.SelectedIndex;
-                playerList.DrawItems(iCount, dropdownValues, playerNames, "Please create a Player.", true, colWidth, ListBoxHeight2, false, -1);
+                playerList.DrawItems(iCount, dropdownValues, playerNames, "Please create a Player.", true, colWidth, PageListBoxHeight, false, -1);
 
                 DrawPlayersListBoxButtons(playerList, colWidth, "Player");
 
@@ -258,7 +258,7 @@ namespace Rewired.Editor
             {
                 GUIContent content;
                 bool changed = false;
-                GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+                GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
                 {
                     bool itemSelected = false;
                     if (container.HasSelection && container.SelectedIndex >= 0)

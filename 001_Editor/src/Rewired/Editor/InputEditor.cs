@@ -52,7 +52,7 @@ namespace Rewired.Editor
         /// each page.
         /// </summary>
         private const float Margin = 8f;
-        private const float ListBoxHeight2 = 400f;
+        private const float PageListBoxHeight = 400f;
         private const float ElementListHeight = 371f;
         private const float ActionColumnWidth = 130f;
         private const float ListBoxHeight = 170f;
@@ -61,7 +61,7 @@ namespace Rewired.Editor
         private const float ListColumnWidth = 250f;
         private const float EditorPanelWidth = 350f;
         private const float PropertyColumnWidth = 250f;
-        private const float ButtonWidth = 20f;
+        private const float ButtonRowHeight = 20f;
         /// <summary>
         /// Height of a single control row; list heights are typically a whole number of rows plus
         /// padding.
@@ -144,9 +144,10 @@ namespace Rewired.Editor
         private bool editorIsPlaying;
 
         /// <summary>
-        /// Cleared when the current page must rebuild its controls before it is drawn again.
+        /// Set when Initialize finds no data files or user data, so Update does not try again;
+        /// cleared when initialization succeeds or must run again.
         /// </summary>
-        private bool isPageReady;
+        private bool initializationFailed;
 
         /// <summary>
         /// Serialized so objects created for editing survive a reload; the fixed name keeps the
@@ -168,8 +169,7 @@ namespace Rewired.Editor
         private float scrollOffset;
         private int actionCategoryCollectionSplitView_selectedItemId;
         /// <summary>
-        /// The page names and page contents are presumably kept parallel, so selectedPageIndex
-        /// indexes both and must stay within their length.
+        /// selectedPageIndex indexes the page names and must stay within their length.
         /// </summary>
         private string[] pageNames;
         private int selectedPageIndex;
@@ -185,9 +185,9 @@ namespace Rewired.Editor
         /// </summary>
         private bool isActionCategoryAssignPending;
 
-        private GUIContent[] pageContents;
+        private GUIContent[] platformContents;
 
-        private int toolbarIndex;
+        private int selectedPlatformIndex;
 
         /// <summary>
         /// Parallel arrays: keyCodeLabels[i] is the display text for keyCodeValues[i], so both must
@@ -310,8 +310,8 @@ namespace Rewired.Editor
         private LabeledTextControl ccClassName;
         private LabeledTextControl ccAxesClassName;
         private LabeledTextControl ccButtonsClassName;
-        private LabeledTextControl nameFieldState2;
-        private LabeledTextControl descriptionFieldState;
+        private LabeledTextControl playerNameField;
+        private LabeledTextControl playerDescriptiveNameField;
         private LabeledToggleControl isPlayingOnStart;
         /// <summary>
         /// Scroll positions are kept per view so that switching pages does not reset them.
@@ -324,11 +324,11 @@ namespace Rewired.Editor
         private LabeledToggleControl excludeFromAutoAssignToggleState;
         private LabeledTextControl actionName;
         private LabeledTextControl actionDescriptiveName;
-        private ValuePopup mappingType;
+        private ValuePopup actionTypeField;
         private LabeledTextControl positiveName;
         private LabeledTextControl negativeName;
         private LabeledToggleControl userAssignable;
-        private ValuePopup actionType;
+        private ValuePopup actionBehaviorField;
         private LabeledTextControl categoryName;
         private LabeledTextControl categoryDescriptionField;
         private LabeledTextControl categoryTag;
@@ -372,7 +372,7 @@ namespace Rewired.Editor
         private LabeledToggleControl invertToggle;
         private ValuePopup axisRangeField;
         private ValuePopup axisContributionField;
-        private ValuePopup actionCategoryField2;
+        private ValuePopup joystickActionCategoryField;
         private ValuePopup identifierIdSetting;
         private LabeledToggleControl invertSetting;
         private ValuePopup axisContributionSetting;
@@ -384,23 +384,23 @@ namespace Rewired.Editor
         private ValuePopup modifierKey1Field;
         private ValuePopup modifierKey2Field;
         private ValuePopup modifierKey3Field;
-        private ValuePopup axisContributionField2;
-        private ValuePopup actionCategoryField;
-        private ValuePopup actionDrawer;
+        private ValuePopup keyboardAxisContributionField;
+        private ValuePopup keyboardActionCategoryField;
+        private ValuePopup elementDrawer;
         private LabeledToggleControl invertDrawer;
         private ValuePopup axisRangeDrawer;
         private ValuePopup axisContributionDrawer;
         private ValuePopup categoryDrawer;
         private LabeledTextControl nameDrawer;
         private LabeledTextControl descriptionDrawer;
-        private LabeledTextControl nameFieldLabel;
-        private ValuePopup rangeEnumLabel;
-        private FloatSliderField deadZoneLabel;
-        private LabeledToggleControl doNotCalibrateLabel;
-        private FloatSliderField zeroLabel;
-        private FloatSliderField minLabel;
-        private FloatSliderField maxLabel;
-        private LabeledToggleControl invertLabel;
+        private LabeledTextControl elementNameField;
+        private ValuePopup elementRangeField;
+        private FloatSliderField elementDeadZoneField;
+        private LabeledToggleControl elementCalibrateToggle;
+        private FloatSliderField elementZeroField;
+        private FloatSliderField elementMinField;
+        private FloatSliderField elementMaxField;
+        private LabeledToggleControl elementInvertToggle;
         /// <summary>
         /// These cache delegates that turn user-typed class and namespace names into valid
         /// identifiers for the exported code, so a new delegate is not allocated on every GUI pass.

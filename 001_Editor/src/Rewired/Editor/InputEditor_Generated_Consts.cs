@@ -335,7 +335,7 @@ namespace Rewired.Editor {
             }
             
             SetWindowTitle(window, "Rewired Editor");
-            window.minSize = new Vector2(ListBoxHeight2, ListBoxHeight2); // set the minimum width or some things might not fit on the screen
+            window.minSize = new Vector2(PageListBoxHeight, PageListBoxHeight); // set the minimum width or some things might not fit on the screen
             window.Show();
             window.Initialize(inputManager, true);        
             return window;

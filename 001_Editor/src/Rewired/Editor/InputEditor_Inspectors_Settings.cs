@@ -150,11 +150,11 @@ namespace Rewired.Editor {
         private void InitializePlayerPropertyFields() {
             // SetLinkedItem follows each field's creation, so the field is tied to the registry
             // before it is ever drawn.
-            nameFieldState2 = NewTextField(NewLabeledContent("Name", "Used to access the player via scripting. Must be unique."));
-            SetLinkedItem(nameFieldState2, playerList);
+            playerNameField = NewTextField(NewLabeledContent("Name", "Used to access the player via scripting. Must be unique."));
+            SetLinkedItem(playerNameField, playerList);
 
-            descriptionFieldState = NewTextField(NewLabeledContent("Descriptive Name", "The descriptive name which can be shown to players."));
-            SetLinkedItem(descriptionFieldState, playerList);
+            playerDescriptiveNameField = NewTextField(NewLabeledContent("Descriptive Name", "The descriptive name which can be shown to players."));
+            SetLinkedItem(playerDescriptiveNameField, playerList);
 
             // This value decides whether the player starts with isPlaying = true, which in turn
             // affects auto-assignment when Assign To Playing Players Only is enabled.
@@ -187,8 +187,8 @@ namespace Rewired.Editor {
             // Names and values are passed as arrays read from the same enum, so they stay paired.
             var actionTypeNames = GetEnumNames(TypeFromHandle(typeof(InputActionType).TypeHandle));
             var actionTypeValues = (int[])GetEnumValues(TypeFromHandle(typeof(InputActionType).TypeHandle));
-            mappingType = NewPopupField(NewLabeledContent("Type", "The type of element you expect to map to this action. This is to help with user control mapping so you can map split axes. Even if set to Button, full axis data will still be available from GetAxis."), actionTypeNames, actionTypeValues);
-            SetLinkedItem(mappingType, actionsPageActionList);
+            actionTypeField = NewPopupField(NewLabeledContent("Type", "The type of element you expect to map to this action. This is to help with user control mapping so you can map split axes. Even if set to Button, full axis data will still be available from GetAxis."), actionTypeNames, actionTypeValues);
+            SetLinkedItem(actionTypeField, actionsPageActionList);
 
             // The positive and negative names only matter when an axis is mapped as a split axis.
             positiveName = NewTextField(NewLabeledContent("Positive Name", "Descriptive name for the positive pole of the axis. This can be shown to players if mapping a split axis."));
@@ -205,8 +205,8 @@ namespace Rewired.Editor {
             // it is rebuilt. The stored value is the behavior id, not its position in the list.
             var inputBehaviorNames = GetInputBehaviorNames(userData);
             var inputBehaviorIds = GetInputBehaviorIds(userData);
-            actionType = NewPopupField(NewLabeledContent("Input Behavior", "The behavior that determines the final processed axis and button values of this action."), inputBehaviorNames, inputBehaviorIds);
-            SetLinkedItem(actionType, actionsPageActionList);
+            actionBehaviorField = NewPopupField(NewLabeledContent("Input Behavior", "The behavior that determines the final processed axis and button values of this action."), inputBehaviorNames, inputBehaviorIds);
+            SetLinkedItem(actionBehaviorField, actionsPageActionList);
 
         }
 

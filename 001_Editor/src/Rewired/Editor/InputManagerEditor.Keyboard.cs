@@ -30,7 +30,7 @@ namespace Rewired.Editor {
 
             GetRectForStyle(buttonStyle, new GUILayoutOption[] {
                 WidthOption(colWidth),
-                HeightOption(ButtonWidth)
+                HeightOption(ButtonRowHeight)
             });
             {
                 // Up
@@ -197,13 +197,13 @@ namespace Rewired.Editor {
                 SetBehaviorFlag(modifierKey3Field, true);
             }
 
-            DrawEnumPopupField(owner, (int)AxisContributionOf(elementMap), ConcatStrings(propertyPath, "_axisContribution"), axisContributionField2);
+            DrawEnumPopupField(owner, (int)AxisContributionOf(elementMap), ConcatStrings(propertyPath, "_axisContribution"), keyboardAxisContributionField);
 
             // Action category
             string[] categoryNames = GetActionCategoryNames(userData);
             int[] categoryIds = GetActionCategoryIds(userData);
-            DrawMapCategoryPropertiesActionCategory(actionCategoryField, elementMap, categoryNames, categoryIds);
-            int categoryIndex = GetPopupSelectedIndex(actionCategoryField);
+            DrawMapCategoryPropertiesActionCategory(keyboardActionCategoryField, elementMap, categoryNames, categoryIds);
+            int categoryIndex = GetPopupSelectedIndex(keyboardActionCategoryField);
 
             // Actions in the category
             string[] actionLabels = null;
@@ -322,7 +322,7 @@ namespace Rewired.Editor {
         private void DrawMouseMaps_MapCreationButtons(SelectionList<int> container, float colWidth) {
             GetRectForStyle(buttonStyle, new GUILayoutOption[] {
                 WidthOption(colWidth),
-                HeightOption(ButtonWidth)
+                HeightOption(ButtonRowHeight)
             });
             bool changed = false;
             bool guiEnabled = IsGuiEnabled();
