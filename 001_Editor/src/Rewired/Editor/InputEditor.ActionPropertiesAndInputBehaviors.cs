@@ -203,7 +203,7 @@ namespace Rewired.Editor {
                 // gives 240 to the labels and 160 to the sliders.
                 left = colWidth * 0.6f;
                 colWidth -= left;
-                ApplySliderRange(left, colWidth);
+                BeginWidthSection(left, colWidth);
 
                 // Properties
                 if(isDefault) SetGuiEnabled(false);
@@ -212,7 +212,7 @@ namespace Rewired.Editor {
                 // result means the name changed, and the list is flagged so it picks up the new
                 // label.
                 if(DrawTextFieldFull(owner, GetBehaviorName(inputBehavior), path + "_name", behaviorNameOptions, true, GetInputBehaviorNames(userData), container.SelectedIndex)) {
-                    SetBehaviorFlag(container, true);
+                    SetNeedsRefresh(container, true);
                 }
                 if(isDefault) SetGuiEnabled(true);
 
@@ -230,14 +230,14 @@ namespace Rewired.Editor {
                 DrawEnumPopupField(owner, (int)GetMouseXYAxisMode(inputBehavior), path + "_mouseXYAxisMode", mouseXYAxisModeOptions);
                 // Only some mouse XY modes show a setting: mode 0 shows the sensitivity field, and
                 // modes 3 and 4 show the delta calculation popup.
-                if(GetPopupSelectedIndex(mouseXYAxisModeOptions) == 0) {
+                if(GetPopupSelectedValue(mouseXYAxisModeOptions) == 0) {
                     DrawFloatFieldControl(owner, GetMouseXYAxisSensitivity(inputBehavior), path + "_mouseXYAxisSensitivity", mouseXYAxisSensitivityOptions);
-                } else if(GetPopupSelectedIndex(mouseXYAxisModeOptions) == 4 || GetPopupSelectedIndex(mouseXYAxisModeOptions) == 3) {
+                } else if(GetPopupSelectedValue(mouseXYAxisModeOptions) == 4 || GetPopupSelectedValue(mouseXYAxisModeOptions) == 3) {
                     DrawEnumPopupField(owner, (int)GetMouseXYAxisDeltaCalc(inputBehavior), path + "_mouseXYAxisDeltaCalc", mouseXYAxisDeltaCalcOptions);
                 }
 
                 DrawEnumPopupField(owner, (int)GetMouseOtherAxisMode(inputBehavior), path + "_mouseOtherAxisMode", mouseOtherAxisModeOptions);
-                if(GetPopupSelectedIndex(mouseOtherAxisModeOptions) == 0) {
+                if(GetPopupSelectedValue(mouseOtherAxisModeOptions) == 0) {
                     DrawFloatFieldControl(owner, GetMouseOtherAxisSensitivity(inputBehavior), path + "_mouseOtherAxisSensitivity", mouseOtherAxisSensitivityOptions);
                 }
 
@@ -252,7 +252,7 @@ namespace Rewired.Editor {
                 DrawFloatFieldControl(owner, GetButtonDeadZone(inputBehavior), path + "_buttonDeadZone", buttonDeadZoneOptions);
                 DrawFloatFieldControl(owner, GetButtonDownBuffer(inputBehavior), path + "_buttonDownBuffer", buttonDownBufferOptions);
 
-                ClearPanelState();
+                EndWidthSection();
             }
         }
 

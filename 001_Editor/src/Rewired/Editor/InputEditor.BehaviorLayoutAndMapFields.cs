@@ -135,26 +135,27 @@ namespace Rewired.Editor {
             // joystick and cannot be listed when the window is built.
             elementIdentifierPopup = NewPopupField(NewLabeledContent("Element", "The controller element."), null, null);
             SetLinkedItem(elementIdentifierPopup, joystickMapElementList);
-            // Each map field linked to a list gets InvokeItemAction, except the invert toggle.
+            // Each map field linked to a list gets AddRefreshChild, except the invert toggle.
             // Keep this pattern when adding fields so new popups behave like their neighbours.
-            InvokeItemAction(elementIdentifierPopup, joystickMapElementList);
+            AddRefreshChild(elementIdentifierPopup, joystickMapElementList);
             axisRangeField = NewPopupField(NewLabeledContent("Axis Range", "What portion of the axis's range triggers the assigned action?\n\nFull = Both positive and negative sides of the axis trigger the action.\n\nPositive = Only the positive side of the axis triggers the action.\n\nNegative = Only the negative side of the axis triggers the action."), GetEnumNames(typeof(AxisRange)), (int[])GetEnumValues(typeof(AxisRange)));
             SetLinkedItem(axisRangeField, joystickMapElementList);
-            InvokeItemAction(axisRangeField, joystickMapElementList);
+            AddRefreshChild(axisRangeField, joystickMapElementList);
             invertToggle = NewToggleField(NewLabeledContent("Invert Axis", "Invert the axis?"));
             SetLinkedItem(invertToggle, joystickMapElementList);
             axisContributionField = NewPopupField(NewLabeledContent("Axis Contribution", "When this element is activated, does it add positive or negative value to the action's final axis value?"), GetEnumNames(typeof(Pole)), (int[])GetEnumValues(typeof(Pole)));
             SetLinkedItem(axisContributionField, joystickMapElementList);
-            InvokeItemAction(axisContributionField, joystickMapElementList);
+            AddRefreshChild(axisContributionField, joystickMapElementList);
             // As with the element popup, the categories are passed as null here because they
             // depend on the categories the designer has defined.
             joystickActionCategoryField = NewPopupField(NewLabeledContent("Action Category", "The category containing the action to be assigned to this element."), null, null);
             SetLinkedItem(joystickActionCategoryField, joystickMapElementList);
-            InvokeItemAction(joystickActionCategoryField, joystickMapElementList);
-            // The handler is registered after every field is linked, so one ApplyPrimaryItem
-            // callback covers all joystick map fields. Adding a field after this line still links
-            // it, but keep the registration last so all field setup stays together above it.
-            AddItemChanged(joystickMapElementList, new Action(ApplyPrimaryItem));
+            AddRefreshChild(joystickActionCategoryField, joystickMapElementList);
+            // The handler is registered after every field is linked, so one
+            // OnJoystickMapElementRefreshed callback covers all joystick map fields. Adding a field
+            // after this line still links it, but keep the registration last so all field setup
+            // stays together above it.
+            AddRefreshedHandler(joystickMapElementList, new Action(OnJoystickMapElementRefreshed));
         }
 
         // Keyboard
@@ -163,23 +164,23 @@ namespace Rewired.Editor {
             // tooltip says their order makes no difference, so the slots are interchangeable.
             modifierKey1Field = NewPopupField(NewLabeledContent("Modifier Key 1", "A modifier key that must be held for this action to return true. The order of multiple modifier key presses makes no difference.\n\nNOTE: Many modifier key combos do not work correctly in the Unity editor because the key combos are already mapped to Unity functions."), GetEnumNames(typeof(ModifierKey)), (int[])GetEnumValues(typeof(ModifierKey)));
             SetLinkedItem(modifierKey1Field, keyboardElementList);
-            InvokeItemAction(modifierKey1Field, keyboardElementList);
+            AddRefreshChild(modifierKey1Field, keyboardElementList);
             modifierKey2Field = NewPopupField(NewLabeledContent("Modifier Key 2", "A modifier key that must be held for this action to return true. The order of multiple modifier key presses makes no difference.\n\nNOTE: Many modifier key combos do not work correctly in the Unity editor because the key combos are already mapped to Unity functions."), GetEnumNames(typeof(ModifierKey)), (int[])GetEnumValues(typeof(ModifierKey)));
             SetLinkedItem(modifierKey2Field, keyboardElementList);
-            InvokeItemAction(modifierKey2Field, keyboardElementList);
+            AddRefreshChild(modifierKey2Field, keyboardElementList);
             modifierKey3Field = NewPopupField(NewLabeledContent("Modifier Key 3", "A modifier key that must be held for this action to return true. The order of multiple modifier key presses makes no difference.\n\nNOTE: Many modifier key combos do not work correctly in the Unity editor because the key combos are already mapped to Unity functions."), GetEnumNames(typeof(ModifierKey)), (int[])GetEnumValues(typeof(ModifierKey)));
             SetLinkedItem(modifierKey3Field, keyboardElementList);
-            InvokeItemAction(modifierKey3Field, keyboardElementList);
+            AddRefreshChild(modifierKey3Field, keyboardElementList);
             keyboardAxisContributionField = NewPopupField(NewLabeledContent("Axis Contribution", "When this key is pressed, does it add positive or negative value to the action's final axis value?"), GetEnumNames(typeof(Pole)), (int[])GetEnumValues(typeof(Pole)));
             SetLinkedItem(keyboardAxisContributionField, keyboardElementList);
-            InvokeItemAction(keyboardAxisContributionField, keyboardElementList);
+            AddRefreshChild(keyboardAxisContributionField, keyboardElementList);
             keyboardActionCategoryField = NewPopupField(NewLabeledContent("Action Category", "The category containing the action to be assigned to this element."), null, null);
             SetLinkedItem(keyboardActionCategoryField, keyboardElementList);
-            InvokeItemAction(keyboardActionCategoryField, keyboardElementList);
-            // Keyboard map fields commit through ApplySecondaryItem. Joystick uses the primary
-            // handler and mouse the tertiary one, so a field moved between sections must also move
-            // to the matching list.
-            AddItemChanged(keyboardElementList, new Action(ApplySecondaryItem));
+            AddRefreshChild(keyboardActionCategoryField, keyboardElementList);
+            // Keyboard map fields commit through OnKeyboardMapElementRefreshed. Joystick and mouse
+            // use their own handlers, so a field moved between sections must also move to the
+            // matching list.
+            AddRefreshedHandler(keyboardElementList, new Action(OnKeyboardMapElementRefreshed));
         }
 
         // Mouse
@@ -200,21 +201,22 @@ namespace Rewired.Editor {
             ArrayTools.Insert<int>(ref elementValues, 0, -1);
             identifierIdSetting = NewPopupField(NewLabeledContent("Element", ""), elementNames, elementValues);
             SetLinkedItem(identifierIdSetting, mouseMapElementList);
-            InvokeItemAction(identifierIdSetting, mouseMapElementList);
+            AddRefreshChild(identifierIdSetting, mouseMapElementList);
             axisContributionSetting = NewPopupField(NewLabeledContent("Axis Contribution", "When this element is activated, does it add positive or negative value to the action's final axis value?"), GetEnumNames(typeof(Pole)), (int[])GetEnumValues(typeof(Pole)));
             SetLinkedItem(axisContributionSetting, mouseMapElementList);
-            InvokeItemAction(axisContributionSetting, mouseMapElementList);
+            AddRefreshChild(axisContributionSetting, mouseMapElementList);
             invertSetting = NewToggleField(NewLabeledContent("Invert Axis", ""));
             SetLinkedItem(invertSetting, mouseMapElementList);
             axisRangeSetting = NewPopupField(NewLabeledContent("Axis Range", "What portion of the axis's range triggers the assigned action?\n\nFull = Both positive and negative sides of the axis trigger the action.\n\nPositive = Only the positive side of the axis triggers the action.\n\nNegative = Only the negative side of the axis triggers the action."), GetEnumNames(typeof(AxisRange)), (int[])GetEnumValues(typeof(AxisRange)));
             SetLinkedItem(axisRangeSetting, mouseMapElementList);
-            InvokeItemAction(axisRangeSetting, mouseMapElementList);
+            AddRefreshChild(axisRangeSetting, mouseMapElementList);
             mouseActionCategoryField = NewPopupField(NewLabeledContent("Action Category", "The category containing the action to be assigned to this element."), null, null);
             SetLinkedItem(mouseActionCategoryField, mouseMapElementList);
-            InvokeItemAction(mouseActionCategoryField, mouseMapElementList);
-            // Mouse map fields commit through ApplyTertiaryItem on mouseMapElementList. Note that joystick
-            // fields use joystickMapElementList, and the two lists must not be swapped.
-            AddItemChanged(mouseMapElementList, new Action(ApplyTertiaryItem));
+            AddRefreshChild(mouseActionCategoryField, mouseMapElementList);
+            // Mouse map fields commit through OnMouseMapElementRefreshed on mouseMapElementList.
+            // Note that joystick fields use joystickMapElementList, and the two lists must not be
+            // swapped.
+            AddRefreshedHandler(mouseMapElementList, new Action(OnMouseMapElementRefreshed));
         }
     }
 }

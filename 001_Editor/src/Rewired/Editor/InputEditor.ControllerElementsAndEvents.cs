@@ -120,7 +120,7 @@ namespace Rewired.Editor {
             }
             // The secondary state of the element list holds the list that selects the controller.
             // Both selections must be non-negative before any controller or element is read.
-            global::SelectionList<int> container = ((global::SelectionList<int>)(GetSecondaryState(elementList)));
+            global::SelectionList<int> container = ((global::SelectionList<int>)(GetRootControl(elementList)));
             if ((container == null)) {
                 return;
             }
@@ -226,7 +226,7 @@ namespace Rewired.Editor {
             // After an undo, every controller editor is flagged so that it redraws from the
             // restored data.
             foreach (global::EditorControl child in this.controllerEditors) {
-                SetPrimaryFlag(child, true);
+                SetChildRefreshEnabled(child, true);
             }
             RepaintWindow(this);
         }

@@ -10,7 +10,7 @@ namespace Rewired.Editor {
     public partial class InputEditor : EditorWindow {
 
         void DrawCustomControllerMaps_Categories_ListBox(float colWidth) {
-            if(!IsInnerFlagSet(GetInnerState(customControllerMapCategoryList))) return;
+            if(!IsControlChanged(GetParentControl(customControllerMapCategoryList))) return;
 
             string[] names = GetMapCategoryNames(userData);
             int[] ids = GetMapCategoryIds(userData);
@@ -28,7 +28,7 @@ namespace Rewired.Editor {
         }
 
         void DrawCustomControllerMaps_Layouts_ListBox(float colWidth) {
-            if(!IsInnerFlagSet(GetInnerState(customControllerMapLayoutList))) return;
+            if(!IsControlChanged(GetParentControl(customControllerMapLayoutList))) return;
 
             string[] names = GetCustomControllerLayoutNames(userData);
             int[] ids = GetCustomControllerLayoutIds(userData);
@@ -87,7 +87,7 @@ namespace Rewired.Editor {
             if(changed) {
                 SetDirtyObject(owner);
                 SetEnabledFlag(container, true);
-                SetPrimaryFlag(GetSecondaryState(container), true);
+                SetChildRefreshEnabled(GetRootControl(container), true);
             }
         }
 
@@ -97,7 +97,7 @@ namespace Rewired.Editor {
         /// appear only once a layout is chosen.
         /// </summary>
         void DrawCustomControllerMaps_Elements_ListBox(float colWidth) {
-            if(!IsInnerFlagSet(customControllerMapLayoutList)) return;
+            if(!IsControlChanged(customControllerMapLayoutList)) return;
             if(customControllerMapLayoutList.SelectedIndex < 0) return;
 
             // Buttons

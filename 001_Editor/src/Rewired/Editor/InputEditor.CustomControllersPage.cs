@@ -19,7 +19,7 @@ namespace Rewired.Editor {
         /// missing, so nothing is drawn for a partial selection.
         /// </summary>
         private void DrawCustomControllerMaps_ElementMapProperties(SelectionList<int> container, float colWidth) {
-            if(!IsInnerFlagSet(container) || container.SelectedIndex < 0) return;
+            if(!IsControlChanged(container) || container.SelectedIndex < 0) return;
 
             AddSpace(30f);
             DrawLabel("Element Properties:", new GUILayoutOption[0]);
@@ -49,7 +49,7 @@ namespace Rewired.Editor {
             // and the field gets 150 minus ColumnSpacing.
             float qtrWidth = colWidth * 0.5f;
             float halfWidth = colWidth - qtrWidth - ColumnSpacing;
-            ApplySliderRange(qtrWidth, halfWidth);
+            BeginWidthSection(qtrWidth, halfWidth);
 
             // Controller Element
             string[] elementNames = SortedElementNamesOfController(selectedElementController);
@@ -93,10 +93,10 @@ namespace Rewired.Editor {
                 }
 
                 // Action Category
-                DrawMapCategoryPropertiesActionCategory(categoryDrawer, selectedElementMap, actionCategoryNames, actionCategoryIds);
+                DrawActionCategoryPopup(categoryDrawer, selectedElementMap, actionCategoryNames, actionCategoryIds);
                 // A negative category index means no category is selected, so the action list
                 // holds only the "None" entry added below.
-                int categoryIndex = GetPopupSelectedIndex(categoryDrawer);
+                int categoryIndex = GetPopupSelectedValue(categoryDrawer);
 
                 // Action
                 string[] actionNames = null;
@@ -113,7 +113,7 @@ namespace Rewired.Editor {
                 DrawIdIntListBox(owner, NewLabeledContent("Action:", "The action assigned to this element."), actionIds, actionNames, ActionIdOf(selectedElementMap), customControllerMapActionList, ConcatStrings(pathRoot_Element, "_actionId"), colWidth, "Please create an action.", ActionColumnWidth);
             }
 
-            ClearPanelState();
+            EndWidthSection();
         }
 
         private ControllerMap_Editor GetSelectedCustomControllerMap() {

@@ -33,7 +33,7 @@ namespace Rewired.Editor {
             GetRectWithOptions(new GUILayoutOption[] { WidthOption(col1Width) });
             float labelWidth = col1Width * 0.55f;
             float fieldWidth = col1Width - labelWidth;
-            ApplySliderRange(labelWidth, fieldWidth);
+            BeginWidthSection(labelWidth, fieldWidth);
 
             // Player Settings
 

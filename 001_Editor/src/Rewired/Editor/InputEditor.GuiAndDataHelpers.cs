@@ -22,40 +22,40 @@ namespace Rewired.Editor {
         }
 
         /// <summary>
-        /// The four Apply methods share one pattern: each clears the view state of a different
-        /// category control and then flags a pending action-category assignment. The flag is set
-        /// after the clear, so the assignment that follows works from a reset view rather than
-        /// stale state.
+        /// The four element-refresh handlers share one pattern: each clears the view state of a
+        /// different category control and then flags a pending action-category assignment. The flag
+        /// is set after the clear, so the assignment that follows works from a reset view rather
+        /// than stale state.
         /// </summary>
-        private void ApplyPrimaryItem() {
-            // This clears joystickActionCategoryField and leaves the other category controls as they are.
+        private void OnJoystickMapElementRefreshed() {
+            // This clears joystickActionCategoryField and leaves the other category controls as they
+            // are.
             ClearViewState(joystickActionCategoryField);
             isActionCategoryAssignPending = true;
         }
 
         /// <summary>
-        /// This clears keyboardActionCategoryField only, then sets the same pending flag as the other Apply
-        /// methods.
+        /// This clears keyboardActionCategoryField only, then sets the same pending flag as the other
+        /// handlers.
         /// </summary>
-        private void ApplySecondaryItem() {
+        private void OnKeyboardMapElementRefreshed() {
             ClearViewState(keyboardActionCategoryField);
             isActionCategoryAssignPending = true;
         }
 
         /// <summary>
-        /// This clears mouseActionCategoryField only, then sets the same pending flag as the other Apply
-        /// methods.
+        /// This clears mouseActionCategoryField only, then sets the same pending flag as the other
+        /// handlers.
         /// </summary>
-        private void ApplyTertiaryItem() {
+        private void OnMouseMapElementRefreshed() {
             ClearViewState(mouseActionCategoryField);
             isActionCategoryAssignPending = true;
         }
 
         /// <summary>
-        /// This clears categoryDrawer only, then sets the same pending flag as the other Apply
-        /// methods.
+        /// This clears categoryDrawer only, then sets the same pending flag as the other handlers.
         /// </summary>
-        private void ApplyQuaternaryItem() {
+        private void OnCustomControllerMapElementRefreshed() {
             ClearViewState(categoryDrawer);
             isActionCategoryAssignPending = true;
         }
@@ -146,7 +146,7 @@ namespace Rewired.Editor {
             item.Parent = parent;
         }
 
-        internal static void InvokeItemAction(EditorControl item, EditorControl child) {
+        internal static void AddRefreshChild(EditorControl item, EditorControl child) {
             item.AddRefreshChild(child);
         }
 
@@ -206,7 +206,7 @@ namespace Rewired.Editor {
             return new FloatSliderField(label, min, max);
         }
 
-        internal static void AddItemChanged(EditorControl item, Action handler) {
+        internal static void AddRefreshedHandler(EditorControl item, Action handler) {
             item.Refreshed += handler;
         }
 
@@ -289,7 +289,7 @@ namespace Rewired.Editor {
         /// <summary>
         /// This reserves a new inline rect rather than reading the last laid-out rect.
         /// </summary>
-        internal static Rect GetLastRect() {
+        internal static Rect GetInlineRect() {
             return EditorUtils.GUITools.DragFieldTools.ReserveInlineRect();
         }
 
@@ -479,10 +479,10 @@ namespace Rewired.Editor {
         }
 
         /// <summary>
-        /// This opens a width section in the button drawer. ClearPanelState ends it, and the two
+        /// This opens a width section in the button drawer. EndWidthSection ends it, and the two
         /// should be called as a pair.
         /// </summary>
-        internal static void ApplySliderRange(float min, float max) {
+        internal static void BeginWidthSection(float min, float max) {
             EditorUtils.GUITools.ButtonDrawer.BeginWidthSection(min, max);
         }
 
@@ -534,9 +534,9 @@ namespace Rewired.Editor {
         }
 
         /// <summary>
-        /// This ends the width section opened by ApplySliderRange.
+        /// This ends the width section opened by BeginWidthSection.
         /// </summary>
-        internal static void ClearPanelState() {
+        internal static void EndWidthSection() {
             EditorUtils.GUITools.ButtonDrawer.EndWidthSection();
         }
 
@@ -982,7 +982,7 @@ namespace Rewired.Editor {
         /// <summary>
         /// This sets NeedsRefresh on the control. It does not change any input behavior data.
         /// </summary>
-        internal static void SetBehaviorFlag(EditorControl control, bool value) {
+        internal static void SetNeedsRefresh(EditorControl control, bool value) {
             control.NeedsRefresh = value;
         }
 
@@ -1019,10 +1019,10 @@ namespace Rewired.Editor {
         }
 
         /// <summary>
-        /// Despite the method's name, this returns the popup's SelectedValue, which is a mapped
-        /// value rather than a position in the list.
+        /// This returns the popup's SelectedValue, which is a mapped value rather than a position in
+        /// the list.
         /// </summary>
-        internal static int GetPopupSelectedIndex(ValuePopup popup) {
+        internal static int GetPopupSelectedValue(ValuePopup popup) {
             return popup.SelectedValue;
         }
 

@@ -228,16 +228,16 @@ namespace Rewired.Editor
 			SetLinkedItem(customControllerActionList, customControllerMapElementList);
 			SetLinkedItem(customControllerElementList, controllerList);
 
-			// The item action is wired only for the action and key selectors at the end of each
+			// Refresh children are added only for the action and key selectors at the end of each
 			// chain. Each one is bound to the same parent it was linked to above.
-			InvokeItemAction(joystickMapActionList, joystickMapElementList);
-			InvokeItemAction(joystickActionList, joystickMapElementList);
-			InvokeItemAction(keyCodeSelector, keyboardElementList);
-			InvokeItemAction(actionSelector, keyboardElementList);
-			InvokeItemAction(mouseMapActionList, mouseMapElementList);
-			InvokeItemAction(mouseActionList, mouseMapElementList);
-			InvokeItemAction(customControllerMapActionList, customControllerMapElementList);
-			InvokeItemAction(customControllerActionList, customControllerMapElementList);
+			AddRefreshChild(joystickMapActionList, joystickMapElementList);
+			AddRefreshChild(joystickActionList, joystickMapElementList);
+			AddRefreshChild(keyCodeSelector, keyboardElementList);
+			AddRefreshChild(actionSelector, keyboardElementList);
+			AddRefreshChild(mouseMapActionList, mouseMapElementList);
+			AddRefreshChild(mouseActionList, mouseMapElementList);
+			AddRefreshChild(customControllerMapActionList, customControllerMapElementList);
+			AddRefreshChild(customControllerActionList, customControllerMapElementList);
 		}
 
 		private void InitializePropertyFields()

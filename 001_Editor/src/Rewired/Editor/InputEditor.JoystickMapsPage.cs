@@ -58,7 +58,7 @@ namespace Rewired.Editor
         {
             // Categories are drawn only after the joystick list's inner flag is set, so the
             // per-category "has map" check always has a joystick to test against.
-            if(!IsInnerFlagSet(GetInnerState(joystickMapCategoryList))) return;
+            if(!IsControlChanged(GetParentControl(joystickMapCategoryList))) return;
 
             string[] categoryNames = GetMapCategoryNames(userData);
             int[] values = GetMapCategoryIds(userData);
@@ -88,7 +88,7 @@ namespace Rewired.Editor
         {
             // The layout list is gated on the element list's state, not on the category list it
             // reads from.
-            if(!IsInnerFlagSet(GetInnerState(joystickMapLayoutList))) return;
+            if(!IsControlChanged(GetParentControl(joystickMapLayoutList))) return;
 
             string[] layoutNames = GetJoystickLayoutNames(userData);
             int[] values = GetJoystickLayoutIds(userData);
@@ -165,7 +165,7 @@ namespace Rewired.Editor
                 SetEnabledFlag(container, true);
                 // After a create or delete, the container and its secondary state are flagged.
                 // Lists drawn after this refresh against the new map set.
-                SetPrimaryFlag(GetSecondaryState(container), true);
+                SetChildRefreshEnabled(GetRootControl(container), true);
             }
         }
 
@@ -173,7 +173,7 @@ namespace Rewired.Editor
         {
             // Nothing is drawn until a layout is selected. A SelectedIndex of -1 also returns
             // here, before the create/delete buttons.
-            if(!IsInnerFlagSet(joystickMapLayoutList)) return;
+            if(!IsControlChanged(joystickMapLayoutList)) return;
             if(joystickMapLayoutList.SelectedIndex < 0) return;
 
             DrawJoystickMaps_MapCreationButtons(joystickMapLayoutList, colWidth);

@@ -16,7 +16,7 @@ namespace Rewired.Editor {
         /// hardware map) cannot be resolved.
         /// </summary>
         private void DrawJoystickMaps_ElementMapProperties(SelectionList<int> container, float colWidth) {
-            if (!IsInnerFlagSet(container)) return;
+            if (!IsControlChanged(container)) return;
             if (container.SelectedIndex < 0) return;
 
             AddSpace(30f);
@@ -40,7 +40,7 @@ namespace Rewired.Editor {
             string path = FormatThree("{0}.Array.data[{1}].actionElementMaps.Array.data[{2}].", joystickMapsPath, mapIndex, container.SelectedIndex);
             float labelWidth = colWidth * 0.5f;
             float fieldWidth = colWidth - labelWidth - ColumnSpacing;
-            ApplySliderRange(labelWidth, fieldWidth);
+            BeginWidthSection(labelWidth, fieldWidth);
 
             // Element identifier
             string[] elementNames = null;
@@ -64,7 +64,7 @@ namespace Rewired.Editor {
             // With no element chosen there are no further properties to edit, so the panel state
             // is cleared before the early return.
             if (ElementIdentifierIdOf(aem) < 0) {
-                ClearPanelState();
+                EndWidthSection();
                 return;
             }
 
@@ -87,10 +87,10 @@ namespace Rewired.Editor {
             }
 
             // Action
-            DrawMapCategoryPropertiesActionCategory(joystickActionCategoryField, aem, categoryNames, categoryIds);
+            DrawActionCategoryPopup(joystickActionCategoryField, aem, categoryNames, categoryIds);
             // A negative category index leaves the action arrays null; the insert below still
             // gives a list holding just "None".
-            int categoryIndex = GetPopupSelectedIndex(joystickActionCategoryField);
+            int categoryIndex = GetPopupSelectedValue(joystickActionCategoryField);
             string[] actionNames = null;
             int[] actionIds = null;
             if (categoryIndex >= 0) {
@@ -101,7 +101,7 @@ namespace Rewired.Editor {
             ArrayTools.Insert<int>(ref actionIds, 0, -1);
             DrawIdIntListBox(owner, NewLabeledContent("Action:", "The action assigned to this element."), actionIds, actionNames, ActionIdOf(aem), joystickMapActionList, ConcatStrings(path, "_actionId"), colWidth, "Please create an action.", ActionColumnWidth);
 
-            ClearPanelState();
+            EndWidthSection();
         }
 
         /// <summary>
@@ -183,7 +183,7 @@ namespace Rewired.Editor {
         /// The layouts list is only drawn once the keyboard map list's inner flag is set.
         /// </summary>
         private void DrawKeyboardMaps_Layouts_ListBox(float colWidth) {
-            if (!IsInnerFlagSet(GetInnerState(keyboardMapLayoutList))) return;
+            if (!IsControlChanged(GetParentControl(keyboardMapLayoutList))) return;
 
             string[] layoutNames = GetKeyboardLayoutNames(userData);
             int[] layoutIds = GetKeyboardLayoutIds(userData);
@@ -249,12 +249,12 @@ namespace Rewired.Editor {
             if (mapsChanged) {
                 SetDirtyObject(owner);
                 SetEnabledFlag(container, true);
-                SetPrimaryFlag(GetSecondaryState(container), true);
+                SetChildRefreshEnabled(GetRootControl(container), true);
             }
         }
 
         private void DrawKeyboardMaps_Elements_ListBox(float colWidth) {
-            if (!IsInnerFlagSet(keyboardMapLayoutList)) return;
+            if (!IsControlChanged(keyboardMapLayoutList)) return;
             if (keyboardMapLayoutList.SelectedIndex < 0) return;
 
             DrawKeyboardMaps_MapCreationButtons(keyboardMapLayoutList, colWidth);

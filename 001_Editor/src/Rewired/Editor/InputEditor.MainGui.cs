@@ -10,8 +10,8 @@ namespace Rewired.Editor {
     public partial class InputEditor : EditorWindow {
 
         /// <summary>
-        /// Builds the fields for a custom controller map element; each is linked to customControllerMapElementList,
-        /// which supplies the selected item they edit.
+        /// Builds the fields for a custom controller map element; each is linked to
+        /// customControllerMapElementList, which supplies the selected item they edit.
         /// </summary>
         private void InitializeCustomControllerMapPropertyFields() {
 
@@ -28,7 +28,7 @@ namespace Rewired.Editor {
                 actionValues = null
             );
             SetLinkedItem(this.elementDrawer, this.customControllerMapElementList);
-            InvokeItemAction(this.elementDrawer, this.customControllerMapElementList);
+            AddRefreshChild(this.elementDrawer, this.customControllerMapElementList);
 
             // The axis range popup lists every AxisRange member, with names and values taken in
             // the enum's declared order.
@@ -38,7 +38,7 @@ namespace Rewired.Editor {
                 axisRangeValues = (int[])Enum.GetValues(typeof(AxisRange))
             );
             SetLinkedItem(this.axisRangeDrawer, this.customControllerMapElementList);
-            InvokeItemAction(this.axisRangeDrawer, this.customControllerMapElementList);
+            AddRefreshChild(this.axisRangeDrawer, this.customControllerMapElementList);
 
             this.invertDrawer = NewToggleField(NewLabeledContent("Invert Axis", ""));
             SetLinkedItem(this.invertDrawer, this.customControllerMapElementList);
@@ -49,7 +49,7 @@ namespace Rewired.Editor {
                 axisContributionValues = (int[])Enum.GetValues(typeof(Pole))
             );
             SetLinkedItem(this.axisContributionDrawer, this.customControllerMapElementList);
-            InvokeItemAction(this.axisContributionDrawer, this.customControllerMapElementList);
+            AddRefreshChild(this.axisContributionDrawer, this.customControllerMapElementList);
 
             this.categoryDrawer = NewPopupField(
                 NewLabeledContent("Action Category", "The category containing the action to be assigned to this element."),
@@ -57,11 +57,11 @@ namespace Rewired.Editor {
                 actionCategoryValues = null
             );
             SetLinkedItem(this.categoryDrawer, this.customControllerMapElementList);
-            InvokeItemAction(this.categoryDrawer, this.customControllerMapElementList);
+            AddRefreshChild(this.categoryDrawer, this.customControllerMapElementList);
 
-            // ApplyQuaternaryItem is registered last, after all the fields above are linked to
-            // customControllerMapElementList.
-            AddItemChanged(this.customControllerMapElementList, this.ApplyQuaternaryItem);
+            // OnCustomControllerMapElementRefreshed is registered last, after all the fields above
+            // are linked to customControllerMapElementList.
+            AddRefreshedHandler(this.customControllerMapElementList, this.OnCustomControllerMapElementRefreshed);
         }
 
         private void InitializeCustomControllerPropertyFields() {
@@ -79,10 +79,10 @@ namespace Rewired.Editor {
         private void InitializeCustomControllerElementPropertyFields() {
 
             this.elementNameField = NewTextField(NewLabeledContent("Name", "The name of the element. This can be used in scripting and shown to players. Must be unique."));
-            // This field is linked to customControllerElementList but its item action is invoked against
-            // controllerList.
+            // This field is linked to customControllerElementList but takes controllerList as its
+            // refresh child.
             SetLinkedItem(this.elementNameField, this.customControllerElementList);
-            InvokeItemAction(this.elementNameField, this.controllerList);
+            AddRefreshChild(this.elementNameField, this.controllerList);
             
             this.elementRangeField = NewPopupField(
                 NewLabeledContent("Range", "What portion of the axis's range contributes to the value?\n\nFull = Both positive and negative sides of the axis.\n\nPositive = Only the positive side of the axis.\n\nNegative = Only the negative side of the axis."),
@@ -175,7 +175,7 @@ namespace Rewired.Editor {
             bool changed = false;
 
             this.mainScrollPosition = ScrollViewPosition(this.mainScrollPosition, this.scrollViewStyle, new GUILayoutOption[0]);
-            GetLastRect();
+            GetInlineRect();
             BeginHorizontalGroup(new GUILayoutOption[0]);
             DrawLabel(ConcatStrings("Current Manager: ", GetObjectName(this.owner)), new GUILayoutOption[0]);
             DrawStyledLabel(ConcatStrings("Rewired version: ", GetProgramVersion()), this.centeredStyle, new GUILayoutOption[0]);
@@ -370,7 +370,7 @@ namespace Rewired.Editor {
             this.DrawSettingsProperties(EditorPanelWidth);
             ResetLayoutState();
             GetStyleRect(this.boxStyle, new GUILayoutOption[] { WidthOption(370f) });
-            this.DrawSettingsProperties2(EditorPanelWidth);
+            this.DrawJoystickAutoAssignSettings(EditorPanelWidth);
             ResetLayoutState();
             ResetLayoutCache();
         }

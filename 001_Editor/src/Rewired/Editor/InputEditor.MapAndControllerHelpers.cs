@@ -182,16 +182,16 @@ namespace Rewired.Editor {
         }
 
         /// <summary>
-        /// Despite its name, this returns the control's Parent, not any inner state object.
+        /// This returns the control's Parent.
         /// </summary>
-        internal static global::EditorControl GetInnerState(global::EditorControl control) {
+        internal static global::EditorControl GetParentControl(global::EditorControl control) {
             return control.Parent;
         }
 
         /// <summary>
-        /// This reads IsChanged, whatever the name suggests.
+        /// This reads the control's IsChanged flag.
         /// </summary>
-        internal static bool IsInnerFlagSet(global::EditorControl control) {
+        internal static bool IsControlChanged(global::EditorControl control) {
             return control.IsChanged;
         }
 
@@ -213,17 +213,16 @@ namespace Rewired.Editor {
 
         /// <summary>
         /// This returns Root. When the control has no parent, that may be the same object
-        /// GetInnerState's Parent chain leads to.
+        /// GetParentControl's Parent chain leads to.
         /// </summary>
-        internal static global::EditorControl GetSecondaryState(global::EditorControl control) {
+        internal static global::EditorControl GetRootControl(global::EditorControl control) {
             return control.Root;
         }
 
         /// <summary>
-        /// This writes EnableChildRefresh, so any "primary flag" reading of the name does not
-        /// apply.
+        /// This writes the control's EnableChildRefresh flag.
         /// </summary>
-        internal static void SetPrimaryFlag(global::EditorControl control, bool value) {
+        internal static void SetChildRefreshEnabled(global::EditorControl control, bool value) {
             control.EnableChildRefresh = value;
         }
 
@@ -426,10 +425,9 @@ namespace Rewired.Editor {
         }
 
         /// <summary>
-        /// This returns whatever popup.Draw returns for the given value. It does not check whether
-        /// an option is enabled.
+        /// This draws the popup with the given value and returns whatever popup.Draw returns.
         /// </summary>
-        internal static bool IsPopupOptionEnabled(global::ValuePopup popup, int value) {
+        internal static bool DrawValuePopup(global::ValuePopup popup, int value) {
             return popup.Draw(value);
         }
 
@@ -873,7 +871,7 @@ namespace Rewired.Editor {
         /// <summary>
         /// This returns popup.SelectIndex's result, which may also change the current selection.
         /// </summary>
-        internal static bool IsPopupIndexValid(global::ValuePopup popup, int index) {
+        internal static bool SelectPopupIndex(global::ValuePopup popup, int index) {
             return popup.SelectIndex(index);
         }
 

@@ -10,7 +10,7 @@ namespace Rewired.Editor {
     public partial class InputEditor : EditorWindow {
 
         private void DrawMouseMaps_Elements_ListBox(float colWidth) {
-            if(!IsInnerFlagSet(mouseMapLayoutList)) return;
+            if(!IsControlChanged(mouseMapLayoutList)) return;
             if(mouseMapLayoutList.SelectedIndex < 0) return;
 
             DrawMouseMaps_MapCreationButtons(mouseMapLayoutList, colWidth);
@@ -215,7 +215,7 @@ namespace Rewired.Editor {
         }
 
         private void DrawMouseMaps_ElementMapProperties(SelectionList<int> container, float colWidth) {
-            if(!IsInnerFlagSet(container)) return;
+            if(!IsControlChanged(container)) return;
             if(container.SelectedIndex < 0) return;
 
             AddSpace(30f);
@@ -236,7 +236,7 @@ namespace Rewired.Editor {
             // must match the order in which maps and rows are stored in the serialized data.
             string mmText = FormatThree("{0}.Array.data[{1}].actionElementMaps.Array.data[{2}].", MouseMapsPropertyPath, mouseMapIndex, container.SelectedIndex);
             float halfWidth = colWidth * 0.5f;
-            ApplySliderRange(halfWidth, colWidth - halfWidth - ColumnSpacing);
+            BeginWidthSection(halfWidth, colWidth - halfWidth - ColumnSpacing);
 
             // Element Identifier
 
@@ -263,7 +263,7 @@ namespace Rewired.Editor {
             // type-specific fields and the action list are skipped. The panel state is still
             // cleared so the next panel does not inherit it.
             if(Consts.unityMouseElementIdentifierIds.IndexOf(ElementIdentifierIdOf(elementMap)) < 0) {
-                ClearPanelState();
+                EndWidthSection();
                 return;
             }
 
@@ -299,10 +299,10 @@ namespace Rewired.Editor {
 
             // Action
 
-            DrawMapCategoryPropertiesActionCategory(mouseActionCategoryField, elementMap, elementOptions, elementIndices);
+            DrawActionCategoryPopup(mouseActionCategoryField, elementMap, elementOptions, elementIndices);
             // With no category selected, the action lists stay null. The insert below still yields
             // a one-entry list holding only "None".
-            int actionIdx = GetPopupSelectedIndex(mouseActionCategoryField);
+            int actionIdx = GetPopupSelectedValue(mouseActionCategoryField);
             string[] actionIds = null;
             int[] actionIds_Int = null;
             if(actionIdx >= 0) {
@@ -317,7 +317,7 @@ namespace Rewired.Editor {
 
             DrawIdIntListBox(owner, NewLabeledContent("Action:", "The action assigned to this element."), actionIds_Int, actionIds, ActionIdOf(elementMap), mouseMapActionList, ConcatStrings(mmText, "_actionId"), colWidth, "Please create an action.", ActionColumnWidth);
 
-            ClearPanelState();
+            EndWidthSection();
         }
 
         private ControllerMap_Editor GetSelectedMouseMap() {

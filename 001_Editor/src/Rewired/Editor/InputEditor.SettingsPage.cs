@@ -10,7 +10,7 @@ namespace Rewired.Editor {
     public partial class InputEditor : EditorWindow {
 
         private void DrawSettingsProperties(float colWidth) {
-            // Nothing is drawn when there is no config data. This also skips ClearPanelState at
+            // Nothing is drawn when there is no config data. This also skips EndWidthSection at
             // the end.
             ConfigVars configVars = GetConfigVars(userData);
             if(configVars == null) return;
@@ -19,7 +19,7 @@ namespace Rewired.Editor {
             // The column is split 70/30 between labels and sliders. Example: a width of 300 gives
             // labels 210 and sliders 90.
             float labelColWidth = colWidth * 0.7f;
-            ApplySliderRange(labelColWidth, colWidth - labelColWidth);
+            BeginWidthSection(labelColWidth, colWidth - labelColWidth);
 
             // Update Loop
             DrawContentTitle(NewLabeledContent("Update Loop:", "Updates input in one or more game loops.\n\nUpdate - Updates input only in the Update loop. If you try to get input from the FixedUpdate loop, you will miss some input data. Ex: GetButtonDown and GetKeyDown will not always return correctly.\n\nFixedUpdate - Updates input only in the FixedUpdate loop. If you try to get input from the Update loop, you will miss some input data. Ex: GetButtonDown and GetKeyDown will not always return correctly.\n\nOnGUI - Updates input only in the OnGUI loop. Only necessary if you need GetButtonDown to work within the Unity GUI.\n\nWARNING: Enabling this will cause a 300-500 byte memory allocation per frame due to the way OnGUI works. This will contribute to garbage collection overhead.\n\nMutliple - Updates input in each loop chosen. Each loop is updated and tracked independently so all input calls will work in either loop. Select multiple if you need to be able to get input, for example, from both Update and FixedUpdate."));
@@ -53,18 +53,18 @@ namespace Rewired.Editor {
             AddSpace(5f);
             EndVerticalGroup();
 
-            // This runs after every group is closed, so the panel state set up by ApplySliderRange
+            // This runs after every group is closed, so the panel state set up by BeginWidthSection
             // does not carry over into other panels.
-            ClearPanelState();
+            EndWidthSection();
         }
 
-        private void DrawSettingsProperties2(float colWidth) {
+        private void DrawJoystickAutoAssignSettings(float colWidth) {
             ConfigVars configVars = GetConfigVars(userData);
             if(configVars == null) return;
 
             string basePath = FormatOne("{0}.", ConfigVarsPath);
             float labelColWidth = colWidth * 0.7f;
-            ApplySliderRange(labelColWidth, colWidth - labelColWidth);
+            BeginWidthSection(labelColWidth, colWidth - labelColWidth);
 
             bool oldIndentState;
 
@@ -83,7 +83,7 @@ namespace Rewired.Editor {
             SetGuiEnabled(oldIndentState);
             EndVerticalGroup();
 
-            ClearPanelState();
+            EndWidthSection();
         }
 
         private void DrawPerPlatformSettings(string basePath, ConfigVars configVars) {

@@ -71,7 +71,7 @@ namespace Rewired.Editor
             // e.g. a 400 column gives 200 and 200 minus ColumnSpacing.
             halfColWidth = colWidth * 0.5f;
             customButtonsWidth = colWidth - (halfColWidth) - ColumnSpacing;
-            ApplySliderRange(halfColWidth, customButtonsWidth);
+            BeginWidthSection(halfColWidth, customButtonsWidth);
 
             bool hasErrors = false;
 
@@ -196,7 +196,7 @@ namespace Rewired.Editor
             SetGuiEnabled(prevEnabled);
             AddSpace(5f);
             EndVerticalGroup();
-            ClearPanelState();
+            EndWidthSection();
         }
                         
             #endregion

@@ -301,7 +301,7 @@ namespace Rewired.Editor {
             }
         }
 
-        private void DrawMapCategoryPropertiesActionCategory(ValuePopup popup, ActionElementMap aem, string[] names, int[] values) {
+        private void DrawActionCategoryPopup(ValuePopup popup, ActionElementMap aem, string[] names, int[] values) {
             if(isActionCategoryAssignPending) {
                 int currentActionCategoryIndex = 0;
                 InputAction action;
@@ -311,7 +311,7 @@ namespace Rewired.Editor {
                     if(currentActionCategoryIndex < 0) currentActionCategoryIndex = 0;
                 }
                 
-                IsPopupIndexValid(popup, currentActionCategoryIndex);
+                SelectPopupIndex(popup, currentActionCategoryIndex);
                 isActionCategoryAssignPending = false;
             }
             

@@ -130,7 +130,7 @@ namespace Rewired.Editor {
         /// </summary>
         private void DrawKeyboardMaps_ElementMapProperties(SelectionList<int> container, float colWidth) {
 
-            if(!IsInnerFlagSet(container)) return;
+            if(!IsControlChanged(container)) return;
             if(container.SelectedIndex < 0) return;
 
             AddSpace(27f);
@@ -155,12 +155,12 @@ namespace Rewired.Editor {
             // 125 minus ColumnSpacing.
             float lblWidth = colWidth * 0.5f;
             float fieldWidth = colWidth - lblWidth - ColumnSpacing;
-            ApplySliderRange(lblWidth, fieldWidth);
+            BeginWidthSection(lblWidth, fieldWidth);
 
             // Key
             if(PolledKeyboardKey != KeyboardKeyCode.None) {
                 SetSerializedValue(owner, ConcatStrings(propertyPath, "_keyboardKeyCode"), PolledKeyboardKey);
-                SetEnabledFlag(GetInnerState(keyCodeSelector), true);
+                SetEnabledFlag(GetParentControl(keyCodeSelector), true);
                 PolledKeyboardKey = KeyboardKeyCode.None;
             }
             DrawIdIntListBox(owner, NewLabeledContent("Key:", "The keyboard key assigned to this element."), keyCodeValues, keyCodeLabels, (int)KeyboardKeyCodeOf(elementMap), keyCodeSelector, ConcatStrings(propertyPath, "_keyboardKeyCode"), colWidth, "No keys.", 126f);
@@ -176,25 +176,25 @@ namespace Rewired.Editor {
             ModifierKey modifierKey = ModifierKey1Of(elementMap);
             // A modifier is written only when the popup reports a change from the current value.
             // This avoids rewriting an unchanged property on every repaint.
-            if(IsPopupOptionEnabled(modifierKey1Field, (int)modifierKey)) {
-                SetSerializedValue(owner, ConcatStrings(propertyPath, "_modifierKey1"), (ModifierKey)GetPopupSelectedIndex(modifierKey1Field));
-                SetBehaviorFlag(modifierKey1Field, true);
+            if(DrawValuePopup(modifierKey1Field, (int)modifierKey)) {
+                SetSerializedValue(owner, ConcatStrings(propertyPath, "_modifierKey1"), (ModifierKey)GetPopupSelectedValue(modifierKey1Field));
+                SetNeedsRefresh(modifierKey1Field, true);
             }
 
             // Modifier Key 2
             SetEnabledFlag(modifierKey2Field, true);
             modifierKey = ModifierKey2Of(elementMap);
-            if(IsPopupOptionEnabled(modifierKey2Field, (int)modifierKey)) {
-                SetSerializedValue(owner, ConcatStrings(propertyPath, "_modifierKey2"), (ModifierKey)GetPopupSelectedIndex(modifierKey2Field));
-                SetBehaviorFlag(modifierKey2Field, true);
+            if(DrawValuePopup(modifierKey2Field, (int)modifierKey)) {
+                SetSerializedValue(owner, ConcatStrings(propertyPath, "_modifierKey2"), (ModifierKey)GetPopupSelectedValue(modifierKey2Field));
+                SetNeedsRefresh(modifierKey2Field, true);
             }
 
             // Modifier Key 3
             SetEnabledFlag(modifierKey3Field, true);
             modifierKey = ModifierKey3Of(elementMap);
-            if(IsPopupOptionEnabled(modifierKey3Field, (int)modifierKey)) {
-                SetSerializedValue(owner, ConcatStrings(propertyPath, "_modifierKey3"), (ModifierKey)GetPopupSelectedIndex(modifierKey3Field));
-                SetBehaviorFlag(modifierKey3Field, true);
+            if(DrawValuePopup(modifierKey3Field, (int)modifierKey)) {
+                SetSerializedValue(owner, ConcatStrings(propertyPath, "_modifierKey3"), (ModifierKey)GetPopupSelectedValue(modifierKey3Field));
+                SetNeedsRefresh(modifierKey3Field, true);
             }
 
             DrawEnumPopupField(owner, (int)AxisContributionOf(elementMap), ConcatStrings(propertyPath, "_axisContribution"), keyboardAxisContributionField);
@@ -202,8 +202,8 @@ namespace Rewired.Editor {
             // Action category
             string[] categoryNames = GetActionCategoryNames(userData);
             int[] categoryIds = GetActionCategoryIds(userData);
-            DrawMapCategoryPropertiesActionCategory(keyboardActionCategoryField, elementMap, categoryNames, categoryIds);
-            int categoryIndex = GetPopupSelectedIndex(keyboardActionCategoryField);
+            DrawActionCategoryPopup(keyboardActionCategoryField, elementMap, categoryNames, categoryIds);
+            int categoryIndex = GetPopupSelectedValue(keyboardActionCategoryField);
 
             // Actions in the category
             string[] actionLabels = null;
@@ -222,7 +222,7 @@ namespace Rewired.Editor {
 
             DrawIdIntListBox(owner, NewLabeledContent("Action:", "The action assigned to this element."), actionIds, actionLabels, ActionIdOf(elementMap), actionSelector, ConcatStrings(propertyPath, "_actionId"), colWidth, "Please create an action.", 94f);
 
-            ClearPanelState();
+            EndWidthSection();
         }
 
         /// <summary>
@@ -296,7 +296,7 @@ namespace Rewired.Editor {
         }
 
         private void DrawMouseMaps_Layouts_ListBox(float colWidth) {
-            if(!IsInnerFlagSet(GetInnerState(mouseMapLayoutList))) return;
+            if(!IsControlChanged(GetParentControl(mouseMapLayoutList))) return;
             string[] names = GetMouseLayoutNames(userData);
             int[] ids = GetMouseLayoutIds(userData);
             int count = names == null ? 0 : names.Length;
@@ -363,7 +363,7 @@ namespace Rewired.Editor {
             if(changed) {
                 SetDirtyObject(owner);
                 SetEnabledFlag(container, true);
-                SetPrimaryFlag(GetSecondaryState(container), true);
+                SetChildRefreshEnabled(GetRootControl(container), true);
             }
 
         }
