@@ -106,8 +106,8 @@ namespace Rewired.Editor {
             return first == second;
         }
 
-        internal static void LogError(object message, bool flag) {
-            Logger.LogError(message, flag);
+        internal static void LogError(object message, bool throwException) {
+            Logger.LogError(message, throwException);
         }
 
         internal static void SetWantsMouseMove(EditorWindow window, bool value) {
@@ -170,8 +170,8 @@ namespace Rewired.Editor {
             return new GUIContent(text, tooltip);
         }
 
-        internal static MaskField2 NewFlagsField(GUIContent label, GUIContent[] options, int[] values, int columns) {
-            return new MaskField2(label, options, values, columns);
+        internal static MaskField2 NewFlagsField(GUIContent label, GUIContent[] options, int[] values, int defaultValue) {
+            return new MaskField2(label, options, values, defaultValue);
         }
 
         internal static ValuePopup NewEnumField(GUIContent label, Type enumType) {
@@ -222,8 +222,8 @@ namespace Rewired.Editor {
             return first != second;
         }
 
-        internal static void InitializeEditor(InputEditor editor, InputManager_Base manager, bool flag) {
-            editor.Initialize(manager, flag);
+        internal static void InitializeEditor(InputEditor editor, InputManager_Base manager, bool clearAllVars) {
+            editor.Initialize(manager, clearAllVars);
         }
 
         internal static void RepaintWindow(EditorWindow window) {
@@ -482,8 +482,8 @@ namespace Rewired.Editor {
         /// This opens a width section in the button drawer. EndWidthSection ends it, and the two
         /// should be called as a pair.
         /// </summary>
-        internal static void BeginWidthSection(float min, float max) {
-            EditorUtils.GUITools.ButtonDrawer.BeginWidthSection(min, max);
+        internal static void BeginWidthSection(float labelWidth, float fieldWidth) {
+            EditorUtils.GUITools.ButtonDrawer.BeginWidthSection(labelWidth, fieldWidth);
         }
 
         internal static void DrawContentTitle(GUIContent content) {
@@ -647,11 +647,12 @@ namespace Rewired.Editor {
         }
 
         /// <summary>
-        /// The reorder helpers move the item at the index up or down, or to the end when toEnd is
-        /// set. They return the wrapped UserData result.
+        /// The reorder helpers move the item at the index down, or up when down is false; with apply
+        /// false they only test whether the move is possible. They return the wrapped UserData
+        /// result.
         /// </summary>
-        internal static bool ReorderPlayerAt(UserData userData, int index, bool up, bool toEnd) {
-            return userData.ReorderPlayer(index, up, toEnd);
+        internal static bool ReorderPlayerAt(UserData userData, int index, bool down, bool apply) {
+            return userData.ReorderPlayer(index, down, apply);
         }
 
         internal static bool DrawButtonContent(GUIContent content, GUILayoutOption[] options) {
@@ -709,8 +710,8 @@ namespace Rewired.Editor {
         /// The scroll position is passed by ref so that the array drawer can update the caller's
         /// stored value. Keep that value in a field that persists between OnGUI passes.
         /// </summary>
-        internal static void DrawArrayStack(UnityEngine.Object target, string propertyName, GUIContent label, string elementName, Action<SerializedProperty, int> drawElement, Action<SerializedProperty> onAdd, ref Vector2 scrollPosition, float minHeight, float maxHeight, bool firstOption, bool secondOption) {
-            EditorUtils.GUITools.DrawArrayStack_Initialize(target, propertyName, label, elementName, drawElement, onAdd, ref scrollPosition, minHeight, maxHeight, firstOption, secondOption);
+        internal static void DrawArrayStack(UnityEngine.Object target, string propertyName, GUIContent label, string elementName, Action<SerializedProperty, int> drawElement, Action<SerializedProperty> onAdd, ref Vector2 scrollPosition, float minHeight, float maxHeight, bool showNamesOnButtonRow, bool showIndex) {
+            EditorUtils.GUITools.DrawArrayStack_Initialize(target, propertyName, label, elementName, drawElement, onAdd, ref scrollPosition, minHeight, maxHeight, showNamesOnButtonRow, showIndex);
         }
 
         internal static SerializedProperty FindRelativeProperty(SerializedProperty property, string relativePath) {
@@ -820,8 +821,8 @@ namespace Rewired.Editor {
             return userData.GetCustomControllerIds();
         }
 
-        internal static bool DrawTextFieldBool(SerializedProperty property, GUIContent label, bool flag, string[] existingNames, int index) {
-            return EditorUtils.GUITools.DrawTextField(property, label, flag, existingNames, index);
+        internal static bool DrawTextFieldBool(SerializedProperty property, GUIContent label, bool verifyName, string[] existingNames, int index) {
+            return EditorUtils.GUITools.DrawTextField(property, label, verifyName, existingNames, index);
         }
 
         /// <summary>
@@ -836,8 +837,8 @@ namespace Rewired.Editor {
             return userData.GetActionCategoryIds();
         }
 
-        internal static bool ReorderCategoryAt(UserData userData, int index, bool up, bool toEnd) {
-            return userData.ReorderActionCategory(index, up, toEnd);
+        internal static bool ReorderCategoryAt(UserData userData, int index, bool down, bool apply) {
+            return userData.ReorderActionCategory(index, down, apply);
         }
 
         internal static void AddActionCategory(UserData userData) {
@@ -864,8 +865,8 @@ namespace Rewired.Editor {
             return string.Format(format, arg0, arg1, arg2);
         }
 
-        internal static void DuplicateCategory(UserData userData, int index, bool flag) {
-            userData.DuplicateActionCategory(index, flag);
+        internal static void DuplicateCategory(UserData userData, int index, bool copyActions) {
+            userData.DuplicateActionCategory(index, copyActions);
         }
 
         internal static void DeleteCategory(UserData userData, int index) {
@@ -884,27 +885,27 @@ namespace Rewired.Editor {
             return userData.GetSortedActionIdsInCategory(categoryId);
         }
 
-        internal static bool ReorderActionAt(UserData userData, int categoryId, int index, bool up, bool toEnd) {
-            return userData.ReorderAction(categoryId, index, up, toEnd);
+        internal static bool ReorderActionAt(UserData userData, int categoryId, int actionId, bool down, bool apply) {
+            return userData.ReorderAction(categoryId, actionId, down, apply);
         }
 
         internal static void AddActionTo(UserData userData, int categoryId) {
             userData.AddAction(categoryId);
         }
 
-        internal static void InsertActionAt(UserData userData, int categoryId, int index) {
-            userData.InsertAction(categoryId, index);
+        internal static void InsertActionAt(UserData userData, int categoryId, int actionId) {
+            userData.InsertAction(categoryId, actionId);
         }
 
         /// <summary>
         /// This returns the value given back by DuplicateAction_FromButton.
         /// </summary>
-        internal static int DuplicateActionFromButton(UserData userData, int categoryId, int index) {
-            return userData.DuplicateAction_FromButton(categoryId, index);
+        internal static int DuplicateActionFromButton(UserData userData, int categoryId, int actionId) {
+            return userData.DuplicateAction_FromButton(categoryId, actionId);
         }
 
-        internal static void DeleteActionAt(UserData userData, int categoryId, int index) {
-            userData.DeleteAction(categoryId, index);
+        internal static void DeleteActionAt(UserData userData, int categoryId, int actionId) {
+            userData.DeleteAction(categoryId, actionId);
         }
 
         /// <summary>
@@ -947,8 +948,8 @@ namespace Rewired.Editor {
             userData.ChangeActionCategory(actionId, categoryId);
         }
 
-        internal static bool ReorderBehaviorAt(UserData userData, int index, bool up, bool toEnd) {
-            return userData.ReorderInputBehavior(index, up, toEnd);
+        internal static bool ReorderBehaviorAt(UserData userData, int index, bool down, bool apply) {
+            return userData.ReorderInputBehavior(index, down, apply);
         }
 
         internal static void AddBehavior(UserData userData) {
@@ -975,8 +976,8 @@ namespace Rewired.Editor {
             return behavior.name;
         }
 
-        internal static bool DrawTextFieldFull(UnityEngine.Object target, string value, string propertyName, LabeledTextControl control, bool flag, string[] existingNames, int index) {
-            return EditorUtils.GUITools.DrawTextField(target, value, propertyName, control, flag, existingNames, index);
+        internal static bool DrawTextFieldFull(UnityEngine.Object target, string value, string propertyName, LabeledTextControl control, bool verifyName, string[] existingNames, int index) {
+            return EditorUtils.GUITools.DrawTextField(target, value, propertyName, control, verifyName, existingNames, index);
         }
 
         /// <summary>
@@ -1082,8 +1083,8 @@ namespace Rewired.Editor {
             return behavior.buttonDownBuffer;
         }
 
-        internal static bool ReorderMapCategoryAt(UserData userData, int index, bool up, bool toEnd) {
-            return userData.ReorderMapCategory(index, up, toEnd);
+        internal static bool ReorderMapCategoryAt(UserData userData, int index, bool down, bool apply) {
+            return userData.ReorderMapCategory(index, down, apply);
         }
 
         internal static void AddMapCategory(UserData userData) {

@@ -21,8 +21,8 @@ namespace Rewired.Editor {
         /// controller maps or the Unity editor API. Argument checking and any exceptions are left
         /// to the call target.
         /// </summary>
-        internal static int CountCategoryMaps(UserData userData, int index) {
-            return userData.GetMapCategoryMapCount(index);
+        internal static int CountCategoryMaps(UserData userData, int categoryId) {
+            return userData.GetMapCategoryMapCount(categoryId);
         }
 
         /// <summary>
@@ -45,8 +45,8 @@ namespace Rewired.Editor {
             return property.GetArrayElementAtIndex(index);
         }
 
-        internal static bool ReorderJoystickLayout(UserData userData, int index, bool up, bool toEnd) {
-            return userData.ReorderJoystickLayout(index, up, toEnd);
+        internal static bool ReorderJoystickLayout(UserData userData, int index, bool down, bool apply) {
+            return userData.ReorderJoystickLayout(index, down, apply);
         }
 
         internal static void AddJoystickLayout(UserData userData) {
@@ -65,8 +65,8 @@ namespace Rewired.Editor {
             return layout.id;
         }
 
-        internal static int CountJoystickLayoutMaps(UserData userData, int index) {
-            return userData.GetJoystickLayoutMapCount(index);
+        internal static int CountJoystickLayoutMaps(UserData userData, int layoutId) {
+            return userData.GetJoystickLayoutMapCount(layoutId);
         }
 
         internal static void DuplicateJoystickLayout(UserData userData, int index, bool duplicateMaps) {
@@ -77,8 +77,8 @@ namespace Rewired.Editor {
             userData.DeleteJoystickLayout(index);
         }
 
-        internal static bool ReorderKeyboardLayout(UserData userData, int index, bool up, bool toEnd) {
-            return userData.ReorderKeyboardLayout(index, up, toEnd);
+        internal static bool ReorderKeyboardLayout(UserData userData, int index, bool down, bool apply) {
+            return userData.ReorderKeyboardLayout(index, down, apply);
         }
 
         internal static void AddKeyboardLayout(UserData userData) {
@@ -93,8 +93,8 @@ namespace Rewired.Editor {
             return userData.GetKeyboardLayout(index);
         }
 
-        internal static int CountKeyboardLayoutMaps(UserData userData, int index) {
-            return userData.GetKeyboardLayoutMapCount(index);
+        internal static int CountKeyboardLayoutMaps(UserData userData, int layoutId) {
+            return userData.GetKeyboardLayoutMapCount(layoutId);
         }
 
         internal static void DuplicateKeyboardLayout(UserData userData, int index, bool duplicateMaps) {
@@ -105,8 +105,8 @@ namespace Rewired.Editor {
             userData.DeleteKeyboardLayout(index);
         }
 
-        internal static bool ReorderMouseLayout(UserData userData, int index, bool up, bool toEnd) {
-            return userData.ReorderMouseLayout(index, up, toEnd);
+        internal static bool ReorderMouseLayout(UserData userData, int index, bool down, bool apply) {
+            return userData.ReorderMouseLayout(index, down, apply);
         }
 
         internal static void AddMouseLayout(UserData userData) {
@@ -121,8 +121,8 @@ namespace Rewired.Editor {
             return userData.GetMouseLayout(index);
         }
 
-        internal static int CountMouseLayoutMaps(UserData userData, int index) {
-            return userData.GetMouseLayoutMapCount(index);
+        internal static int CountMouseLayoutMaps(UserData userData, int layoutId) {
+            return userData.GetMouseLayoutMapCount(layoutId);
         }
 
         internal static void DuplicateMouseLayout(UserData userData, int index, bool duplicateMaps) {
@@ -133,8 +133,8 @@ namespace Rewired.Editor {
             userData.DeleteMouseLayout(index);
         }
 
-        internal static bool ReorderCustomControllerLayout(UserData userData, int index, bool up, bool toEnd) {
-            return userData.ReorderCustomControllerLayout(index, up, toEnd);
+        internal static bool ReorderCustomControllerLayout(UserData userData, int index, bool down, bool apply) {
+            return userData.ReorderCustomControllerLayout(index, down, apply);
         }
 
         internal static void AddCustomControllerLayout(UserData userData) {
@@ -149,8 +149,8 @@ namespace Rewired.Editor {
             return userData.GetCustomControllerLayout(index);
         }
 
-        internal static int CountCustomControllerLayoutMaps(UserData userData, int index) {
-            return userData.GetCustomControllerLayoutMapCount(index);
+        internal static int CountCustomControllerLayoutMaps(UserData userData, int layoutId) {
+            return userData.GetCustomControllerLayoutMapCount(layoutId);
         }
 
         internal static void DuplicateCustomControllerLayout(UserData userData, int index, bool duplicateMaps) {
@@ -306,8 +306,8 @@ namespace Rewired.Editor {
             map.CreateElementsFromHardwareMap(hardwareMap);
         }
 
-        internal static bool ReorderActionElementMapAt(ControllerMap_Editor map, int index, bool up, bool toEnd) {
-            return map.ReorderActionElementMap(index, up, toEnd);
+        internal static bool ReorderActionElementMapAt(ControllerMap_Editor map, int index, bool down, bool apply) {
+            return map.ReorderActionElementMap(index, down, apply);
         }
 
         internal static void AddActionElementMapEntry(ControllerMap_Editor map) {
@@ -366,8 +366,8 @@ namespace Rewired.Editor {
             return elementMap.invert;
         }
 
-        internal static void DrawIdIntListBox(UnityEngine.Object target, GUIContent label, int[] ids, string[] names, int selectedId, global::SelectionList<int> selection, string firstLabel, float firstWidth, string secondLabel, float secondWidth) {
-            EditorUtils.GUITools.DrawListBox_IdInt(target, label, ids, names, selectedId, selection, firstLabel, firstWidth, secondLabel, secondWidth);
+        internal static void DrawIdIntListBox(UnityEngine.Object target, GUIContent label, int[] ids, string[] names, int selectedId, global::SelectionList<int> selection, string propertyPath, float colWidth, string emptyMessage, float height) {
+            EditorUtils.GUITools.DrawListBox_IdInt(target, label, ids, names, selectedId, selection, propertyPath, colWidth, emptyMessage, height);
         }
 
         internal static ControllerMap_Editor GetJoystickMapAt(UserData userData, int categoryId, Guid joystickGuid, int layoutId) {
@@ -558,8 +558,8 @@ namespace Rewired.Editor {
             return userData.GetCustomControllerMap(categoryId, customControllerId, layoutId);
         }
 
-        internal static bool ReorderCustomController(UserData userData, int index, bool up, bool toEnd) {
-            return userData.ReorderCustomController(index, up, toEnd);
+        internal static bool ReorderCustomController(UserData userData, int index, bool down, bool apply) {
+            return userData.ReorderCustomController(index, down, apply);
         }
 
         internal static void AddCustomController(UserData userData) {
@@ -578,8 +578,8 @@ namespace Rewired.Editor {
             return controller.id;
         }
 
-        internal static int CountCustomControllerMaps(UserData userData, int index) {
-            return userData.GetCustomControllerMapCount(index);
+        internal static int CountCustomControllerMaps(UserData userData, int customControllerId) {
+            return userData.GetCustomControllerMapCount(customControllerId);
         }
 
         internal static void DuplicateCustomController(UserData userData, int index, bool duplicateMaps) {
@@ -606,8 +606,8 @@ namespace Rewired.Editor {
             return controller.GetAxisElementIdentifierIds();
         }
 
-        internal static bool ReorderControllerElement(CustomController_Editor controller, ControllerElementType elementType, int index, bool up, bool toEnd) {
-            return controller.ReorderElement(elementType, index, up, toEnd);
+        internal static bool ReorderControllerElement(CustomController_Editor controller, ControllerElementType elementType, int index, bool down, bool apply) {
+            return controller.ReorderElement(elementType, index, down, apply);
         }
 
         internal static void AddControllerElement(CustomController_Editor controller, ControllerElementType elementType) {
