@@ -42,7 +42,7 @@ namespace Rewired.Editor {
             GUIContent guiContent;
 
             GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
-            bool selectionMade = false;
+            bool changed = false;
 
             bool hasSelection = container.HasSelection && container.SelectedIndex >= 0;
             int selectionIndex = container.SelectedIndex;
@@ -59,7 +59,7 @@ namespace Rewired.Editor {
                 // 3 moves to 2, and the selection moves from 3 to 2 with it.
                 ReorderCategoryAt(userData, selectionIndex, false, true);
                 container.SelectIndex(selectionIndex - 1, false);
-                selectionMade = true;
+                changed = true;
             }
 
             // Moving down is blocked for index 0, so the read-only entry stays first. The final
@@ -71,7 +71,7 @@ namespace Rewired.Editor {
                 RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
                 ReorderCategoryAt(userData, selectionIndex, true, true);
                 container.SelectIndex(selectionIndex + 1, false);
-                selectionMade = true;
+                changed = true;
             }
             AddSpace(10f);
 
@@ -81,7 +81,7 @@ namespace Rewired.Editor {
             if(DrawButtonContent(guiContent, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Add ", objectName));
                 AddActionCategory(userData);
-                selectionMade = true;
+                changed = true;
             }
 
             // Insert and Dup buttons
@@ -90,7 +90,7 @@ namespace Rewired.Editor {
             if(DrawButtonContent(guiContent, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Insert ", objectName));
                 InsertActionCategory(userData, selectionIndex);
-                selectionMade = true;
+                changed = true;
             }
 
             SetGuiEnabled(hasSelection);
@@ -107,7 +107,7 @@ namespace Rewired.Editor {
                 }
                 RegisterUndoState(owner, ConcatStrings("Duplicate ", objectName));
                 DuplicateCategory(userData, selectionIndex, copySubItems);
-                selectionMade = true;
+                changed = true;
             }
 
             AddSpace(10f);
@@ -133,7 +133,7 @@ namespace Rewired.Editor {
                     // The data and the list selection are both changed in the same frame, so the
                     // list never points at the removed entry.
                     container.RemoveSelectedItem();
-                    selectionMade = true;
+                    changed = true;
                 }
             }
 
@@ -145,7 +145,7 @@ namespace Rewired.Editor {
 
             // The asset is marked dirty and the list is flagged for refresh only when a button
             // actually changed something.
-            if(selectionMade) {
+            if(changed) {
                 SetDirtyObject(owner);
                 SetEnabledFlag(container, true);
             }
@@ -256,7 +256,7 @@ namespace Rewired.Editor {
             GUIContent guiContent;
 
             GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
-            bool selectionMade = false;
+            bool changed = false;
 
             bool hasSelection = container.HasSelection && container.SelectedIndex >= 0;
             int selectionIndex = container.SelectedIndex;
@@ -274,7 +274,7 @@ namespace Rewired.Editor {
                 RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
                 ReorderActionAt(userData, categoryId, actionId, false, true);
                 container.SelectIndex(selectionIndex - 1, false);
-                selectionMade = true;
+                changed = true;
             }
 
             SetGuiEnabled(hasSelection && ReorderActionAt(userData, categoryId, actionId, true, false));
@@ -283,7 +283,7 @@ namespace Rewired.Editor {
                 RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
                 ReorderActionAt(userData, categoryId, actionId, true, true);
                 container.SelectIndex(selectionIndex + 1, false);
-                selectionMade = true;
+                changed = true;
             }
             AddSpace(10f);
 
@@ -294,7 +294,7 @@ namespace Rewired.Editor {
                 RegisterUndoState(owner, ConcatStrings("Add ", objectName));
                 // A new action is added to the selected category, or -1 if there is none.
                 AddActionTo(userData, categoryId);
-                selectionMade = true;
+                changed = true;
             }
 
             // Insert and Dup buttons
@@ -303,7 +303,7 @@ namespace Rewired.Editor {
             if(DrawButtonContent(guiContent, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Insert ", objectName));
                 InsertActionAt(userData, categoryId, actionId);
-                selectionMade = true;
+                changed = true;
             }
 
             SetGuiEnabled(hasSelection);
@@ -311,7 +311,7 @@ namespace Rewired.Editor {
             if(DrawButtonContent(guiContent, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Duplicate ", objectName));
                 DuplicateActionFromButton(userData, categoryId, actionId);
-                selectionMade = true;
+                changed = true;
             }
 
             AddSpace(10f);
@@ -326,7 +326,7 @@ namespace Rewired.Editor {
                     RegisterUndoState(owner, ConcatStrings("Delete ", objectName));
                     DeleteActionAt(userData, categoryId, actionId);
                     container.RemoveSelectedItem();
-                    selectionMade = true;
+                    changed = true;
                 }
             }
 
@@ -334,7 +334,7 @@ namespace Rewired.Editor {
                 SetGuiEnabled(true);
             ResetLayoutCache();
 
-            if(selectionMade) {
+            if(changed) {
                 SetDirtyObject(owner);
                 SetEnabledFlag(container, true);
             }

@@ -12,42 +12,42 @@ namespace Rewired.Editor {
         private void DrawActions_Actions_Properties(SelectionList<int> container) {
             if(container.SelectedIndex < 0) return; // nothing selected
 
-            InputAction e = GetActionItem(userData, container.SelectedItem);
-            if(e == null) return;
+            InputAction action = GetActionItem(userData, container.SelectedItem);
+            if(action == null) return;
             // The action's position in the serialized array can differ from the list selection,
             // because the list may be filtered by category. So the path index is looked up from
             // the action id.
-            int actionIndex = IndexOfActionAt(userData, GetActionId(e));
+            int actionIndex = IndexOfActionAt(userData, GetActionId(action));
             string path = FormatTwo("{0}.Array.data[{1}].", UserDataActionsPath, actionIndex);
             DrawLabel("Properties:", new GUILayoutOption[0]);
             string[] catNames = GetActionCategoryNames(userData);
             int[] catIds = GetActionCategoryIds(userData);
-            int selCatIndex = IndexOfInt(catIds, GetActionCategoryId(e));
+            int selCatIndex = IndexOfInt(catIds, GetActionCategoryId(action));
             int newCatIndex = DrawPopupIndex(NewLabeledContent("Category", "The current Action Category that contains this Action. Change this to move the Action to a different category."), selCatIndex, catNames);
             // Moving the action to another category changes which list shows it, so the container
             // is flagged for a rebuild after the undo state is recorded and the data is dirtied.
             if(selCatIndex != newCatIndex) {
                 RegisterUndoState(owner, "Change Action Category");
-                ChangeCategoryOf(userData, GetActionId(e), catIds[newCatIndex]);
+                ChangeCategoryOf(userData, GetActionId(action), catIds[newCatIndex]);
                 SetDirtyObject(owner);
                 SetEnabledFlag(container, true);
             }
-            GUITools.DragFieldTools.Label(NewLabeledContent("Action Id:", "Can be used to get the value of the action via scripting."), new GUIContent(GetActionId(e).ToString()));
+            GUITools.DragFieldTools.Label(NewLabeledContent("Action Id:", "Can be used to get the value of the action via scripting."), new GUIContent(GetActionId(action).ToString()));
             // Renaming excludes the action's own array index from the duplicate check and marks
             // the list for refresh so the new name appears.
-            if(GUITools.DrawTextField(owner, e.name, path + "_name", actionName, true, userData.GetActionNames(), userData.IndexOfAction(e.id))) {
+            if(GUITools.DrawTextField(owner, action.name, path + "_name", actionName, true, userData.GetActionNames(), userData.IndexOfAction(action.id))) {
                 container.NeedsRefresh = true;
             }
-            GUITools.DrawTextField(owner, e.descriptiveName, path + "_descriptiveName", actionDescriptiveName, false, null, -1);
-            GUITools.DrawEnumPopup(owner, (int)e.type, path + "_type", actionTypeField);
+            GUITools.DrawTextField(owner, action.descriptiveName, path + "_descriptiveName", actionDescriptiveName, false, null, -1);
+            GUITools.DrawEnumPopup(owner, (int)action.type, path + "_type", actionTypeField);
             // Positive and negative names are only shown when the first type value (0) is
             // selected.
             if(actionTypeField.SelectedValue == 0) {
-                GUITools.DrawTextField(owner, e.positiveDescriptiveName, path + "_positiveDescriptiveName", positiveName, false, null, -1);
-                GUITools.DrawTextField(owner, e.negativeDescriptiveName, path + "_negativeDescriptiveName", negativeName, false, null, -1);
+                GUITools.DrawTextField(owner, action.positiveDescriptiveName, path + "_positiveDescriptiveName", positiveName, false, null, -1);
+                GUITools.DrawTextField(owner, action.negativeDescriptiveName, path + "_negativeDescriptiveName", negativeName, false, null, -1);
             }
-            GUITools.DrawEnumPopup(owner, e.behaviorId, path + "_behaviorId", actionBehaviorField, userData.GetInputBehaviorNames(), userData.GetInputBehaviorIds());
-            GUITools.DrawToggle(owner, e.userAssignable, path + "_userAssignable", userAssignable);
+            GUITools.DrawEnumPopup(owner, action.behaviorId, path + "_behaviorId", actionBehaviorField, userData.GetInputBehaviorNames(), userData.GetInputBehaviorIds());
+            GUITools.DrawToggle(owner, action.userAssignable, path + "_userAssignable", userAssignable);
         }
 
         private void EditInputBehaviors(bool changed) {
@@ -86,42 +86,42 @@ namespace Rewired.Editor {
             if(container.HasSelection && container.SelectedIndex >= 0) {
                 hasSelection = true;
             }
-            int s = container.SelectedIndex;
+            int selectedIndex = container.SelectedIndex;
             bool isTop = container.SelectedIndex == 0;
 
             // Up button
-            bool temp;
+            bool buttonEnabled;
             // The first ReorderBehaviorAt call only checks whether the move is possible (last
             // argument false); the real move happens when the button is pressed. The Up button
             // stays disabled for index 1 as well as 0, so nothing can be moved above the default
             // behavior at index 0.
-            if(hasSelection && ReorderBehaviorAt(userData, s, false, false)) {
-                temp = !isTop && container.SelectedIndex > 1;
+            if(hasSelection && ReorderBehaviorAt(userData, selectedIndex, false, false)) {
+                buttonEnabled = !isTop && container.SelectedIndex > 1;
             } else {
-                temp = false;
+                buttonEnabled = false;
             }
-            SetGuiEnabled(temp);
+            SetGuiEnabled(buttonEnabled);
             guiContent = NewLabeledContent("UP", "Move selected " + objectName + " up");
             if(DrawButtonContent(guiContent, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, "Reorder " + objectName);
                 // The undo state is recorded before the data changes, so undo restores the order
                 // from before the move. The selection then follows the moved item.
-                ReorderBehaviorAt(userData, s, false, true);
-                container.SelectIndex(s - 1, false);
+                ReorderBehaviorAt(userData, selectedIndex, false, true);
+                container.SelectIndex(selectedIndex - 1, false);
                 changed = true;
             }
 
             // Down button
-            if(hasSelection && ReorderBehaviorAt(userData, s, true, false))
-                temp = !isTop;
+            if(hasSelection && ReorderBehaviorAt(userData, selectedIndex, true, false))
+                buttonEnabled = !isTop;
             else
-                temp = false;
-            SetGuiEnabled(temp);
+                buttonEnabled = false;
+            SetGuiEnabled(buttonEnabled);
             guiContent = NewLabeledContent("DN", "Move selected " + objectName + " down");
             if(DrawButtonContent(guiContent, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, "Reorder " + objectName);
-                ReorderBehaviorAt(userData, s, true, true);
-                container.SelectIndex(s + 1, false);
+                ReorderBehaviorAt(userData, selectedIndex, true, true);
+                container.SelectIndex(selectedIndex + 1, false);
                 changed = true;
             }
             AddSpace(10f);
@@ -140,7 +140,7 @@ namespace Rewired.Editor {
             guiContent = NewLabeledContent("Ins", "Insert new " + objectName);
             if(DrawButtonContent(guiContent, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, "Insert " + objectName);
-                InsertBehaviorAt(userData, s);
+                InsertBehaviorAt(userData, selectedIndex);
                 changed = true;
             }
             SetGuiEnabled(hasSelection);
@@ -149,7 +149,7 @@ namespace Rewired.Editor {
             guiContent = NewLabeledContent("Dup", "Duplicate " + objectName);
             if(DrawButtonContent(guiContent, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, "Duplicate " + objectName);
-                DuplicateBehavior(userData, s);
+                DuplicateBehavior(userData, selectedIndex);
                 changed = true;
             }
             AddSpace(10f);
@@ -165,8 +165,8 @@ namespace Rewired.Editor {
                 if(ok) {
                     RegisterUndoState(owner, "Delete " + objectName);
                     // The data entry is deleted before the list selection is removed, so both use
-                    // the same index s, which was read before any button was drawn this frame.
-                    DeleteBehaviorAt(userData, s);
+                    // the same selectedIndex, which was read before any button was drawn this frame.
+                    DeleteBehaviorAt(userData, selectedIndex);
                     container.RemoveSelectedItem();
                     changed = true;
                 }
@@ -198,12 +198,12 @@ namespace Rewired.Editor {
                 // order matches the order of the behaviors array, which the reorder buttons keep
                 // in step.
                 string path = FormatTwo("{0}.Array.data[{1}].", UserDataInputBehaviorsPath, container.SelectedIndex);
-                float left;
+                float labelWidth;
                 // The panel is split 60/40 between labels and sliders. For example, a width of 400
                 // gives 240 to the labels and 160 to the sliders.
-                left = colWidth * 0.6f;
-                colWidth -= left;
-                BeginWidthSection(left, colWidth);
+                labelWidth = colWidth * 0.6f;
+                colWidth -= labelWidth;
+                BeginWidthSection(labelWidth, colWidth);
 
                 // Properties
                 if(isDefault) SetGuiEnabled(false);

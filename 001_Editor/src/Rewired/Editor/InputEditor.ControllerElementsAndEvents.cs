@@ -151,7 +151,7 @@ namespace Rewired.Editor {
             // "<CustomControllersPath>.Array.data[2]." and then that prefix followed by
             // "_buttons.Array.data[0].".
             string controllerPath = FormatTwo("{0}.Array.data[{1}].", CustomControllersPath, container.SelectedIndex);
-            string typeString = FormatThree("{0}{1}.Array.data[{2}].", controllerPath, propertyName_elemArray, elementList.SelectedIndex);
+            string elementPath = FormatThree("{0}{1}.Array.data[{2}].", controllerPath, propertyName_elemArray, elementList.SelectedIndex);
             // A fixed 132-pixel gap sits above the properties block.
             AddSpace(132f);
             
@@ -160,16 +160,16 @@ namespace Rewired.Editor {
             Rewired.Editor.EditorUtils.GUITools.DragFieldTools.Label(NewLabeledContent("Id:", "The element identifier id of the element. Can be used in scripting."), new UnityEngine.GUIContent(elem.elementIdentifierId.ToString()));
             
             // Element Name
-            string[] eleIdNames = controller.GetElementIdentifierNames();
-            int eleIdIndex = controller.IndexOfElementIdentifier(elementList.SelectedItem);
+            string[] identifierNames = controller.GetElementIdentifierNames();
+            int selectedIdentifierIndex = controller.IndexOfElementIdentifier(elementList.SelectedItem);
             
             // When the name is edited, it is also copied into the matching element identifier
             // entry. That entry is found by the element's identifier id, not by the list index, so
             // the two lists can be in different orders.
-            if (Rewired.Editor.EditorUtils.GUITools.DrawTextField(this.owner, elem.name, (typeString + "name"), this.elementNameField, true, eleIdNames, eleIdIndex)) {
-                int eleIdIndex_2 = controller.IndexOfElementIdentifier(elem.elementIdentifierId);
-                string typeString_2 = String.Format("{0}_elementIdentifiers.Array.data[{1}]._name", controllerPath, eleIdIndex_2);
-                Rewired.Editor.EditorUtils.SerializedObjectTools.SetSerializedProperty(this.owner, typeString_2, elem.name);
+            if (Rewired.Editor.EditorUtils.GUITools.DrawTextField(this.owner, elem.name, (elementPath + "name"), this.elementNameField, true, identifierNames, selectedIdentifierIndex)) {
+                int identifierIndex = controller.IndexOfElementIdentifier(elem.elementIdentifierId);
+                string identifierNamePath = String.Format("{0}_elementIdentifiers.Array.data[{1}]._name", controllerPath, identifierIndex);
+                Rewired.Editor.EditorUtils.SerializedObjectTools.SetSerializedProperty(this.owner, identifierNamePath, elem.name);
                 // The list is refreshed so that it shows the new name.
                 elementList.NeedsRefresh = true;
             }
@@ -178,20 +178,20 @@ namespace Rewired.Editor {
                 Rewired.Data.CustomController_Editor.Axis axis = ((Rewired.Data.CustomController_Editor.Axis)(elem));
                 
                 // Range
-                Rewired.Editor.EditorUtils.GUITools.DrawEnumPopup(this.owner, (int)axis.range, (typeString + "range"), this.elementRangeField);
-                Rewired.Editor.EditorUtils.GUITools.DrawToggle(this.owner, axis.doNotCalibrateRange, (typeString + "doNotCalibrateRange"), this.elementCalibrateToggle, true);
+                Rewired.Editor.EditorUtils.GUITools.DrawEnumPopup(this.owner, (int)axis.range, (elementPath + "range"), this.elementRangeField);
+                Rewired.Editor.EditorUtils.GUITools.DrawToggle(this.owner, axis.doNotCalibrateRange, (elementPath + "doNotCalibrateRange"), this.elementCalibrateToggle, true);
                 
                 // The zero, min and max fields appear only when range calibration is on. Their
                 // stored values are kept while they are hidden.
                 if (!axis.doNotCalibrateRange) {
                     // Calibration (zero, min, max)
-                    Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.zero, (typeString + "zero"), this.elementZeroField);
-                    Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.min, (typeString + "min"), this.elementMinField);
-                    Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.max, (typeString + "max"), this.elementMaxField);
+                    Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.zero, (elementPath + "zero"), this.elementZeroField);
+                    Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.min, (elementPath + "min"), this.elementMinField);
+                    Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.max, (elementPath + "max"), this.elementMaxField);
                 }
                 
-                Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.deadZone, (typeString + "deadZone"), this.elementDeadZoneField);
-                Rewired.Editor.EditorUtils.GUITools.DrawToggle(this.owner, axis.invert, (typeString + "invert"), this.elementInvertToggle);
+                Rewired.Editor.EditorUtils.GUITools.DrawFloatField(this.owner, axis.deadZone, (elementPath + "deadZone"), this.elementDeadZoneField);
+                Rewired.Editor.EditorUtils.GUITools.DrawToggle(this.owner, axis.invert, (elementPath + "invert"), this.elementInvertToggle);
             }
         }
         
@@ -281,17 +281,17 @@ namespace Rewired.Editor {
             // Try to select a new object that has an input manager
             for (int i = 0; (i < gameObjects.Length); i = (i + 1)) {
                 // Selected objects without an InputManager_Base are skipped.
-                InputManager_Base owner_temp = gameObjects[i].GetComponent<InputManager_Base>();
-                if (IsSameObject(owner_temp, null)) {
+                InputManager_Base inputManager = gameObjects[i].GetComponent<InputManager_Base>();
+                if (IsSameObject(inputManager, null)) {
                     continue;
                 }
                 // don't switch windows if we've already selected this owner somehow
-                if (IsSameObject(owner_temp, this.owner)) {
+                if (IsSameObject(inputManager, this.owner)) {
                     return;
                 }
                 // Only the first matching object in the selection is used. The loop returns right
                 // after it.
-                InitializeEditor(this, owner_temp, true);
+                InitializeEditor(this, inputManager, true);
                 return;
             }
         }

@@ -137,8 +137,8 @@ namespace Rewired.Editor {
                         continue;
                     }
 
-                    string other = string.Empty;
-                    string id = elementNames[IndexOfInt(elementIds, ElementIdentifierIdOf(actionElementMap))];
+                    string actionName = string.Empty;
+                    string elementName = elementNames[IndexOfInt(elementIds, ElementIdentifierIdOf(actionElementMap))];
                     InputAction action = GetActionItem(userData, ActionIdOf(actionElementMap));
 
                     bool isButton = ElementTypeOf(actionElementMap) == ControllerElementType.Button;
@@ -151,30 +151,30 @@ namespace Rewired.Editor {
                     if(isButton || isSplit) {
                         if(action != null) {
                             if(AxisContributionOf(actionElementMap) == Pole.Positive) {
-                                if(StringsDiffer(PositiveDescriptiveNameOf(action), string.Empty)) other = ConcatStrings(other, PositiveDescriptiveNameOf(action));
-                                else other = ConcatThree(other, InputActionName(action), " +");
+                                if(StringsDiffer(PositiveDescriptiveNameOf(action), string.Empty)) actionName = ConcatStrings(actionName, PositiveDescriptiveNameOf(action));
+                                else actionName = ConcatThree(actionName, InputActionName(action), " +");
                             }
                             else {
-                                if(StringsDiffer(NegativeDescriptiveNameOf(action), string.Empty)) other = ConcatStrings(other, NegativeDescriptiveNameOf(action));
-                                else other = ConcatThree(other, InputActionName(action), " -");
+                                if(StringsDiffer(NegativeDescriptiveNameOf(action), string.Empty)) actionName = ConcatStrings(actionName, NegativeDescriptiveNameOf(action));
+                                else actionName = ConcatThree(actionName, InputActionName(action), " -");
                             }
                         }
 
                         // A split axis also marks which half of the physical axis it reads, e.g.
                         // "Stick X +", so the two halves stay distinguishable in the list.
                         if(isSplit) {
-                            if(AxisRangeOf(actionElementMap) == AxisRange.Positive) id = ConcatStrings(id, " +");
-                            else id = ConcatStrings(id, " -");
+                            if(AxisRangeOf(actionElementMap) == AxisRange.Positive) elementName = ConcatStrings(elementName, " +");
+                            else elementName = ConcatStrings(elementName, " -");
                         }
                     }
                     else if(isAxis && action != null) {
-                        other = InputActionName(action);
+                        actionName = InputActionName(action);
                     }
 
                     // An entry with no resolved action shows just the element name; otherwise
                     // "Element  (Action)".
-                    if(AreStringsEqual(other, string.Empty)) elements[i] = id;
-                    else elements[i] = FormatTwo("{0}  ({1})", id, other);
+                    if(AreStringsEqual(actionName, string.Empty)) elements[i] = elementName;
+                    else elements[i] = FormatTwo("{0}  ({1})", elementName, actionName);
                     i++;
                 }
             }

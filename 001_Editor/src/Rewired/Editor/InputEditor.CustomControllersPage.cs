@@ -47,9 +47,9 @@ namespace Rewired.Editor {
 
             // Splits the column into label and field widths; with colWidth 300 the label gets 150
             // and the field gets 150 minus ColumnSpacing.
-            float qtrWidth = colWidth * 0.5f;
-            float halfWidth = colWidth - qtrWidth - ColumnSpacing;
-            BeginWidthSection(qtrWidth, halfWidth);
+            float labelWidth = colWidth * 0.5f;
+            float fieldWidth = colWidth - labelWidth - ColumnSpacing;
+            BeginWidthSection(labelWidth, fieldWidth);
 
             // Controller Element
             string[] elementNames = SortedElementNamesOfController(selectedElementController);
@@ -96,14 +96,14 @@ namespace Rewired.Editor {
                 DrawActionCategoryPopup(categoryDrawer, selectedElementMap, actionCategoryNames, actionCategoryIds);
                 // A negative category index means no category is selected, so the action list
                 // holds only the "None" entry added below.
-                int categoryIndex = GetPopupSelectedValue(categoryDrawer);
+                int categoryId = GetPopupSelectedValue(categoryDrawer);
 
                 // Action
                 string[] actionNames = null;
                 int[] actionIds = null;
-                if(categoryIndex >= 0) {
-                    actionNames = GetSortedActionNames(userData, categoryIndex);
-                    actionIds = GetSortedActionIds(userData, categoryIndex);
+                if(categoryId >= 0) {
+                    actionNames = GetSortedActionNames(userData, categoryId);
+                    actionIds = GetSortedActionIds(userData, categoryId);
                 }
                 // Insert is applied even when the arrays are still null, so the list always has at
                 // least the "None"/-1 pair.
@@ -184,11 +184,11 @@ namespace Rewired.Editor {
 
             bool changed = false;
             GUIContent content;
-            bool enabled = container.HasSelection && container.SelectedIndex >= 0;
+            bool hasSelection = container.HasSelection && container.SelectedIndex >= 0;
             int index = container.SelectedIndex;
 
             // Up
-            SetGuiEnabled(enabled && ReorderCustomController(userData, index, false, false));
+            SetGuiEnabled(hasSelection && ReorderCustomController(userData, index, false, false));
             content = NewLabeledContent("UP", ConcatThree("Move selected ", objectName, " up"));
             if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
@@ -199,7 +199,7 @@ namespace Rewired.Editor {
             }
 
             // Down
-            SetGuiEnabled(enabled && ReorderCustomController(userData, index, true, false));
+            SetGuiEnabled(hasSelection && ReorderCustomController(userData, index, true, false));
             content = NewLabeledContent("DN", ConcatThree("Move selected ", objectName, " down"));
             if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
@@ -220,7 +220,7 @@ namespace Rewired.Editor {
             }
 
             // Insert
-            SetGuiEnabled(enabled);
+            SetGuiEnabled(hasSelection);
             content = NewLabeledContent("Ins", ConcatStrings("Insert new ", objectName));
             if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Insert ", objectName));
@@ -229,7 +229,7 @@ namespace Rewired.Editor {
             }
 
             // Duplicate
-            SetGuiEnabled(enabled);
+            SetGuiEnabled(hasSelection);
             content = NewLabeledContent("Dup", ConcatStrings("Duplicate ", objectName));
             if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 // The user is asked about copying maps only when the controller owns any. With no
@@ -247,7 +247,7 @@ namespace Rewired.Editor {
             AddSpace(10f);
 
             // Delete
-            SetGuiEnabled(enabled);
+            SetGuiEnabled(hasSelection);
             content = NewLabeledContent("DEL", ConcatStrings("Delete ", objectName));
             if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 bool deleteConfirmed = false;
@@ -283,8 +283,8 @@ namespace Rewired.Editor {
 
         void DrawCustomControllerProperties(SelectionList<int> container) {
             if(container == null || container.SelectedIndex < 0) return;
-            CustomController_Editor select = GetCustomControllerAt(userData, container.SelectedIndex);
-            if(select == null) return;
+            CustomController_Editor controller = GetCustomControllerAt(userData, container.SelectedIndex);
+            if(controller == null) return;
             // The path uses the list index, so list order must match the serialized array order.
             string pathRoot = FormatTwo("{0}.Array.data[{1}].", CustomControllersPath, container.SelectedIndex);
 
@@ -294,19 +294,19 @@ namespace Rewired.Editor {
                 AddSpace(5f);
 
                 // Draw property controls; make sure to set this data's IsDirty flag upon change!
-                EditorUtils.GUITools.DragFieldTools.Label(NewLabeledContent("Id:", "The source id of the controller.\n\nNote: This does not correspond to the unique id that will be assigned to the controller when it is instantiated, so it can't be used to get the instantiated controller. However, this can be used to instantiate a Custom Controller of this type manually via scripting."), new GUIContent(CustomControllerIdOf(select).ToString()));
+                EditorUtils.GUITools.DragFieldTools.Label(NewLabeledContent("Id:", "The source id of the controller.\n\nNote: This does not correspond to the unique id that will be assigned to the controller when it is instantiated, so it can't be used to get the instantiated controller. However, this can be used to instantiate a Custom Controller of this type manually via scripting."), new GUIContent(CustomControllerIdOf(controller).ToString()));
                 // Passing the existing names together with the own index lets the name field check
                 // uniqueness against other controllers while excluding this one. A changed value
                 // refreshes the list so the new label shows.
-                if(EditorUtils.GUITools.DrawTextField(owner, select.name, pathRoot + "_name", nameDrawer, true, userData.GetCustomControllerNames(), container.SelectedIndex)) container.NeedsRefresh = true;
-                if(EditorUtils.GUITools.DrawTextField(owner, select.descriptiveName, pathRoot + "_descriptiveName", descriptionDrawer, true, null, -1)) container.NeedsRefresh = true;
+                if(EditorUtils.GUITools.DrawTextField(owner, controller.name, pathRoot + "_name", nameDrawer, true, userData.GetCustomControllerNames(), container.SelectedIndex)) container.NeedsRefresh = true;
+                if(EditorUtils.GUITools.DrawTextField(owner, controller.descriptiveName, pathRoot + "_descriptiveName", descriptionDrawer, true, null, -1)) container.NeedsRefresh = true;
             }
         }
 
         void DrawCustomControllerElementListBox(float colWidth) {
             // Get element list data
-            CustomController_Editor select = GetCustomControllerById(userData, controllerList.SelectedItem);
-            if(select == null) return;
+            CustomController_Editor controller = GetCustomControllerById(userData, controllerList.SelectedItem);
+            if(controller == null) return;
 
             AddSpace(ButtonRowHeight);
             GetDefaultRect();
@@ -325,13 +325,13 @@ namespace Rewired.Editor {
             ControllerElementType elementType;
             string article;
             if(currentPageMode == 1) {
-                elementNames = ButtonNamesOf(select);
-                elementIds = ButtonElementIdsOf(select);
+                elementNames = ButtonNamesOf(controller);
+                elementIds = ButtonElementIdsOf(controller);
                 elementType = ControllerElementType.Button;
                 article = "a ";
             } else {
-                elementNames = AxisNamesOf(select);
-                elementIds = AxisElementIdsOf(select);
+                elementNames = AxisNamesOf(controller);
+                elementIds = AxisElementIdsOf(controller);
                 elementType = ControllerElementType.Axis;
                 article = "an ";
             }
@@ -345,7 +345,7 @@ namespace Rewired.Editor {
             SelectionList<int> list = customControllerElementList;
             AddSpace(10f);
             list.DrawItems(slotCount, elementIds, elementNames, FormatOne("Please create {0}.", article), true, colWidth, 269f, false, -1);
-            DrawCustomControllerElementsListBoxButtons(customControllerElementList, select, elementType, colWidth, itemType);
+            DrawCustomControllerElementsListBoxButtons(customControllerElementList, controller, elementType, colWidth, itemType);
         }
 
         #endregion

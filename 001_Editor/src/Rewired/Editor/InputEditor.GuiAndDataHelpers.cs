@@ -15,10 +15,10 @@ namespace Rewired.Editor {
         /// window.
         /// </summary>
         public InputEditor GetEditor() {
-            InputEditor w = (InputEditor)GetEditorWindow(typeof(InputEditor));
-            if(w == null) return null;
-            ShowWindow(w);
-            return w;
+            InputEditor window = (InputEditor)GetEditorWindow(typeof(InputEditor));
+            if(window == null) return null;
+            ShowWindow(window);
+            return window;
         }
 
         /// <summary>

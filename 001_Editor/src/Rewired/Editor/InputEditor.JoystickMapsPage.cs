@@ -310,10 +310,10 @@ namespace Rewired.Editor
             if(joystickMap == null) return;
 
             bool doMapSave = false;
-            bool guiEnabledDel = false;
+            bool hasSelection = false;
             // Selection-dependent buttons need a real selected row. HasSelection alone could still
             // report index -1.
-            if(container.HasSelection && container.SelectedIndex >= 0) guiEnabledDel = true;
+            if(container.HasSelection && container.SelectedIndex >= 0) hasSelection = true;
             int selectedIndex = container.SelectedIndex;
             GUIContent guiContent;
 
@@ -343,7 +343,7 @@ namespace Rewired.Editor
                 {
                     // Calling with the last argument false only tests whether the move is
                     // possible. The button is enabled only if the selected binding can move up.
-                    guiEnabled = guiEnabledDel && ReorderActionElementMapAt(joystickMap, selectedIndex, false, false);
+                    guiEnabled = hasSelection && ReorderActionElementMapAt(joystickMap, selectedIndex, false, false);
                     SetGuiEnabled(guiEnabled);
                     guiContent = NewLabeledContent("UP", ConcatThree("Move selected ", objectName, " up"));
                     if(DrawButtonContent(guiContent, new GUILayoutOption[0]))
@@ -361,7 +361,7 @@ namespace Rewired.Editor
                 #region Move Down
 
                 {
-                    SetGuiEnabled(guiEnabledDel && ReorderActionElementMapAt(joystickMap, selectedIndex, true, false));
+                    SetGuiEnabled(hasSelection && ReorderActionElementMapAt(joystickMap, selectedIndex, true, false));
                     guiContent = NewLabeledContent("DN", ConcatThree("Move selected ", objectName, " down"));
                     if(DrawButtonContent(guiContent, new GUILayoutOption[0]))
                     {
@@ -396,7 +396,7 @@ namespace Rewired.Editor
                 #region Insert
 
                 {
-                    SetGuiEnabled(guiEnabledDel);
+                    SetGuiEnabled(hasSelection);
                     guiContent = NewLabeledContent("Ins", ConcatStrings("Insert new ", objectName));
                     if(DrawButtonContent(guiContent, new GUILayoutOption[0]))
                     {
@@ -413,7 +413,7 @@ namespace Rewired.Editor
                 #region Duplicate
 
                 {
-                    SetGuiEnabled(guiEnabledDel);
+                    SetGuiEnabled(hasSelection);
                     guiContent = NewLabeledContent("Dup", ConcatStrings("Duplicate ", objectName));
                     if(DrawButtonContent(guiContent, new GUILayoutOption[0]))
                     {
@@ -430,16 +430,16 @@ namespace Rewired.Editor
                 #region Delete
 
                 {
-                    SetGuiEnabled(guiEnabledDel);
+                    SetGuiEnabled(hasSelection);
                     guiContent = NewLabeledContent("DEL", ConcatStrings("Delete ", objectName));
                     if(DrawButtonContent(guiContent, new GUILayoutOption[0]))
                     {
-                        bool buttonPressed = false;
+                        bool confirmed = false;
                         if(ShowDialog(ConcatStrings("Delete ", objectName), ConcatThree("Are you sure you want to delete this ", objectName, "?"), "Delete", "Cancel"))
                         {
-                            buttonPressed = true;
+                            confirmed = true;
                         }
-                        if(buttonPressed)
+                        if(confirmed)
                         {
                             RegisterUndoState(owner, ConcatStrings("Delete ", objectName));
                             DeleteActionElementMapAt(joystickMap, selectedIndex);

@@ -18,21 +18,21 @@ namespace Rewired.Editor {
             // Index 0 is always the default layout. Its name can't be edited, but its description
             // can.
             bool isDefaultLayout = container.SelectedIndex == 0;
-            InputLayout c = GetJoystickLayout(userData, container.SelectedIndex);
-            if (c == null) return;
+            InputLayout layout = GetJoystickLayout(userData, container.SelectedIndex);
+            if (layout == null) return;
             // This builds the serialized property path to the selected array element, for example
             // "<path>.Array.data[2]." followed by a field name, for undo and change tracking.
-            string p = FormatTwo("{0}.Array.data[{1}].", JoystickLayoutsPath, container.SelectedIndex);
+            string path = FormatTwo("{0}.Array.data[{1}].", JoystickLayoutsPath, container.SelectedIndex);
 
             // Layout Id
-            EditorUtils.GUITools.DragFieldTools.Label(NewLabeledContent("Layout Id:", "Can be used to get the layout via scripting."), new UnityEngine.GUIContent(GetLayoutId(c).ToString()));
+            EditorUtils.GUITools.DragFieldTools.Label(NewLabeledContent("Layout Id:", "Can be used to get the layout via scripting."), new UnityEngine.GUIContent(GetLayoutId(layout).ToString()));
 
             // Name
             if (isDefaultLayout) UnityEngine.GUI.enabled = false;
             // The list of existing names and the current index are passed in, presumably so the
             // field can check the new name against the other layouts. On a change, NeedsRefresh
             // makes the list box show the new name.
-            if (EditorUtils.GUITools.DrawTextField((UnityEngine.Object)owner, c.name, p + "_name", joystickNameField, true, userData.GetJoystickLayoutNames(), container.SelectedIndex)) {
+            if (EditorUtils.GUITools.DrawTextField((UnityEngine.Object)owner, layout.name, path + "_name", joystickNameField, true, userData.GetJoystickLayoutNames(), container.SelectedIndex)) {
                 container.NeedsRefresh = true;
             }
             // The enabled state is turned back on right away so the description field below stays
@@ -40,7 +40,7 @@ namespace Rewired.Editor {
             if (isDefaultLayout) UnityEngine.GUI.enabled = true;
 
             // Descriptive Name
-            if (EditorUtils.GUITools.DrawTextField((UnityEngine.Object)owner, c.descriptiveName, p + "_descriptiveName", joystickDescriptionField, true, null, -1)) {
+            if (EditorUtils.GUITools.DrawTextField((UnityEngine.Object)owner, layout.descriptiveName, path + "_descriptiveName", joystickDescriptionField, true, null, -1)) {
                 container.NeedsRefresh = true;
             }
         }
@@ -68,10 +68,10 @@ namespace Rewired.Editor {
 
         private void DrawKeyboardLayoutsListBox(float colWidth) {
             string[] items = GetKeyboardLayoutNames(userData);
-            int[] uuids = GetKeyboardLayoutIds(userData);
+            int[] ids = GetKeyboardLayoutIds(userData);
             // A null names array is treated as zero items, which makes the list show the "Please
             // create a Layout." prompt instead.
-            keyboardLayoutList.DrawItems(items != null ? items.Length : 0, uuids, items, "Please create a Layout.", true, colWidth, PageListBoxHeight, false, -1);
+            keyboardLayoutList.DrawItems(items != null ? items.Length : 0, ids, items, "Please create a Layout.", true, colWidth, PageListBoxHeight, false, -1);
             DrawKeyboardLayoutsListBoxButtons(keyboardLayoutList, colWidth, "Layout");
         }
 
@@ -82,7 +82,7 @@ namespace Rewired.Editor {
             bool changed = false;
             {
                 bool hasValidSelection = container.HasSelection && container.SelectedIndex >= 0;
-                int curSelectedLayout = container.SelectedIndex;
+                int selectedIndex = container.SelectedIndex;
                 bool isDefaultLayout = container.SelectedIndex == 0;
 
                 // Up
@@ -91,14 +91,14 @@ namespace Rewired.Editor {
                 // into slot 0 and the default layout always stays first. The fourth argument false
                 // makes this call a test of whether the move is possible; the same call with true
                 // performs it.
-                SetGuiEnabled(hasValidSelection && ReorderKeyboardLayout(userData, curSelectedLayout, false, false) && !isDefaultLayout && container.SelectedIndex > 1);
+                SetGuiEnabled(hasValidSelection && ReorderKeyboardLayout(userData, selectedIndex, false, false) && !isDefaultLayout && container.SelectedIndex > 1);
                 if(DrawButtonContent(buttonGUIContent, new UnityEngine.GUILayoutOption[0])) {
                     RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
                     // The undo state is registered before the data changes so that undoing returns
                     // to the order before the move. The selection then follows the moved layout to
                     // its new index.
-                    ReorderKeyboardLayout(userData, curSelectedLayout, false, true);
-                    container.SelectIndex(curSelectedLayout - 1, false);
+                    ReorderKeyboardLayout(userData, selectedIndex, false, true);
+                    container.SelectIndex(selectedIndex - 1, false);
                     changed = true;
                 }
 
@@ -106,11 +106,11 @@ namespace Rewired.Editor {
                 buttonGUIContent = NewLabeledContent("DN", ConcatThree("Move selected ", objectName, " down"));
                 // The default layout at index 0 can't move down either, because that would put
                 // another layout in front of it.
-                SetGuiEnabled(hasValidSelection && ReorderKeyboardLayout(userData, curSelectedLayout, true, false) && !isDefaultLayout);
+                SetGuiEnabled(hasValidSelection && ReorderKeyboardLayout(userData, selectedIndex, true, false) && !isDefaultLayout);
                 if(DrawButtonContent(buttonGUIContent, new UnityEngine.GUILayoutOption[0])) {
                     RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
-                    ReorderKeyboardLayout(userData, curSelectedLayout, true, true);
-                    container.SelectIndex(curSelectedLayout + 1, false);
+                    ReorderKeyboardLayout(userData, selectedIndex, true, true);
+                    container.SelectIndex(selectedIndex + 1, false);
                     changed = true;
                 }
 
@@ -132,7 +132,7 @@ namespace Rewired.Editor {
                 SetGuiEnabled(hasValidSelection && !isDefaultLayout);
                 if(DrawButtonContent(buttonGUIContent, new UnityEngine.GUILayoutOption[0])) {
                     RegisterUndoState(owner, ConcatStrings("Insert ", objectName));
-                    InsertKeyboardLayout(userData, curSelectedLayout);
+                    InsertKeyboardLayout(userData, selectedIndex);
                     changed = true;
                 }
 
@@ -144,7 +144,7 @@ namespace Rewired.Editor {
                 if(DrawButtonContent(buttonGUIContent, new UnityEngine.GUILayoutOption[0])) {
                     // The maps are counted by layout id rather than by list index, so the count
                     // stays tied to this layout after any reordering.
-                    int numMaps = CountKeyboardLayoutMaps(userData, GetLayoutId(GetKeyboardLayout(userData, curSelectedLayout)));
+                    int numMaps = CountKeyboardLayoutMaps(userData, GetLayoutId(GetKeyboardLayout(userData, selectedIndex)));
                     bool copyMaps = false;
                     // The dialog appears only when the layout has maps; with zero maps the copy
                     // goes ahead without maps and without asking.
@@ -156,7 +156,7 @@ namespace Rewired.Editor {
                     // The undo state is registered after the dialog, so cancelling adds nothing to
                     // the undo history.
                     RegisterUndoState(owner, ConcatStrings("Duplicate ", objectName));
-                    DuplicateKeyboardLayout(userData, curSelectedLayout, copyMaps);
+                    DuplicateKeyboardLayout(userData, selectedIndex, copyMaps);
                     changed = true;
                 }
 
@@ -167,7 +167,7 @@ namespace Rewired.Editor {
                 SetGuiEnabled(hasValidSelection && !isDefaultLayout);
                 if(DrawButtonContent(buttonGUIContent, new UnityEngine.GUILayoutOption[0])) {
                     bool delete = false;
-                    int numMaps = CountKeyboardLayoutMaps(userData, GetLayoutId(GetKeyboardLayout(userData, curSelectedLayout)));
+                    int numMaps = CountKeyboardLayoutMaps(userData, GetLayoutId(GetKeyboardLayout(userData, selectedIndex)));
                     // Deleting needs one confirmation, and a second one when controller maps would
                     // be lost. Cancelling either dialog leaves delete false and changes nothing.
                     if(ShowDialog(ConcatStrings("Delete ", objectName), ConcatThree("Are you sure you want to delete this ", objectName, "?"), "Delete", "Cancel")) {
@@ -181,7 +181,7 @@ namespace Rewired.Editor {
                     }
                     if(delete) {
                         RegisterUndoState(owner, ConcatStrings("Delete ", objectName));
-                        DeleteKeyboardLayout(userData, curSelectedLayout);
+                        DeleteKeyboardLayout(userData, selectedIndex);
                         // The selection is removed after the data, so the list doesn't keep an
                         // index pointing at the deleted layout.
                         container.RemoveSelectedItem();
@@ -206,18 +206,18 @@ namespace Rewired.Editor {
             if(container != null) {
                 if(container.SelectedIndex < 0) return;
                 bool isDefaultLayout = container.SelectedIndex == 0;
-                InputLayout c = GetKeyboardLayout(userData, container.SelectedIndex);
-                if(c == null) return;
+                InputLayout layout = GetKeyboardLayout(userData, container.SelectedIndex);
+                if(layout == null) return;
                 // This builds the same kind of element path as the joystick version, here under
                 // KeyboardLayoutsPath.
-                string p = FormatTwo("{0}.Array.data[{1}].", KeyboardLayoutsPath, container.SelectedIndex);
+                string path = FormatTwo("{0}.Array.data[{1}].", KeyboardLayoutsPath, container.SelectedIndex);
 
                 // Layout Id
-                EditorUtils.GUITools.DragFieldTools.Label(NewLabeledContent("Layout Id:", "Can be used to get the layout via scripting."), new UnityEngine.GUIContent(GetLayoutId(c).ToString()));
+                EditorUtils.GUITools.DragFieldTools.Label(NewLabeledContent("Layout Id:", "Can be used to get the layout via scripting."), new UnityEngine.GUIContent(GetLayoutId(layout).ToString()));
 
                 // Name
                 if(isDefaultLayout) UnityEngine.GUI.enabled = false;
-                if(EditorUtils.GUITools.DrawTextField((UnityEngine.Object)owner, c.name, p + "_name", keyboardNameField, true, userData.GetKeyboardLayoutNames(), container.SelectedIndex)) {
+                if(EditorUtils.GUITools.DrawTextField((UnityEngine.Object)owner, layout.name, path + "_name", keyboardNameField, true, userData.GetKeyboardLayoutNames(), container.SelectedIndex)) {
                     container.NeedsRefresh = true;
                 }
                 // The enabled state is turned back on so the description of the default layout can
@@ -225,7 +225,7 @@ namespace Rewired.Editor {
                 if(isDefaultLayout) UnityEngine.GUI.enabled = true;
 
                 // Descriptive Name
-                if(EditorUtils.GUITools.DrawTextField((UnityEngine.Object)owner, c.descriptiveName, p + "_descriptiveName", keyboardDescriptionField, true, null, -1)) {
+                if(EditorUtils.GUITools.DrawTextField((UnityEngine.Object)owner, layout.descriptiveName, path + "_descriptiveName", keyboardDescriptionField, true, null, -1)) {
                     container.NeedsRefresh = true;
                 }
             }
@@ -252,8 +252,8 @@ namespace Rewired.Editor {
 
         private void DrawMouseLayoutsListBox(float colWidth) {
             string[] items = GetMouseLayoutNames(userData);
-            int[] uuids = GetMouseLayoutIds(userData);
-            mouseLayoutList.DrawItems(items != null ? items.Length : 0, uuids, items, "Please create a Layout.", true, colWidth, PageListBoxHeight, false, -1);
+            int[] ids = GetMouseLayoutIds(userData);
+            mouseLayoutList.DrawItems(items != null ? items.Length : 0, ids, items, "Please create a Layout.", true, colWidth, PageListBoxHeight, false, -1);
             DrawMouseLayoutsListBoxButtons(mouseLayoutList, colWidth, "Layout");
         }
 

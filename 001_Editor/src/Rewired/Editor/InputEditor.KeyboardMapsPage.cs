@@ -90,12 +90,12 @@ namespace Rewired.Editor {
             DrawActionCategoryPopup(joystickActionCategoryField, aem, categoryNames, categoryIds);
             // A negative category index leaves the action arrays null; the insert below still
             // gives a list holding just "None".
-            int categoryIndex = GetPopupSelectedValue(joystickActionCategoryField);
+            int categoryId = GetPopupSelectedValue(joystickActionCategoryField);
             string[] actionNames = null;
             int[] actionIds = null;
-            if (categoryIndex >= 0) {
-                actionNames = GetSortedActionNames(userData, categoryIndex);
-                actionIds = GetSortedActionIds(userData, categoryIndex);
+            if (categoryId >= 0) {
+                actionNames = GetSortedActionNames(userData, categoryId);
+                actionIds = GetSortedActionIds(userData, categoryId);
             }
             ArrayTools.Insert<string>(ref actionNames, 0, "None");
             ArrayTools.Insert<int>(ref actionIds, 0, -1);
@@ -340,8 +340,8 @@ namespace Rewired.Editor {
         /// Prefixes modifier keys when any are set, e.g. "Shift + A"; with no modifiers the name is
         /// returned unchanged.
         /// </summary>
-        private string GetModifiedKeyName(ActionElementMap map, string currentName) {
-            ModifierKeyFlags flags = ModifierKeyFlagsOf(map);
+        private string GetModifiedKeyName(ActionElementMap elementMap, string currentName) {
+            ModifierKeyFlags flags = ModifierKeyFlagsOf(elementMap);
             if (flags == ModifierKeyFlags.None) return currentName;
             return FormatTwo("{0} + {1}", ModifierFlagsToText(flags, true), currentName);
         }

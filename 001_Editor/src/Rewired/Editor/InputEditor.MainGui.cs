@@ -249,13 +249,13 @@ namespace Rewired.Editor {
             ResetLayoutState();
             ResetLayoutCache();
 
-            string path;
-            // An out-of-range page index gives an empty path, which matches none of the page names
-            // below, so no page is drawn.
+            string pageName;
+            // An out-of-range page index gives an empty page name, which matches none of the page
+            // names below, so no page is drawn.
             if(this.selectedPageIndex < 0 || this.selectedPageIndex >= this.pageNames.Length) {
-                path = string.Empty;
+                pageName = string.Empty;
             } else {
-                path = this.pageNames[this.selectedPageIndex];
+                pageName = this.pageNames[this.selectedPageIndex];
             }
 
             // On a page change, changed is passed to the page method for this frame only, and
@@ -268,37 +268,37 @@ namespace Rewired.Editor {
             ResetLayoutState();
             AddSpace(ButtonRowHeight);
 
-            if(AreStringsEqual(path, settingsPage)) {
+            if(AreStringsEqual(pageName, settingsPage)) {
                 this.EditSettings(changed);
-            } else if(AreStringsEqual(path, toolsPage)) {
+            } else if(AreStringsEqual(pageName, toolsPage)) {
                 this.EditTools(changed);
-            } else if(AreStringsEqual(path, playersPage)) {
+            } else if(AreStringsEqual(pageName, playersPage)) {
                 this.EditPlayers(changed);
-            } else if(AreStringsEqual(path, actionCategoriesPage)) {
+            } else if(AreStringsEqual(pageName, actionCategoriesPage)) {
                 this.EditActionCategories(changed);
-            } else if(AreStringsEqual(path, actionsPage)) {
+            } else if(AreStringsEqual(pageName, actionsPage)) {
                 this.EditActions(changed);
-            } else if(AreStringsEqual(path, inputBehaviorsPage)) {
+            } else if(AreStringsEqual(pageName, inputBehaviorsPage)) {
                 this.EditInputBehaviors(changed);
-            } else if(AreStringsEqual(path, mapCategoriesPage)) {
+            } else if(AreStringsEqual(pageName, mapCategoriesPage)) {
                 this.EditMapCategories(changed);
-            } else if(AreStringsEqual(path, joystickLayoutsPage)) {
+            } else if(AreStringsEqual(pageName, joystickLayoutsPage)) {
                 this.EditJoystickLayouts(changed);
-            } else if(AreStringsEqual(path, keyboardLayoutsPage)) {
+            } else if(AreStringsEqual(pageName, keyboardLayoutsPage)) {
                 this.EditKeyboardLayouts(changed);
-            } else if(AreStringsEqual(path, mouseLayoutsPage)) {
+            } else if(AreStringsEqual(pageName, mouseLayoutsPage)) {
                 this.EditMouseLayouts(changed);
-            } else if(AreStringsEqual(path, customControllerLayoutsPage)) {
+            } else if(AreStringsEqual(pageName, customControllerLayoutsPage)) {
                 this.EditCustomControllerLayouts(changed);
-            } else if(AreStringsEqual(path, joystickMapsPage)) {
+            } else if(AreStringsEqual(pageName, joystickMapsPage)) {
                 this.EditJoystickMaps(changed);
-            } else if(AreStringsEqual(path, keyboardMapsPage)) {
+            } else if(AreStringsEqual(pageName, keyboardMapsPage)) {
                 this.EditKeyboardMaps(changed);
-            } else if(AreStringsEqual(path, mouseMapsPage)) {
+            } else if(AreStringsEqual(pageName, mouseMapsPage)) {
                 this.EditMouseMaps(changed);
-            } else if(AreStringsEqual(path, customControllerMapsPage)) {
+            } else if(AreStringsEqual(pageName, customControllerMapsPage)) {
                 this.EditCustomControllerMaps(changed);
-            } else if(AreStringsEqual(path, customControllersPage)) {
+            } else if(AreStringsEqual(pageName, customControllersPage)) {
                 this.EditCustomControllers(changed);
             }
             
@@ -327,12 +327,12 @@ namespace Rewired.Editor {
             // to recover from an out-of-range selection.
             if(this.selectedPageIndex < 0) return;
             if(this.selectedPageIndex >= this.pageNames.Length) return;
-            string p = this.pageNames[this.selectedPageIndex];
-            bool b = AreStringsEqual(p, page);
-            bool pressed = DrawToggleButton(b, page, CastToStyle("Button"), options);
+            string currentPage = this.pageNames[this.selectedPageIndex];
+            bool isCurrentPage = AreStringsEqual(currentPage, page);
+            bool pressed = DrawToggleButton(isCurrentPage, page, CastToStyle("Button"), options);
             // Only a transition from off to on selects a page; clicking the page that is already
             // selected does not deselect it.
-            if(b != pressed && pressed) this.selectedPageIndex = IndexOfName(this.pageNames, page);
+            if(isCurrentPage != pressed && pressed) this.selectedPageIndex = IndexOfName(this.pageNames, page);
         }
 
         // Helper methods

@@ -94,12 +94,12 @@ namespace Rewired.Editor {
                     // Counted before the dialog so the prompt can say how many controller maps
                     // belong to the selected category; with zero maps no prompt is shown and
                     // copyMaps stays false.
-                    int aemCount = CountCategoryMaps(userData, GetCategoryId(GetMapCategoryItem(userData, index)));
+                    int mapCount = CountCategoryMaps(userData, GetCategoryId(GetMapCategoryItem(userData, index)));
                     bool copyMaps = false;
-                    if(aemCount > 0) {
+                    if(mapCount > 0) {
                         // Answering No still duplicates the category, only without its controller
                         // maps; the dialog decides copyMaps, not whether the duplicate happens.
-                        if(ShowDialog(ConcatStrings("Duplicate ", objectName), JoinObjects(new object[] { "This ", objectName, " contains ", aemCount, " controller maps. Do you want to copy these controller maps to the new ", objectName }), "Yes", "No")) {
+                        if(ShowDialog(ConcatStrings("Duplicate ", objectName), JoinObjects(new object[] { "This ", objectName, " contains ", mapCount, " controller maps. Do you want to copy these controller maps to the new ", objectName }), "Yes", "No")) {
                             copyMaps = true;
                         }
                     }
@@ -120,14 +120,14 @@ namespace Rewired.Editor {
                     bool doDelete = false;
 
                     // Warn about data loss
-                    int aemCount = CountCategoryMaps(userData, GetCategoryId(GetMapCategoryItem(userData, index)));
+                    int mapCount = CountCategoryMaps(userData, GetCategoryId(GetMapCategoryItem(userData, index)));
                     // Deletion takes one or two confirmations: one when the category holds no
                     // controller maps, a second warning when it holds any. Cancel at either step
                     // leaves doDelete false and nothing is changed or recorded for undo.
                     if(ShowDialog(ConcatStrings("Delete ", objectName), ConcatThree("Are you sure you want to delete this ", objectName, "?"), "Delete", "Cancel")) {
-                        if(aemCount > 0) {
+                        if(mapCount > 0) {
                             // WARNING: Controller maps in AMs in this category will be deleted!
-                            if(ShowDialog(ConcatStrings("Delete ", objectName), JoinObjects(new object[] { "** WARNING ** This ", objectName, " contains ", aemCount, " controller maps! These maps will be lost if you delete this ", objectName, "!" }), "Delete", "Cancel")) {
+                            if(ShowDialog(ConcatStrings("Delete ", objectName), JoinObjects(new object[] { "** WARNING ** This ", objectName, " contains ", mapCount, " controller maps! These maps will be lost if you delete this ", objectName, "!" }), "Delete", "Cancel")) {
                                 doDelete = true;
                             }
                         } else {
@@ -172,33 +172,33 @@ namespace Rewired.Editor {
             if(container.SelectedIndex < 0) return; // empty list selected
 
             bool isDefault;
-            InputMapCategory cat;
-            string prop;
+            InputMapCategory category;
+            string path;
             isDefault = container.SelectedIndex == 0;
-            cat = GetMapCategoryItem(userData, container.SelectedIndex);
-            if(cat == null) return;
-            prop = FormatTwo("{0}.Array.data[{1}].", MapCategoriesPropertyPath, container.SelectedIndex);
+            category = GetMapCategoryItem(userData, container.SelectedIndex);
+            if(category == null) return;
+            path = FormatTwo("{0}.Array.data[{1}].", MapCategoriesPropertyPath, container.SelectedIndex);
 
-            GUITools.DragFieldTools.Label(NewLabeledContent("Category Id:", "Can be used to get the category via scripting."), new GUIContent(GetCategoryId(cat).ToString()));
+            GUITools.DragFieldTools.Label(NewLabeledContent("Category Id:", "Can be used to get the category via scripting."), new GUIContent(GetCategoryId(category).ToString()));
             // The default category at index 0 keeps its name. GUI.enabled is turned back on right
             // after the name field so the remaining fields can still be edited.
             if(isDefault) GUI.enabled = false; // do not allow renaming of slot 0
             // The full list of category names and the current index are passed so the name can be
             // compared with the other entries, leaving out the entry being edited.
-            if(GUITools.DrawTextField(owner, cat.name, prop + "_name", nameFieldState, true, userData.GetMapCategoryNames(), container.SelectedIndex)) {
+            if(GUITools.DrawTextField(owner, category.name, path + "_name", nameFieldState, true, userData.GetMapCategoryNames(), container.SelectedIndex)) {
                 container.NeedsRefresh = true;
             }
             if(isDefault) GUI.enabled = true;
-            if(GUITools.DrawTextField(owner, cat.descriptiveName, prop + "_descriptiveName", descriptiveNameFieldState, true, (string[])null, -1)) {
+            if(GUITools.DrawTextField(owner, category.descriptiveName, path + "_descriptiveName", descriptiveNameFieldState, true, (string[])null, -1)) {
                 container.NeedsRefresh = true;
             }
-            GUITools.DrawTextField(owner, cat.tag, prop + "_tag", tagFieldState, true, (string[])null, -1);
-            GUITools.DrawToggle(owner, cat.userAssignable, prop + "_userAssignable", userAssignableToggleState);
-            GUITools.DrawToggle(owner, cat.checkConflictsWithAllCategories, prop + "_checkConflictsWithAllCategories", checkConflictsToggleState);
+            GUITools.DrawTextField(owner, category.tag, path + "_tag", tagFieldState, true, (string[])null, -1);
+            GUITools.DrawToggle(owner, category.userAssignable, path + "_userAssignable", userAssignableToggleState);
+            GUITools.DrawToggle(owner, category.checkConflictsWithAllCategories, path + "_checkConflictsWithAllCategories", checkConflictsToggleState);
             // A specific list of categories to check only makes sense when checking against all
             // categories is off, so the list is shown only in that case.
-            if(!cat.checkConflictsWithAllCategories) {
-                GUITools.DrawArrayStack(owner, prop + "_checkConflictsCategoryIds",
+            if(!category.checkConflictsWithAllCategories) {
+                GUITools.DrawArrayStack(owner, path + "_checkConflictsCategoryIds",
                     new GUIContent("Check Conflicts With Specific Categories", "When conflict checking during assignment of an element to this category, it will ignore all categories except the ones you specify here. This allows you to ignore conflict checking on certain maps."
                         + "\n\nExample: You might set up a category for Menu controls. The menu controls would only need to be active when you're displaying the menu screen. There would be no need to conflict check Menu controls with your in-game controls, so you can disable checking to the appropriate game categories and it won't warn you about control conflicts."
                         + "\n\nNote that these settings are one-way, meaning if you are assigning something to a map in THIS category, conflict checking will obey these rules specified here. However, if you are assigning to a different category, conflict checking will obey the rules assigned to that other category. This allows you to have a combination of shared and exclusive maps. Example: Shared Controls, Infantry Mode, Vehicle Mode, Airplane Mode. Shared Controls would always be active in-game, but only one of the other modes is active at a time (walk on foot, get in a tank, get in an airplane). When mapping Shared Controls, you conflict check against all game mode categories, but when assigning a control in a game mode such as Infantry Mode, you only need to check against Shared Controls and not all the other game mode categories because they would never be active simultanously."
@@ -218,17 +218,17 @@ namespace Rewired.Editor {
 
             // Each array element holds a category id. The popup shows names but stores the id from
             // the matching position in ids, so entries and ids have to line up index by index.
-            SerializedProperty cycle = GetArrayElement(sp, itemNumber);
+            SerializedProperty element = GetArrayElement(sp, itemNumber);
             const string format = "{0} : Category";
 
             entries = GetMapCategoryNames(userData);
             ids = GetMapCategoryIds(userData);
 
             // draw the category popup for this item
-            bool update = DrawEnumPopupByName(cycle, NewContent(FormatOne(format, itemNumber)), entries, ids);
+            bool update = DrawEnumPopupByName(element, NewContent(FormatOne(format, itemNumber)), entries, ids);
 
             // apply if changed
-            if(update) ApplyModifiedProperties(GetSerializedObject(cycle));
+            if(update) ApplyModifiedProperties(GetSerializedObject(element));
         }
 
         #endregion
@@ -342,12 +342,12 @@ namespace Rewired.Editor {
                 SetGuiEnabled(hasSelection);
                 content = NewLabeledContent("Dup", ConcatStrings("Duplicate ", objectName));
                 if(DrawButtonContent(content, new GUILayoutOption[0])) {
-                    int aemCount = CountJoystickLayoutMaps(userData, GetLayoutId(GetJoystickLayout(userData, index)));
+                    int mapCount = CountJoystickLayoutMaps(userData, GetLayoutId(GetJoystickLayout(userData, index)));
                     bool copyMaps = false;
-                    if(aemCount > 0) {
+                    if(mapCount > 0) {
                         // Answering No still duplicates the layout, only without its controller
                         // maps.
-                        if(ShowDialog(ConcatStrings("Duplicate ", objectName), JoinObjects(new object[] { "This ", objectName, " contains ", aemCount, " controller maps. Do you want to copy these controller maps to the new ", objectName }), "Yes", "No")) {
+                        if(ShowDialog(ConcatStrings("Duplicate ", objectName), JoinObjects(new object[] { "This ", objectName, " contains ", mapCount, " controller maps. Do you want to copy these controller maps to the new ", objectName }), "Yes", "No")) {
                             copyMaps = true;
                         }
                     }
@@ -365,15 +365,15 @@ namespace Rewired.Editor {
                 if(DrawButtonContent(content, new GUILayoutOption[0])) {
                     bool doDelete = false;
 
-                    int aemCount = CountJoystickLayoutMaps(userData, GetLayoutId(GetJoystickLayout(userData, index)));
+                    int mapCount = CountJoystickLayoutMaps(userData, GetLayoutId(GetJoystickLayout(userData, index)));
 
                     // As with categories, a second warning is shown only when the layout has
                     // controller maps, and the undo state is recorded only once deletion is
                     // confirmed.
                     if(ShowDialog(ConcatStrings("Delete ", objectName), ConcatThree("Are you sure you want to delete this ", objectName, "?"), "Delete", "Cancel")) {
-                        if(aemCount > 0) {
+                        if(mapCount > 0) {
                             // WARNING: Joystick maps in AMs containing this layout will be deleted!
-                            if(ShowDialog(ConcatStrings("Delete ", objectName), JoinObjects(new object[] { "** WARNING ** This ", objectName, " contains ", aemCount, " controller maps! These maps will be lost if you delete this ", objectName, "!" }), "Delete", "Cancel")) {
+                            if(ShowDialog(ConcatStrings("Delete ", objectName), JoinObjects(new object[] { "** WARNING ** This ", objectName, " contains ", mapCount, " controller maps! These maps will be lost if you delete this ", objectName, "!" }), "Delete", "Cancel")) {
                                 doDelete = true;
                             }
                         } else {

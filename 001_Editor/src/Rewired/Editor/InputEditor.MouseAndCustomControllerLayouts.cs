@@ -24,16 +24,16 @@ namespace Rewired.Editor {
             }
             int sel = container.SelectedIndex;
             bool selIsNone = container.SelectedIndex == 0;
-            bool duplicate;
+            bool copyMaps;
             bool delete;
             int controllerMapCount;
 
-            GUIContent btnIcon;
+            GUIContent content;
 
             // Move up
             SetGuiEnabled(hasSelection && ReorderMouseLayout(userData, sel, false, false) && !selIsNone && container.SelectedIndex > 1);
-            btnIcon = NewLabeledContent("UP", ConcatThree("Move selected ", objectName, " up"));
-            if(DrawButtonContent(btnIcon, new GUILayoutOption[0])) {
+            content = NewLabeledContent("UP", ConcatThree("Move selected ", objectName, " up"));
+            if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
                 ReorderMouseLayout(userData, sel, false, true);
                 // Selection follows the moved item. For example, moving index 3 up leaves it at
@@ -44,8 +44,8 @@ namespace Rewired.Editor {
 
             // Move down
             SetGuiEnabled(hasSelection && ReorderMouseLayout(userData, sel, true, false) && !selIsNone);
-            btnIcon = NewLabeledContent("DN", ConcatThree("Move selected ", objectName, " down"));
-            if(DrawButtonContent(btnIcon, new GUILayoutOption[0])) {
+            content = NewLabeledContent("DN", ConcatThree("Move selected ", objectName, " down"));
+            if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
                 ReorderMouseLayout(userData, sel, true, true);
                 container.SelectIndex(sel + 1, false);
@@ -56,8 +56,8 @@ namespace Rewired.Editor {
 
             // New
             SetGuiEnabled(true);
-            btnIcon = NewLabeledContent("New", ConcatStrings("Add new ", objectName));
-            if(DrawButtonContent(btnIcon, new GUILayoutOption[0])) {
+            content = NewLabeledContent("New", ConcatStrings("Add new ", objectName));
+            if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 // The undo state is recorded before the data changes, so undo restores the layouts
                 // as they were before the click.
                 RegisterUndoState(owner, ConcatStrings("Add ", objectName));
@@ -67,8 +67,8 @@ namespace Rewired.Editor {
 
             // Insert
             SetGuiEnabled(hasSelection && !selIsNone);
-            btnIcon = NewLabeledContent("Ins", ConcatStrings("Insert new ", objectName));
-            if(DrawButtonContent(btnIcon, new GUILayoutOption[0])) {
+            content = NewLabeledContent("Ins", ConcatStrings("Insert new ", objectName));
+            if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Insert ", objectName));
                 InsertMouseLayout(userData, sel);
                 contentChanged = true;
@@ -76,24 +76,24 @@ namespace Rewired.Editor {
 
             // Duplicate
             SetGuiEnabled(hasSelection);
-            btnIcon = NewLabeledContent("Dup", ConcatStrings("Duplicate ", objectName));
-            if(DrawButtonContent(btnIcon, new GUILayoutOption[0])) {
+            content = NewLabeledContent("Dup", ConcatStrings("Duplicate ", objectName));
+            if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 // The map count is taken before any dialog. When the layout has no maps, no dialog
                 // is shown and nothing is copied.
                 controllerMapCount = CountMouseLayoutMaps(userData, GetLayoutId(GetMouseLayout(userData, sel)));
-                duplicate = false;
+                copyMaps = false;
                 if(controllerMapCount > 0 && ShowDialog(
                     ConcatStrings("Duplicate ", objectName),
                     JoinObjects(new object[] { "This ", objectName, " contains ", controllerMapCount, " controller maps. Do you want to copy these controller maps to the new ", objectName }),
                     "Yes",
                     "No"
                     )) {
-                    duplicate = true;
+                    copyMaps = true;
                 }
                 // The undo state is recorded only after the dialog, so answering No still
                 // duplicates the layout; only the copying of its maps is skipped.
                 RegisterUndoState(owner, ConcatStrings("Duplicate ", objectName));
-                DuplicateMouseLayout(userData, sel, duplicate);
+                DuplicateMouseLayout(userData, sel, copyMaps);
                 contentChanged = true;
             }
 
@@ -101,8 +101,8 @@ namespace Rewired.Editor {
 
             // Delete
             SetGuiEnabled(hasSelection && !selIsNone);
-            btnIcon = NewLabeledContent("DEL", ConcatStrings("Delete ", objectName));
-            if(DrawButtonContent(btnIcon, new GUILayoutOption[0])) {
+            content = NewLabeledContent("DEL", ConcatStrings("Delete ", objectName));
+            if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 delete = false;
                 // The map count decides whether a second warning is shown. A layout with maps
                 // needs two confirmations to delete; a layout without maps needs one.
@@ -156,7 +156,7 @@ namespace Rewired.Editor {
             if(layout == null) return;
             // Builds a key of the form "<key>.Array.data[<index>]." for this row. The field names
             // are appended to it, giving each row its own stored field state.
-            string editorPrefsKey = FormatTwo("{0}.Array.data[{1}].", MouseLayoutsPath, container.SelectedIndex);
+            string path = FormatTwo("{0}.Array.data[{1}].", MouseLayoutsPath, container.SelectedIndex);
 
             // Display Id
             GUITools.DragFieldTools.Label(NewLabeledContent("Layout Id:", "Can be used to get the layout via scripting."), new GUIContent(GetLayoutId(layout).ToString()));
@@ -167,11 +167,11 @@ namespace Rewired.Editor {
                 GUI.enabled = false;
             // The list of existing names and the selected index are passed in, presumably so the
             // field can check the new name against the other names and skip this row's own name.
-            if(GUITools.DrawTextField(owner, layout.name, editorPrefsKey + "_name", mouseNameField, true, userData.GetMouseLayoutNames(), container.SelectedIndex))
+            if(GUITools.DrawTextField(owner, layout.name, path + "_name", mouseNameField, true, userData.GetMouseLayoutNames(), container.SelectedIndex))
                 container.NeedsRefresh = true;
             if(selIsNone)
                 GUI.enabled = true; // re-enable
-            if(GUITools.DrawTextField(owner, layout.descriptiveName, editorPrefsKey + "_descriptiveName", mouseDescriptionField, true, null, -1))
+            if(GUITools.DrawTextField(owner, layout.descriptiveName, path + "_descriptiveName", mouseDescriptionField, true, null, -1))
                 container.NeedsRefresh = true;
         }
 
@@ -202,11 +202,11 @@ namespace Rewired.Editor {
 
         private void DrawCustomControllerLayoutsListBox(float colWidth) {
             string[] names = GetCustomControllerLayoutNames(userData);
-            int[] monitoredIds = GetCustomControllerLayoutIds(userData);
+            int[] ids = GetCustomControllerLayoutIds(userData);
             // A null names array counts as an empty list, which shows the "Please create a
             // Layout." prompt.
             int count = names != null ? names.Length : 0;
-            this.customControllerLayoutList.DrawItems(count, monitoredIds, names, "Please create a Layout.", true, colWidth, PageListBoxHeight, false, -1);
+            this.customControllerLayoutList.DrawItems(count, ids, names, "Please create a Layout.", true, colWidth, PageListBoxHeight, false, -1);
             DrawCustomControllerLayoutsListBoxButtons(this.customControllerLayoutList, colWidth, "Layout");
         }
 
@@ -226,16 +226,16 @@ namespace Rewired.Editor {
             }
             int sel = container.SelectedIndex;
             bool selIsNone = container.SelectedIndex == 0;
-            bool duplicate;
+            bool copyMaps;
             bool delete;
             int controllerMapCount;
 
-            GUIContent btnIcon;
+            GUIContent content;
 
             // Move up
             SetGuiEnabled(hasSelection && ReorderCustomControllerLayout(userData, sel, false, false) && !selIsNone && container.SelectedIndex > 1);
-            btnIcon = NewLabeledContent("UP", ConcatThree("Move selected ", objectName, " up"));
-            if(DrawButtonContent(btnIcon, new GUILayoutOption[0])) {
+            content = NewLabeledContent("UP", ConcatThree("Move selected ", objectName, " up"));
+            if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
                 ReorderCustomControllerLayout(userData, sel, false, true);
                 container.SelectIndex(sel - 1, false);
@@ -244,8 +244,8 @@ namespace Rewired.Editor {
 
             // Move down
             SetGuiEnabled(hasSelection && ReorderCustomControllerLayout(userData, sel, true, false) && !selIsNone);
-            btnIcon = NewLabeledContent("DN", ConcatThree("Move selected ", objectName, " down"));
-            if(DrawButtonContent(btnIcon, new GUILayoutOption[0])) {
+            content = NewLabeledContent("DN", ConcatThree("Move selected ", objectName, " down"));
+            if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
                 ReorderCustomControllerLayout(userData, sel, true, true);
                 container.SelectIndex(sel + 1, false);
@@ -256,8 +256,8 @@ namespace Rewired.Editor {
 
             // New
             SetGuiEnabled(true);
-            btnIcon = NewLabeledContent("New", ConcatStrings("Add new ", objectName));
-            if(DrawButtonContent(btnIcon, new GUILayoutOption[0])) {
+            content = NewLabeledContent("New", ConcatStrings("Add new ", objectName));
+            if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Add ", objectName));
                 AddCustomControllerLayout(userData);
                 contentChanged = true;
@@ -265,8 +265,8 @@ namespace Rewired.Editor {
 
             // Insert
             SetGuiEnabled(hasSelection && !selIsNone);
-            btnIcon = NewLabeledContent("Ins", ConcatStrings("Insert new ", objectName));
-            if(DrawButtonContent(btnIcon, new GUILayoutOption[0])) {
+            content = NewLabeledContent("Ins", ConcatStrings("Insert new ", objectName));
+            if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Insert ", objectName));
                 InsertCustomControllerLayout(userData, sel);
                 contentChanged = true;
@@ -274,22 +274,22 @@ namespace Rewired.Editor {
 
             // Duplicate
             SetGuiEnabled(hasSelection);
-            btnIcon = NewLabeledContent("Dup", ConcatStrings("Duplicate ", objectName));
-            if(DrawButtonContent(btnIcon, new GUILayoutOption[0])) {
+            content = NewLabeledContent("Dup", ConcatStrings("Duplicate ", objectName));
+            if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 controllerMapCount = CountCustomControllerLayoutMaps(userData, GetLayoutId(GetCustomControllerLayout(userData, sel)));
-                duplicate = false;
+                copyMaps = false;
                 if(controllerMapCount > 0 && ShowDialog(
                     ConcatStrings("Duplicate ", objectName),
                     JoinObjects(new object[] { "This ", objectName, " contains ", controllerMapCount, " controller maps. Do you want to copy these controller maps to the new ", objectName }),
                     "Yes",
                     "No"
                     )) {
-                    duplicate = true;
+                    copyMaps = true;
                 }
                 // The undo state is recorded after the copy-maps dialog. Answering No still makes
                 // a copy of the layout, just without its maps.
                 RegisterUndoState(owner, ConcatStrings("Duplicate ", objectName));
-                DuplicateCustomControllerLayout(userData, sel, duplicate);
+                DuplicateCustomControllerLayout(userData, sel, copyMaps);
                 contentChanged = true;
             }
 
@@ -297,8 +297,8 @@ namespace Rewired.Editor {
 
             // Delete
             SetGuiEnabled(hasSelection && !selIsNone);
-            btnIcon = NewLabeledContent("DEL", ConcatStrings("Delete ", objectName));
-            if(DrawButtonContent(btnIcon, new GUILayoutOption[0])) {
+            content = NewLabeledContent("DEL", ConcatStrings("Delete ", objectName));
+            if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 delete = false;
                 // As with mouse layouts, a layout that owns maps needs a second confirmation
                 // before it is deleted.
@@ -346,18 +346,18 @@ namespace Rewired.Editor {
             bool selIsNone = container.SelectedIndex == 0;
             InputLayout layout = GetCustomControllerLayout(userData, container.SelectedIndex);
             if(layout == null) return;
-            string editorPrefsKey = FormatTwo("{0}.Array.data[{1}].", CustomControllerLayoutsPath, container.SelectedIndex);
+            string path = FormatTwo("{0}.Array.data[{1}].", CustomControllerLayoutsPath, container.SelectedIndex);
 
             // Display Id
             GUITools.DragFieldTools.Label(NewLabeledContent("Layout Id:", "Can be used to get the layout via scripting."), new GUIContent(GetLayoutId(layout).ToString()));
 
             if(selIsNone)
                 GUI.enabled = false;
-            if(GUITools.DrawTextField(owner, layout.name, editorPrefsKey + "_name", customControllerNameField, true, userData.GetCustomControllerLayoutNames(), container.SelectedIndex))
+            if(GUITools.DrawTextField(owner, layout.name, path + "_name", customControllerNameField, true, userData.GetCustomControllerLayoutNames(), container.SelectedIndex))
                 container.NeedsRefresh = true;
             if(selIsNone)
                 GUI.enabled = true; // re-enable
-            if(GUITools.DrawTextField(owner, layout.descriptiveName, editorPrefsKey + "_descriptiveName", customControllerDescriptionField, true, null, -1))
+            if(GUITools.DrawTextField(owner, layout.descriptiveName, path + "_descriptiveName", customControllerDescriptionField, true, null, -1))
                 container.NeedsRefresh = true;
         }
 

@@ -22,8 +22,8 @@ namespace Rewired.Editor {
                 return;
             }
 
-            int containerCount = 0;
-            string[] layoutNames = null;
+            int itemCount = 0;
+            string[] elementNames = null;
             int[] ids = null;
 
             var selectedMouseMap = GetSelectedMouseMap();
@@ -31,17 +31,17 @@ namespace Rewired.Editor {
 
                 // The array is sized from the map's binding count, and the names are written in
                 // enumeration order. The row index therefore also serves as the list id below.
-                layoutNames = new string[selectedMouseMap.actionElementMaps.Count];
+                elementNames = new string[selectedMouseMap.actionElementMaps.Count];
 
-                int count = 0;
+                int index = 0;
                 foreach(var aem in EnumerateActionElementMaps(selectedMouseMap)) {
 
-                    // layoutName
-                    string label = string.Empty;
+                    // actionName
+                    string actionName = string.Empty;
                     // An identifier not in the known mouse list shows as "None" instead of failing
                     // the name lookup.
-                    int buttonId = Consts.unityMouseElementIdentifierIds.IndexOf(ElementIdentifierIdOf(aem));
-                    string buttonLabel = buttonId < 0 ? "None" : Consts.unityMouseElementNames[buttonId];
+                    int elementIndex = Consts.unityMouseElementIdentifierIds.IndexOf(ElementIdentifierIdOf(aem));
+                    string elementName = elementIndex < 0 ? "None" : Consts.unityMouseElementNames[elementIndex];
                     InputAction action = GetActionItem(userData, ActionIdOf(aem));
                     bool isButton = ElementTypeOf(aem) == ControllerElementType.Button;
                     bool isAxis = ElementTypeOf(aem) == ControllerElementType.Axis;
@@ -53,55 +53,55 @@ namespace Rewired.Editor {
                     if(isButton || isSplit) {
                         if(action != null) {
                             if(AxisContributionOf(aem) != Pole.Positive) {
-                                if(StringsDiffer(NegativeDescriptiveNameOf(action), string.Empty)) label = ConcatStrings(label, NegativeDescriptiveNameOf(action));
-                                else label = ConcatThree(label, InputActionName(action), " -");
+                                if(StringsDiffer(NegativeDescriptiveNameOf(action), string.Empty)) actionName = ConcatStrings(actionName, NegativeDescriptiveNameOf(action));
+                                else actionName = ConcatThree(actionName, InputActionName(action), " -");
                             } else {
-                                if(StringsDiffer(PositiveDescriptiveNameOf(action), string.Empty)) label = ConcatStrings(label, PositiveDescriptiveNameOf(action));
-                                else label = ConcatThree(label, InputActionName(action), " +");
+                                if(StringsDiffer(PositiveDescriptiveNameOf(action), string.Empty)) actionName = ConcatStrings(actionName, PositiveDescriptiveNameOf(action));
+                                else actionName = ConcatThree(actionName, InputActionName(action), " +");
                             }
                         }
                         // For a split axis, the sign comes from its range, so "+" appears
                         // only when the range is Positive.
                         if(isSplit) {
-                            if(AxisRangeOf(aem) == AxisRange.Positive) buttonLabel = ConcatStrings(buttonLabel, " +");
-                            else buttonLabel = ConcatStrings(buttonLabel, " -");
+                            if(AxisRangeOf(aem) == AxisRange.Positive) elementName = ConcatStrings(elementName, " +");
+                            else elementName = ConcatStrings(elementName, " -");
                         }
                     } else if(isAxis && action != null) {
-                        label = InputActionName(action);
+                        actionName = InputActionName(action);
                     }
 
                     // Example: the element name "X" with the action label "Fire +" gives "X  (Fire
                     // +)". Without an action label, only the element name is shown.
-                    if(!AreStringsEqual(label, string.Empty)) layoutNames[count] = FormatTwo("{0}  ({1})", buttonLabel, label);
-                    else layoutNames[count] = buttonLabel;
+                    if(!AreStringsEqual(actionName, string.Empty)) elementNames[index] = FormatTwo("{0}  ({1})", elementName, actionName);
+                    else elementNames[index] = elementName;
 
-                    count++;
+                    index++;
                 }
             }
 
-            if(layoutNames != null) {
-                containerCount = layoutNames.Length;
-                ids = new int[containerCount];
+            if(elementNames != null) {
+                itemCount = elementNames.Length;
+                ids = new int[itemCount];
                 // The ids are simply the row indices 0 to count-1, matching the order of
-                // layoutNames.
-                for(int i = 0; i < containerCount; i++) {
+                // elementNames.
+                for(int i = 0; i < itemCount; i++) {
                     ids[i] = i;
                 }
             }
 
             DrawLabel("Element:", new GUILayoutOption[0]);
-            mouseMapElementList.DrawItems(containerCount, ids, layoutNames, "Please add an element.", true, colWidth, ElementListHeight, false, -1);
-            DrawMouseMaps_Elements_ListBoxButtons(mouseMapElementList, containerCount, selectedMouseMap, colWidth, "Element");
+            mouseMapElementList.DrawItems(itemCount, ids, elementNames, "Please add an element.", true, colWidth, ElementListHeight, false, -1);
+            DrawMouseMaps_Elements_ListBoxButtons(mouseMapElementList, itemCount, selectedMouseMap, colWidth, "Element");
         }
 
         private void DrawMouseMaps_Elements_ListBoxButtons(SelectionList<int> container, int itemCount, ControllerMap_Editor mouseMap, float colWidth, string objectName = "item") {
             if(mouseMap == null) return;
 
-            GUIContent contents;
+            GUIContent content;
 
             bool changed = false;
 
-            bool itemValid = container.HasSelection && container.SelectedIndex >= 0;
+            bool hasSelection = container.HasSelection && container.SelectedIndex >= 0;
 
             int index = container.SelectedIndex;
 
@@ -112,10 +112,10 @@ namespace Rewired.Editor {
                 // Passing false as the last argument only asks whether the move is possible, and
                 // the answer enables or disables the button. The same call with true below
                 // performs the move, so both calls must keep the same rules.
-                bool valid = itemValid && ReorderActionElementMapAt(mouseMap, index, false, false);
+                bool valid = hasSelection && ReorderActionElementMapAt(mouseMap, index, false, false);
                 SetGuiEnabled(valid);
-                contents = NewLabeledContent("UP", ConcatThree("Move selected ", objectName, " up"));
-                if(DrawButtonContent(contents, new GUILayoutOption[0])) {
+                content = NewLabeledContent("UP", ConcatThree("Move selected ", objectName, " up"));
+                if(DrawButtonContent(content, new GUILayoutOption[0])) {
                     RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
 
                     ReorderActionElementMapAt(mouseMap, index, false, true);
@@ -129,10 +129,10 @@ namespace Rewired.Editor {
             // Down
             {
                 // This is the same check and move as for Up, done toward the end of the list.
-                bool valid = itemValid && ReorderActionElementMapAt(mouseMap, index, true, false);
+                bool valid = hasSelection && ReorderActionElementMapAt(mouseMap, index, true, false);
                 SetGuiEnabled(valid);
-                contents = NewLabeledContent("DN", ConcatThree("Move selected ", objectName, " down"));
-                if(DrawButtonContent(contents, new GUILayoutOption[0])) {
+                content = NewLabeledContent("DN", ConcatThree("Move selected ", objectName, " down"));
+                if(DrawButtonContent(content, new GUILayoutOption[0])) {
                     RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
 
                     ReorderActionElementMapAt(mouseMap, index, true, true);
@@ -145,8 +145,8 @@ namespace Rewired.Editor {
             // New
             {
                 SetGuiEnabled(true);
-                contents = NewLabeledContent("New", ConcatStrings("Add new ", objectName));
-                if(DrawButtonContent(contents, new GUILayoutOption[0])) {
+                content = NewLabeledContent("New", ConcatStrings("Add new ", objectName));
+                if(DrawButtonContent(content, new GUILayoutOption[0])) {
                     RegisterUndoState(owner, ConcatStrings("Add ", objectName));
 
                     AddActionElementMapEntry(mouseMap);
@@ -156,9 +156,9 @@ namespace Rewired.Editor {
 
             // Insert
             {
-                SetGuiEnabled(itemValid);
-                contents = NewLabeledContent("Ins", ConcatStrings("Insert new ", objectName));
-                if(DrawButtonContent(contents, new GUILayoutOption[0])) {
+                SetGuiEnabled(hasSelection);
+                content = NewLabeledContent("Ins", ConcatStrings("Insert new ", objectName));
+                if(DrawButtonContent(content, new GUILayoutOption[0])) {
                     RegisterUndoState(owner, "Insert Element");
 
                     InsertActionElementMapAt(mouseMap, container.SelectedIndex);
@@ -168,9 +168,9 @@ namespace Rewired.Editor {
 
             // Duplicate
             {
-                SetGuiEnabled(itemValid);
-                contents = NewLabeledContent("Dup", ConcatStrings("Duplicate ", objectName));
-                if(DrawButtonContent(contents, new GUILayoutOption[0])) {
+                SetGuiEnabled(hasSelection);
+                content = NewLabeledContent("Dup", ConcatStrings("Duplicate ", objectName));
+                if(DrawButtonContent(content, new GUILayoutOption[0])) {
                     RegisterUndoState(owner, ConcatStrings("Duplicate ", objectName));
 
                     DuplicateActionElementMapAt(mouseMap, index);
@@ -182,9 +182,9 @@ namespace Rewired.Editor {
             // Delete
             {
                 bool confirmDelete = false;
-                SetGuiEnabled(itemValid);
-                contents = NewLabeledContent("DEL", ConcatStrings("Delete ", objectName));
-                if(DrawButtonContent(contents, new GUILayoutOption[0])) {
+                SetGuiEnabled(hasSelection);
+                content = NewLabeledContent("DEL", ConcatStrings("Delete ", objectName));
+                if(DrawButtonContent(content, new GUILayoutOption[0])) {
                     // The binding is deleted only when the dialog is confirmed. Undo is registered
                     // after the confirmation, so a cancel leaves no undo entry.
                     confirmDelete = ShowDialog(ConcatStrings("Delete ", objectName), ConcatThree("Are you sure you want to delete this ", objectName, "?"), "Delete", "Cancel");
@@ -222,9 +222,9 @@ namespace Rewired.Editor {
             DrawLabel("Element Properties:", new GUILayoutOption[0]);
 
             int mouseMapIndex = 0;
-            int containerIdx = GetSelectedMouseMapId();
-            if(containerIdx < 0) return;
-            ControllerMap_Editor controllerMap = GetMouseMapByIdOut(userData, containerIdx, ref mouseMapIndex);
+            int mouseMapId = GetSelectedMouseMapId();
+            if(mouseMapId < 0) return;
+            ControllerMap_Editor controllerMap = GetMouseMapByIdOut(userData, mouseMapId, ref mouseMapIndex);
             if(controllerMap == null) return;
             ActionElementMap elementMap = GetActionElementMapAt(controllerMap, container.SelectedIndex);
             if(elementMap == null) {
@@ -234,13 +234,13 @@ namespace Rewired.Editor {
             // below. Example: map index 2 and row 5 give
             // "<MouseMapsPropertyPath>.Array.data[2].actionElementMaps.Array.data[5].", so this
             // must match the order in which maps and rows are stored in the serialized data.
-            string mmText = FormatThree("{0}.Array.data[{1}].actionElementMaps.Array.data[{2}].", MouseMapsPropertyPath, mouseMapIndex, container.SelectedIndex);
+            string path = FormatThree("{0}.Array.data[{1}].actionElementMaps.Array.data[{2}].", MouseMapsPropertyPath, mouseMapIndex, container.SelectedIndex);
             float halfWidth = colWidth * 0.5f;
             BeginWidthSection(halfWidth, colWidth - halfWidth - ColumnSpacing);
 
             // Element Identifier
 
-            if(DrawEnumPopupField(owner, ElementIdentifierIdOf(elementMap), ConcatStrings(mmText, "_elementIdentifierId"), identifierIdSetting)) {
+            if(DrawEnumPopupField(owner, ElementIdentifierIdOf(elementMap), ConcatStrings(path, "_elementIdentifierId"), identifierIdSetting)) {
                 // The element type is filled in only after the identifier popup reports a change,
                 // and only for an identifier in the known mouse list. The type is asked from the
                 // mouse source type for that identifier, so it follows the chosen element instead
@@ -255,7 +255,7 @@ namespace Rewired.Editor {
                     // ControllerElementType, so the call must return that enum.
                     object mouseButtonType = InvokeMemberOf(mouseSourceType, "GetHardwareElementType", BindingFlags.InvokeMethod | BindingFlags.Static | BindingFlags.Public, null, null, new object[] { ElementIdentifierIdOf(elementMap) });
                     ControllerElementType hardwareType = (ControllerElementType)mouseButtonType;
-                    SetSerializedValue(owner, ConcatStrings(mmText, "_elementType"), hardwareType);
+                    SetSerializedValue(owner, ConcatStrings(path, "_elementType"), hardwareType);
                 }
             }
 
@@ -267,8 +267,8 @@ namespace Rewired.Editor {
                 return;
             }
 
-            string[] elementOptions = GetActionCategoryNames(userData);
-            int[] elementIndices = GetActionCategoryIds(userData);
+            string[] categoryNames = GetActionCategoryNames(userData);
+            int[] categoryIds = GetActionCategoryIds(userData);
             ControllerElementType elementType = ElementTypeOf(elementMap);
             AxisType axisType = AxisTypeOf(elementMap);
 
@@ -278,44 +278,44 @@ namespace Rewired.Editor {
 
                 // Axis Contribution
 
-                DrawEnumPopupField(owner, (int)AxisContributionOf(elementMap), ConcatStrings(mmText, "_axisContribution"), axisContributionSetting);
+                DrawEnumPopupField(owner, (int)AxisContributionOf(elementMap), ConcatStrings(path, "_axisContribution"), axisContributionSetting);
 
             } else if(elementType == ControllerElementType.Axis) {
 
                 // Axis Range
 
-                DrawEnumPopupField(owner, (int)AxisRangeOf(elementMap), ConcatStrings(mmText, "_axisRange"), axisRangeSetting);
+                DrawEnumPopupField(owner, (int)AxisRangeOf(elementMap), ConcatStrings(path, "_axisRange"), axisRangeSetting);
 
                 if(axisType == AxisType.Normal) {
 
                     // Invert Axis
 
-                    DrawToggleField(owner, IsInverted(elementMap), ConcatStrings(mmText, "_invert"), invertSetting);
+                    DrawToggleField(owner, IsInverted(elementMap), ConcatStrings(path, "_invert"), invertSetting);
 
                 } else if(axisType == AxisType.Split) {
-                    DrawEnumPopupField(owner, (int)AxisContributionOf(elementMap), ConcatStrings(mmText, "_axisContribution"), axisContributionSetting);
+                    DrawEnumPopupField(owner, (int)AxisContributionOf(elementMap), ConcatStrings(path, "_axisContribution"), axisContributionSetting);
                 }
             }
 
             // Action
 
-            DrawActionCategoryPopup(mouseActionCategoryField, elementMap, elementOptions, elementIndices);
+            DrawActionCategoryPopup(mouseActionCategoryField, elementMap, categoryNames, categoryIds);
             // With no category selected, the action lists stay null. The insert below still yields
             // a one-entry list holding only "None".
-            int actionIdx = GetPopupSelectedValue(mouseActionCategoryField);
-            string[] actionIds = null;
-            int[] actionIds_Int = null;
-            if(actionIdx >= 0) {
-                actionIds = GetSortedActionNames(userData, actionIdx);
-                actionIds_Int = GetSortedActionIds(userData, actionIdx);
+            int categoryId = GetPopupSelectedValue(mouseActionCategoryField);
+            string[] actionNames = null;
+            int[] actionIds = null;
+            if(categoryId >= 0) {
+                actionNames = GetSortedActionNames(userData, categoryId);
+                actionIds = GetSortedActionIds(userData, categoryId);
             }
 
             // Insert None so the user can select None
-            Rewired.Utils.ArrayTools.Insert(ref actionIds, 0, "None");
+            Rewired.Utils.ArrayTools.Insert(ref actionNames, 0, "None");
             // The id -1 pairs with the "None" label at index 0 and unassigns the action.
-            Rewired.Utils.ArrayTools.Insert(ref actionIds_Int, 0, -1);
+            Rewired.Utils.ArrayTools.Insert(ref actionIds, 0, -1);
 
-            DrawIdIntListBox(owner, NewLabeledContent("Action:", "The action assigned to this element."), actionIds_Int, actionIds, ActionIdOf(elementMap), mouseMapActionList, ConcatStrings(mmText, "_actionId"), colWidth, "Please create an action.", ActionColumnWidth);
+            DrawIdIntListBox(owner, NewLabeledContent("Action:", "The action assigned to this element."), actionIds, actionNames, ActionIdOf(elementMap), mouseMapActionList, ConcatStrings(path, "_actionId"), colWidth, "Please create an action.", ActionColumnWidth);
 
             EndWidthSection();
         }
@@ -372,24 +372,24 @@ namespace Rewired.Editor {
         }
 
         private void DrawCustomControllerMaps_CustomControllers_ListBox(float colWidth) {
-            var tags = GetCustomControllerNames(userData);
+            var names = GetCustomControllerNames(userData);
             var ids = GetCustomControllerIds(userData);
             // The count comes from the names, while the loop runs over the ids, so both arrays
             // must have the same length and order.
-            int count = tags != null ? tags.Length : 0;
+            int count = names != null ? names.Length : 0;
             if(ids != null) {
                 for(int i = 0; i < ids.Length; i++) {
                     bool hasMap = HasCustomControllerMap(userData, ids[i]);
                     if(hasMap) {
                         // Controllers that already have a map get their label marked so that this
                         // shows in the list.
-                        tags[i] = TagHasMap(tags[i]);
+                        names[i] = TagHasMap(names[i]);
                     }
                 }
             }
 
             DrawLabel("Custom Controller:", new GUILayoutOption[0]);
-            customControllerList.DrawItems(count, ids, tags, "No custom controllers found!", true, colWidth, PageListBoxHeight, false, -1);
+            customControllerList.DrawItems(count, ids, names, "No custom controllers found!", true, colWidth, PageListBoxHeight, false, -1);
         }
 
     }

@@ -66,7 +66,7 @@ namespace Rewired.Editor {
             float labelColWidth = colWidth * 0.7f;
             BeginWidthSection(labelColWidth, colWidth - labelColWidth);
 
-            bool oldIndentState;
+            bool guiWasEnabled;
 
             DrawLabel("Joystick Auto-Assignment:", new GUILayoutOption[0]);
             BeginVerticalGroup(headerStyle, new GUILayoutOption[0]);
@@ -74,13 +74,13 @@ namespace Rewired.Editor {
             // The previous enabled state is saved so the dependent fields below can be greyed out
             // while auto-assignment is off, then restored without re-enabling a window that was
             // already disabled.
-            oldIndentState = IsGuiEnabled();
+            guiWasEnabled = IsGuiEnabled();
             if(!configVars.autoAssignJoysticks) SetGuiEnabled(false);
             DrawIntFieldControl(owner, configVars.maxJoysticksPerPlayer, basePath + "maxJoysticksPerPlayer", maxJoysticksPerPlayer);
             DrawToggleField(owner, configVars.assignJoysticksToPlayingPlayersOnly, basePath + "assignJoysticksToPlayingPlayersOnly", assignToPlayingPlayersOnly);
             DrawToggleField(owner, configVars.distributeJoysticksEvenly, basePath + "distributeJoysticksEvenly", distributeJoysticksEvenly);
             DrawToggleField(owner, configVars.reassignJoystickToPreviousOwnerOnReconnect, basePath + "reassignJoystickToPreviousOwnerOnReconnect", reassignJoystickToPreviousOwner);
-            SetGuiEnabled(oldIndentState);
+            SetGuiEnabled(guiWasEnabled);
             EndVerticalGroup();
 
             EndWidthSection();
@@ -93,12 +93,12 @@ namespace Rewired.Editor {
             // settings page.
             if(selectedPlatformIndex < 0 || selectedPlatformIndex >= platformNames.Length) return;
 
-            string selectedValue = platformNames[selectedPlatformIndex];
+            string platformName = platformNames[selectedPlatformIndex];
 
             AddSpace(10f);
-            ShowLabelField("Platform: " + selectedValue, new GUILayoutOption[0]);
+            ShowLabelField("Platform: " + platformName, new GUILayoutOption[0]);
 
-            switch(selectedValue) {
+            switch(platformName) {
                 case PlatformAll: DrawPlatformSettings_All(basePath, configVars); break;
                 case PlatformAndroid: DrawPlatformSettings_Android(basePath, configVars); break;
                 case PlatformIOS: DrawPlatformSettings_iOS(basePath, configVars); break;
@@ -139,7 +139,7 @@ namespace Rewired.Editor {
         }
 
         private void DrawPlatformSettings_Windows(string basePath, ConfigVars configVars) {
-            bool oldIndentState = IsGuiEnabled();
+            bool guiWasEnabled = IsGuiEnabled();
 
             // Primary Source
 
@@ -173,7 +173,7 @@ namespace Rewired.Editor {
                 DrawToggleField(owner, configVars.useXInput, basePath + "useXInput", useXInput);
                 // Enabled state is put back before the native-mouse toggle, so that toggle follows
                 // only the outer GUI state and not the XInput lock.
-                if(oldIndentState != IsGuiEnabled()) SetGuiEnabled(oldIndentState);
+                if(guiWasEnabled != IsGuiEnabled()) SetGuiEnabled(guiWasEnabled);
 
                 // Native Mouse
 
@@ -188,7 +188,7 @@ namespace Rewired.Editor {
             }
             // Enabled state is put back after the primary-source block, so the override settings
             // below stay editable even when native input is forced off.
-            if(oldIndentState != IsGuiEnabled()) SetGuiEnabled(oldIndentState);
+            if(guiWasEnabled != IsGuiEnabled()) SetGuiEnabled(guiWasEnabled);
 
             // Windows
 
@@ -202,12 +202,12 @@ namespace Rewired.Editor {
         }
 
         private void DrawPlatformSettings_WindowsUWP(string basePath, ConfigVars configVars) {
-            bool oldIndentState = IsGuiEnabled();
+            bool guiWasEnabled = IsGuiEnabled();
 
             // Primary Source
             SetGuiEnabled(!configVars.alwaysUseUnityInput);
             DrawEnumPopupField(owner, (int)configVars.windowsUWP_primaryInputSource, basePath + "windowsUWP_primaryInputSource", uwpPrimaryInputSource);
-            if(oldIndentState != IsGuiEnabled()) SetGuiEnabled(oldIndentState);
+            if(guiWasEnabled != IsGuiEnabled()) SetGuiEnabled(guiWasEnabled);
 
             // Windows
 
@@ -215,10 +215,10 @@ namespace Rewired.Editor {
         }
 
         private void DrawPlatformSettings_OSX(string basePath, ConfigVars configVars) {
-            bool oldIndentState;
+            bool guiWasEnabled;
 
             // Primary Source
-            oldIndentState = IsGuiEnabled();
+            guiWasEnabled = IsGuiEnabled();
             SetGuiEnabled(!configVars.alwaysUseUnityInput);
             DrawEnumPopupField(owner,
                 (int)configVars.osx_primaryInputSource,
@@ -236,23 +236,23 @@ namespace Rewired.Editor {
                     enhancedDeviceSupport
                 );
             }
-            if(oldIndentState != IsGuiEnabled()) SetGuiEnabled(oldIndentState);
+            if(guiWasEnabled != IsGuiEnabled()) SetGuiEnabled(guiWasEnabled);
 
             DrawPlatformOverrideSettings(basePath, configVars, Platform.OSX);
         }
 
         private void DrawPlatformSettings_Linux(string basePath, ConfigVars configVars) {
-            bool oldIndentState;
+            bool guiWasEnabled;
 
             // Primary Source
-            oldIndentState = IsGuiEnabled();
+            guiWasEnabled = IsGuiEnabled();
             SetGuiEnabled(!configVars.alwaysUseUnityInput);
             DrawEnumPopupField(owner,
                 (int)configVars.linux_primaryInputSource,
                 basePath + "linux_primaryInputSource",
                 linuxPrimaryInputSource
             );
-            if(oldIndentState != IsGuiEnabled()) SetGuiEnabled(oldIndentState);
+            if(guiWasEnabled != IsGuiEnabled()) SetGuiEnabled(guiWasEnabled);
 
             DrawPlatformOverrideSettings(basePath, configVars, Platform.Linux);
         }
@@ -285,12 +285,12 @@ namespace Rewired.Editor {
         }
 
         private void DrawPlatformSettings_XboxOne(string basePath, ConfigVars configVars) {
-            bool oldIndentState = IsGuiEnabled();
+            bool guiWasEnabled = IsGuiEnabled();
 
             // Primary Source
             SetGuiEnabled(!configVars.alwaysUseUnityInput);
             DrawEnumPopupField(owner, (int)configVars.xboxOne_primaryInputSource, basePath + "xboxOne_primaryInputSource", xboxOnePrimaryInputSource);
-            if(oldIndentState != IsGuiEnabled()) SetGuiEnabled(oldIndentState);
+            if(guiWasEnabled != IsGuiEnabled()) SetGuiEnabled(guiWasEnabled);
 
             DrawPlatformOverrideSettings(basePath, configVars, Platform.XboxOne);
         }
@@ -301,7 +301,7 @@ namespace Rewired.Editor {
 
         private void DrawPlatformSettings_PS4(string basePath, ConfigVars configVars) {
 
-            bool oldIndentState = IsGuiEnabled();
+            bool guiWasEnabled = IsGuiEnabled();
 
             // Primary Source
 
@@ -313,16 +313,16 @@ namespace Rewired.Editor {
             );
             // The state is restored without any condition, so the override settings are drawn with
             // the caller's enabled state.
-            SetGuiEnabled(oldIndentState);
+            SetGuiEnabled(guiWasEnabled);
 
             DrawPlatformOverrideSettings(basePath, configVars, Platform.PS4);
 
-            oldIndentState = IsGuiEnabled();
+            guiWasEnabled = IsGuiEnabled();
             // PS4 joy-id assignment only matters when auto-assignment is on, so it is greyed out
             // otherwise. The saved state is restored afterwards.
             if(!configVars.autoAssignJoysticks) SetGuiEnabled(false);
             DrawToggleField(owner, configVars.ps4_assignJoysticksByPS4JoyId, basePath + "ps4_assignJoysticksByPS4JoyId", assignJoysticksByPs4JoyId);
-            if(oldIndentState != IsGuiEnabled()) SetGuiEnabled(oldIndentState);
+            if(guiWasEnabled != IsGuiEnabled()) SetGuiEnabled(guiWasEnabled);
         }
 
         private void DrawPlatformSettings_PSVita(string basePath, ConfigVars configVars) {

@@ -11,36 +11,36 @@ namespace Rewired.Editor
     public partial class InputEditor : EditorWindow
     {
         private void DrawPlatformOverrideSettings(string basePath, ConfigVars configVars, Platform platform) {
-            var pv = GetAllPlatformVars(configVars);
-            var pv2 = GetPlatformVarsFor(configVars, platform);
+            var allPlatformVars = GetAllPlatformVars(configVars);
+            var platformVars = GetPlatformVarsFor(configVars, platform);
             var platformPrefix = GetPlatformRelPath(configVars, platform);
 
-            bool prevValue = IsGuiEnabled();
+            bool guiWasEnabled = IsGuiEnabled();
 
             // When the all-platforms value is set, it overrides the platform value: the
             // all-platforms field is shown read-only instead of the platform-specific one.
-            if (pv.disableKeyboard) {
+            if (allPlatformVars.disableKeyboard) {
                 SetGuiEnabled(false);
-                DrawToggleField(owner, pv.disableKeyboard, ConcatStrings(basePath, "platformVars_allPlatforms.disableKeyboard"), disableKeyboard);
+                DrawToggleField(owner, allPlatformVars.disableKeyboard, ConcatStrings(basePath, "platformVars_allPlatforms.disableKeyboard"), disableKeyboard);
             } else {
-                DrawToggleField(owner, pv2.disableKeyboard, ConcatThree(basePath, platformPrefix, ".disableKeyboard"), disableKeyboard);
+                DrawToggleField(owner, platformVars.disableKeyboard, ConcatThree(basePath, platformPrefix, ".disableKeyboard"), disableKeyboard);
             }
             // Restores the enabled state only when the locked branch changed it, so the next
             // toggle starts from the caller's state rather than from a disabled GUI.
-            if (IsGuiEnabled() != prevValue) {
-                SetGuiEnabled(prevValue);
+            if (IsGuiEnabled() != guiWasEnabled) {
+                SetGuiEnabled(guiWasEnabled);
             }
 
             // Same locking rule as the keyboard toggle: a true all-platforms value hides the
             // platform-specific setting behind a disabled copy of the shared one.
-            if (pv.ignoreInputWhenAppNotInFocus) {
+            if (allPlatformVars.ignoreInputWhenAppNotInFocus) {
                 SetGuiEnabled(false);
-                DrawToggleField(owner, pv.ignoreInputWhenAppNotInFocus, ConcatStrings(basePath, "platformVars_allPlatforms.ignoreInputWhenAppNotInFocus"), ignoreFocusToggle);
+                DrawToggleField(owner, allPlatformVars.ignoreInputWhenAppNotInFocus, ConcatStrings(basePath, "platformVars_allPlatforms.ignoreInputWhenAppNotInFocus"), ignoreFocusToggle);
             } else {
-                DrawToggleField(owner, pv2.ignoreInputWhenAppNotInFocus, ConcatThree(basePath, platformPrefix, ".ignoreInputWhenAppNotInFocus"), ignoreFocusToggle);
+                DrawToggleField(owner, platformVars.ignoreInputWhenAppNotInFocus, ConcatThree(basePath, platformPrefix, ".ignoreInputWhenAppNotInFocus"), ignoreFocusToggle);
             }
-            if (IsGuiEnabled() != prevValue) {
-                SetGuiEnabled(prevValue);
+            if (IsGuiEnabled() != guiWasEnabled) {
+                SetGuiEnabled(guiWasEnabled);
             }
         }
 
@@ -65,13 +65,13 @@ namespace Rewired.Editor
             if (configVars == null) return;
             string basePath = FormatOne("{0}.", EditorSettingsPath);
 
-            float customButtonsWidth, halfColWidth;
+            float fieldWidth, labelWidth;
 
-            // Halves the column for the slider and gives the rest, minus spacing, to the buttons;
+            // Halves the column for the labels and gives the rest, minus spacing, to the fields;
             // e.g. a 400 column gives 200 and 200 minus ColumnSpacing.
-            halfColWidth = colWidth * 0.5f;
-            customButtonsWidth = colWidth - (halfColWidth) - ColumnSpacing;
-            BeginWidthSection(halfColWidth, customButtonsWidth);
+            labelWidth = colWidth * 0.5f;
+            fieldWidth = colWidth - (labelWidth) - ColumnSpacing;
+            BeginWidthSection(labelWidth, fieldWidth);
 
             bool hasErrors = false;
 
@@ -229,12 +229,12 @@ namespace Rewired.Editor
             private void DrawPlayersListBox(float colWidth)
             {
                 string[] playerNames = GetPlayerNames(userData);
-                int[] dropdownValues = GetPlayerIds(userData);
+                int[] playerIds = GetPlayerIds(userData);
                 // A null name array is treated as an empty list, so the list box shows its "Please
                 // create a Player." prompt instead of failing.
-                int iCount = playerNames == null ? 0 : playerNames.Length;
+                int playerCount = playerNames == null ? 0 : playerNames.Length;
                 int prevSelected = playerList.SelectedIndex;
-                playerList.DrawItems(iCount, dropdownValues, playerNames, "Please create a Player.", true, colWidth, PageListBoxHeight, false, -1);
+                playerList.DrawItems(playerCount, playerIds, playerNames, "Please create a Player.", true, colWidth, PageListBoxHeight, false, -1);
 
                 DrawPlayersListBoxButtons(playerList, colWidth, "Player");
 

@@ -49,14 +49,14 @@ namespace Rewired.Editor {
             if(vars.exportConsts_actions) {
                 OpenBrace("public static partial class " + SanitizeClassName(vars.exportConsts_actionsClassName), ref document, ref indent);
     
-                int[] order = GetActionCategoryIds(userData);
-                if(order != null) {
-                    for(int i = 0; i < order.Length; i++) {
-                        InputCategory cat = GetInputCategoryById(userData, order[i]);
+                int[] categoryIds = GetActionCategoryIds(userData);
+                if(categoryIds != null) {
+                    for(int i = 0; i < categoryIds.Length; i++) {
+                        InputCategory cat = GetInputCategoryById(userData, categoryIds[i]);
                         if(cat == null) continue;
                         WriteLine("// " + cat.name, ref document, indent);
                         string catName = SanitizeFriendlyName(!string.IsNullOrEmpty(cat.descriptiveName) ? cat.descriptiveName : cat.name);
-                        List<InputAction> list = GetActions(GetSortedActionIds(userData, order[i]));
+                        List<InputAction> list = GetActions(GetSortedActionIds(userData, categoryIds[i]));
                         foreach(InputAction action in list) {
                             string constName = vars.exportConsts_actionsIncludeActionCategory ? SanitizeClassName(cat.name + "_" + action.name) : SanitizeClassName(action.name);
                             string friendlyName = SanitizeFriendlyName(!string.IsNullOrEmpty(action.descriptiveName) ? action.descriptiveName : action.name);

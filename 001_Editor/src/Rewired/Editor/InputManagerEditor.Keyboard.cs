@@ -16,7 +16,7 @@ namespace Rewired.Editor {
         private void DrawKeyboardMaps_Elements_ListBoxButtons(SelectionList<int> container, int itemCount, ControllerMap_Editor keyboardMap, float colWidth, string objectName = "item") {
             if(keyboardMap == null) return;
             bool guiEnabled = IsGuiEnabled();
-            bool doReorder = false;
+            bool changed = false;
             bool hasSelectedItem = false;
             // An item counts as selected only when the list reports a selection and the index is
             // not negative, so -1 disables every button that needs a target.
@@ -43,7 +43,7 @@ namespace Rewired.Editor {
                     // The selection follows the moved entry. An entry at index 3 moved up is now
                     // at 2.
                     container.SelectIndex(selIndex - 1, false);
-                    doReorder = true;
+                    changed = true;
                 }
                 // Down
                 SetGuiEnabled(guiEnabled && hasSelectedItem && ReorderActionElementMapAt(keyboardMap, selIndex, true, false));
@@ -54,7 +54,7 @@ namespace Rewired.Editor {
                     ReorderActionElementMapAt(keyboardMap, selIndex, true, true);
                     // Moving down from index 3 leaves the entry at 4, so the selection goes to 4.
                     container.SelectIndex(selIndex + 1, false);
-                    doReorder = true;
+                    changed = true;
                 }
 
                 AddSpace(10f);
@@ -65,7 +65,7 @@ namespace Rewired.Editor {
                 if(DrawButtonContent(label, new GUILayoutOption[0])) {
                     RegisterUndoState(owner, ConcatStrings("Add ", objectName));
                     AddActionElementMapEntry(keyboardMap);
-                    doReorder = true;
+                    changed = true;
                 }
                 // NewAfter
                 SetGuiEnabled(guiEnabled && hasSelectedItem);
@@ -76,9 +76,9 @@ namespace Rewired.Editor {
                     RegisterUndoState(owner, "Insert Element");
                     // This reads the selection live rather than using selIndex. Both are equal
                     // here, because earlier buttons only change the selection after a click that
-                    // also sets doReorder.
+                    // also sets changed.
                     InsertActionElementMapAt(keyboardMap, container.SelectedIndex);
-                    doReorder = true;
+                    changed = true;
                 }
                 // Duplicate
                 SetGuiEnabled(guiEnabled && hasSelectedItem);
@@ -86,7 +86,7 @@ namespace Rewired.Editor {
                 if(DrawButtonContent(label, new GUILayoutOption[0])) {
                     RegisterUndoState(owner, ConcatStrings("Duplicate ", objectName));
                     DuplicateActionElementMapAt(keyboardMap, selIndex);
-                    doReorder = true;
+                    changed = true;
                 }
 
                 AddSpace(10f);
@@ -107,7 +107,7 @@ namespace Rewired.Editor {
                         // still point at the same index when each removal runs.
                         DeleteActionElementMapAt(keyboardMap, selIndex);
                         container.RemoveSelectedItem();
-                        doReorder = true;
+                        changed = true;
                     }
                 }
             }
@@ -116,7 +116,7 @@ namespace Rewired.Editor {
             if(IsGuiEnabled() != guiEnabled) SetGuiEnabled(guiEnabled);
             ResetLayoutCache();
 
-            if(doReorder) {
+            if(changed) {
                 SetDirtyObject(owner);
                 SetEnabledFlag(container, true);
             }
@@ -203,16 +203,16 @@ namespace Rewired.Editor {
             string[] categoryNames = GetActionCategoryNames(userData);
             int[] categoryIds = GetActionCategoryIds(userData);
             DrawActionCategoryPopup(keyboardActionCategoryField, elementMap, categoryNames, categoryIds);
-            int categoryIndex = GetPopupSelectedValue(keyboardActionCategoryField);
+            int categoryId = GetPopupSelectedValue(keyboardActionCategoryField);
 
             // Actions in the category
             string[] actionLabels = null;
             int[] actionIds = null;
             // With no category selected, both arrays stay null. The inserts below still leave a
             // list holding only "None".
-            if(categoryIndex >= 0) {
-                actionLabels = GetSortedActionNames(userData, categoryIndex);
-                actionIds = GetSortedActionIds(userData, categoryIndex);
+            if(categoryId >= 0) {
+                actionLabels = GetSortedActionNames(userData, categoryId);
+                actionIds = GetSortedActionIds(userData, categoryId);
             }
             // "None" with id -1 is placed at index 0 of both arrays, so labels and ids stay
             // aligned and the action can be cleared.
