@@ -184,12 +184,12 @@ namespace Rewired.Editor {
 
             // The description is edited without a list of names to compare against. A change still
             // refreshes the list, because the list may show it.
-            if(Rewired.Editor.EditorUtils.GUITools.DrawTextField(owner, item.descriptiveName, rootPath + "_descriptiveName", categoryDescriptionField, true, (string[])null, -1)) {
+            if(Rewired.Editor.EditorUtils.GUITools.DrawTextField(owner, item.descriptiveName, rootPath + "_descriptiveName", categoryDescriptionField, true, null, -1)) {
                 container.NeedsRefresh = true;
             }
             // The tag and the toggle never trigger a list refresh, since neither one appears in
             // the list labels.
-            Rewired.Editor.EditorUtils.GUITools.DrawTextField(owner, item.tag, rootPath + "_tag", categoryTag, true, (string[])null, -1);
+            Rewired.Editor.EditorUtils.GUITools.DrawTextField(owner, item.tag, rootPath + "_tag", categoryTag, true, null, -1);
 
             Rewired.Editor.EditorUtils.GUITools.DrawToggle(owner, item.userAssignable, rootPath + "_userAssignable", categoryUserAssignable);
         }

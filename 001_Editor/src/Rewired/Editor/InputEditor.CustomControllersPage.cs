@@ -342,9 +342,8 @@ namespace Rewired.Editor {
             article = ConcatStrings(article, itemType);
             int slotCount = elementNames == null ? 0 : elementNames.Length;
 
-            SelectionList<int> list = customControllerElementList;
             AddSpace(10f);
-            list.DrawItems(slotCount, elementIds, elementNames, FormatOne("Please create {0}.", article), true, colWidth, 269f, false, -1);
+            customControllerElementList.DrawItems(slotCount, elementIds, elementNames, FormatOne("Please create {0}.", article), true, colWidth, 269f, false, -1);
             DrawCustomControllerElementsListBoxButtons(customControllerElementList, controller, elementType, colWidth, itemType);
         }
 

@@ -56,7 +56,7 @@ namespace Rewired.Editor {
             if(isSystemPlayer) GUI.enabled = true;
 
             // The description is checked against no other names (null list, index -1).
-            if(EditorUtils.GUITools.DrawTextField(owner, player.descriptiveName, spPath + "_descriptiveName", playerDescriptiveNameField, true, (string[])null, -1)) container.NeedsRefresh = true;
+            if(EditorUtils.GUITools.DrawTextField(owner, player.descriptiveName, spPath + "_descriptiveName", playerDescriptiveNameField, true, null, -1)) container.NeedsRefresh = true;
 
             // Start-playing and mouse auto-assign stay disabled for the system player until
             // GUI.enabled is restored below.

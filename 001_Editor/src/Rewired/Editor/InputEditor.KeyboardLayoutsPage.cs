@@ -32,7 +32,7 @@ namespace Rewired.Editor {
             // The list of existing names and the current index are passed in, presumably so the
             // field can check the new name against the other layouts. On a change, NeedsRefresh
             // makes the list box show the new name.
-            if (EditorUtils.GUITools.DrawTextField((UnityEngine.Object)owner, layout.name, path + "_name", joystickNameField, true, userData.GetJoystickLayoutNames(), container.SelectedIndex)) {
+            if (EditorUtils.GUITools.DrawTextField(owner, layout.name, path + "_name", joystickNameField, true, userData.GetJoystickLayoutNames(), container.SelectedIndex)) {
                 container.NeedsRefresh = true;
             }
             // The enabled state is turned back on right away so the description field below stays
@@ -40,7 +40,7 @@ namespace Rewired.Editor {
             if (isDefaultLayout) UnityEngine.GUI.enabled = true;
 
             // Descriptive Name
-            if (EditorUtils.GUITools.DrawTextField((UnityEngine.Object)owner, layout.descriptiveName, path + "_descriptiveName", joystickDescriptionField, true, null, -1)) {
+            if (EditorUtils.GUITools.DrawTextField(owner, layout.descriptiveName, path + "_descriptiveName", joystickDescriptionField, true, null, -1)) {
                 container.NeedsRefresh = true;
             }
         }
@@ -217,7 +217,7 @@ namespace Rewired.Editor {
 
                 // Name
                 if(isDefaultLayout) UnityEngine.GUI.enabled = false;
-                if(EditorUtils.GUITools.DrawTextField((UnityEngine.Object)owner, layout.name, path + "_name", keyboardNameField, true, userData.GetKeyboardLayoutNames(), container.SelectedIndex)) {
+                if(EditorUtils.GUITools.DrawTextField(owner, layout.name, path + "_name", keyboardNameField, true, userData.GetKeyboardLayoutNames(), container.SelectedIndex)) {
                     container.NeedsRefresh = true;
                 }
                 // The enabled state is turned back on so the description of the default layout can
@@ -225,7 +225,7 @@ namespace Rewired.Editor {
                 if(isDefaultLayout) UnityEngine.GUI.enabled = true;
 
                 // Descriptive Name
-                if(EditorUtils.GUITools.DrawTextField((UnityEngine.Object)owner, layout.descriptiveName, path + "_descriptiveName", keyboardDescriptionField, true, null, -1)) {
+                if(EditorUtils.GUITools.DrawTextField(owner, layout.descriptiveName, path + "_descriptiveName", keyboardDescriptionField, true, null, -1)) {
                     container.NeedsRefresh = true;
                 }
             }

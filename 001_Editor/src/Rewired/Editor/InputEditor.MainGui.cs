@@ -1,5 +1,3 @@
-#pragma warning disable 0219, 0168
-
 namespace Rewired.Editor {
     using System;
     using UnityEngine;
@@ -15,17 +13,12 @@ namespace Rewired.Editor {
         /// </summary>
         private void InitializeCustomControllerMapPropertyFields() {
 
-            string[] actionNames; int[] actionValues;
-            string[] axisContributionNames; int[] axisContributionValues;
-            string[] axisRangeNames; int[] axisRangeValues;
-            string[] actionCategoryNames; int[] actionCategoryValues;
-
-            // The action and category popups start with null names and values; their entries are
+            // The element and category popups start with null names and values; their entries are
             // not set here.
             this.elementDrawer = NewPopupField(
                 NewLabeledContent("Element", ""),
-                actionNames = null,
-                actionValues = null
+                null,
+                null
             );
             SetLinkedItem(this.elementDrawer, this.customControllerMapElementList);
             AddRefreshChild(this.elementDrawer, this.customControllerMapElementList);
@@ -34,8 +27,8 @@ namespace Rewired.Editor {
             // the enum's declared order.
             this.axisRangeDrawer = NewPopupField(
                 NewLabeledContent("Axis Range", "What portion of the axis's range triggers the assigned action?\n\nFull = Both positive and negative sides of the axis trigger the action.\n\nPositive = Only the positive side of the axis triggers the action.\n\nNegative = Only the negative side of the axis triggers the action."),
-                axisRangeNames = (string[])Enum.GetNames(typeof(AxisRange)),
-                axisRangeValues = (int[])Enum.GetValues(typeof(AxisRange))
+                Enum.GetNames(typeof(AxisRange)),
+                (int[])Enum.GetValues(typeof(AxisRange))
             );
             SetLinkedItem(this.axisRangeDrawer, this.customControllerMapElementList);
             AddRefreshChild(this.axisRangeDrawer, this.customControllerMapElementList);
@@ -45,16 +38,16 @@ namespace Rewired.Editor {
 
             this.axisContributionDrawer = NewPopupField(
                 NewLabeledContent("Axis Contribution", "When this element is activated, does it add positive or negative value to the action's final axis value?"),
-                axisContributionNames = (string[])Enum.GetNames(typeof(Pole)),
-                axisContributionValues = (int[])Enum.GetValues(typeof(Pole))
+                Enum.GetNames(typeof(Pole)),
+                (int[])Enum.GetValues(typeof(Pole))
             );
             SetLinkedItem(this.axisContributionDrawer, this.customControllerMapElementList);
             AddRefreshChild(this.axisContributionDrawer, this.customControllerMapElementList);
 
             this.categoryDrawer = NewPopupField(
                 NewLabeledContent("Action Category", "The category containing the action to be assigned to this element."),
-                actionCategoryNames = null,
-                actionCategoryValues = null
+                null,
+                null
             );
             SetLinkedItem(this.categoryDrawer, this.customControllerMapElementList);
             AddRefreshChild(this.categoryDrawer, this.customControllerMapElementList);
@@ -86,7 +79,7 @@ namespace Rewired.Editor {
             
             this.elementRangeField = NewPopupField(
                 NewLabeledContent("Range", "What portion of the axis's range contributes to the value?\n\nFull = Both positive and negative sides of the axis.\n\nPositive = Only the positive side of the axis.\n\nNegative = Only the negative side of the axis."),
-                (string[])Enum.GetNames(typeof(AxisRange)),
+                Enum.GetNames(typeof(AxisRange)),
                 (int[])Enum.GetValues(typeof(AxisRange))
             );
             SetLinkedItem(this.elementRangeField, this.customControllerElementList);

@@ -189,10 +189,10 @@ namespace Rewired.Editor {
                 container.NeedsRefresh = true;
             }
             if(isDefault) GUI.enabled = true;
-            if(GUITools.DrawTextField(owner, category.descriptiveName, path + "_descriptiveName", descriptiveNameFieldState, true, (string[])null, -1)) {
+            if(GUITools.DrawTextField(owner, category.descriptiveName, path + "_descriptiveName", descriptiveNameFieldState, true, null, -1)) {
                 container.NeedsRefresh = true;
             }
-            GUITools.DrawTextField(owner, category.tag, path + "_tag", tagFieldState, true, (string[])null, -1);
+            GUITools.DrawTextField(owner, category.tag, path + "_tag", tagFieldState, true, null, -1);
             GUITools.DrawToggle(owner, category.userAssignable, path + "_userAssignable", userAssignableToggleState);
             GUITools.DrawToggle(owner, category.checkConflictsWithAllCategories, path + "_checkConflictsWithAllCategories", checkConflictsToggleState);
             // A specific list of categories to check only makes sense when checking against all

@@ -253,8 +253,7 @@ namespace Rewired.Editor {
                     // The method is reached through reflection by name and is called as static
                     // with no target. The returned object is cast straight to
                     // ControllerElementType, so the call must return that enum.
-                    object mouseButtonType = InvokeMemberOf(mouseSourceType, "GetHardwareElementType", BindingFlags.InvokeMethod | BindingFlags.Static | BindingFlags.Public, null, null, new object[] { ElementIdentifierIdOf(elementMap) });
-                    ControllerElementType hardwareType = (ControllerElementType)mouseButtonType;
+                    ControllerElementType hardwareType = (ControllerElementType)InvokeMemberOf(mouseSourceType, "GetHardwareElementType", BindingFlags.InvokeMethod | BindingFlags.Static | BindingFlags.Public, null, null, new object[] { ElementIdentifierIdOf(elementMap) });
                     SetSerializedValue(owner, ConcatStrings(path, "_elementType"), hardwareType);
                 }
             }
@@ -379,8 +378,7 @@ namespace Rewired.Editor {
             int count = names != null ? names.Length : 0;
             if(ids != null) {
                 for(int i = 0; i < ids.Length; i++) {
-                    bool hasMap = HasCustomControllerMap(userData, ids[i]);
-                    if(hasMap) {
+                    if(HasCustomControllerMap(userData, ids[i])) {
                         // Controllers that already have a map get their label marked so that this
                         // shows in the list.
                         names[i] = TagHasMap(names[i]);
