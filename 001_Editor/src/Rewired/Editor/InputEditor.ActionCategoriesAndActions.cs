@@ -17,8 +17,8 @@ namespace Rewired.Editor {
             GetDefaultRect();
 
             // ListBox and Buttons
-            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
-            DrawActionCategoriesListBox(250f);
+            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(ListColumnWidth) });
+            DrawActionCategoriesListBox(ListColumnWidth);
             ResetLayoutState();
 
             // Properties
@@ -206,8 +206,8 @@ namespace Rewired.Editor {
             DrawActions_Categories_ListBox(CategoryListWidth);
             ResetLayoutState();
 
-            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
-            DrawActions_Actions_ListBox(250f);
+            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(ListColumnWidth) });
+            DrawActions_Actions_ListBox(ListColumnWidth);
             ResetLayoutState();
 
             // Properties

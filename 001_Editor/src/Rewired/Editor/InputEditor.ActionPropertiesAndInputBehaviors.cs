@@ -56,8 +56,8 @@ namespace Rewired.Editor {
             }
             DrawLabel("Input Behaviors:", new GUILayoutOption[0]);
             GetDefaultRect();
-            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
-            DrawInputBehaviorsListBox(250f);
+            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(ListColumnWidth) });
+            DrawInputBehaviorsListBox(ListColumnWidth);
             ResetLayoutState();
             // draw input behavior properties
             GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(EditorPanelWidth) });
@@ -263,8 +263,8 @@ namespace Rewired.Editor {
             DrawLabel("Map Categories:", new GUILayoutOption[0]);
             GetDefaultRect();
             // draw categories list box
-            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
-            DrawMapCategoriesListBox(250f);
+            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(ListColumnWidth) });
+            DrawMapCategoriesListBox(ListColumnWidth);
             ResetLayoutState();
             // draw map category properties
             GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(EditorPanelWidth) });

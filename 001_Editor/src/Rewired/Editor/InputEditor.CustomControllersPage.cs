@@ -146,9 +146,9 @@ namespace Rewired.Editor {
             // Custom Controller List box
             GetDefaultRect();
             {
-                GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) }); {
+                GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(ListColumnWidth) }); {
 
-                    DrawCustomControllersListBox(250f);
+                    DrawCustomControllersListBox(ListColumnWidth);
                 }
                 ResetLayoutState();
                 GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(EditorPanelWidth) }); {

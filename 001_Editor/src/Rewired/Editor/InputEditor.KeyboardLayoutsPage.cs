@@ -55,8 +55,8 @@ namespace Rewired.Editor {
             if(changed) SetEnabledFlag(keyboardLayoutList, true);
             DrawLabel("Keyboard Layouts:", new UnityEngine.GUILayoutOption[0]);
             GetDefaultRect();
-            GetStyleRect(boxStyle, new UnityEngine.GUILayoutOption[]{WidthOption(250f)});
-            DrawKeyboardLayoutsListBox(250f);
+            GetStyleRect(boxStyle, new UnityEngine.GUILayoutOption[]{WidthOption(ListColumnWidth)});
+            DrawKeyboardLayoutsListBox(ListColumnWidth);
             ResetLayoutState();
             GetStyleRect(boxStyle, new UnityEngine.GUILayoutOption[]{WidthOption(EditorPanelWidth)});
             {
@@ -239,8 +239,8 @@ namespace Rewired.Editor {
             if(changed) SetEnabledFlag(mouseLayoutList, true);
             DrawLabel("Mouse Layouts:", new UnityEngine.GUILayoutOption[0]);
             GetDefaultRect();
-            GetStyleRect(boxStyle, new UnityEngine.GUILayoutOption[]{WidthOption(250f)});
-            DrawMouseLayoutsListBox(250f);
+            GetStyleRect(boxStyle, new UnityEngine.GUILayoutOption[]{WidthOption(ListColumnWidth)});
+            DrawMouseLayoutsListBox(ListColumnWidth);
             ResetLayoutState();
             GetStyleRect(boxStyle, new UnityEngine.GUILayoutOption[]{WidthOption(EditorPanelWidth)});
             {

@@ -147,12 +147,12 @@ namespace Rewired.Editor {
             DrawKeyboardMaps_Layouts_ListBox(CategoryListWidth);
             ResetLayoutState();
 
-            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
-            DrawKeyboardMaps_Elements_ListBox(250f);
+            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(ListColumnWidth) });
+            DrawKeyboardMaps_Elements_ListBox(ListColumnWidth);
             ResetLayoutState();
 
-            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
-            DrawKeyboardMaps_ElementMapProperties(keyboardElementList, 250f);
+            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(PropertyColumnWidth) });
+            DrawKeyboardMaps_ElementMapProperties(keyboardElementList, PropertyColumnWidth);
             ResetLayoutState();
 
             ResetLayoutCache();

@@ -249,8 +249,8 @@ namespace Rewired.Editor {
             DrawLabel("Joystick Layouts:", new GUILayoutOption[0]);
 
             GetDefaultRect(); {
-                GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) }); {
-                    DrawJoystickLayoutsListBox(250f);
+                GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(ListColumnWidth) }); {
+                    DrawJoystickLayoutsListBox(ListColumnWidth);
                 }
                 ResetLayoutState();
 

@@ -186,9 +186,9 @@ namespace Rewired.Editor {
             DrawLabel("Custom Controller Layouts:", new GUILayoutOption[0]);
             GetDefaultRect();
             {
-                GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
+                GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(ListColumnWidth) });
                 {
-                    DrawCustomControllerLayoutsListBox(250f);
+                    DrawCustomControllerLayoutsListBox(ListColumnWidth);
                 }
                 ResetLayoutState();
                 GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(EditorPanelWidth) });
@@ -395,14 +395,14 @@ namespace Rewired.Editor {
                     DrawJoystickMaps_Layouts_ListBox(CategoryListWidth);
                 }
                 ResetLayoutState();
-                GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
+                GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(ListColumnWidth) });
                 {
-                    DrawJoystickMaps_Elements_ListBox(250f);
+                    DrawJoystickMaps_Elements_ListBox(ListColumnWidth);
                 }
                 ResetLayoutState();
-                GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
+                GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(PropertyColumnWidth) });
                 {
-                    DrawJoystickMaps_ElementMapProperties(joystickMapElementList, 250f);
+                    DrawJoystickMaps_ElementMapProperties(joystickMapElementList, PropertyColumnWidth);
                 }
                 ResetLayoutState();
             }

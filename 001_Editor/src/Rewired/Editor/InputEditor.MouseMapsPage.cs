@@ -359,12 +359,12 @@ namespace Rewired.Editor {
             DrawCustomControllerMaps_Layouts_ListBox(CategoryListWidth);
             ResetLayoutState();
 
-            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
-            DrawCustomControllerMaps_Elements_ListBox(250f);
+            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(ListColumnWidth) });
+            DrawCustomControllerMaps_Elements_ListBox(ListColumnWidth);
             ResetLayoutState();
 
-            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
-            DrawCustomControllerMaps_ElementMapProperties(customControllerMapElementList, 250f);
+            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(PropertyColumnWidth) });
+            DrawCustomControllerMaps_ElementMapProperties(customControllerMapElementList, PropertyColumnWidth);
             ResetLayoutState();
 
             ResetLayoutCache();

@@ -214,8 +214,8 @@ namespace Rewired.Editor
 
                 // Left side buttons/list
                 GetDefaultRect();
-                GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
-                DrawPlayersListBox(250f);
+                GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(ListColumnWidth) });
+                DrawPlayersListBox(ListColumnWidth);
                 ResetLayoutState();
 
                 // Right side fields

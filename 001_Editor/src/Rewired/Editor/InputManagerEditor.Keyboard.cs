@@ -262,12 +262,12 @@ namespace Rewired.Editor {
             DrawMouseMaps_Layouts_ListBox(CategoryListWidth);
             ResetLayoutState();
 
-            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
-            DrawMouseMaps_Elements_ListBox(250f);
+            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(ListColumnWidth) });
+            DrawMouseMaps_Elements_ListBox(ListColumnWidth);
             ResetLayoutState();
 
-            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
-            DrawMouseMaps_ElementMapProperties(mouseMapElementList, 250f);
+            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(PropertyColumnWidth) });
+            DrawMouseMaps_ElementMapProperties(mouseMapElementList, PropertyColumnWidth);
             ResetLayoutState();
 
             ResetLayoutCache();
