@@ -49,7 +49,7 @@ namespace Rewired.Editor {
             bool isFirstItem = container.SelectedIndex == 0;
 
             // Reorder buttons
-            SetGuiEnabled(hasSelection && ReorderCategoryAt(userData, selectionIndex, false, false) && !isFirstItem && selectionIndex > 1);
+            SetGuiEnabled(hasSelection && ReorderActionCategoryAt(userData, selectionIndex, false, false) && !isFirstItem && selectionIndex > 1);
             guiContent = NewLabeledContent("UP", ConcatThree("Move selected ", objectName, " up"));
             if(DrawButtonContent(guiContent, new GUILayoutOption[0])) {
                 // The undo state is saved before the data changes, so undo puts back the order
@@ -57,7 +57,7 @@ namespace Rewired.Editor {
                 RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
                 // The selection is moved by one to follow the item. For example, an item at index
                 // 3 moves to 2, and the selection moves from 3 to 2 with it.
-                ReorderCategoryAt(userData, selectionIndex, false, true);
+                ReorderActionCategoryAt(userData, selectionIndex, false, true);
                 container.SelectIndex(selectionIndex - 1, false);
                 changed = true;
             }
@@ -65,11 +65,11 @@ namespace Rewired.Editor {
             // Moving down is blocked for index 0, so the read-only entry stays first. The final
             // call with false only asks whether the move is possible; the second call, passed
             // true, actually does it.
-            SetGuiEnabled(hasSelection && ReorderCategoryAt(userData, selectionIndex, true, false) && !isFirstItem);
+            SetGuiEnabled(hasSelection && ReorderActionCategoryAt(userData, selectionIndex, true, false) && !isFirstItem);
             guiContent = NewLabeledContent("DN", ConcatThree("Move selected ", objectName, " down"));
             if(DrawButtonContent(guiContent, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
-                ReorderCategoryAt(userData, selectionIndex, true, true);
+                ReorderActionCategoryAt(userData, selectionIndex, true, true);
                 container.SelectIndex(selectionIndex + 1, false);
                 changed = true;
             }
@@ -106,7 +106,7 @@ namespace Rewired.Editor {
                     copySubItems = true;
                 }
                 RegisterUndoState(owner, ConcatStrings("Duplicate ", objectName));
-                DuplicateCategory(userData, selectionIndex, copySubItems);
+                DuplicateActionCategory(userData, selectionIndex, copySubItems);
                 changed = true;
             }
 
@@ -129,7 +129,7 @@ namespace Rewired.Editor {
                 }
                 if(confirmed) {
                     RegisterUndoState(owner, ConcatStrings("Delete ", objectName));
-                    DeleteCategory(userData, selectionIndex);
+                    DeleteActionCategory(userData, selectionIndex);
                     // The data and the list selection are both changed in the same frame, so the
                     // list never points at the removed entry.
                     container.RemoveSelectedItem();

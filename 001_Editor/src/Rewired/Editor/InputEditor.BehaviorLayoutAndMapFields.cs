@@ -78,7 +78,7 @@ namespace Rewired.Editor {
         /// <summary>
         /// Category fields are linked to mapCategoryList rather than the behavior list.
         /// </summary>
-        private void InitializeInputCategoryPropertyFields() {
+        private void InitializeMapCategoryPropertyFields() {
             // The tooltip requires category names to be unique because scripting looks categories
             // up by name. The field itself does not enforce this.
             nameFieldState = NewTextField(NewLabeledContent("Name", "The name of the category. Used for finding content by category in scripting. Must be unique."));

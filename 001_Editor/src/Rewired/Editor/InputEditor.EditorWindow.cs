@@ -217,11 +217,11 @@ namespace Rewired.Editor {
 			SerializedProperty enabledProperty = sp.FindPropertyRelative("_enabled");
             enabledProperty.boolValue = true;
 
-			SerializedProperty cp = sp.FindPropertyRelative("_categoryId");
-			cp.intValue = 0;
+			SerializedProperty property = sp.FindPropertyRelative("_categoryId");
+			property.intValue = 0;
 
-			cp = sp.FindPropertyRelative("_layoutId");
-			cp.intValue = 0;
+			property = sp.FindPropertyRelative("_layoutId");
+			property.intValue = 0;
 			arraySP.serializedObject.ApplyModifiedProperties();
 		}
 		private void DrawJoystickMapAssignmentCallback(SerializedProperty sp, int itemNumber) {
@@ -247,14 +247,14 @@ namespace Rewired.Editor {
 			// The element path is relative to the array property, e.g. item 1 gives
 			// "Array.data[1]._enabled".
 			string elementString = string.Format("Array.data[{0}].", itemNumber);
-			SerializedProperty ep = sp.FindPropertyRelative(elementString + "_enabled");
-			if(DrawPropertyToggle(ep, new GUIContent("Start Enabled:", ""))) applyModifiedPropertiesAtEnd = true;
+			SerializedProperty property = sp.FindPropertyRelative(elementString + "_enabled");
+			if(DrawPropertyToggle(property, new GUIContent("Start Enabled:", ""))) applyModifiedPropertiesAtEnd = true;
 
-			ep = sp.FindPropertyRelative(elementString + "_categoryId");
-			if(DrawEnumPopupByName(ep, new GUIContent("Category:"), GetMapCategoryNames(userData), GetMapCategoryIds(userData))) applyModifiedPropertiesAtEnd = true;
+			property = sp.FindPropertyRelative(elementString + "_categoryId");
+			if(DrawEnumPopupByName(property, new GUIContent("Category:"), GetMapCategoryNames(userData), GetMapCategoryIds(userData))) applyModifiedPropertiesAtEnd = true;
 
-			ep = sp.FindPropertyRelative(elementString + "_layoutId");
-			if(DrawEnumPopupByName(ep, new GUIContent("Layout:"), layoutNames, layoutIds)) applyModifiedPropertiesAtEnd = true;
+			property = sp.FindPropertyRelative(elementString + "_layoutId");
+			if(DrawEnumPopupByName(property, new GUIContent("Layout:"), layoutNames, layoutIds)) applyModifiedPropertiesAtEnd = true;
 
 			// Modified properties are applied only when a field reports a change.
 			if(applyModifiedPropertiesAtEnd) sp.serializedObject.ApplyModifiedProperties();
@@ -275,8 +275,8 @@ namespace Rewired.Editor {
 					// An entry is never compared with itself; only the index is skipped, not equal
 					// values.
 					if(i == k) continue;
-					Player_Editor.Mapping map2 = mappings[k];
-					if(map.categoryId != map2.categoryId || map.layoutId != map2.layoutId) continue;
+					Player_Editor.Mapping otherMap = mappings[k];
+					if(map.categoryId != otherMap.categoryId || map.layoutId != otherMap.layoutId) continue;
 					// The loop keeps running after a match; only whether a duplicate exists is
 					// used.
 					showWarning = true;

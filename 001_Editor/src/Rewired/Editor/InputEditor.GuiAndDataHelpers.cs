@@ -837,7 +837,7 @@ namespace Rewired.Editor {
             return userData.GetActionCategoryIds();
         }
 
-        internal static bool ReorderCategoryAt(UserData userData, int index, bool down, bool apply) {
+        internal static bool ReorderActionCategoryAt(UserData userData, int index, bool down, bool apply) {
             return userData.ReorderActionCategory(index, down, apply);
         }
 
@@ -865,11 +865,11 @@ namespace Rewired.Editor {
             return string.Format(format, arg0, arg1, arg2);
         }
 
-        internal static void DuplicateCategory(UserData userData, int index, bool copyActions) {
+        internal static void DuplicateActionCategory(UserData userData, int index, bool copyActions) {
             userData.DuplicateActionCategory(index, copyActions);
         }
 
-        internal static void DeleteCategory(UserData userData, int index) {
+        internal static void DeleteActionCategory(UserData userData, int index) {
             userData.DeleteActionCategory(index);
         }
 

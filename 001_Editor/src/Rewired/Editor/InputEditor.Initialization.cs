@@ -250,7 +250,7 @@ namespace Rewired.Editor
 			InitializeActionPropertyFields();
 			InitializeActionCategoryPropertyFields();
 			InitializeInputBehaviorPropertyFields();
-			InitializeInputCategoryPropertyFields();
+			InitializeMapCategoryPropertyFields();
 			InitializeJoystickLayoutPropertyFields();
 			InitializeKeyboardLayoutPropertyFields();
 			InitializeMouseLayoutPropertyFields();

@@ -21,7 +21,7 @@ namespace Rewired.Editor {
         /// controller maps or the Unity editor API. Argument checking and any exceptions are left
         /// to the call target.
         /// </summary>
-        internal static int CountCategoryMaps(UserData userData, int categoryId) {
+        internal static int CountMapCategoryMaps(UserData userData, int categoryId) {
             return userData.GetMapCategoryMapCount(categoryId);
         }
 

@@ -94,7 +94,7 @@ namespace Rewired.Editor {
                     // Counted before the dialog so the prompt can say how many controller maps
                     // belong to the selected category; with zero maps no prompt is shown and
                     // copyMaps stays false.
-                    int mapCount = CountCategoryMaps(userData, GetCategoryId(GetMapCategoryItem(userData, index)));
+                    int mapCount = CountMapCategoryMaps(userData, GetCategoryId(GetMapCategoryItem(userData, index)));
                     bool copyMaps = false;
                     if(mapCount > 0) {
                         // Answering No still duplicates the category, only without its controller
@@ -120,7 +120,7 @@ namespace Rewired.Editor {
                     bool doDelete = false;
 
                     // Warn about data loss
-                    int mapCount = CountCategoryMaps(userData, GetCategoryId(GetMapCategoryItem(userData, index)));
+                    int mapCount = CountMapCategoryMaps(userData, GetCategoryId(GetMapCategoryItem(userData, index)));
                     // Deletion takes one or two confirmations: one when the category holds no
                     // controller maps, a second warning when it holds any. Cancel at either step
                     // leaves doDelete false and nothing is changed or recorded for undo.
