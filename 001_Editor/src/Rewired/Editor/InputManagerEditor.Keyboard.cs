@@ -16,7 +16,7 @@ namespace Rewired.Editor {
         private void DrawKeyboardMaps_Elements_ListBoxButtons(SelectionList<int> container, int itemCount, ControllerMap_Editor keyboardMap, float colWidth, string objectName = "item") {
             if(keyboardMap == null) return;
             bool guiEnabled = IsGuiEnabled();
-            bool doReorder = false;
+            bool changed = false;
             bool hasSelectedItem = false;
             // An item counts as selected only when the list reports a selection and the index is
             // not negative, so -1 disables every button that needs a target.
@@ -30,7 +30,7 @@ namespace Rewired.Editor {
 
             GetRectForStyle(buttonStyle, new GUILayoutOption[] {
                 WidthOption(colWidth),
-                HeightOption(ButtonWidth)
+                HeightOption(ButtonRowHeight)
             });
             {
                 // Up
@@ -43,7 +43,7 @@ namespace Rewired.Editor {
                     // The selection follows the moved entry. An entry at index 3 moved up is now
                     // at 2.
                     container.SelectIndex(selIndex - 1, false);
-                    doReorder = true;
+                    changed = true;
                 }
                 // Down
                 SetGuiEnabled(guiEnabled && hasSelectedItem && ReorderActionElementMapAt(keyboardMap, selIndex, true, false));
@@ -54,7 +54,7 @@ namespace Rewired.Editor {
                     ReorderActionElementMapAt(keyboardMap, selIndex, true, true);
                     // Moving down from index 3 leaves the entry at 4, so the selection goes to 4.
                     container.SelectIndex(selIndex + 1, false);
-                    doReorder = true;
+                    changed = true;
                 }
 
                 AddSpace(10f);
@@ -65,7 +65,7 @@ namespace Rewired.Editor {
                 if(DrawButtonContent(label, new GUILayoutOption[0])) {
                     RegisterUndoState(owner, ConcatStrings("Add ", objectName));
                     AddActionElementMapEntry(keyboardMap);
-                    doReorder = true;
+                    changed = true;
                 }
                 // NewAfter
                 SetGuiEnabled(guiEnabled && hasSelectedItem);
@@ -76,9 +76,9 @@ namespace Rewired.Editor {
                     RegisterUndoState(owner, "Insert Element");
                     // This reads the selection live rather than using selIndex. Both are equal
                     // here, because earlier buttons only change the selection after a click that
-                    // also sets doReorder.
+                    // also sets changed.
                     InsertActionElementMapAt(keyboardMap, container.SelectedIndex);
-                    doReorder = true;
+                    changed = true;
                 }
                 // Duplicate
                 SetGuiEnabled(guiEnabled && hasSelectedItem);
@@ -86,7 +86,7 @@ namespace Rewired.Editor {
                 if(DrawButtonContent(label, new GUILayoutOption[0])) {
                     RegisterUndoState(owner, ConcatStrings("Duplicate ", objectName));
                     DuplicateActionElementMapAt(keyboardMap, selIndex);
-                    doReorder = true;
+                    changed = true;
                 }
 
                 AddSpace(10f);
@@ -107,7 +107,7 @@ namespace Rewired.Editor {
                         // still point at the same index when each removal runs.
                         DeleteActionElementMapAt(keyboardMap, selIndex);
                         container.RemoveSelectedItem();
-                        doReorder = true;
+                        changed = true;
                     }
                 }
             }
@@ -116,7 +116,7 @@ namespace Rewired.Editor {
             if(IsGuiEnabled() != guiEnabled) SetGuiEnabled(guiEnabled);
             ResetLayoutCache();
 
-            if(doReorder) {
+            if(changed) {
                 SetDirtyObject(owner);
                 SetEnabledFlag(container, true);
             }
@@ -130,7 +130,7 @@ namespace Rewired.Editor {
         /// </summary>
         private void DrawKeyboardMaps_ElementMapProperties(SelectionList<int> container, float colWidth) {
 
-            if(!IsInnerFlagSet(container)) return;
+            if(!IsControlChanged(container)) return;
             if(container.SelectedIndex < 0) return;
 
             AddSpace(27f);
@@ -155,12 +155,12 @@ namespace Rewired.Editor {
             // 125 minus ColumnSpacing.
             float lblWidth = colWidth * 0.5f;
             float fieldWidth = colWidth - lblWidth - ColumnSpacing;
-            ApplySliderRange(lblWidth, fieldWidth);
+            BeginWidthSection(lblWidth, fieldWidth);
 
             // Key
             if(PolledKeyboardKey != KeyboardKeyCode.None) {
                 SetSerializedValue(owner, ConcatStrings(propertyPath, "_keyboardKeyCode"), PolledKeyboardKey);
-                SetEnabledFlag(GetInnerState(keyCodeSelector), true);
+                SetEnabledFlag(GetParentControl(keyCodeSelector), true);
                 PolledKeyboardKey = KeyboardKeyCode.None;
             }
             DrawIdIntListBox(owner, NewLabeledContent("Key:", "The keyboard key assigned to this element."), keyCodeValues, keyCodeLabels, (int)KeyboardKeyCodeOf(elementMap), keyCodeSelector, ConcatStrings(propertyPath, "_keyboardKeyCode"), colWidth, "No keys.", 126f);
@@ -176,43 +176,43 @@ namespace Rewired.Editor {
             ModifierKey modifierKey = ModifierKey1Of(elementMap);
             // A modifier is written only when the popup reports a change from the current value.
             // This avoids rewriting an unchanged property on every repaint.
-            if(IsPopupOptionEnabled(modifierKey1Field, (int)modifierKey)) {
-                SetSerializedValue(owner, ConcatStrings(propertyPath, "_modifierKey1"), (ModifierKey)GetPopupSelectedIndex(modifierKey1Field));
-                SetBehaviorFlag(modifierKey1Field, true);
+            if(DrawValuePopup(modifierKey1Field, (int)modifierKey)) {
+                SetSerializedValue(owner, ConcatStrings(propertyPath, "_modifierKey1"), (ModifierKey)GetPopupSelectedValue(modifierKey1Field));
+                SetNeedsRefresh(modifierKey1Field, true);
             }
 
             // Modifier Key 2
             SetEnabledFlag(modifierKey2Field, true);
             modifierKey = ModifierKey2Of(elementMap);
-            if(IsPopupOptionEnabled(modifierKey2Field, (int)modifierKey)) {
-                SetSerializedValue(owner, ConcatStrings(propertyPath, "_modifierKey2"), (ModifierKey)GetPopupSelectedIndex(modifierKey2Field));
-                SetBehaviorFlag(modifierKey2Field, true);
+            if(DrawValuePopup(modifierKey2Field, (int)modifierKey)) {
+                SetSerializedValue(owner, ConcatStrings(propertyPath, "_modifierKey2"), (ModifierKey)GetPopupSelectedValue(modifierKey2Field));
+                SetNeedsRefresh(modifierKey2Field, true);
             }
 
             // Modifier Key 3
             SetEnabledFlag(modifierKey3Field, true);
             modifierKey = ModifierKey3Of(elementMap);
-            if(IsPopupOptionEnabled(modifierKey3Field, (int)modifierKey)) {
-                SetSerializedValue(owner, ConcatStrings(propertyPath, "_modifierKey3"), (ModifierKey)GetPopupSelectedIndex(modifierKey3Field));
-                SetBehaviorFlag(modifierKey3Field, true);
+            if(DrawValuePopup(modifierKey3Field, (int)modifierKey)) {
+                SetSerializedValue(owner, ConcatStrings(propertyPath, "_modifierKey3"), (ModifierKey)GetPopupSelectedValue(modifierKey3Field));
+                SetNeedsRefresh(modifierKey3Field, true);
             }
 
-            DrawEnumPopupField(owner, (int)AxisContributionOf(elementMap), ConcatStrings(propertyPath, "_axisContribution"), axisContributionField2);
+            DrawEnumPopupField(owner, (int)AxisContributionOf(elementMap), ConcatStrings(propertyPath, "_axisContribution"), keyboardAxisContributionField);
 
             // Action category
             string[] categoryNames = GetActionCategoryNames(userData);
             int[] categoryIds = GetActionCategoryIds(userData);
-            DrawMapCategoryPropertiesActionCategory(actionCategoryField, elementMap, categoryNames, categoryIds);
-            int categoryIndex = GetPopupSelectedIndex(actionCategoryField);
+            DrawActionCategoryPopup(keyboardActionCategoryField, elementMap, categoryNames, categoryIds);
+            int categoryId = GetPopupSelectedValue(keyboardActionCategoryField);
 
             // Actions in the category
             string[] actionLabels = null;
             int[] actionIds = null;
             // With no category selected, both arrays stay null. The inserts below still leave a
             // list holding only "None".
-            if(categoryIndex >= 0) {
-                actionLabels = GetSortedActionNames(userData, categoryIndex);
-                actionIds = GetSortedActionIds(userData, categoryIndex);
+            if(categoryId >= 0) {
+                actionLabels = GetSortedActionNames(userData, categoryId);
+                actionIds = GetSortedActionIds(userData, categoryId);
             }
             // "None" with id -1 is placed at index 0 of both arrays, so labels and ids stay
             // aligned and the action can be cleared.
@@ -222,16 +222,16 @@ namespace Rewired.Editor {
 
             DrawIdIntListBox(owner, NewLabeledContent("Action:", "The action assigned to this element."), actionIds, actionLabels, ActionIdOf(elementMap), actionSelector, ConcatStrings(propertyPath, "_actionId"), colWidth, "Please create an action.", 94f);
 
-            ClearPanelState();
+            EndWidthSection();
         }
 
         /// <summary>
         /// Returns null unless both a category and a keyboard map are selected.
         /// </summary>
         private ControllerMap_Editor GetSelectedKeyboardMap() {
-            if(categoryList3.SelectedIndex < 0) return null;
-            if(keyboardMapList.SelectedIndex < 0) return null;
-            return GetKeyboardMapAt(userData, categoryList3.SelectedItem, keyboardMapList.SelectedItem);
+            if(keyboardMapCategoryList.SelectedIndex < 0) return null;
+            if(keyboardMapLayoutList.SelectedIndex < 0) return null;
+            return GetKeyboardMapAt(userData, keyboardMapCategoryList.SelectedItem, keyboardMapLayoutList.SelectedItem);
         }
 
         /// <summary>
@@ -239,8 +239,8 @@ namespace Rewired.Editor {
         /// negative value as no map.
         /// </summary>
         private int GetSelectedKeyboardMapId() {
-            if(categoryList3.SelectedIndex < 0 || keyboardMapList.SelectedIndex < 0) return -1;
-            return GetKeyboardMapIdOf(userData, categoryList3.SelectedItem, keyboardMapList.SelectedItem);
+            if(keyboardMapCategoryList.SelectedIndex < 0 || keyboardMapLayoutList.SelectedIndex < 0) return -1;
+            return GetKeyboardMapIdOf(userData, keyboardMapCategoryList.SelectedItem, keyboardMapLayoutList.SelectedItem);
         }
 
         private void EditMouseMaps(bool changed) {
@@ -248,9 +248,9 @@ namespace Rewired.Editor {
             // When the page changes, all three mouse lists are flagged so they refresh their
             // contents.
             if(changed) {
-                SetEnabledFlag(categoryList2, true);
-                SetEnabledFlag(mouseLayoutList, true);
-                SetEnabledFlag(elementList, true);
+                SetEnabledFlag(mouseMapCategoryList, true);
+                SetEnabledFlag(mouseMapLayoutList, true);
+                SetEnabledFlag(mouseMapElementList, true);
             }
 
             DrawLabel("Mouse Maps:", new GUILayoutOption[0]);
@@ -262,12 +262,12 @@ namespace Rewired.Editor {
             DrawMouseMaps_Layouts_ListBox(CategoryListWidth);
             ResetLayoutState();
 
-            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
-            DrawMouseMaps_Elements_ListBox(250f);
+            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(ListColumnWidth) });
+            DrawMouseMaps_Elements_ListBox(ListColumnWidth);
             ResetLayoutState();
 
-            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
-            DrawMouseMaps_ElementMapProperties(elementList, 250f);
+            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(PropertyColumnWidth) });
+            DrawMouseMaps_ElementMapProperties(mouseMapElementList, PropertyColumnWidth);
             ResetLayoutState();
 
             ResetLayoutCache();
@@ -286,7 +286,7 @@ namespace Rewired.Editor {
                 }
             }
             DrawLabel("Category:", new GUILayoutOption[0]);
-            categoryList2.DrawItems(count, categoryIds, categoryNames, "Please create a category.", true, colWidth, ListBoxHeight, false, -1);
+            mouseMapCategoryList.DrawItems(count, categoryIds, categoryNames, "Please create a category.", true, colWidth, ListBoxHeight, false, -1);
 
             if(DrawButton("Edit Categories", new GUILayoutOption[0])) {
                 // If the page name is missing, IndexOf returns -1 and that value becomes the
@@ -296,7 +296,7 @@ namespace Rewired.Editor {
         }
 
         private void DrawMouseMaps_Layouts_ListBox(float colWidth) {
-            if(!IsInnerFlagSet(GetInnerState(mouseLayoutList))) return;
+            if(!IsControlChanged(GetParentControl(mouseMapLayoutList))) return;
             string[] names = GetMouseLayoutNames(userData);
             int[] ids = GetMouseLayoutIds(userData);
             int count = names == null ? 0 : names.Length;
@@ -304,7 +304,7 @@ namespace Rewired.Editor {
             // length.
             if(ids != null) {
                 for(int i = 0; i < ids.Length; i++) {
-                    int mouseMapId = GetMouseMapIdOf(userData, categoryList2.SelectedItem, ids[i]);
+                    int mouseMapId = GetMouseMapIdOf(userData, mouseMapCategoryList.SelectedItem, ids[i]);
                     // Determine if exists
                     if(mouseMapId >= 0) {
                         names[i] = TagHasMap(names[i]);
@@ -312,7 +312,7 @@ namespace Rewired.Editor {
                 }
             }
             DrawLabel("Layout:", new GUILayoutOption[0]);
-            mouseLayoutList.DrawItems(count, ids, names, "No layouts found!", true, colWidth, ListBoxHeight, false, -1);
+            mouseMapLayoutList.DrawItems(count, ids, names, "No layouts found!", true, colWidth, ListBoxHeight, false, -1);
 
             if(DrawButton("Edit Layouts", new GUILayoutOption[0])) {
                 selectedPageIndex = Array.IndexOf<string>(pageNames, mouseLayoutsPage);
@@ -322,7 +322,7 @@ namespace Rewired.Editor {
         private void DrawMouseMaps_MapCreationButtons(SelectionList<int> container, float colWidth) {
             GetRectForStyle(buttonStyle, new GUILayoutOption[] {
                 WidthOption(colWidth),
-                HeightOption(ButtonWidth)
+                HeightOption(ButtonRowHeight)
             });
             bool changed = false;
             bool guiEnabled = IsGuiEnabled();
@@ -334,7 +334,7 @@ namespace Rewired.Editor {
             if(mapExists) SetGuiEnabled(false);
             if(DrawButton("Create Map", new GUILayoutOption[0])) {
                 RegisterUndoState(owner, "Create Mouse Map");
-                CreateMouseMap(userData, categoryList2.SelectedItem, mouseLayoutList.SelectedItem);
+                CreateMouseMap(userData, mouseMapCategoryList.SelectedItem, mouseMapLayoutList.SelectedItem);
                 changed = true;
             }
             // Restores the entry state before the Delete button's own enable rule is applied, so
@@ -363,7 +363,7 @@ namespace Rewired.Editor {
             if(changed) {
                 SetDirtyObject(owner);
                 SetEnabledFlag(container, true);
-                SetPrimaryFlag(GetSecondaryState(container), true);
+                SetChildRefreshEnabled(GetRootControl(container), true);
             }
 
         }

@@ -11,19 +11,19 @@ namespace Rewired.Editor {
 
         private void EditActionCategories(bool changed) {
             if(changed) {
-                SetEnabledFlag(categoryIdRegistry, true);
+                SetEnabledFlag(actionCategoryList, true);
             }
             DrawLabel("Action Categories:", new GUILayoutOption[0]);
             GetDefaultRect();
 
             // ListBox and Buttons
-            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
-            DrawActionCategoriesListBox(250f);
+            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(ListColumnWidth) });
+            DrawActionCategoriesListBox(ListColumnWidth);
             ResetLayoutState();
 
             // Properties
             GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(EditorPanelWidth) });
-            DrawActionCategoryProperties(categoryIdRegistry);
+            DrawActionCategoryProperties(actionCategoryList);
             ResetLayoutState();
             ResetLayoutCache();
         }
@@ -33,23 +33,23 @@ namespace Rewired.Editor {
             // ListBox
             string[] categoryNames = GetActionCategoryNames(userData);
             int[] ids = GetActionCategoryIds(userData);
-            categoryIdRegistry.DrawItems(categoryNames == null ? 0 : categoryNames.Length, ids, categoryNames, "Please create an Action Category.", true, colWidth, ListBoxHeight2, false, -1);
-            DrawActionCategoriesListBoxButtons(categoryIdRegistry, colWidth, "Action Category", "Action");
+            actionCategoryList.DrawItems(categoryNames == null ? 0 : categoryNames.Length, ids, categoryNames, "Please create an Action Category.", true, colWidth, PageListBoxHeight, false, -1);
+            DrawActionCategoriesListBoxButtons(actionCategoryList, colWidth, "Action Category", "Action");
         }
 
         private void DrawActionCategoriesListBoxButtons(SelectionList<int> container, float colWidth, string objectName = "item", string subObjectName = "sub item") {
 
             GUIContent guiContent;
 
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
-            bool selectionMade = false;
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
+            bool changed = false;
 
             bool hasSelection = container.HasSelection && container.SelectedIndex >= 0;
             int selectionIndex = container.SelectedIndex;
             bool isFirstItem = container.SelectedIndex == 0;
 
             // Reorder buttons
-            SetGuiEnabled(hasSelection && ReorderCategoryAt(userData, selectionIndex, false, false) && !isFirstItem && selectionIndex > 1);
+            SetGuiEnabled(hasSelection && ReorderActionCategoryAt(userData, selectionIndex, false, false) && !isFirstItem && selectionIndex > 1);
             guiContent = NewLabeledContent("UP", ConcatThree("Move selected ", objectName, " up"));
             if(DrawButtonContent(guiContent, new GUILayoutOption[0])) {
                 // The undo state is saved before the data changes, so undo puts back the order
@@ -57,21 +57,21 @@ namespace Rewired.Editor {
                 RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
                 // The selection is moved by one to follow the item. For example, an item at index
                 // 3 moves to 2, and the selection moves from 3 to 2 with it.
-                ReorderCategoryAt(userData, selectionIndex, false, true);
+                ReorderActionCategoryAt(userData, selectionIndex, false, true);
                 container.SelectIndex(selectionIndex - 1, false);
-                selectionMade = true;
+                changed = true;
             }
 
             // Moving down is blocked for index 0, so the read-only entry stays first. The final
             // call with false only asks whether the move is possible; the second call, passed
             // true, actually does it.
-            SetGuiEnabled(hasSelection && ReorderCategoryAt(userData, selectionIndex, true, false) && !isFirstItem);
+            SetGuiEnabled(hasSelection && ReorderActionCategoryAt(userData, selectionIndex, true, false) && !isFirstItem);
             guiContent = NewLabeledContent("DN", ConcatThree("Move selected ", objectName, " down"));
             if(DrawButtonContent(guiContent, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
-                ReorderCategoryAt(userData, selectionIndex, true, true);
+                ReorderActionCategoryAt(userData, selectionIndex, true, true);
                 container.SelectIndex(selectionIndex + 1, false);
-                selectionMade = true;
+                changed = true;
             }
             AddSpace(10f);
 
@@ -81,7 +81,7 @@ namespace Rewired.Editor {
             if(DrawButtonContent(guiContent, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Add ", objectName));
                 AddActionCategory(userData);
-                selectionMade = true;
+                changed = true;
             }
 
             // Insert and Dup buttons
@@ -90,7 +90,7 @@ namespace Rewired.Editor {
             if(DrawButtonContent(guiContent, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Insert ", objectName));
                 InsertActionCategory(userData, selectionIndex);
-                selectionMade = true;
+                changed = true;
             }
 
             SetGuiEnabled(hasSelection);
@@ -106,8 +106,8 @@ namespace Rewired.Editor {
                     copySubItems = true;
                 }
                 RegisterUndoState(owner, ConcatStrings("Duplicate ", objectName));
-                DuplicateCategory(userData, selectionIndex, copySubItems);
-                selectionMade = true;
+                DuplicateActionCategory(userData, selectionIndex, copySubItems);
+                changed = true;
             }
 
             AddSpace(10f);
@@ -129,11 +129,11 @@ namespace Rewired.Editor {
                 }
                 if(confirmed) {
                     RegisterUndoState(owner, ConcatStrings("Delete ", objectName));
-                    DeleteCategory(userData, selectionIndex);
+                    DeleteActionCategory(userData, selectionIndex);
                     // The data and the list selection are both changed in the same frame, so the
                     // list never points at the removed entry.
                     container.RemoveSelectedItem();
-                    selectionMade = true;
+                    changed = true;
                 }
             }
 
@@ -145,7 +145,7 @@ namespace Rewired.Editor {
 
             // The asset is marked dirty and the list is flagged for refresh only when a button
             // actually changed something.
-            if(selectionMade) {
+            if(changed) {
                 SetDirtyObject(owner);
                 SetEnabledFlag(container, true);
             }
@@ -184,19 +184,19 @@ namespace Rewired.Editor {
 
             // The description is edited without a list of names to compare against. A change still
             // refreshes the list, because the list may show it.
-            if(Rewired.Editor.EditorUtils.GUITools.DrawTextField(owner, item.descriptiveName, rootPath + "_descriptiveName", categoryDescriptionField, true, (string[])null, -1)) {
+            if(Rewired.Editor.EditorUtils.GUITools.DrawTextField(owner, item.descriptiveName, rootPath + "_descriptiveName", categoryDescriptionField, true, null, -1)) {
                 container.NeedsRefresh = true;
             }
             // The tag and the toggle never trigger a list refresh, since neither one appears in
             // the list labels.
-            Rewired.Editor.EditorUtils.GUITools.DrawTextField(owner, item.tag, rootPath + "_tag", categoryTag, true, (string[])null, -1);
+            Rewired.Editor.EditorUtils.GUITools.DrawTextField(owner, item.tag, rootPath + "_tag", categoryTag, true, null, -1);
 
             Rewired.Editor.EditorUtils.GUITools.DrawToggle(owner, item.userAssignable, rootPath + "_userAssignable", categoryUserAssignable);
         }
 
         private void EditActions(bool changed) {
             if(changed) {
-                SetEnabledFlag(categoryTabListBox, true);
+                SetEnabledFlag(actionsPageCategoryList, true);
             }
             DrawLabel("Actions:", new GUILayoutOption[0]);
             GetDefaultRect();
@@ -206,13 +206,13 @@ namespace Rewired.Editor {
             DrawActions_Categories_ListBox(CategoryListWidth);
             ResetLayoutState();
 
-            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
-            DrawActions_Actions_ListBox(250f);
+            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(ListColumnWidth) });
+            DrawActions_Actions_ListBox(ListColumnWidth);
             ResetLayoutState();
 
             // Properties
             GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(EditorPanelWidth) });
-            DrawActions_Actions_Properties(actionIdRegistry);
+            DrawActions_Actions_Properties(actionsPageActionList);
             ResetLayoutState();
             ResetLayoutCache();
         }
@@ -225,7 +225,7 @@ namespace Rewired.Editor {
             int count = categoryNames == null ? 0 : categoryNames.Length;
 
             DrawLabel("Category:", new GUILayoutOption[0]);
-            categoryTabListBox.DrawItems(count, ids, categoryNames, "Please create an Action Category.", true, colWidth, ListBoxHeight2, false, -1);
+            actionsPageCategoryList.DrawItems(count, ids, categoryNames, "Please create an Action Category.", true, colWidth, PageListBoxHeight, false, -1);
 
             if(DrawButton("Edit Categories", new GUILayoutOption[0])) {
                 // If the page name is not in pageNames, IndexOf returns -1.
@@ -236,9 +236,9 @@ namespace Rewired.Editor {
         private void DrawActions_Actions_ListBox(float colWidth) {
             // Actions are grouped by category, so the action list and its buttons are hidden until
             // a category is selected.
-            if(!categoryTabListBox.HasSelection)
+            if(!actionsPageCategoryList.HasSelection)
                 return;
-            int categoryId = categoryTabListBox.SelectedItem;
+            int categoryId = actionsPageCategoryList.SelectedItem;
             // Labels and ids are requested for the same category in sorted order. The two arrays
             // need to line up index for index for DrawItems.
             string[] itemLabels = GetSortedActionNames(userData, categoryId);
@@ -247,22 +247,22 @@ namespace Rewired.Editor {
 
             DrawLabel("Action:", new GUILayoutOption[0]);
 
-            actionIdRegistry.DrawItems(count, itemIds, itemLabels, "Please create an Action.", true, colWidth, ListBoxHeight2, false, -1);
-            DrawActions_Actions_ListBoxButtons(actionIdRegistry, colWidth, "Action");
+            actionsPageActionList.DrawItems(count, itemIds, itemLabels, "Please create an Action.", true, colWidth, PageListBoxHeight, false, -1);
+            DrawActions_Actions_ListBoxButtons(actionsPageActionList, colWidth, "Action");
         }
 
         private void DrawActions_Actions_ListBoxButtons(SelectionList<int> container, float colWidth, string objectName = "item") {
 
             GUIContent guiContent;
 
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
-            bool selectionMade = false;
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
+            bool changed = false;
 
             bool hasSelection = container.HasSelection && container.SelectedIndex >= 0;
             int selectionIndex = container.SelectedIndex;
             // The value -1 is used when no category is selected. Every action operation below
             // receives this id as it is.
-            int categoryId = categoryTabListBox.HasSelection ? categoryTabListBox.SelectedItem : -1;
+            int categoryId = actionsPageCategoryList.HasSelection ? actionsPageCategoryList.SelectedItem : -1;
             // Action operations use the action id, while the list selection uses the display
             // index. The two are kept side by side.
             int actionId = container.SelectedItem;
@@ -274,7 +274,7 @@ namespace Rewired.Editor {
                 RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
                 ReorderActionAt(userData, categoryId, actionId, false, true);
                 container.SelectIndex(selectionIndex - 1, false);
-                selectionMade = true;
+                changed = true;
             }
 
             SetGuiEnabled(hasSelection && ReorderActionAt(userData, categoryId, actionId, true, false));
@@ -283,7 +283,7 @@ namespace Rewired.Editor {
                 RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
                 ReorderActionAt(userData, categoryId, actionId, true, true);
                 container.SelectIndex(selectionIndex + 1, false);
-                selectionMade = true;
+                changed = true;
             }
             AddSpace(10f);
 
@@ -294,7 +294,7 @@ namespace Rewired.Editor {
                 RegisterUndoState(owner, ConcatStrings("Add ", objectName));
                 // A new action is added to the selected category, or -1 if there is none.
                 AddActionTo(userData, categoryId);
-                selectionMade = true;
+                changed = true;
             }
 
             // Insert and Dup buttons
@@ -303,7 +303,7 @@ namespace Rewired.Editor {
             if(DrawButtonContent(guiContent, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Insert ", objectName));
                 InsertActionAt(userData, categoryId, actionId);
-                selectionMade = true;
+                changed = true;
             }
 
             SetGuiEnabled(hasSelection);
@@ -311,7 +311,7 @@ namespace Rewired.Editor {
             if(DrawButtonContent(guiContent, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Duplicate ", objectName));
                 DuplicateActionFromButton(userData, categoryId, actionId);
-                selectionMade = true;
+                changed = true;
             }
 
             AddSpace(10f);
@@ -326,7 +326,7 @@ namespace Rewired.Editor {
                     RegisterUndoState(owner, ConcatStrings("Delete ", objectName));
                     DeleteActionAt(userData, categoryId, actionId);
                     container.RemoveSelectedItem();
-                    selectionMade = true;
+                    changed = true;
                 }
             }
 
@@ -334,7 +334,7 @@ namespace Rewired.Editor {
                 SetGuiEnabled(true);
             ResetLayoutCache();
 
-            if(selectionMade) {
+            if(changed) {
                 SetDirtyObject(owner);
                 SetEnabledFlag(container, true);
             }

@@ -78,7 +78,7 @@ namespace Rewired.Editor {
         /// <summary>
         /// Category fields are linked to mapCategoryList rather than the behavior list.
         /// </summary>
-        private void InitializeInputCategoryPropertyFields() {
+        private void InitializeMapCategoryPropertyFields() {
             // The tooltip requires category names to be unique because scripting looks categories
             // up by name. The field itself does not enforce this.
             nameFieldState = NewTextField(NewLabeledContent("Name", "The name of the category. Used for finding content by category in scripting. Must be unique."));
@@ -115,10 +115,10 @@ namespace Rewired.Editor {
         // Mouse layouts
         private void InitializeMouseLayoutPropertyFields() {
             mouseNameField = NewTextField(NewLabeledContent("Name", "The name of the layout. Used in scripting. Must be unique."));
-            // Mouse layout fields are linked to mouseLayoutList2.
-            SetLinkedItem(mouseNameField, mouseLayoutList2);
+            // Mouse layout fields are linked to mouseLayoutList.
+            SetLinkedItem(mouseNameField, mouseLayoutList);
             mouseDescriptionField = NewTextField(NewLabeledContent("Descriptive Name", "The descriptive name that can be shown to players."));
-            SetLinkedItem(mouseDescriptionField, mouseLayoutList2);
+            SetLinkedItem(mouseDescriptionField, mouseLayoutList);
         }
 
         // Custom Controller layouts
@@ -134,27 +134,28 @@ namespace Rewired.Editor {
             // The options are passed as null because the valid elements depend on the selected
             // joystick and cannot be listed when the window is built.
             elementIdentifierPopup = NewPopupField(NewLabeledContent("Element", "The controller element."), null, null);
-            SetLinkedItem(elementIdentifierPopup, elementList2);
-            // Each map field linked to a list gets InvokeItemAction, except the invert toggle.
+            SetLinkedItem(elementIdentifierPopup, joystickMapElementList);
+            // Each map field linked to a list gets AddRefreshChild, except the invert toggle.
             // Keep this pattern when adding fields so new popups behave like their neighbours.
-            InvokeItemAction(elementIdentifierPopup, elementList2);
+            AddRefreshChild(elementIdentifierPopup, joystickMapElementList);
             axisRangeField = NewPopupField(NewLabeledContent("Axis Range", "What portion of the axis's range triggers the assigned action?\n\nFull = Both positive and negative sides of the axis trigger the action.\n\nPositive = Only the positive side of the axis triggers the action.\n\nNegative = Only the negative side of the axis triggers the action."), GetEnumNames(typeof(AxisRange)), (int[])GetEnumValues(typeof(AxisRange)));
-            SetLinkedItem(axisRangeField, elementList2);
-            InvokeItemAction(axisRangeField, elementList2);
+            SetLinkedItem(axisRangeField, joystickMapElementList);
+            AddRefreshChild(axisRangeField, joystickMapElementList);
             invertToggle = NewToggleField(NewLabeledContent("Invert Axis", "Invert the axis?"));
-            SetLinkedItem(invertToggle, elementList2);
+            SetLinkedItem(invertToggle, joystickMapElementList);
             axisContributionField = NewPopupField(NewLabeledContent("Axis Contribution", "When this element is activated, does it add positive or negative value to the action's final axis value?"), GetEnumNames(typeof(Pole)), (int[])GetEnumValues(typeof(Pole)));
-            SetLinkedItem(axisContributionField, elementList2);
-            InvokeItemAction(axisContributionField, elementList2);
+            SetLinkedItem(axisContributionField, joystickMapElementList);
+            AddRefreshChild(axisContributionField, joystickMapElementList);
             // As with the element popup, the categories are passed as null here because they
             // depend on the categories the designer has defined.
-            actionCategoryField2 = NewPopupField(NewLabeledContent("Action Category", "The category containing the action to be assigned to this element."), null, null);
-            SetLinkedItem(actionCategoryField2, elementList2);
-            InvokeItemAction(actionCategoryField2, elementList2);
-            // The handler is registered after every field is linked, so one ApplyPrimaryItem
-            // callback covers all joystick map fields. Adding a field after this line still links
-            // it, but keep the registration last so all field setup stays together above it.
-            AddItemChanged(elementList2, new Action(ApplyPrimaryItem));
+            joystickActionCategoryField = NewPopupField(NewLabeledContent("Action Category", "The category containing the action to be assigned to this element."), null, null);
+            SetLinkedItem(joystickActionCategoryField, joystickMapElementList);
+            AddRefreshChild(joystickActionCategoryField, joystickMapElementList);
+            // The handler is registered after every field is linked, so one
+            // OnJoystickMapElementRefreshed callback covers all joystick map fields. Adding a field
+            // after this line still links it, but keep the registration last so all field setup
+            // stays together above it.
+            AddRefreshedHandler(joystickMapElementList, new Action(OnJoystickMapElementRefreshed));
         }
 
         // Keyboard
@@ -163,23 +164,23 @@ namespace Rewired.Editor {
             // tooltip says their order makes no difference, so the slots are interchangeable.
             modifierKey1Field = NewPopupField(NewLabeledContent("Modifier Key 1", "A modifier key that must be held for this action to return true. The order of multiple modifier key presses makes no difference.\n\nNOTE: Many modifier key combos do not work correctly in the Unity editor because the key combos are already mapped to Unity functions."), GetEnumNames(typeof(ModifierKey)), (int[])GetEnumValues(typeof(ModifierKey)));
             SetLinkedItem(modifierKey1Field, keyboardElementList);
-            InvokeItemAction(modifierKey1Field, keyboardElementList);
+            AddRefreshChild(modifierKey1Field, keyboardElementList);
             modifierKey2Field = NewPopupField(NewLabeledContent("Modifier Key 2", "A modifier key that must be held for this action to return true. The order of multiple modifier key presses makes no difference.\n\nNOTE: Many modifier key combos do not work correctly in the Unity editor because the key combos are already mapped to Unity functions."), GetEnumNames(typeof(ModifierKey)), (int[])GetEnumValues(typeof(ModifierKey)));
             SetLinkedItem(modifierKey2Field, keyboardElementList);
-            InvokeItemAction(modifierKey2Field, keyboardElementList);
+            AddRefreshChild(modifierKey2Field, keyboardElementList);
             modifierKey3Field = NewPopupField(NewLabeledContent("Modifier Key 3", "A modifier key that must be held for this action to return true. The order of multiple modifier key presses makes no difference.\n\nNOTE: Many modifier key combos do not work correctly in the Unity editor because the key combos are already mapped to Unity functions."), GetEnumNames(typeof(ModifierKey)), (int[])GetEnumValues(typeof(ModifierKey)));
             SetLinkedItem(modifierKey3Field, keyboardElementList);
-            InvokeItemAction(modifierKey3Field, keyboardElementList);
-            axisContributionField2 = NewPopupField(NewLabeledContent("Axis Contribution", "When this key is pressed, does it add positive or negative value to the action's final axis value?"), GetEnumNames(typeof(Pole)), (int[])GetEnumValues(typeof(Pole)));
-            SetLinkedItem(axisContributionField2, keyboardElementList);
-            InvokeItemAction(axisContributionField2, keyboardElementList);
-            actionCategoryField = NewPopupField(NewLabeledContent("Action Category", "The category containing the action to be assigned to this element."), null, null);
-            SetLinkedItem(actionCategoryField, keyboardElementList);
-            InvokeItemAction(actionCategoryField, keyboardElementList);
-            // Keyboard map fields commit through ApplySecondaryItem. Joystick uses the primary
-            // handler and mouse the tertiary one, so a field moved between sections must also move
-            // to the matching list.
-            AddItemChanged(keyboardElementList, new Action(ApplySecondaryItem));
+            AddRefreshChild(modifierKey3Field, keyboardElementList);
+            keyboardAxisContributionField = NewPopupField(NewLabeledContent("Axis Contribution", "When this key is pressed, does it add positive or negative value to the action's final axis value?"), GetEnumNames(typeof(Pole)), (int[])GetEnumValues(typeof(Pole)));
+            SetLinkedItem(keyboardAxisContributionField, keyboardElementList);
+            AddRefreshChild(keyboardAxisContributionField, keyboardElementList);
+            keyboardActionCategoryField = NewPopupField(NewLabeledContent("Action Category", "The category containing the action to be assigned to this element."), null, null);
+            SetLinkedItem(keyboardActionCategoryField, keyboardElementList);
+            AddRefreshChild(keyboardActionCategoryField, keyboardElementList);
+            // Keyboard map fields commit through OnKeyboardMapElementRefreshed. Joystick and mouse
+            // use their own handlers, so a field moved between sections must also move to the
+            // matching list.
+            AddRefreshedHandler(keyboardElementList, new Action(OnKeyboardMapElementRefreshed));
         }
 
         // Mouse
@@ -199,22 +200,23 @@ namespace Rewired.Editor {
             // to the first enum value.
             ArrayTools.Insert<int>(ref elementValues, 0, -1);
             identifierIdSetting = NewPopupField(NewLabeledContent("Element", ""), elementNames, elementValues);
-            SetLinkedItem(identifierIdSetting, elementList);
-            InvokeItemAction(identifierIdSetting, elementList);
+            SetLinkedItem(identifierIdSetting, mouseMapElementList);
+            AddRefreshChild(identifierIdSetting, mouseMapElementList);
             axisContributionSetting = NewPopupField(NewLabeledContent("Axis Contribution", "When this element is activated, does it add positive or negative value to the action's final axis value?"), GetEnumNames(typeof(Pole)), (int[])GetEnumValues(typeof(Pole)));
-            SetLinkedItem(axisContributionSetting, elementList);
-            InvokeItemAction(axisContributionSetting, elementList);
+            SetLinkedItem(axisContributionSetting, mouseMapElementList);
+            AddRefreshChild(axisContributionSetting, mouseMapElementList);
             invertSetting = NewToggleField(NewLabeledContent("Invert Axis", ""));
-            SetLinkedItem(invertSetting, elementList);
+            SetLinkedItem(invertSetting, mouseMapElementList);
             axisRangeSetting = NewPopupField(NewLabeledContent("Axis Range", "What portion of the axis's range triggers the assigned action?\n\nFull = Both positive and negative sides of the axis trigger the action.\n\nPositive = Only the positive side of the axis triggers the action.\n\nNegative = Only the negative side of the axis triggers the action."), GetEnumNames(typeof(AxisRange)), (int[])GetEnumValues(typeof(AxisRange)));
-            SetLinkedItem(axisRangeSetting, elementList);
-            InvokeItemAction(axisRangeSetting, elementList);
-            actionCategoryList = NewPopupField(NewLabeledContent("Action Category", "The category containing the action to be assigned to this element."), null, null);
-            SetLinkedItem(actionCategoryList, elementList);
-            InvokeItemAction(actionCategoryList, elementList);
-            // Mouse map fields commit through ApplyTertiaryItem on elementList. Note that joystick
-            // fields use elementList2, and the two lists must not be swapped.
-            AddItemChanged(elementList, new Action(ApplyTertiaryItem));
+            SetLinkedItem(axisRangeSetting, mouseMapElementList);
+            AddRefreshChild(axisRangeSetting, mouseMapElementList);
+            mouseActionCategoryField = NewPopupField(NewLabeledContent("Action Category", "The category containing the action to be assigned to this element."), null, null);
+            SetLinkedItem(mouseActionCategoryField, mouseMapElementList);
+            AddRefreshChild(mouseActionCategoryField, mouseMapElementList);
+            // Mouse map fields commit through OnMouseMapElementRefreshed on mouseMapElementList.
+            // Note that joystick fields use joystickMapElementList, and the two lists must not be
+            // swapped.
+            AddRefreshedHandler(mouseMapElementList, new Action(OnMouseMapElementRefreshed));
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Rewired.Editor {
         /// hardware map) cannot be resolved.
         /// </summary>
         private void DrawJoystickMaps_ElementMapProperties(SelectionList<int> container, float colWidth) {
-            if (!IsInnerFlagSet(container)) return;
+            if (!IsControlChanged(container)) return;
             if (container.SelectedIndex < 0) return;
 
             AddSpace(30f);
@@ -40,7 +40,7 @@ namespace Rewired.Editor {
             string path = FormatThree("{0}.Array.data[{1}].actionElementMaps.Array.data[{2}].", joystickMapsPath, mapIndex, container.SelectedIndex);
             float labelWidth = colWidth * 0.5f;
             float fieldWidth = colWidth - labelWidth - ColumnSpacing;
-            ApplySliderRange(labelWidth, fieldWidth);
+            BeginWidthSection(labelWidth, fieldWidth);
 
             // Element identifier
             string[] elementNames = null;
@@ -64,7 +64,7 @@ namespace Rewired.Editor {
             // With no element chosen there are no further properties to edit, so the panel state
             // is cleared before the early return.
             if (ElementIdentifierIdOf(aem) < 0) {
-                ClearPanelState();
+                EndWidthSection();
                 return;
             }
 
@@ -87,21 +87,21 @@ namespace Rewired.Editor {
             }
 
             // Action
-            DrawMapCategoryPropertiesActionCategory(actionCategoryField2, aem, categoryNames, categoryIds);
+            DrawActionCategoryPopup(joystickActionCategoryField, aem, categoryNames, categoryIds);
             // A negative category index leaves the action arrays null; the insert below still
             // gives a list holding just "None".
-            int categoryIndex = GetPopupSelectedIndex(actionCategoryField2);
+            int categoryId = GetPopupSelectedValue(joystickActionCategoryField);
             string[] actionNames = null;
             int[] actionIds = null;
-            if (categoryIndex >= 0) {
-                actionNames = GetSortedActionNames(userData, categoryIndex);
-                actionIds = GetSortedActionIds(userData, categoryIndex);
+            if (categoryId >= 0) {
+                actionNames = GetSortedActionNames(userData, categoryId);
+                actionIds = GetSortedActionIds(userData, categoryId);
             }
             ArrayTools.Insert<string>(ref actionNames, 0, "None");
             ArrayTools.Insert<int>(ref actionIds, 0, -1);
-            DrawIdIntListBox(owner, NewLabeledContent("Action:", "The action assigned to this element."), actionIds, actionNames, ActionIdOf(aem), joystickActionList, ConcatStrings(path, "_actionId"), colWidth, "Please create an action.", ActionColumnWidth);
+            DrawIdIntListBox(owner, NewLabeledContent("Action:", "The action assigned to this element."), actionIds, actionNames, ActionIdOf(aem), joystickMapActionList, ConcatStrings(path, "_actionId"), colWidth, "Please create an action.", ActionColumnWidth);
 
-            ClearPanelState();
+            EndWidthSection();
         }
 
         /// <summary>
@@ -109,10 +109,10 @@ namespace Rewired.Editor {
         /// selection.
         /// </summary>
         private ControllerMap_Editor GetSelectedJoystickMap() {
-            if (categoryList.SelectedIndex < 0) return null;
+            if (joystickMapCategoryList.SelectedIndex < 0) return null;
             if (hardwareControllerList.SelectedIndex < 0) return null;
-            if (joystickElementList.SelectedIndex < 0) return null;
-            return GetJoystickMapAt(userData, categoryList.SelectedItem, hardwareControllerList.SelectedItem, joystickElementList.SelectedItem);
+            if (joystickMapLayoutList.SelectedIndex < 0) return null;
+            return GetJoystickMapAt(userData, joystickMapCategoryList.SelectedItem, hardwareControllerList.SelectedItem, joystickMapLayoutList.SelectedItem);
         }
 
         /// <summary>
@@ -120,10 +120,10 @@ namespace Rewired.Editor {
         /// callers.
         /// </summary>
         private int GetSelectedJoystickMapId() {
-            if (categoryList.SelectedIndex < 0) return -1;
+            if (joystickMapCategoryList.SelectedIndex < 0) return -1;
             if (hardwareControllerList.SelectedIndex < 0) return -1;
-            if (joystickElementList.SelectedIndex < 0) return -1;
-            return GetJoystickMapId(userData, categoryList.SelectedItem, hardwareControllerList.SelectedItem, joystickElementList.SelectedItem);
+            if (joystickMapLayoutList.SelectedIndex < 0) return -1;
+            return GetJoystickMapId(userData, joystickMapCategoryList.SelectedItem, hardwareControllerList.SelectedItem, joystickMapLayoutList.SelectedItem);
         }
 
         /// <summary>
@@ -133,8 +133,8 @@ namespace Rewired.Editor {
         /// </summary>
         private void EditKeyboardMaps(bool changed) {
             if (changed) {
-                SetEnabledFlag(categoryList3, true);
-                SetEnabledFlag(keyboardMapList, true);
+                SetEnabledFlag(keyboardMapCategoryList, true);
+                SetEnabledFlag(keyboardMapLayoutList, true);
                 SetEnabledFlag(keyboardElementList, true);
             }
 
@@ -147,12 +147,12 @@ namespace Rewired.Editor {
             DrawKeyboardMaps_Layouts_ListBox(CategoryListWidth);
             ResetLayoutState();
 
-            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
-            DrawKeyboardMaps_Elements_ListBox(250f);
+            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(ListColumnWidth) });
+            DrawKeyboardMaps_Elements_ListBox(ListColumnWidth);
             ResetLayoutState();
 
-            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) });
-            DrawKeyboardMaps_ElementMapProperties(keyboardElementList, 250f);
+            GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(PropertyColumnWidth) });
+            DrawKeyboardMaps_ElementMapProperties(keyboardElementList, PropertyColumnWidth);
             ResetLayoutState();
 
             ResetLayoutCache();
@@ -172,7 +172,7 @@ namespace Rewired.Editor {
             }
 
             DrawLabel("Category:", new GUILayoutOption[0]);
-            categoryList3.DrawItems(count, categoryIds, categoryNames, "Please create a category.", true, colWidth, ListBoxHeight, false, -1);
+            keyboardMapCategoryList.DrawItems(count, categoryIds, categoryNames, "Please create a category.", true, colWidth, ListBoxHeight, false, -1);
 
             if (DrawButton("Edit Categories", new GUILayoutOption[0])) {
                 selectedPageIndex = Array.IndexOf<string>(pageNames, mapCategoriesPage);
@@ -183,7 +183,7 @@ namespace Rewired.Editor {
         /// The layouts list is only drawn once the keyboard map list's inner flag is set.
         /// </summary>
         private void DrawKeyboardMaps_Layouts_ListBox(float colWidth) {
-            if (!IsInnerFlagSet(GetInnerState(keyboardMapList))) return;
+            if (!IsControlChanged(GetParentControl(keyboardMapLayoutList))) return;
 
             string[] layoutNames = GetKeyboardLayoutNames(userData);
             int[] layoutIds = GetKeyboardLayoutIds(userData);
@@ -193,7 +193,7 @@ namespace Rewired.Editor {
             // arrays have the same length.
             if (layoutIds != null) {
                 for (int i = 0; i < layoutIds.Length; i++) {
-                    int mapId = GetKeyboardMapIdOf(userData, categoryList3.SelectedItem, layoutIds[i]);
+                    int mapId = GetKeyboardMapIdOf(userData, keyboardMapCategoryList.SelectedItem, layoutIds[i]);
                     if (mapId >= 0) {
                         layoutNames[i] = TagHasMap(layoutNames[i]);
                     }
@@ -201,7 +201,7 @@ namespace Rewired.Editor {
             }
 
             DrawLabel("Layout:", new GUILayoutOption[0]);
-            keyboardMapList.DrawItems(count, layoutIds, layoutNames, "No layouts found!", true, colWidth, ListBoxHeight, false, -1);
+            keyboardMapLayoutList.DrawItems(count, layoutIds, layoutNames, "No layouts found!", true, colWidth, ListBoxHeight, false, -1);
 
             if (DrawButton("Edit Layouts", new GUILayoutOption[0])) {
                 selectedPageIndex = Array.IndexOf<string>(pageNames, keyboardLayoutsPage);
@@ -214,7 +214,7 @@ namespace Rewired.Editor {
         /// restored after each button.
         /// </summary>
         private void DrawKeyboardMaps_MapCreationButtons(SelectionList<int> container, float colWidth) {
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
 
             bool mapsChanged = false;
             bool guiEnabled = IsGuiEnabled();
@@ -223,7 +223,7 @@ namespace Rewired.Editor {
             if (hasMap) SetGuiEnabled(false);
             if (DrawButton("Create Map", new GUILayoutOption[0])) {
                 RegisterUndoState(owner, "Create Keyboard Map");
-                CreateKeyboardMap(userData, categoryList3.SelectedItem, keyboardMapList.SelectedItem);
+                CreateKeyboardMap(userData, keyboardMapCategoryList.SelectedItem, keyboardMapLayoutList.SelectedItem);
                 mapsChanged = true;
             }
             if (IsGuiEnabled() != guiEnabled) SetGuiEnabled(guiEnabled);
@@ -249,15 +249,15 @@ namespace Rewired.Editor {
             if (mapsChanged) {
                 SetDirtyObject(owner);
                 SetEnabledFlag(container, true);
-                SetPrimaryFlag(GetSecondaryState(container), true);
+                SetChildRefreshEnabled(GetRootControl(container), true);
             }
         }
 
         private void DrawKeyboardMaps_Elements_ListBox(float colWidth) {
-            if (!IsInnerFlagSet(keyboardMapList)) return;
-            if (keyboardMapList.SelectedIndex < 0) return;
+            if (!IsControlChanged(keyboardMapLayoutList)) return;
+            if (keyboardMapLayoutList.SelectedIndex < 0) return;
 
-            DrawKeyboardMaps_MapCreationButtons(keyboardMapList, colWidth);
+            DrawKeyboardMaps_MapCreationButtons(keyboardMapLayoutList, colWidth);
 
             // Without a map for the selected layout there are no elements to list, so only a
             // prompt is shown.
@@ -340,8 +340,8 @@ namespace Rewired.Editor {
         /// Prefixes modifier keys when any are set, e.g. "Shift + A"; with no modifiers the name is
         /// returned unchanged.
         /// </summary>
-        private string GetModifiedKeyName(ActionElementMap map, string currentName) {
-            ModifierKeyFlags flags = ModifierKeyFlagsOf(map);
+        private string GetModifiedKeyName(ActionElementMap elementMap, string currentName) {
+            ModifierKeyFlags flags = ModifierKeyFlagsOf(elementMap);
             if (flags == ModifierKeyFlags.None) return currentName;
             return FormatTwo("{0} + {1}", ModifierFlagsToText(flags, true), currentName);
         }

@@ -1,5 +1,3 @@
-#pragma warning disable 0219, 0168
-
 namespace Rewired.Editor {
     using System;
     using UnityEngine;
@@ -10,58 +8,53 @@ namespace Rewired.Editor {
     public partial class InputEditor : EditorWindow {
 
         /// <summary>
-        /// Builds the fields for a custom controller map element; each is linked to elementMapList,
-        /// which supplies the selected item they edit.
+        /// Builds the fields for a custom controller map element; each is linked to
+        /// customControllerMapElementList, which supplies the selected item they edit.
         /// </summary>
         private void InitializeCustomControllerMapPropertyFields() {
 
-            string[] actionNames; int[] actionValues;
-            string[] axisContributionNames; int[] axisContributionValues;
-            string[] axisRangeNames; int[] axisRangeValues;
-            string[] actionCategoryNames; int[] actionCategoryValues;
-
-            // The action and category popups start with null names and values; their entries are
+            // The element and category popups start with null names and values; their entries are
             // not set here.
-            this.actionDrawer = NewPopupField(
+            this.elementDrawer = NewPopupField(
                 NewLabeledContent("Element", ""),
-                actionNames = null,
-                actionValues = null
+                null,
+                null
             );
-            SetLinkedItem(this.actionDrawer, this.elementMapList);
-            InvokeItemAction(this.actionDrawer, this.elementMapList);
+            SetLinkedItem(this.elementDrawer, this.customControllerMapElementList);
+            AddRefreshChild(this.elementDrawer, this.customControllerMapElementList);
 
             // The axis range popup lists every AxisRange member, with names and values taken in
             // the enum's declared order.
             this.axisRangeDrawer = NewPopupField(
                 NewLabeledContent("Axis Range", "What portion of the axis's range triggers the assigned action?\n\nFull = Both positive and negative sides of the axis trigger the action.\n\nPositive = Only the positive side of the axis triggers the action.\n\nNegative = Only the negative side of the axis triggers the action."),
-                axisRangeNames = (string[])Enum.GetNames(typeof(AxisRange)),
-                axisRangeValues = (int[])Enum.GetValues(typeof(AxisRange))
+                Enum.GetNames(typeof(AxisRange)),
+                (int[])Enum.GetValues(typeof(AxisRange))
             );
-            SetLinkedItem(this.axisRangeDrawer, this.elementMapList);
-            InvokeItemAction(this.axisRangeDrawer, this.elementMapList);
+            SetLinkedItem(this.axisRangeDrawer, this.customControllerMapElementList);
+            AddRefreshChild(this.axisRangeDrawer, this.customControllerMapElementList);
 
             this.invertDrawer = NewToggleField(NewLabeledContent("Invert Axis", ""));
-            SetLinkedItem(this.invertDrawer, this.elementMapList);
+            SetLinkedItem(this.invertDrawer, this.customControllerMapElementList);
 
             this.axisContributionDrawer = NewPopupField(
                 NewLabeledContent("Axis Contribution", "When this element is activated, does it add positive or negative value to the action's final axis value?"),
-                axisContributionNames = (string[])Enum.GetNames(typeof(Pole)),
-                axisContributionValues = (int[])Enum.GetValues(typeof(Pole))
+                Enum.GetNames(typeof(Pole)),
+                (int[])Enum.GetValues(typeof(Pole))
             );
-            SetLinkedItem(this.axisContributionDrawer, this.elementMapList);
-            InvokeItemAction(this.axisContributionDrawer, this.elementMapList);
+            SetLinkedItem(this.axisContributionDrawer, this.customControllerMapElementList);
+            AddRefreshChild(this.axisContributionDrawer, this.customControllerMapElementList);
 
             this.categoryDrawer = NewPopupField(
                 NewLabeledContent("Action Category", "The category containing the action to be assigned to this element."),
-                actionCategoryNames = null,
-                actionCategoryValues = null
+                null,
+                null
             );
-            SetLinkedItem(this.categoryDrawer, this.elementMapList);
-            InvokeItemAction(this.categoryDrawer, this.elementMapList);
+            SetLinkedItem(this.categoryDrawer, this.customControllerMapElementList);
+            AddRefreshChild(this.categoryDrawer, this.customControllerMapElementList);
 
-            // ApplyQuaternaryItem is registered last, after all the fields above are linked to
-            // elementMapList.
-            AddItemChanged(this.elementMapList, this.ApplyQuaternaryItem);
+            // OnCustomControllerMapElementRefreshed is registered last, after all the fields above
+            // are linked to customControllerMapElementList.
+            AddRefreshedHandler(this.customControllerMapElementList, this.OnCustomControllerMapElementRefreshed);
         }
 
         private void InitializeCustomControllerPropertyFields() {
@@ -78,40 +71,40 @@ namespace Rewired.Editor {
 
         private void InitializeCustomControllerElementPropertyFields() {
 
-            this.nameFieldLabel = NewTextField(NewLabeledContent("Name", "The name of the element. This can be used in scripting and shown to players. Must be unique."));
-            // This field is linked to elementList3 but its item action is invoked against
-            // controllerList.
-            SetLinkedItem(this.nameFieldLabel, this.elementList3);
-            InvokeItemAction(this.nameFieldLabel, this.controllerList);
+            this.elementNameField = NewTextField(NewLabeledContent("Name", "The name of the element. This can be used in scripting and shown to players. Must be unique."));
+            // This field is linked to customControllerElementList but takes controllerList as its
+            // refresh child.
+            SetLinkedItem(this.elementNameField, this.customControllerElementList);
+            AddRefreshChild(this.elementNameField, this.controllerList);
             
-            this.rangeEnumLabel = NewPopupField(
+            this.elementRangeField = NewPopupField(
                 NewLabeledContent("Range", "What portion of the axis's range contributes to the value?\n\nFull = Both positive and negative sides of the axis.\n\nPositive = Only the positive side of the axis.\n\nNegative = Only the negative side of the axis."),
-                (string[])Enum.GetNames(typeof(AxisRange)),
+                Enum.GetNames(typeof(AxisRange)),
                 (int[])Enum.GetValues(typeof(AxisRange))
             );
-            SetLinkedItem(this.rangeEnumLabel, this.elementList3);
+            SetLinkedItem(this.elementRangeField, this.customControllerElementList);
 
             // Dead zone accepts any value from 0 upward; negative values fall outside the field's
             // range.
-            this.deadZoneLabel = NewFloatField(NewLabeledContent("Dead Zone", "When the axis value falls within the zero point +/- this threshold, the returned value will be zero."), 0f, float.PositiveInfinity);
-            SetLinkedItem(this.deadZoneLabel, this.elementList3);
+            this.elementDeadZoneField = NewFloatField(NewLabeledContent("Dead Zone", "When the axis value falls within the zero point +/- this threshold, the returned value will be zero."), 0f, float.PositiveInfinity);
+            SetLinkedItem(this.elementDeadZoneField, this.customControllerElementList);
 
-            this.doNotCalibrateLabel = NewToggleField(NewLabeledContent("Calibrate", "Scale and clamp values to a min/max range and apply other calibration transformations. Disable this if you want values to pass through unmodified."));
-            SetLinkedItem(this.doNotCalibrateLabel, this.elementList3);
+            this.elementCalibrateToggle = NewToggleField(NewLabeledContent("Calibrate", "Scale and clamp values to a min/max range and apply other calibration transformations. Disable this if you want values to pass through unmodified."));
+            SetLinkedItem(this.elementCalibrateToggle, this.customControllerElementList);
 
-            this.zeroLabel = NewFloatFieldSimple(NewLabeledContent("Zero", "The zero point of the axis."));
-            SetLinkedItem(this.zeroLabel, this.elementList3);
+            this.elementZeroField = NewFloatFieldSimple(NewLabeledContent("Zero", "The zero point of the axis."));
+            SetLinkedItem(this.elementZeroField, this.customControllerElementList);
 
             // Min and Max are each limited to -1 to 1; this code does not require Min to be below
             // Max.
-            this.minLabel = NewFloatField(NewLabeledContent("Min", "The lowest possible value of the axis."), -1f, 1f);
-            SetLinkedItem(this.minLabel, this.elementList3);
+            this.elementMinField = NewFloatField(NewLabeledContent("Min", "The lowest possible value of the axis."), -1f, 1f);
+            SetLinkedItem(this.elementMinField, this.customControllerElementList);
 
-            this.maxLabel = NewFloatField(NewLabeledContent("Max", "The highest possible value of the axis."), -1f, 1f);
-            SetLinkedItem(this.maxLabel, this.elementList3);
+            this.elementMaxField = NewFloatField(NewLabeledContent("Max", "The highest possible value of the axis."), -1f, 1f);
+            SetLinkedItem(this.elementMaxField, this.customControllerElementList);
 
-            this.invertLabel = NewToggleField(NewLabeledContent("Invert", "Inverts the final value of the axis."));
-            SetLinkedItem(this.invertLabel, this.elementList3);
+            this.elementInvertToggle = NewToggleField(NewLabeledContent("Invert", "Inverts the final value of the axis."));
+            SetLinkedItem(this.elementInvertToggle, this.customControllerElementList);
         }
 
         [CustomObfuscation(rename = false)]
@@ -119,7 +112,7 @@ namespace Rewired.Editor {
             // Deferred initialization: runs once an owner exists but the editor is not yet
             // initialized and no page is ready, then repaints so OnGUI draws the initialized
             // state.
-            if(!this.isInitialized && IsNotSameObject(this.owner, null) && !this.isPageReady) {
+            if(!this.isInitialized && IsNotSameObject(this.owner, null) && !this.initializationFailed) {
                 InitializeEditor(this, this.owner, false);
                 RepaintWindow(this);
             }
@@ -175,7 +168,7 @@ namespace Rewired.Editor {
             bool changed = false;
 
             this.mainScrollPosition = ScrollViewPosition(this.mainScrollPosition, this.scrollViewStyle, new GUILayoutOption[0]);
-            GetLastRect();
+            BeginVerticalGroup();
             BeginHorizontalGroup(new GUILayoutOption[0]);
             DrawLabel(ConcatStrings("Current Manager: ", GetObjectName(this.owner)), new GUILayoutOption[0]);
             DrawStyledLabel(ConcatStrings("Rewired version: ", GetProgramVersion()), this.centeredStyle, new GUILayoutOption[0]);
@@ -249,13 +242,13 @@ namespace Rewired.Editor {
             ResetLayoutState();
             ResetLayoutCache();
 
-            string path;
-            // An out-of-range page index gives an empty path, which matches none of the page names
-            // below, so no page is drawn.
+            string pageName;
+            // An out-of-range page index gives an empty page name, which matches none of the page
+            // names below, so no page is drawn.
             if(this.selectedPageIndex < 0 || this.selectedPageIndex >= this.pageNames.Length) {
-                path = string.Empty;
+                pageName = string.Empty;
             } else {
-                path = this.pageNames[this.selectedPageIndex];
+                pageName = this.pageNames[this.selectedPageIndex];
             }
 
             // On a page change, changed is passed to the page method for this frame only, and
@@ -266,39 +259,39 @@ namespace Rewired.Editor {
             }
 
             ResetLayoutState();
-            AddSpace(ButtonWidth);
+            AddSpace(ButtonRowHeight);
 
-            if(AreStringsEqual(path, settingsPage)) {
+            if(AreStringsEqual(pageName, settingsPage)) {
                 this.EditSettings(changed);
-            } else if(AreStringsEqual(path, toolsPage)) {
+            } else if(AreStringsEqual(pageName, toolsPage)) {
                 this.EditTools(changed);
-            } else if(AreStringsEqual(path, playersPage)) {
+            } else if(AreStringsEqual(pageName, playersPage)) {
                 this.EditPlayers(changed);
-            } else if(AreStringsEqual(path, actionCategoriesPage)) {
+            } else if(AreStringsEqual(pageName, actionCategoriesPage)) {
                 this.EditActionCategories(changed);
-            } else if(AreStringsEqual(path, actionsPage)) {
+            } else if(AreStringsEqual(pageName, actionsPage)) {
                 this.EditActions(changed);
-            } else if(AreStringsEqual(path, inputBehaviorsPage)) {
+            } else if(AreStringsEqual(pageName, inputBehaviorsPage)) {
                 this.EditInputBehaviors(changed);
-            } else if(AreStringsEqual(path, mapCategoriesPage)) {
+            } else if(AreStringsEqual(pageName, mapCategoriesPage)) {
                 this.EditMapCategories(changed);
-            } else if(AreStringsEqual(path, joystickLayoutsPage)) {
+            } else if(AreStringsEqual(pageName, joystickLayoutsPage)) {
                 this.EditJoystickLayouts(changed);
-            } else if(AreStringsEqual(path, keyboardLayoutsPage)) {
+            } else if(AreStringsEqual(pageName, keyboardLayoutsPage)) {
                 this.EditKeyboardLayouts(changed);
-            } else if(AreStringsEqual(path, mouseLayoutsPage)) {
+            } else if(AreStringsEqual(pageName, mouseLayoutsPage)) {
                 this.EditMouseLayouts(changed);
-            } else if(AreStringsEqual(path, customControllerLayoutsPage)) {
+            } else if(AreStringsEqual(pageName, customControllerLayoutsPage)) {
                 this.EditCustomControllerLayouts(changed);
-            } else if(AreStringsEqual(path, joystickMapsPage)) {
+            } else if(AreStringsEqual(pageName, joystickMapsPage)) {
                 this.EditJoystickMaps(changed);
-            } else if(AreStringsEqual(path, keyboardMapsPage)) {
+            } else if(AreStringsEqual(pageName, keyboardMapsPage)) {
                 this.EditKeyboardMaps(changed);
-            } else if(AreStringsEqual(path, mouseMapsPage)) {
+            } else if(AreStringsEqual(pageName, mouseMapsPage)) {
                 this.EditMouseMaps(changed);
-            } else if(AreStringsEqual(path, customControllerMapsPage)) {
+            } else if(AreStringsEqual(pageName, customControllerMapsPage)) {
                 this.EditCustomControllerMaps(changed);
-            } else if(AreStringsEqual(path, customControllersPage)) {
+            } else if(AreStringsEqual(pageName, customControllersPage)) {
                 this.EditCustomControllers(changed);
             }
             
@@ -327,12 +320,12 @@ namespace Rewired.Editor {
             // to recover from an out-of-range selection.
             if(this.selectedPageIndex < 0) return;
             if(this.selectedPageIndex >= this.pageNames.Length) return;
-            string p = this.pageNames[this.selectedPageIndex];
-            bool b = AreStringsEqual(p, page);
-            bool pressed = DrawToggleButton(b, page, CastToStyle("Button"), options);
+            string currentPage = this.pageNames[this.selectedPageIndex];
+            bool isCurrentPage = AreStringsEqual(currentPage, page);
+            bool pressed = DrawToggleButton(isCurrentPage, page, CastToStyle("Button"), options);
             // Only a transition from off to on selects a page; clicking the page that is already
             // selected does not deselect it.
-            if(b != pressed && pressed) this.selectedPageIndex = IndexOfName(this.pageNames, page);
+            if(isCurrentPage != pressed && pressed) this.selectedPageIndex = IndexOfName(this.pageNames, page);
         }
 
         // Helper methods
@@ -370,7 +363,7 @@ namespace Rewired.Editor {
             this.DrawSettingsProperties(EditorPanelWidth);
             ResetLayoutState();
             GetStyleRect(this.boxStyle, new GUILayoutOption[] { WidthOption(370f) });
-            this.DrawSettingsProperties2(EditorPanelWidth);
+            this.DrawJoystickAutoAssignSettings(EditorPanelWidth);
             ResetLayoutState();
             ResetLayoutCache();
         }

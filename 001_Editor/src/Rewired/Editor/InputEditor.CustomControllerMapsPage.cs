@@ -10,7 +10,7 @@ namespace Rewired.Editor {
     public partial class InputEditor : EditorWindow {
 
         void DrawCustomControllerMaps_Categories_ListBox(float colWidth) {
-            if(!IsInnerFlagSet(GetInnerState(categoriesList))) return;
+            if(!IsControlChanged(GetParentControl(customControllerMapCategoryList))) return;
 
             string[] names = GetMapCategoryNames(userData);
             int[] ids = GetMapCategoryIds(userData);
@@ -23,12 +23,12 @@ namespace Rewired.Editor {
             }
 
             DrawLabel("Category:", new GUILayoutOption[0]);
-            categoriesList.DrawItems(catLength, ids, names, "Please create a category.", true, colWidth, ListBoxHeight, false, -1);
+            customControllerMapCategoryList.DrawItems(catLength, ids, names, "Please create a category.", true, colWidth, ListBoxHeight, false, -1);
             if(DrawButton("Edit Categories", new GUILayoutOption[0])) selectedPageIndex = System.Array.IndexOf(pageNames, mapCategoriesPage);
         }
 
         void DrawCustomControllerMaps_Layouts_ListBox(float colWidth) {
-            if(!IsInnerFlagSet(GetInnerState(customControllerCategoryList))) return;
+            if(!IsControlChanged(GetParentControl(customControllerMapLayoutList))) return;
 
             string[] names = GetCustomControllerLayoutNames(userData);
             int[] ids = GetCustomControllerLayoutIds(userData);
@@ -36,14 +36,14 @@ namespace Rewired.Editor {
                 for(int i = 0; i < ids.Length; i++) {
                     // A negative id means no map exists for this category, controller and layout
                     // combination.
-                    int mapId = GetCustomControllerMapIdOf(userData, categoriesList.SelectedItem, customControllerList.SelectedItem, ids[i]);
+                    int mapId = GetCustomControllerMapIdOf(userData, customControllerMapCategoryList.SelectedItem, customControllerList.SelectedItem, ids[i]);
                     if(mapId >= 0) names[i] = TagHasMap(names[i]);
                 }
             }
             int length = names == null ? 0 : names.Length;
 
             DrawLabel("Layout:", new GUILayoutOption[0]);
-            customControllerCategoryList.DrawItems(length, ids, names, "No layouts found!", true, colWidth, ListBoxHeight, false, -1);
+            customControllerMapLayoutList.DrawItems(length, ids, names, "No layouts found!", true, colWidth, ListBoxHeight, false, -1);
             if(DrawButton("Edit Layouts", new GUILayoutOption[0])) selectedPageIndex = System.Array.IndexOf(pageNames, customControllerLayoutsPage);
         }
 
@@ -52,7 +52,7 @@ namespace Rewired.Editor {
         /// at most one map from these buttons.
         /// </summary>
         void DrawCustomControllerMaps_MapCreationButtons(SelectionList<int> container, float colWidth) {
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
             bool changed = false;
             bool guiEnabled = IsGuiEnabled();
             bool hasMap = GetSelectedCustomControllerMapId() >= 0;
@@ -61,7 +61,7 @@ namespace Rewired.Editor {
             if(hasMap) SetGuiEnabled(false);
             if(DrawButton("Create Map", new GUILayoutOption[0])) {
                 RegisterUndoState(owner, "Create CustomController Map");
-                CreateCustomControllerMap(userData, categoriesList.SelectedItem, customControllerList.SelectedItem, customControllerCategoryList.SelectedItem);
+                CreateCustomControllerMap(userData, customControllerMapCategoryList.SelectedItem, customControllerList.SelectedItem, customControllerMapLayoutList.SelectedItem);
                 changed = true;
             }
             // Restores the enabled state captured before the button, so disabling one button does
@@ -87,7 +87,7 @@ namespace Rewired.Editor {
             if(changed) {
                 SetDirtyObject(owner);
                 SetEnabledFlag(container, true);
-                SetPrimaryFlag(GetSecondaryState(container), true);
+                SetChildRefreshEnabled(GetRootControl(container), true);
             }
         }
 
@@ -97,11 +97,11 @@ namespace Rewired.Editor {
         /// appear only once a layout is chosen.
         /// </summary>
         void DrawCustomControllerMaps_Elements_ListBox(float colWidth) {
-            if(!IsInnerFlagSet(customControllerCategoryList)) return;
-            if(customControllerCategoryList.SelectedIndex < 0) return;
+            if(!IsControlChanged(customControllerMapLayoutList)) return;
+            if(customControllerMapLayoutList.SelectedIndex < 0) return;
 
             // Buttons
-            DrawCustomControllerMaps_MapCreationButtons(customControllerCategoryList, colWidth);
+            DrawCustomControllerMaps_MapCreationButtons(customControllerMapLayoutList, colWidth);
 
             // The creation buttons are drawn before this check so "Create Map" stays reachable
             // when the layout has no map yet.
@@ -137,8 +137,8 @@ namespace Rewired.Editor {
                         continue;
                     }
 
-                    string other = string.Empty;
-                    string id = elementNames[IndexOfInt(elementIds, ElementIdentifierIdOf(actionElementMap))];
+                    string actionName = string.Empty;
+                    string elementName = elementNames[IndexOfInt(elementIds, ElementIdentifierIdOf(actionElementMap))];
                     InputAction action = GetActionItem(userData, ActionIdOf(actionElementMap));
 
                     bool isButton = ElementTypeOf(actionElementMap) == ControllerElementType.Button;
@@ -151,30 +151,30 @@ namespace Rewired.Editor {
                     if(isButton || isSplit) {
                         if(action != null) {
                             if(AxisContributionOf(actionElementMap) == Pole.Positive) {
-                                if(StringsDiffer(PositiveDescriptiveNameOf(action), string.Empty)) other = ConcatStrings(other, PositiveDescriptiveNameOf(action));
-                                else other = ConcatThree(other, InputActionName(action), " +");
+                                if(StringsDiffer(PositiveDescriptiveNameOf(action), string.Empty)) actionName = ConcatStrings(actionName, PositiveDescriptiveNameOf(action));
+                                else actionName = ConcatThree(actionName, InputActionName(action), " +");
                             }
                             else {
-                                if(StringsDiffer(NegativeDescriptiveNameOf(action), string.Empty)) other = ConcatStrings(other, NegativeDescriptiveNameOf(action));
-                                else other = ConcatThree(other, InputActionName(action), " -");
+                                if(StringsDiffer(NegativeDescriptiveNameOf(action), string.Empty)) actionName = ConcatStrings(actionName, NegativeDescriptiveNameOf(action));
+                                else actionName = ConcatThree(actionName, InputActionName(action), " -");
                             }
                         }
 
                         // A split axis also marks which half of the physical axis it reads, e.g.
                         // "Stick X +", so the two halves stay distinguishable in the list.
                         if(isSplit) {
-                            if(AxisRangeOf(actionElementMap) == AxisRange.Positive) id = ConcatStrings(id, " +");
-                            else id = ConcatStrings(id, " -");
+                            if(AxisRangeOf(actionElementMap) == AxisRange.Positive) elementName = ConcatStrings(elementName, " +");
+                            else elementName = ConcatStrings(elementName, " -");
                         }
                     }
                     else if(isAxis && action != null) {
-                        other = InputActionName(action);
+                        actionName = InputActionName(action);
                     }
 
                     // An entry with no resolved action shows just the element name; otherwise
                     // "Element  (Action)".
-                    if(AreStringsEqual(other, string.Empty)) elements[i] = id;
-                    else elements[i] = FormatTwo("{0}  ({1})", id, other);
+                    if(AreStringsEqual(actionName, string.Empty)) elements[i] = elementName;
+                    else elements[i] = FormatTwo("{0}  ({1})", elementName, actionName);
                     i++;
                 }
             }
@@ -191,8 +191,8 @@ namespace Rewired.Editor {
             }
 
             DrawLabel("Element:", new GUILayoutOption[0]);
-            elementMapList.DrawItems(count, ids, elements, "Please add an element.", true, colWidth, ElementListHeight, false, -1);
-            DrawCustomControllerMaps_Elements_ListBoxButtons(elementMapList, count, selectedMap, customController, colWidth, "Element");
+            customControllerMapElementList.DrawItems(count, ids, elements, "Please add an element.", true, colWidth, ElementListHeight, false, -1);
+            DrawCustomControllerMaps_Elements_ListBoxButtons(customControllerMapElementList, count, selectedMap, customController, colWidth, "Element");
         }
 
         /// <summary>
@@ -219,7 +219,7 @@ namespace Rewired.Editor {
                 changed = true;
             }
 
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
 
             // Move up
             SetGuiEnabled(itemIsSelected && ReorderActionElementMapAt(customControllerMap, selectedIndex, false, false));

@@ -51,14 +51,14 @@ namespace Rewired.Editor
                 }
             }
             DrawLabel("Joystick:", new GUILayoutOption[0]);
-            hardwareControllerList.DrawItems(nameValuesCount, values, nameValues, "No joysticks found!", true, colWidth, ListBoxHeight2, false, -1);
+            hardwareControllerList.DrawItems(nameValuesCount, values, nameValues, "No joysticks found!", true, colWidth, PageListBoxHeight, false, -1);
         }
 
         void DrawJoystickMaps_Categories_ListBox(float colWidth)
         {
             // Categories are drawn only after the joystick list's inner flag is set, so the
             // per-category "has map" check always has a joystick to test against.
-            if(!IsInnerFlagSet(GetInnerState(categoryList))) return;
+            if(!IsControlChanged(GetParentControl(joystickMapCategoryList))) return;
 
             string[] categoryNames = GetMapCategoryNames(userData);
             int[] values = GetMapCategoryIds(userData);
@@ -74,7 +74,7 @@ namespace Rewired.Editor
                 }
             }
             DrawLabel("Category:", new GUILayoutOption[0]);
-            categoryList.DrawItems(count, values, categoryNames, "Please create a category.", true, colWidth, ListBoxHeight, false, -1);
+            joystickMapCategoryList.DrawItems(count, values, categoryNames, "Please create a category.", true, colWidth, ListBoxHeight, false, -1);
 
             if(DrawButton("Edit Categories", new GUILayoutOption[0]))
             {
@@ -88,7 +88,7 @@ namespace Rewired.Editor
         {
             // The layout list is gated on the element list's state, not on the category list it
             // reads from.
-            if(!IsInnerFlagSet(GetInnerState(joystickElementList))) return;
+            if(!IsControlChanged(GetParentControl(joystickMapLayoutList))) return;
 
             string[] layoutNames = GetJoystickLayoutNames(userData);
             int[] values = GetJoystickLayoutIds(userData);
@@ -99,7 +99,7 @@ namespace Rewired.Editor
                 {
                     // A negative map id means this category, joystick and layout have no map yet,
                     // so the name is left untagged.
-                    int mapId = GetJoystickMapId(userData, categoryList.SelectedItem, hardwareControllerList.SelectedItem, values[i]);
+                    int mapId = GetJoystickMapId(userData, joystickMapCategoryList.SelectedItem, hardwareControllerList.SelectedItem, values[i]);
                     if(mapId < 0) continue;
                     layoutNames[i] = TagHasMap(layoutNames[i]);
                 }
@@ -109,7 +109,7 @@ namespace Rewired.Editor
             // arrays are assumed to have the same length.
             int count = layoutNames == null ? 0 : layoutNames.Length;
             DrawLabel("Layout:", new GUILayoutOption[0]);
-            joystickElementList.DrawItems(count, values, layoutNames, "No layouts found!", true, colWidth, ListBoxHeight, false, -1);
+            joystickMapLayoutList.DrawItems(count, values, layoutNames, "No layouts found!", true, colWidth, ListBoxHeight, false, -1);
 
             if(DrawButton("Edit Layouts", new GUILayoutOption[0]))
             {
@@ -123,7 +123,7 @@ namespace Rewired.Editor
         /// </summary>
         void DrawJoystickMaps_MapCreationButtons(SelectionList<int> container, float colWidth)
         {
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
 
             bool changed = false;
             bool guiEnabled = IsGuiEnabled();
@@ -135,7 +135,7 @@ namespace Rewired.Editor
             if(DrawButton("Create Map", new GUILayoutOption[0]))
             {
                 RegisterUndoState(owner, "Create Joystick Map");
-                CreateJoystickMap(userData, categoryList.SelectedItem, hardwareControllerList.SelectedItem, joystickElementList.SelectedItem);
+                CreateJoystickMap(userData, joystickMapCategoryList.SelectedItem, hardwareControllerList.SelectedItem, joystickMapLayoutList.SelectedItem);
                 changed = true;
             }
             // Restores the caller's GUI enabled state so the disable above does not carry over to
@@ -165,7 +165,7 @@ namespace Rewired.Editor
                 SetEnabledFlag(container, true);
                 // After a create or delete, the container and its secondary state are flagged.
                 // Lists drawn after this refresh against the new map set.
-                SetPrimaryFlag(GetSecondaryState(container), true);
+                SetChildRefreshEnabled(GetRootControl(container), true);
             }
         }
 
@@ -173,10 +173,10 @@ namespace Rewired.Editor
         {
             // Nothing is drawn until a layout is selected. A SelectedIndex of -1 also returns
             // here, before the create/delete buttons.
-            if(!IsInnerFlagSet(joystickElementList)) return;
-            if(joystickElementList.SelectedIndex < 0) return;
+            if(!IsControlChanged(joystickMapLayoutList)) return;
+            if(joystickMapLayoutList.SelectedIndex < 0) return;
 
-            DrawJoystickMaps_MapCreationButtons(joystickElementList, colWidth);
+            DrawJoystickMaps_MapCreationButtons(joystickMapLayoutList, colWidth);
             // Checked again after the buttons, because a click in the same frame may have just
             // created or deleted the map.
             if(GetSelectedJoystickMapId() < 0)
@@ -296,8 +296,8 @@ namespace Rewired.Editor
             }
 
             DrawLabel("Element:", new GUILayoutOption[0]);
-            elementList2.DrawItems(itemCount, values, names, "Please add an element.", true, colWidth, ElementListHeight, false, -1);
-            DrawJoystickMaps_Elements_ListBoxButtons(elementList2, itemCount, map, hardwareMap, colWidth, "Element");
+            joystickMapElementList.DrawItems(itemCount, values, names, "Please add an element.", true, colWidth, ElementListHeight, false, -1);
+            DrawJoystickMaps_Elements_ListBoxButtons(joystickMapElementList, itemCount, map, hardwareMap, colWidth, "Element");
         }
 
         /// <summary>
@@ -310,10 +310,10 @@ namespace Rewired.Editor
             if(joystickMap == null) return;
 
             bool doMapSave = false;
-            bool guiEnabledDel = false;
+            bool hasSelection = false;
             // Selection-dependent buttons need a real selected row. HasSelection alone could still
             // report index -1.
-            if(container.HasSelection && container.SelectedIndex >= 0) guiEnabledDel = true;
+            if(container.HasSelection && container.SelectedIndex >= 0) hasSelection = true;
             int selectedIndex = container.SelectedIndex;
             GUIContent guiContent;
 
@@ -334,7 +334,7 @@ namespace Rewired.Editor
 
             #endregion
 
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
             {
                 bool guiEnabled;
 
@@ -343,7 +343,7 @@ namespace Rewired.Editor
                 {
                     // Calling with the last argument false only tests whether the move is
                     // possible. The button is enabled only if the selected binding can move up.
-                    guiEnabled = guiEnabledDel && ReorderActionElementMapAt(joystickMap, selectedIndex, false, false);
+                    guiEnabled = hasSelection && ReorderActionElementMapAt(joystickMap, selectedIndex, false, false);
                     SetGuiEnabled(guiEnabled);
                     guiContent = NewLabeledContent("UP", ConcatThree("Move selected ", objectName, " up"));
                     if(DrawButtonContent(guiContent, new GUILayoutOption[0]))
@@ -361,7 +361,7 @@ namespace Rewired.Editor
                 #region Move Down
 
                 {
-                    SetGuiEnabled(guiEnabledDel && ReorderActionElementMapAt(joystickMap, selectedIndex, true, false));
+                    SetGuiEnabled(hasSelection && ReorderActionElementMapAt(joystickMap, selectedIndex, true, false));
                     guiContent = NewLabeledContent("DN", ConcatThree("Move selected ", objectName, " down"));
                     if(DrawButtonContent(guiContent, new GUILayoutOption[0]))
                     {
@@ -396,7 +396,7 @@ namespace Rewired.Editor
                 #region Insert
 
                 {
-                    SetGuiEnabled(guiEnabledDel);
+                    SetGuiEnabled(hasSelection);
                     guiContent = NewLabeledContent("Ins", ConcatStrings("Insert new ", objectName));
                     if(DrawButtonContent(guiContent, new GUILayoutOption[0]))
                     {
@@ -413,7 +413,7 @@ namespace Rewired.Editor
                 #region Duplicate
 
                 {
-                    SetGuiEnabled(guiEnabledDel);
+                    SetGuiEnabled(hasSelection);
                     guiContent = NewLabeledContent("Dup", ConcatStrings("Duplicate ", objectName));
                     if(DrawButtonContent(guiContent, new GUILayoutOption[0]))
                     {
@@ -430,16 +430,16 @@ namespace Rewired.Editor
                 #region Delete
 
                 {
-                    SetGuiEnabled(guiEnabledDel);
+                    SetGuiEnabled(hasSelection);
                     guiContent = NewLabeledContent("DEL", ConcatStrings("Delete ", objectName));
                     if(DrawButtonContent(guiContent, new GUILayoutOption[0]))
                     {
-                        bool buttonPressed = false;
+                        bool confirmed = false;
                         if(ShowDialog(ConcatStrings("Delete ", objectName), ConcatThree("Are you sure you want to delete this ", objectName, "?"), "Delete", "Cancel"))
                         {
-                            buttonPressed = true;
+                            confirmed = true;
                         }
-                        if(buttonPressed)
+                        if(confirmed)
                         {
                             RegisterUndoState(owner, ConcatStrings("Delete ", objectName));
                             DeleteActionElementMapAt(joystickMap, selectedIndex);

@@ -15,47 +15,47 @@ namespace Rewired.Editor {
         /// window.
         /// </summary>
         public InputEditor GetEditor() {
-            InputEditor w = (InputEditor)GetEditorWindow(typeof(InputEditor));
-            if(w == null) return null;
-            ShowWindow(w);
-            return w;
+            InputEditor window = (InputEditor)GetEditorWindow(typeof(InputEditor));
+            if(window == null) return null;
+            ShowWindow(window);
+            return window;
         }
 
         /// <summary>
-        /// The four Apply methods share one pattern: each clears the view state of a different
-        /// category control and then flags a pending action-category assignment. The flag is set
-        /// after the clear, so the assignment that follows works from a reset view rather than
-        /// stale state.
+        /// The four element-refresh handlers share one pattern: each clears the view state of a
+        /// different category control and then flags a pending action-category assignment. The flag
+        /// is set after the clear, so the assignment that follows works from a reset view rather
+        /// than stale state.
         /// </summary>
-        private void ApplyPrimaryItem() {
-            // This clears actionCategoryField2 and leaves the other category controls as they are.
-            ClearViewState(actionCategoryField2);
+        private void OnJoystickMapElementRefreshed() {
+            // This clears joystickActionCategoryField and leaves the other category controls as they
+            // are.
+            ClearViewState(joystickActionCategoryField);
             isActionCategoryAssignPending = true;
         }
 
         /// <summary>
-        /// This clears actionCategoryField only, then sets the same pending flag as the other Apply
-        /// methods.
+        /// This clears keyboardActionCategoryField only, then sets the same pending flag as the other
+        /// handlers.
         /// </summary>
-        private void ApplySecondaryItem() {
-            ClearViewState(actionCategoryField);
+        private void OnKeyboardMapElementRefreshed() {
+            ClearViewState(keyboardActionCategoryField);
             isActionCategoryAssignPending = true;
         }
 
         /// <summary>
-        /// This clears actionCategoryList only, then sets the same pending flag as the other Apply
-        /// methods.
+        /// This clears mouseActionCategoryField only, then sets the same pending flag as the other
+        /// handlers.
         /// </summary>
-        private void ApplyTertiaryItem() {
-            ClearViewState(actionCategoryList);
+        private void OnMouseMapElementRefreshed() {
+            ClearViewState(mouseActionCategoryField);
             isActionCategoryAssignPending = true;
         }
 
         /// <summary>
-        /// This clears categoryDrawer only, then sets the same pending flag as the other Apply
-        /// methods.
+        /// This clears categoryDrawer only, then sets the same pending flag as the other handlers.
         /// </summary>
-        private void ApplyQuaternaryItem() {
+        private void OnCustomControllerMapElementRefreshed() {
             ClearViewState(categoryDrawer);
             isActionCategoryAssignPending = true;
         }
@@ -106,8 +106,8 @@ namespace Rewired.Editor {
             return first == second;
         }
 
-        internal static void LogError(object message, bool flag) {
-            Logger.LogError(message, flag);
+        internal static void LogError(object message, bool throwException) {
+            Logger.LogError(message, throwException);
         }
 
         internal static void SetWantsMouseMove(EditorWindow window, bool value) {
@@ -146,7 +146,7 @@ namespace Rewired.Editor {
             item.Parent = parent;
         }
 
-        internal static void InvokeItemAction(EditorControl item, EditorControl child) {
+        internal static void AddRefreshChild(EditorControl item, EditorControl child) {
             item.AddRefreshChild(child);
         }
 
@@ -170,8 +170,8 @@ namespace Rewired.Editor {
             return new GUIContent(text, tooltip);
         }
 
-        internal static MaskField2 NewFlagsField(GUIContent label, GUIContent[] options, int[] values, int columns) {
-            return new MaskField2(label, options, values, columns);
+        internal static MaskField2 NewFlagsField(GUIContent label, GUIContent[] options, int[] values, int defaultValue) {
+            return new MaskField2(label, options, values, defaultValue);
         }
 
         internal static ValuePopup NewEnumField(GUIContent label, Type enumType) {
@@ -206,7 +206,7 @@ namespace Rewired.Editor {
             return new FloatSliderField(label, min, max);
         }
 
-        internal static void AddItemChanged(EditorControl item, Action handler) {
+        internal static void AddRefreshedHandler(EditorControl item, Action handler) {
             item.Refreshed += handler;
         }
 
@@ -222,8 +222,8 @@ namespace Rewired.Editor {
             return first != second;
         }
 
-        internal static void InitializeEditor(InputEditor editor, InputManager_Base manager, bool flag) {
-            editor.Initialize(manager, flag);
+        internal static void InitializeEditor(InputEditor editor, InputManager_Base manager, bool clearAllVars) {
+            editor.Initialize(manager, clearAllVars);
         }
 
         internal static void RepaintWindow(EditorWindow window) {
@@ -289,7 +289,7 @@ namespace Rewired.Editor {
         /// <summary>
         /// This reserves a new inline rect rather than reading the last laid-out rect.
         /// </summary>
-        internal static Rect GetLastRect() {
+        internal static Rect BeginVerticalGroup() {
             return EditorUtils.GUITools.DragFieldTools.BeginVertical();
         }
 
@@ -479,11 +479,11 @@ namespace Rewired.Editor {
         }
 
         /// <summary>
-        /// This opens a width section in the button drawer. ClearPanelState ends it, and the two
+        /// This opens a width section in the button drawer. EndWidthSection ends it, and the two
         /// should be called as a pair.
         /// </summary>
-        internal static void ApplySliderRange(float min, float max) {
-            EditorUtils.GUITools.ButtonDrawer.BeginWidthSection(min, max);
+        internal static void BeginWidthSection(float labelWidth, float fieldWidth) {
+            EditorUtils.GUITools.ButtonDrawer.BeginWidthSection(labelWidth, fieldWidth);
         }
 
         internal static void DrawContentTitle(GUIContent content) {
@@ -534,9 +534,9 @@ namespace Rewired.Editor {
         }
 
         /// <summary>
-        /// This ends the width section opened by ApplySliderRange.
+        /// This ends the width section opened by BeginWidthSection.
         /// </summary>
-        internal static void ClearPanelState() {
+        internal static void EndWidthSection() {
             EditorUtils.GUITools.ButtonDrawer.EndWidthSection();
         }
 
@@ -647,11 +647,12 @@ namespace Rewired.Editor {
         }
 
         /// <summary>
-        /// The reorder helpers move the item at the index up or down, or to the end when toEnd is
-        /// set. They return the wrapped UserData result.
+        /// The reorder helpers move the item at the index down, or up when down is false; with apply
+        /// false they only test whether the move is possible. They return the wrapped UserData
+        /// result.
         /// </summary>
-        internal static bool ReorderPlayerAt(UserData userData, int index, bool up, bool toEnd) {
-            return userData.ReorderPlayer(index, up, toEnd);
+        internal static bool ReorderPlayerAt(UserData userData, int index, bool down, bool apply) {
+            return userData.ReorderPlayer(index, down, apply);
         }
 
         internal static bool DrawButtonContent(GUIContent content, GUILayoutOption[] options) {
@@ -709,8 +710,8 @@ namespace Rewired.Editor {
         /// The scroll position is passed by ref so that the array drawer can update the caller's
         /// stored value. Keep that value in a field that persists between OnGUI passes.
         /// </summary>
-        internal static void DrawArrayStack(UnityEngine.Object target, string propertyName, GUIContent label, string elementName, Action<SerializedProperty, int> drawElement, Action<SerializedProperty> onAdd, ref Vector2 scrollPosition, float minHeight, float maxHeight, bool firstOption, bool secondOption) {
-            EditorUtils.GUITools.DrawArrayStack_Initialize(target, propertyName, label, elementName, drawElement, onAdd, ref scrollPosition, minHeight, maxHeight, firstOption, secondOption);
+        internal static void DrawArrayStack(UnityEngine.Object target, string propertyName, GUIContent label, string elementName, Action<SerializedProperty, int> drawElement, Action<SerializedProperty> onAdd, ref Vector2 scrollPosition, float minHeight, float maxHeight, bool showNamesOnButtonRow, bool showIndex) {
+            EditorUtils.GUITools.DrawArrayStack_Initialize(target, propertyName, label, elementName, drawElement, onAdd, ref scrollPosition, minHeight, maxHeight, showNamesOnButtonRow, showIndex);
         }
 
         internal static SerializedProperty FindRelativeProperty(SerializedProperty property, string relativePath) {
@@ -820,8 +821,8 @@ namespace Rewired.Editor {
             return userData.GetCustomControllerIds();
         }
 
-        internal static bool DrawTextFieldBool(SerializedProperty property, GUIContent label, bool flag, string[] existingNames, int index) {
-            return EditorUtils.GUITools.DrawTextField(property, label, flag, existingNames, index);
+        internal static bool DrawTextFieldBool(SerializedProperty property, GUIContent label, bool verifyName, string[] existingNames, int index) {
+            return EditorUtils.GUITools.DrawTextField(property, label, verifyName, existingNames, index);
         }
 
         /// <summary>
@@ -836,8 +837,8 @@ namespace Rewired.Editor {
             return userData.GetActionCategoryIds();
         }
 
-        internal static bool ReorderCategoryAt(UserData userData, int index, bool up, bool toEnd) {
-            return userData.ReorderActionCategory(index, up, toEnd);
+        internal static bool ReorderActionCategoryAt(UserData userData, int index, bool down, bool apply) {
+            return userData.ReorderActionCategory(index, down, apply);
         }
 
         internal static void AddActionCategory(UserData userData) {
@@ -864,11 +865,11 @@ namespace Rewired.Editor {
             return string.Format(format, arg0, arg1, arg2);
         }
 
-        internal static void DuplicateCategory(UserData userData, int index, bool flag) {
-            userData.DuplicateActionCategory(index, flag);
+        internal static void DuplicateActionCategory(UserData userData, int index, bool copyActions) {
+            userData.DuplicateActionCategory(index, copyActions);
         }
 
-        internal static void DeleteCategory(UserData userData, int index) {
+        internal static void DeleteActionCategory(UserData userData, int index) {
             userData.DeleteActionCategory(index);
         }
 
@@ -884,27 +885,27 @@ namespace Rewired.Editor {
             return userData.GetSortedActionIdsInCategory(categoryId);
         }
 
-        internal static bool ReorderActionAt(UserData userData, int categoryId, int index, bool up, bool toEnd) {
-            return userData.ReorderAction(categoryId, index, up, toEnd);
+        internal static bool ReorderActionAt(UserData userData, int categoryId, int actionId, bool down, bool apply) {
+            return userData.ReorderAction(categoryId, actionId, down, apply);
         }
 
         internal static void AddActionTo(UserData userData, int categoryId) {
             userData.AddAction(categoryId);
         }
 
-        internal static void InsertActionAt(UserData userData, int categoryId, int index) {
-            userData.InsertAction(categoryId, index);
+        internal static void InsertActionAt(UserData userData, int categoryId, int actionId) {
+            userData.InsertAction(categoryId, actionId);
         }
 
         /// <summary>
         /// This returns the value given back by DuplicateAction_FromButton.
         /// </summary>
-        internal static int DuplicateActionFromButton(UserData userData, int categoryId, int index) {
-            return userData.DuplicateAction_FromButton(categoryId, index);
+        internal static int DuplicateActionFromButton(UserData userData, int categoryId, int actionId) {
+            return userData.DuplicateAction_FromButton(categoryId, actionId);
         }
 
-        internal static void DeleteActionAt(UserData userData, int categoryId, int index) {
-            userData.DeleteAction(categoryId, index);
+        internal static void DeleteActionAt(UserData userData, int categoryId, int actionId) {
+            userData.DeleteAction(categoryId, actionId);
         }
 
         /// <summary>
@@ -947,8 +948,8 @@ namespace Rewired.Editor {
             userData.ChangeActionCategory(actionId, categoryId);
         }
 
-        internal static bool ReorderBehaviorAt(UserData userData, int index, bool up, bool toEnd) {
-            return userData.ReorderInputBehavior(index, up, toEnd);
+        internal static bool ReorderBehaviorAt(UserData userData, int index, bool down, bool apply) {
+            return userData.ReorderInputBehavior(index, down, apply);
         }
 
         internal static void AddBehavior(UserData userData) {
@@ -975,14 +976,14 @@ namespace Rewired.Editor {
             return behavior.name;
         }
 
-        internal static bool DrawTextFieldFull(UnityEngine.Object target, string value, string propertyName, LabeledTextControl control, bool flag, string[] existingNames, int index) {
-            return EditorUtils.GUITools.DrawTextField(target, value, propertyName, control, flag, existingNames, index);
+        internal static bool DrawTextFieldFull(UnityEngine.Object target, string value, string propertyName, LabeledTextControl control, bool verifyName, string[] existingNames, int index) {
+            return EditorUtils.GUITools.DrawTextField(target, value, propertyName, control, verifyName, existingNames, index);
         }
 
         /// <summary>
         /// This sets NeedsRefresh on the control. It does not change any input behavior data.
         /// </summary>
-        internal static void SetBehaviorFlag(EditorControl control, bool value) {
+        internal static void SetNeedsRefresh(EditorControl control, bool value) {
             control.NeedsRefresh = value;
         }
 
@@ -1019,10 +1020,10 @@ namespace Rewired.Editor {
         }
 
         /// <summary>
-        /// Despite the method's name, this returns the popup's SelectedValue, which is a mapped
-        /// value rather than a position in the list.
+        /// This returns the popup's SelectedValue, which is a mapped value rather than a position in
+        /// the list.
         /// </summary>
-        internal static int GetPopupSelectedIndex(ValuePopup popup) {
+        internal static int GetPopupSelectedValue(ValuePopup popup) {
             return popup.SelectedValue;
         }
 
@@ -1082,8 +1083,8 @@ namespace Rewired.Editor {
             return behavior.buttonDownBuffer;
         }
 
-        internal static bool ReorderMapCategoryAt(UserData userData, int index, bool up, bool toEnd) {
-            return userData.ReorderMapCategory(index, up, toEnd);
+        internal static bool ReorderMapCategoryAt(UserData userData, int index, bool down, bool apply) {
+            return userData.ReorderMapCategory(index, down, apply);
         }
 
         internal static void AddMapCategory(UserData userData) {

@@ -19,7 +19,7 @@ namespace Rewired.Editor {
         /// missing, so nothing is drawn for a partial selection.
         /// </summary>
         private void DrawCustomControllerMaps_ElementMapProperties(SelectionList<int> container, float colWidth) {
-            if(!IsInnerFlagSet(container) || container.SelectedIndex < 0) return;
+            if(!IsControlChanged(container) || container.SelectedIndex < 0) return;
 
             AddSpace(30f);
             DrawLabel("Element Properties:", new GUILayoutOption[0]);
@@ -47,9 +47,9 @@ namespace Rewired.Editor {
 
             // Splits the column into label and field widths; with colWidth 300 the label gets 150
             // and the field gets 150 minus ColumnSpacing.
-            float qtrWidth = colWidth * 0.5f;
-            float halfWidth = colWidth - qtrWidth - ColumnSpacing;
-            ApplySliderRange(qtrWidth, halfWidth);
+            float labelWidth = colWidth * 0.5f;
+            float fieldWidth = colWidth - labelWidth - ColumnSpacing;
+            BeginWidthSection(labelWidth, fieldWidth);
 
             // Controller Element
             string[] elementNames = SortedElementNamesOfController(selectedElementController);
@@ -58,12 +58,12 @@ namespace Rewired.Editor {
             // so clearing the element stores -1.
             ArrayTools.Insert<string>(ref elementNames, 0, "None");
             ArrayTools.Insert<int>(ref elementIds, 0, -1);
-            PopulatePopupData(actionDrawer, elementNames, elementIds);
+            PopulatePopupData(elementDrawer, elementNames, elementIds);
 
             // When the element changes, the stored element type is updated to match the new
             // identifier. If the new id is not an element of this controller, such as -1 for
             // "None", the old type is kept.
-            if(DrawEnumPopupField(owner, ElementIdentifierIdOf(selectedElementMap), ConcatStrings(pathRoot_Element, "_elementIdentifierId"), actionDrawer)) {
+            if(DrawEnumPopupField(owner, ElementIdentifierIdOf(selectedElementMap), ConcatStrings(pathRoot_Element, "_elementIdentifierId"), elementDrawer)) {
                 if(ContainsElementIdentifierOfController(selectedElementController, ElementIdentifierIdOf(selectedElementMap))) {
                     SetSerializedValue(owner, ConcatStrings(pathRoot_Element, "_elementType"), ElementTypeOfIdentifier(GetControllerElementIdentifierAt(selectedElementController, ElementIdentifierIdOf(selectedElementMap))));
                 }
@@ -93,39 +93,39 @@ namespace Rewired.Editor {
                 }
 
                 // Action Category
-                DrawMapCategoryPropertiesActionCategory(categoryDrawer, selectedElementMap, actionCategoryNames, actionCategoryIds);
+                DrawActionCategoryPopup(categoryDrawer, selectedElementMap, actionCategoryNames, actionCategoryIds);
                 // A negative category index means no category is selected, so the action list
                 // holds only the "None" entry added below.
-                int categoryIndex = GetPopupSelectedIndex(categoryDrawer);
+                int categoryId = GetPopupSelectedValue(categoryDrawer);
 
                 // Action
                 string[] actionNames = null;
                 int[] actionIds = null;
-                if(categoryIndex >= 0) {
-                    actionNames = GetSortedActionNames(userData, categoryIndex);
-                    actionIds = GetSortedActionIds(userData, categoryIndex);
+                if(categoryId >= 0) {
+                    actionNames = GetSortedActionNames(userData, categoryId);
+                    actionIds = GetSortedActionIds(userData, categoryId);
                 }
                 // Insert is applied even when the arrays are still null, so the list always has at
                 // least the "None"/-1 pair.
                 ArrayTools.Insert<string>(ref actionNames, 0, "None");
                 ArrayTools.Insert<int>(ref actionIds, 0, -1);
 
-                DrawIdIntListBox(owner, NewLabeledContent("Action:", "The action assigned to this element."), actionIds, actionNames, ActionIdOf(selectedElementMap), selectedActionIndex, ConcatStrings(pathRoot_Element, "_actionId"), colWidth, "Please create an action.", ActionColumnWidth);
+                DrawIdIntListBox(owner, NewLabeledContent("Action:", "The action assigned to this element."), actionIds, actionNames, ActionIdOf(selectedElementMap), customControllerMapActionList, ConcatStrings(pathRoot_Element, "_actionId"), colWidth, "Please create an action.", ActionColumnWidth);
             }
 
-            ClearPanelState();
+            EndWidthSection();
         }
 
         private ControllerMap_Editor GetSelectedCustomControllerMap() {
             // All three selections must be valid. A negative index in any list means there is no
             // map to show.
-            if(categoriesList.SelectedIndex < 0 || customControllerList.SelectedIndex < 0 || customControllerCategoryList.SelectedIndex < 0) return null;
-            return GetCustomControllerMapAt(userData, categoriesList.SelectedItem, customControllerList.SelectedItem, customControllerCategoryList.SelectedItem);
+            if(customControllerMapCategoryList.SelectedIndex < 0 || customControllerList.SelectedIndex < 0 || customControllerMapLayoutList.SelectedIndex < 0) return null;
+            return GetCustomControllerMapAt(userData, customControllerMapCategoryList.SelectedItem, customControllerList.SelectedItem, customControllerMapLayoutList.SelectedItem);
         }
         private int GetSelectedCustomControllerMapId() {
             // Returns -1 under the same conditions in which the map getter returns null.
-            if(categoriesList.SelectedIndex < 0 || customControllerList.SelectedIndex < 0 || customControllerCategoryList.SelectedIndex < 0) return -1;
-            return GetCustomControllerMapIdOf(userData, categoriesList.SelectedItem, customControllerList.SelectedItem, customControllerCategoryList.SelectedItem);
+            if(customControllerMapCategoryList.SelectedIndex < 0 || customControllerList.SelectedIndex < 0 || customControllerMapLayoutList.SelectedIndex < 0) return -1;
+            return GetCustomControllerMapIdOf(userData, customControllerMapCategoryList.SelectedItem, customControllerList.SelectedItem, customControllerMapLayoutList.SelectedItem);
         }
         #endregion
         #region CONTROLLER EDITOR
@@ -146,9 +146,9 @@ namespace Rewired.Editor {
             // Custom Controller List box
             GetDefaultRect();
             {
-                GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(250f) }); {
+                GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(ListColumnWidth) }); {
 
-                    DrawCustomControllersListBox(250f);
+                    DrawCustomControllersListBox(ListColumnWidth);
                 }
                 ResetLayoutState();
                 GetStyleRect(boxStyle, new GUILayoutOption[] { WidthOption(EditorPanelWidth) }); {
@@ -171,7 +171,7 @@ namespace Rewired.Editor {
             int[] ids = GetCustomControllerIds(userData);
             // A null name array is treated as an empty list.
             int count = names == null ? 0 : names.Length;
-            controllerList.DrawItems(count, ids, names, "Please create a controller.", true, colWidth, ListBoxHeight2, false, -1);
+            controllerList.DrawItems(count, ids, names, "Please create a controller.", true, colWidth, PageListBoxHeight, false, -1);
             DrawCustomControllersListBoxButtons(controllerList, colWidth, "Controller");
         }
 
@@ -180,15 +180,15 @@ namespace Rewired.Editor {
         /// is modified, and marks the owner dirty afterwards.
         /// </summary>
         private void DrawCustomControllersListBoxButtons(SelectionList<int> container, float colWidth, string objectName = "item") {
-            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonWidth) });
+            GetRectForStyle(buttonStyle, new GUILayoutOption[] { WidthOption(colWidth), HeightOption(ButtonRowHeight) });
 
             bool changed = false;
             GUIContent content;
-            bool enabled = container.HasSelection && container.SelectedIndex >= 0;
+            bool hasSelection = container.HasSelection && container.SelectedIndex >= 0;
             int index = container.SelectedIndex;
 
             // Up
-            SetGuiEnabled(enabled && ReorderCustomController(userData, index, false, false));
+            SetGuiEnabled(hasSelection && ReorderCustomController(userData, index, false, false));
             content = NewLabeledContent("UP", ConcatThree("Move selected ", objectName, " up"));
             if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
@@ -199,7 +199,7 @@ namespace Rewired.Editor {
             }
 
             // Down
-            SetGuiEnabled(enabled && ReorderCustomController(userData, index, true, false));
+            SetGuiEnabled(hasSelection && ReorderCustomController(userData, index, true, false));
             content = NewLabeledContent("DN", ConcatThree("Move selected ", objectName, " down"));
             if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Reorder ", objectName));
@@ -220,7 +220,7 @@ namespace Rewired.Editor {
             }
 
             // Insert
-            SetGuiEnabled(enabled);
+            SetGuiEnabled(hasSelection);
             content = NewLabeledContent("Ins", ConcatStrings("Insert new ", objectName));
             if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 RegisterUndoState(owner, ConcatStrings("Insert ", objectName));
@@ -229,7 +229,7 @@ namespace Rewired.Editor {
             }
 
             // Duplicate
-            SetGuiEnabled(enabled);
+            SetGuiEnabled(hasSelection);
             content = NewLabeledContent("Dup", ConcatStrings("Duplicate ", objectName));
             if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 // The user is asked about copying maps only when the controller owns any. With no
@@ -247,7 +247,7 @@ namespace Rewired.Editor {
             AddSpace(10f);
 
             // Delete
-            SetGuiEnabled(enabled);
+            SetGuiEnabled(hasSelection);
             content = NewLabeledContent("DEL", ConcatStrings("Delete ", objectName));
             if(DrawButtonContent(content, new GUILayoutOption[0])) {
                 bool deleteConfirmed = false;
@@ -283,8 +283,8 @@ namespace Rewired.Editor {
 
         void DrawCustomControllerProperties(SelectionList<int> container) {
             if(container == null || container.SelectedIndex < 0) return;
-            CustomController_Editor select = GetCustomControllerAt(userData, container.SelectedIndex);
-            if(select == null) return;
+            CustomController_Editor controller = GetCustomControllerAt(userData, container.SelectedIndex);
+            if(controller == null) return;
             // The path uses the list index, so list order must match the serialized array order.
             string pathRoot = FormatTwo("{0}.Array.data[{1}].", CustomControllersPath, container.SelectedIndex);
 
@@ -294,21 +294,21 @@ namespace Rewired.Editor {
                 AddSpace(5f);
 
                 // Draw property controls; make sure to set this data's IsDirty flag upon change!
-                EditorUtils.GUITools.DragFieldTools.Label(NewLabeledContent("Id:", "The source id of the controller.\n\nNote: This does not correspond to the unique id that will be assigned to the controller when it is instantiated, so it can't be used to get the instantiated controller. However, this can be used to instantiate a Custom Controller of this type manually via scripting."), new GUIContent(CustomControllerIdOf(select).ToString()));
+                EditorUtils.GUITools.DragFieldTools.Label(NewLabeledContent("Id:", "The source id of the controller.\n\nNote: This does not correspond to the unique id that will be assigned to the controller when it is instantiated, so it can't be used to get the instantiated controller. However, this can be used to instantiate a Custom Controller of this type manually via scripting."), new GUIContent(CustomControllerIdOf(controller).ToString()));
                 // Passing the existing names together with the own index lets the name field check
                 // uniqueness against other controllers while excluding this one. A changed value
                 // refreshes the list so the new label shows.
-                if(EditorUtils.GUITools.DrawTextField(owner, select.name, pathRoot + "_name", nameDrawer, true, userData.GetCustomControllerNames(), container.SelectedIndex)) container.NeedsRefresh = true;
-                if(EditorUtils.GUITools.DrawTextField(owner, select.descriptiveName, pathRoot + "_descriptiveName", descriptionDrawer, true, null, -1)) container.NeedsRefresh = true;
+                if(EditorUtils.GUITools.DrawTextField(owner, controller.name, pathRoot + "_name", nameDrawer, true, userData.GetCustomControllerNames(), container.SelectedIndex)) container.NeedsRefresh = true;
+                if(EditorUtils.GUITools.DrawTextField(owner, controller.descriptiveName, pathRoot + "_descriptiveName", descriptionDrawer, true, null, -1)) container.NeedsRefresh = true;
             }
         }
 
         void DrawCustomControllerElementListBox(float colWidth) {
             // Get element list data
-            CustomController_Editor select = GetCustomControllerById(userData, controllerList.SelectedItem);
-            if(select == null) return;
+            CustomController_Editor controller = GetCustomControllerById(userData, controllerList.SelectedItem);
+            if(controller == null) return;
 
-            AddSpace(ButtonWidth);
+            AddSpace(ButtonRowHeight);
             GetDefaultRect();
             // Page mode 0 shows axes and 1 shows buttons. The mode changes only when a toggle is
             // newly switched on, so clicking the active tab does not switch it off.
@@ -325,13 +325,13 @@ namespace Rewired.Editor {
             ControllerElementType elementType;
             string article;
             if(currentPageMode == 1) {
-                elementNames = ButtonNamesOf(select);
-                elementIds = ButtonElementIdsOf(select);
+                elementNames = ButtonNamesOf(controller);
+                elementIds = ButtonElementIdsOf(controller);
                 elementType = ControllerElementType.Button;
                 article = "a ";
             } else {
-                elementNames = AxisNamesOf(select);
-                elementIds = AxisElementIdsOf(select);
+                elementNames = AxisNamesOf(controller);
+                elementIds = AxisElementIdsOf(controller);
                 elementType = ControllerElementType.Axis;
                 article = "an ";
             }
@@ -342,10 +342,9 @@ namespace Rewired.Editor {
             article = ConcatStrings(article, itemType);
             int slotCount = elementNames == null ? 0 : elementNames.Length;
 
-            SelectionList<int> list = elementList3;
             AddSpace(10f);
-            list.DrawItems(slotCount, elementIds, elementNames, FormatOne("Please create {0}.", article), true, colWidth, 269f, false, -1);
-            DrawCustomControllerElementsListBoxButtons(elementList3, select, elementType, colWidth, itemType);
+            customControllerElementList.DrawItems(slotCount, elementIds, elementNames, FormatOne("Please create {0}.", article), true, colWidth, 269f, false, -1);
+            DrawCustomControllerElementsListBoxButtons(customControllerElementList, controller, elementType, colWidth, itemType);
         }
 
         #endregion
