@@ -15,7 +15,7 @@ namespace Rewired.Editor {
         /// Draws one axis entry of a hardware joystick map. Which fields appear depends on the
         /// source type, and the data format and polling fields are drawn for every type.
         /// </summary>
-        private void DrawAxisElement3(SerializedProperty arrayElement, int index) {
+        private void DrawDirectInputAxisElement(SerializedProperty arrayElement, int index) {
             if(arrayElement == null) return;
 
             SerializedProperty element = GetArrayElementAtIndex(arrayElement, index);
@@ -161,7 +161,7 @@ namespace Rewired.Editor {
         /// Draws one button entry. Button sources can require several buttons together, or be
         /// suppressed while other buttons are active.
         /// </summary>
-        private void DrawButtonElement5(SerializedProperty arrayElement, int index) {
+        private void DrawDirectInputButtonElement(SerializedProperty arrayElement, int index) {
             if(arrayElement == null) return;
 
             SerializedProperty element = GetArrayElementAtIndex(arrayElement, index);
@@ -456,7 +456,7 @@ namespace Rewired.Editor {
         private Action<SerializedProperty, int> DrawDirectInputArrayElement_ProductName_Delegate {
             get {
                 if(DrawRow05 == null) {
-                    DrawRow05 = new Action<SerializedProperty, int>(DrawProductName);
+                    DrawRow05 = new Action<SerializedProperty, int>(DrawDirectInputProductNameElement);
                 }
                 return DrawRow05;
             }
@@ -465,7 +465,7 @@ namespace Rewired.Editor {
         private Action<SerializedProperty, int> DrawDirectInputArrayElement_ProductGuid_Delegate {
             get {
                 if(DrawRow06 == null) {
-                    DrawRow06 = new Action<SerializedProperty, int>(DrawProductGuid);
+                    DrawRow06 = new Action<SerializedProperty, int>(DrawDirectInputProductGuidElement);
                 }
                 return DrawRow06;
             }
@@ -474,7 +474,7 @@ namespace Rewired.Editor {
         private Action<SerializedProperty, int> DrawDirectInputArrayElement_ProductId_Delegate {
             get {
                 if(DrawRow07 == null) {
-                    DrawRow07 = new Action<SerializedProperty, int>(DrawProductId);
+                    DrawRow07 = new Action<SerializedProperty, int>(DrawDirectInputProductIdElement);
                 }
                 return DrawRow07;
             }
@@ -483,7 +483,7 @@ namespace Rewired.Editor {
         private Action<SerializedProperty, int> DrawDirectInputArrayElement_Axes_Delegate {
             get {
                 if(DrawRow08 == null) {
-                    DrawRow08 = new Action<SerializedProperty, int>(DrawAxisElement3);
+                    DrawRow08 = new Action<SerializedProperty, int>(DrawDirectInputAxisElement);
                 }
                 return DrawRow08;
             }
@@ -492,7 +492,7 @@ namespace Rewired.Editor {
         private Action<SerializedProperty, int> DrawDirectInputArrayElement_Buttons_Delegate {
             get {
                 if(DrawRow09 == null) {
-                    DrawRow09 = new Action<SerializedProperty, int>(DrawButtonElement5);
+                    DrawRow09 = new Action<SerializedProperty, int>(DrawDirectInputButtonElement);
                 }
                 return DrawRow09;
             }

@@ -80,9 +80,9 @@ namespace Rewired.Editor {
                 } else if(page == CompoundElementsLabel) {
                     DrawCompoundElementsSection();
                 } else if(page == WinDirectInputLabel) {
-                    DrawSelectedPage(pageChanged, true);
+                    DrawDirectInputPage(pageChanged, true);
                 } else if(page == WinRawInputLabel) {
-                    DrawSelectedPage(pageChanged, false);
+                    DrawDirectInputPage(pageChanged, false);
                 } else if(page == WinXInputLabel) {
                     DrawPageContents(pageChanged);
                 } else if(page == OsxNativeLabel) {

@@ -204,7 +204,7 @@ namespace Rewired.Editor {
 
         #region Page/Subpage Drawing
 
-        private void DrawSelectedPage(bool xInput, bool directInput) {
+        private void DrawDirectInputPage(bool pageChanged, bool directInput) {
             subPageSet = directInputPageSet;
 
             string type = directInput ? "directInput" : "rawInput";
@@ -222,39 +222,39 @@ namespace Rewired.Editor {
 
             var label = GetCurrentPage(subPageSet);
             if(AreEqualText(label, MatchingCriteriaLabel)) {
-                DrawMatchingCriteriaPage(property);
+                DrawDirectInputMatchingCriteriaPage(property);
             } else if(AreEqualText(label, AxesLabel)) {
-                DrawAxesPage4(property);
+                DrawDirectInputAxesPage(property);
             } else if(AreEqualText(label, ButtonsLabel)) {
-                DrawButtonsPage(property);
+                DrawDirectInputButtonsPage(property);
             }
         }
 
-        private void DrawMatchingCriteriaPage(SerializedProperty property) {
+        private void DrawDirectInputMatchingCriteriaPage(SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
 
             GetStyleRect(BoxStyle);
-            DrawMatchingCriteria(property);
+            DrawDirectInputMatchingCriteria(property);
             DrawLineBreak();
         }
 
-        private void DrawAxesPage4(SerializedProperty property) {
+        private void DrawDirectInputAxesPage(SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
 
             GetStyleRect(BoxStyle);
-            DrawAxes(property);
+            DrawDirectInputAxes(property);
             DrawLineBreak();
         }
 
-        private void DrawButtonsPage(SerializedProperty property) {
+        private void DrawDirectInputButtonsPage(SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
 
             GetStyleRect(BoxStyle);
-            DrawButtons(property);
+            DrawDirectInputButtons(property);
             DrawLineBreak();
         }
 
-        private void DrawMatchingCriteria(SerializedProperty property) {
+        private void DrawDirectInputMatchingCriteria(SerializedProperty property) {
             property = GetSerializedPropertyRelative(property, "matchingCriteria");
 
             var disabled = GetSerializedPropertyRelative(property, "disabled");
@@ -286,7 +286,7 @@ namespace Rewired.Editor {
             DrawArrayStackWithStrings(property, "productId", CreateGuiContent("Product Id"), "Id", DrawDirectInputArrayElement_ProductId_Delegate, ref pageScrollViews[nextPageScrollViewIndex], 200f, 800f, true, true);
         }
 
-        private void DrawAxes(SerializedProperty property) {
+        private void DrawDirectInputAxes(SerializedProperty property) {
             if(GetElementIdentifierCount(owner) == 0) {
                 DrawInfoBox("You must create some Element Identifiers first.");
                 return;
@@ -296,7 +296,7 @@ namespace Rewired.Editor {
             DrawArrayStackProperty(GetSerializedPropertyRelative(property, "axes"), CreateGuiContent(AxesLabel), "Axis", DrawDirectInputArrayElement_Axes_Delegate, ref pageScrollViews[nextPageScrollViewIndex], ListMinHeight, 800f, true, true);
         }
 
-        private void DrawButtons(SerializedProperty property) {
+        private void DrawDirectInputButtons(SerializedProperty property) {
             if(GetElementIdentifierCount(owner) == 0) {
                 DrawInfoBox("You must create some Element Identifiers first.");
                 return;
@@ -310,21 +310,21 @@ namespace Rewired.Editor {
 
         #region Platform Matching Criteria Array Delegate Methods
 
-        private void DrawProductName(SerializedProperty array, int index) {
+        private void DrawDirectInputProductNameElement(SerializedProperty array, int index) {
             if(array == null) return;
             var element = GetArrayElementAtIndex(array, index);
             if(element == null) return;
             DrawTextFieldProperty(element, CreateGuiContent("Product Name"), false, null, -1);
         }
 
-        private void DrawProductGuid(SerializedProperty array, int index) {
+        private void DrawDirectInputProductGuidElement(SerializedProperty array, int index) {
             if(array == null) return;
             var element = GetArrayElementAtIndex(array, index);
             if(element == null) return;
             DrawTextFieldProperty(element, CreateGuiContent("Product Guid"), false, null, -1);
         }
 
-        private void DrawProductId(SerializedProperty array, int index) {
+        private void DrawDirectInputProductIdElement(SerializedProperty array, int index) {
             if(array == null) return;
             var element = GetArrayElementAtIndex(array, index);
             if(element == null) return;
