@@ -509,9 +509,9 @@ namespace Rewired.Editor {
 
         /// <summary>
         /// Draws the XInput section. The active sub-page is always switched to the XInput page set
-        /// before anything uses subPageSet. The value parameter is not read.
+        /// before anything uses subPageSet. The pageChanged parameter is not read.
         /// </summary>
-        private void DrawPageContents(bool value) {
+        private void DrawXInputPage(bool pageChanged) {
             subPageSet = xInputPageSet;
             string propertyName = "xInput";
 
@@ -534,31 +534,31 @@ namespace Rewired.Editor {
             // three draws nothing.
             if(name == MatchingCriteriaLabel) {
                 // Matching Criteria
-                DrawElementList(controllerMapProp);
+                DrawXInputMatchingCriteriaPage(controllerMapProp);
             } else if(name == AxesLabel) {
                 // Axes
-                DrawPageFooter(controllerMapProp);
+                DrawXInputAxesPage(controllerMapProp);
             } else if(name == ButtonsLabel) {
                 // Buttons
-                DrawSectionItems(controllerMapProp);
+                DrawXInputButtonsPage(controllerMapProp);
             }
         }
 
-        private void DrawElementList(SerializedProperty controllerMapProp) {
+        private void DrawXInputMatchingCriteriaPage(SerializedProperty controllerMapProp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
             GetStyleRect(BoxStyle);
             DrawXInputMatchingCriteria(controllerMapProp);
             DrawLineBreak();
         }
 
-        private void DrawPageFooter(SerializedProperty controllerMapProp) {
+        private void DrawXInputAxesPage(SerializedProperty controllerMapProp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
             GetStyleRect(BoxStyle);
             DrawXInputAxes(controllerMapProp);
             DrawLineBreak();
         }
 
-        private void DrawSectionItems(SerializedProperty controllerMapProp) {
+        private void DrawXInputButtonsPage(SerializedProperty controllerMapProp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
             GetStyleRect(BoxStyle);
             DrawXInputButtons(controllerMapProp);

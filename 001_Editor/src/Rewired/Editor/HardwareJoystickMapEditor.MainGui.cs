@@ -84,7 +84,7 @@ namespace Rewired.Editor {
                 } else if(page == WinRawInputLabel) {
                     DrawDirectInputPage(pageChanged, false);
                 } else if(page == WinXInputLabel) {
-                    DrawPageContents(pageChanged);
+                    DrawXInputPage(pageChanged);
                 } else if(page == OsxNativeLabel) {
                     DrawOsxPage(pageChanged);
                 } else if(page == LinuxNativeLabel) {
