@@ -12,7 +12,7 @@ namespace Rewired.Editor
         /// Draws one entry of the buttons list. A button can come from a physical button, a button
         /// combination, an axis or a hat, chosen by the source type index.
         /// </summary>
-        void DrawButtonElement4(SerializedProperty prop, int index) {
+        void DrawOsxButtonElement(SerializedProperty prop, int index) {
             if (prop == null) return;
             var elementProp = GetArrayElementAtIndex(prop, index);
             if (elementProp == null) return;
@@ -144,7 +144,7 @@ namespace Rewired.Editor
 
         System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_Axes_Delegate { get { if (DrawRow18 == null) DrawRow18 = new System.Action<SerializedProperty, System.Int32>(DrawOsxAxisElement); return DrawRow18; } }
 
-        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_Buttons_Delegate { get { if (DrawRow19 == null) DrawRow19 = new System.Action<SerializedProperty, System.Int32>(DrawButtonElement4); return DrawRow19; } }
+        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_Buttons_Delegate { get { if (DrawRow19 == null) DrawRow19 = new System.Action<SerializedProperty, System.Int32>(DrawOsxButtonElement); return DrawRow19; } }
 
         /// <summary>
         /// Draws the Linux platform page: the variant selector, the sub-page grid, and then the

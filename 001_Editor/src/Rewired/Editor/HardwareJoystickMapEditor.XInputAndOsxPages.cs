@@ -180,10 +180,10 @@ namespace Rewired.Editor {
         }
 
         /// <summary>
-        /// Points the sub page grid at the OSX pages, then draws the page chosen there. forceUpdate
+        /// Points the sub page grid at the OSX pages, then draws the page chosen there. pageChanged
         /// is not read here.
         /// </summary>
-        private void DrawOsxPage(bool forceUpdate) {
+        private void DrawOsxPage(bool pageChanged) {
 
             this.subPageSet = this.osxPageSet;
 
