@@ -5,7 +5,7 @@ namespace Rewired.Editor {
     
     public partial class HardwareJoystickMapEditor : UnityEditor.EditorWindow {
         
-        private void DrawAxisElement4(UnityEditor.SerializedProperty property, int index) {
+        private void DrawLinuxAxisElement(UnityEditor.SerializedProperty property, int index) {
             string[] names = null;
             int[] values = null;
             int sourceType = 0;
@@ -64,7 +64,7 @@ namespace Rewired.Editor {
             }
         }
         
-        private void DrawButtonElement3(UnityEditor.SerializedProperty property, int index) {
+        private void DrawLinuxButtonElement(UnityEditor.SerializedProperty property, int index) {
             string[] names = null;
             int[] values = null;
             int sourceType = 0;
@@ -175,7 +175,7 @@ namespace Rewired.Editor {
         private System.Action<UnityEditor.SerializedProperty, int> DrawLinuxArrayElement_Manufacturer_Delegate {
             get {
                 if ((this.DrawRow20 == null)) {
-                    this.DrawRow20 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawManufacturerElement);
+                    this.DrawRow20 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxManufacturerElement);
                 }
                 return this.DrawRow20;
             }
@@ -184,7 +184,7 @@ namespace Rewired.Editor {
         private System.Action<UnityEditor.SerializedProperty, int> DrawLinuxArrayElement_ProductName_Delegate {
             get {
                 if ((this.DrawRow21 == null)) {
-                    this.DrawRow21 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawProductNameElement);
+                    this.DrawRow21 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxProductNameElement);
                 }
                 return this.DrawRow21;
             }
@@ -193,7 +193,7 @@ namespace Rewired.Editor {
         private System.Action<UnityEditor.SerializedProperty, int> DrawLinuxArrayElement_SystemName_Delegate {
             get {
                 if ((this.DrawRow22 == null)) {
-                    this.DrawRow22 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawSystemNameElement);
+                    this.DrawRow22 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxSystemNameElement);
                 }
                 return this.DrawRow22;
             }
@@ -202,7 +202,7 @@ namespace Rewired.Editor {
         private System.Action<UnityEditor.SerializedProperty, int> DrawLinuxArrayElement_ProductGuid_Delegate {
             get {
                 if ((this.DrawRow23 == null)) {
-                    this.DrawRow23 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawProductGuidElement2);
+                    this.DrawRow23 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxProductGuidElement);
                 }
                 return this.DrawRow23;
             }
@@ -211,7 +211,7 @@ namespace Rewired.Editor {
         private System.Action<UnityEditor.SerializedProperty, int> DrawLinuxArrayElement_ProductId_Delegate {
             get {
                 if ((this.DrawRow24 == null)) {
-                    this.DrawRow24 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawProductIdElement3);
+                    this.DrawRow24 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxProductIdElement);
                 }
                 return this.DrawRow24;
             }
@@ -224,7 +224,7 @@ namespace Rewired.Editor {
         private System.Action<UnityEditor.SerializedProperty, int> DrawLinuxArrayElement_Axes_Delegate {
             get {
                 if ((this.DrawRow25 == null)) {
-                    this.DrawRow25 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawAxisElement4);
+                    this.DrawRow25 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxAxisElement);
                 }
                 return this.DrawRow25;
             }
@@ -233,7 +233,7 @@ namespace Rewired.Editor {
         private System.Action<UnityEditor.SerializedProperty, int> DrawLinuxArrayElement_Buttons_Delegate {
             get {
                 if ((this.DrawRow26 == null)) {
-                    this.DrawRow26 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawButtonElement3);
+                    this.DrawRow26 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxButtonElement);
                 }
                 return this.DrawRow26;
             }

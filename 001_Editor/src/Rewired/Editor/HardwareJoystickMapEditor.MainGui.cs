@@ -88,7 +88,7 @@ namespace Rewired.Editor {
                 } else if(page == OsxNativeLabel) {
                     DrawOsxPage(pageChanged);
                 } else if(page == LinuxNativeLabel) {
-                    DrawPageContents2(pageChanged);
+                    DrawLinuxPage(pageChanged);
                 } else if(page == UwpNativeLabel) {
                     DrawWindowsUWPPage(pageChanged);
                 } else if(page == WindowsFallbackLabel) {

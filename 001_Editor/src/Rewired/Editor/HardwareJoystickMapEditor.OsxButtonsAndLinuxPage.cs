@@ -150,7 +150,7 @@ namespace Rewired.Editor
         /// Draws the Linux platform page: the variant selector, the sub-page grid, and then the
         /// selected sub-page.
         /// </summary>
-        void DrawPageContents2(System.Boolean foldout) {
+        void DrawLinuxPage(System.Boolean pageChanged) {
             // The Linux page set has to be current before the page grid and GetCurrentPage below
             // read subPageSet.
             subPageSet = linuxPageSet;
@@ -167,41 +167,41 @@ namespace Rewired.Editor
             string pageName = GetCurrentPage(subPageSet);
             if (AreEqualText(pageName, MatchingCriteriaLabel)) {
                 // Matching Criteria page
-                DrawMatchingCriteriaPage3(variantProp);
+                DrawLinuxMatchingCriteriaPage(variantProp);
                 return;
             }
             if (AreEqualText(pageName, AxesLabel)) {
                 // Axes page
-                DrawAxesPage(variantProp);
+                DrawLinuxAxesPage(variantProp);
                 return;
             }
             if (AreEqualText(pageName, ButtonsLabel)) {
                 // Buttons page
-                DrawButtonsPage5(variantProp);
+                DrawLinuxButtonsPage(variantProp);
                 return;
             }
             // Reached only when the current sub-page name matches none of the three labels above.
             throw CreateNotImplementedException();
         }
 
-        void DrawMatchingCriteriaPage3(SerializedProperty prop) {
+        void DrawLinuxMatchingCriteriaPage(SerializedProperty prop) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
             GetStyleRect(BoxStyle);
             DrawLinuxMatchingCriteria(prop);
             DrawLineBreak();
         }
 
-        void DrawAxesPage(SerializedProperty prop) {
+        void DrawLinuxAxesPage(SerializedProperty prop) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
             GetStyleRect(BoxStyle);
-            DrawAxesList3(prop);
+            DrawLinuxAxes(prop);
             DrawLineBreak();
         }
 
-        void DrawButtonsPage5(SerializedProperty prop) {
+        void DrawLinuxButtonsPage(SerializedProperty prop) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
             GetStyleRect(BoxStyle);
-            DrawButtonList(prop);
+            DrawLinuxButtons(prop);
             DrawLineBreak();
         }
 
@@ -238,7 +238,7 @@ namespace Rewired.Editor
             DrawArrayStackWithStrings(criteriaProp, "productGUID", CreateGuiContent("Product GUID"), "Guid", DrawLinuxArrayElement_ProductGuid_Delegate, ref pageScrollViews[nextPageScrollViewIndex], 200f, 800f, true, true);
         }
 
-        void DrawAxesList3(SerializedProperty prop) {
+        void DrawLinuxAxes(SerializedProperty prop) {
             // Axes map onto element identifiers, so the list is not shown until some identifiers
             // exist.
             if (GetElementIdentifierCount(owner) == 0) {
@@ -249,7 +249,7 @@ namespace Rewired.Editor
             DrawArrayStackProperty(GetSerializedPropertyRelative(elementArrayProp, "axes"), CreateGuiContent(AxesLabel), "Axis", DrawLinuxArrayElement_Axes_Delegate, ref pageScrollViews[nextPageScrollViewIndex], ListMinHeight, 800f, true, true);
         }
 
-        void DrawButtonList(SerializedProperty prop) {
+        void DrawLinuxButtons(SerializedProperty prop) {
             // Buttons also map onto element identifiers and need them to exist in the same way.
             if (GetElementIdentifierCount(owner) == 0) {
                 DrawInfoBox("You must create some Element Identifiers first.");
@@ -263,34 +263,34 @@ namespace Rewired.Editor
         /// The row drawers below skip drawing when the array or the element at that index cannot be
         /// resolved.
         /// </summary>
-        void DrawManufacturerElement(SerializedProperty prop, int index) {
+        void DrawLinuxManufacturerElement(SerializedProperty prop, int index) {
             if (prop == null) return;
             var elementProp = GetArrayElementAtIndex(prop, index);
             if (elementProp == null) return;
             DrawTextFieldProperty(elementProp, CreateGuiContent("Manufacturer"), false, null, -1);
         }
 
-        void DrawProductNameElement(SerializedProperty prop, int index) {
+        void DrawLinuxProductNameElement(SerializedProperty prop, int index) {
             if (prop == null) return;
             var elementProp = GetArrayElementAtIndex(prop, index);
             if (elementProp == null) return;
             DrawTextFieldProperty(elementProp, CreateGuiContent("Product Name"), false, null, -1);
         }
 
-        void DrawSystemNameElement(SerializedProperty prop, int index) {
+        void DrawLinuxSystemNameElement(SerializedProperty prop, int index) {
             if (prop == null) return;
             var elementProp = GetArrayElementAtIndex(prop, index);
             if (elementProp == null) return;
             DrawTextFieldProperty(elementProp, CreateGuiContent("System Name"), false, null, -1);
         }
 
-        void DrawProductGuidElement2(SerializedProperty prop, int index) {
+        void DrawLinuxProductGuidElement(SerializedProperty prop, int index) {
             var elementProp = prop == null ? null : GetArrayElementAtIndex(prop, index);
             if (elementProp == null) return;
             DrawTextFieldProperty(elementProp, CreateGuiContent("Product Guid"), false, null, -1);
         }
 
-        void DrawProductIdElement3(SerializedProperty prop, int index) {
+        void DrawLinuxProductIdElement(SerializedProperty prop, int index) {
             if (prop == null) return;
             var elementProp = GetArrayElementAtIndex(prop, index);
             if (elementProp == null) return;
