@@ -241,10 +241,10 @@ namespace Rewired.Editor {
         
         /// <summary>
         /// Draws the Windows UWP settings. The current sub-page picks one of three bodies: matching
-        /// criteria, axes or buttons. Any other page name throws. The enabled parameter is not read
+        /// criteria, axes or buttons. Any other page name throws. The pageChanged parameter is not read
         /// here.
         /// </summary>
-        private void DrawWindowsUWPPage(bool enabled) {
+        private void DrawWindowsUWPPage(bool pageChanged) {
             UnityEditor.SerializedProperty platformProperty;
             string page;
             // subPageSet is assigned before anything is drawn, because the page bodies below read
@@ -262,34 +262,34 @@ namespace Rewired.Editor {
             AddSpace(10f);
             page = GetCurrentPage(subPageSet);
             if (AreEqualText(page, MatchingCriteriaLabel)) {
-                DrawSubPageBody(platformProperty);
+                DrawWindowsUWPMatchingCriteriaPage(platformProperty);
             } else if (AreEqualText(page, AxesLabel)) {
-                DrawAxesPage6(platformProperty);
+                DrawWindowsUWPAxesPage(platformProperty);
             } else if (AreEqualText(page, ButtonsLabel)) {
-                DrawButtonsPage3(platformProperty);
+                DrawWindowsUWPButtonsPage(platformProperty);
             } else {
                 throw CreateNotImplementedException();
             }
         }
         
-        private void DrawSubPageBody(UnityEditor.SerializedProperty property) {
+        private void DrawWindowsUWPMatchingCriteriaPage(UnityEditor.SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new UnityEngine.GUILayoutOption[0]);
             GetStyleRect(BoxStyle);
-            DrawMatchingCriteria3(property);
+            DrawWindowsUWPMatchingCriteria(property);
             DrawLineBreak();
         }
         
-        private void DrawAxesPage6(UnityEditor.SerializedProperty property) {
+        private void DrawWindowsUWPAxesPage(UnityEditor.SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new UnityEngine.GUILayoutOption[0]);
             GetStyleRect(BoxStyle);
-            DrawAxesList5(property);
+            DrawWindowsUWPAxes(property);
             DrawLineBreak();
         }
         
-        private void DrawButtonsPage3(UnityEditor.SerializedProperty property) {
+        private void DrawWindowsUWPButtonsPage(UnityEditor.SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new UnityEngine.GUILayoutOption[0]);
             GetStyleRect(BoxStyle);
-            DrawButtonsList(property);
+            DrawWindowsUWPButtons(property);
             DrawLineBreak();
         }
         
@@ -297,7 +297,7 @@ namespace Rewired.Editor {
         /// Everything past the disable toggle is skipped while the platform is disabled. The stored
         /// counts and name lists stay as they are and only come back into view.
         /// </summary>
-        private void DrawMatchingCriteria3(UnityEditor.SerializedProperty property) {
+        private void DrawWindowsUWPMatchingCriteria(UnityEditor.SerializedProperty property) {
             UnityEditor.SerializedProperty disabled;
             // property is switched to the matchingCriteria child, so every lookup below is
             // relative to it.
@@ -323,7 +323,7 @@ namespace Rewired.Editor {
             DrawArrayStackWithStrings(property, "productGUID", CreateGuiContent("Product GUID"), "Guid", this.DrawWindowsUWPArrayElement_ProductGuid_Delegate, ref pageScrollViews[nextPageScrollViewIndex], 200f, 800f, true, true);
         }
         
-        private void DrawAxesList5(UnityEditor.SerializedProperty property) {
+        private void DrawWindowsUWPAxes(UnityEditor.SerializedProperty property) {
             // Axes and buttons need element identifiers to map onto, so the lists are not drawn
             // until at least one exists.
             if ((GetElementIdentifierCount(this.owner) == 0)) {
@@ -334,7 +334,7 @@ namespace Rewired.Editor {
             DrawArrayStackProperty(GetSerializedPropertyRelative(property, "axes"), CreateGuiContent(AxesLabel), "Axis", this.DrawWindowsUWPArrayElement_Axes_Delegate, ref pageScrollViews[nextPageScrollViewIndex], ListMinHeight, 800f, true, true);
         }
         
-        private void DrawButtonsList(UnityEditor.SerializedProperty property) {
+        private void DrawWindowsUWPButtons(UnityEditor.SerializedProperty property) {
             if ((GetElementIdentifierCount(this.owner) == 0)) {
                 DrawInfoBox("You must create some Element Identifiers first.");
                 return;
@@ -347,7 +347,7 @@ namespace Rewired.Editor {
         /// This and the two drawers below are per-row callbacks. A null array or an index with no
         /// element draws nothing.
         /// </summary>
-        private void DrawManufacturerField(UnityEditor.SerializedProperty property, int index) {
+        private void DrawWindowsUWPManufacturerElement(UnityEditor.SerializedProperty property, int index) {
             if ((property == null)) {
                 return;
             }
@@ -358,7 +358,7 @@ namespace Rewired.Editor {
             DrawTextFieldProperty(element, CreateGuiContent("Manufacturer"), false, null, -1);
         }
         
-        private void DrawProductNameField(UnityEditor.SerializedProperty property, int index) {
+        private void DrawWindowsUWPProductNameElement(UnityEditor.SerializedProperty property, int index) {
             if ((property == null)) {
                 return;
             }
@@ -369,7 +369,7 @@ namespace Rewired.Editor {
             DrawTextFieldProperty(element, CreateGuiContent("Product Name"), false, null, -1);
         }
         
-        private void DrawProductGuidField(UnityEditor.SerializedProperty property, int index) {
+        private void DrawWindowsUWPProductGuidElement(UnityEditor.SerializedProperty property, int index) {
             if ((property == null)) {
                 return;
             }

@@ -10,21 +10,21 @@ namespace Rewired.Editor {
 
     public partial class HardwareJoystickMapEditor : EditorWindow {
 
-        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_Manufacturer_Delegate { get { if(DrawRow27 == null) DrawRow27 = DrawManufacturerField; return DrawRow27; } }
-        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_ProductName_Delegate { get { if(DrawRow28 == null) DrawRow28 = DrawProductNameField; return DrawRow28; } }
-        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_ProductGuid_Delegate { get { if(DrawRow29 == null) DrawRow29 = DrawProductGuidField; return DrawRow29; } }
-        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_ProductId_Delegate { get { if(DrawRow30 == null) DrawRow30 = DrawProductIdElement2; return DrawRow30; } }
-        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_Axes_Delegate { get { if(DrawRow31 == null) DrawRow31 = DrawAxisElement2; return DrawRow31; } }
-        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_Buttons_Delegate { get { if(DrawRow32 == null) DrawRow32 = DrawButtonElement; return DrawRow32; } }
+        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_Manufacturer_Delegate { get { if(DrawRow27 == null) DrawRow27 = DrawWindowsUWPManufacturerElement; return DrawRow27; } }
+        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_ProductName_Delegate { get { if(DrawRow28 == null) DrawRow28 = DrawWindowsUWPProductNameElement; return DrawRow28; } }
+        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_ProductGuid_Delegate { get { if(DrawRow29 == null) DrawRow29 = DrawWindowsUWPProductGuidElement; return DrawRow29; } }
+        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_ProductId_Delegate { get { if(DrawRow30 == null) DrawRow30 = DrawWindowsUWPProductIdElement; return DrawRow30; } }
+        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_Axes_Delegate { get { if(DrawRow31 == null) DrawRow31 = DrawWindowsUWPAxisElement; return DrawRow31; } }
+        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_Buttons_Delegate { get { if(DrawRow32 == null) DrawRow32 = DrawWindowsUWPButtonElement; return DrawRow32; } }
 
-        void DrawProductIdElement2(SerializedProperty property, int index) {
+        void DrawWindowsUWPProductIdElement(SerializedProperty property, int index) {
             if(property == null) return;
             SerializedProperty element = GetArrayElementAtIndex(property, index);
             if(element == null) return;
             DrawIntFieldSimple(element, CreateGuiContent("Product Id"));
         }
 
-        void DrawAxisElement2(SerializedProperty property, int index) {
+        void DrawWindowsUWPAxisElement(SerializedProperty property, int index) {
             if(property == null) return;
             SerializedProperty element = GetArrayElementAtIndex(property, index);
             if(element == null) return;
@@ -78,7 +78,7 @@ namespace Rewired.Editor {
             DrawToggleProperty(FindRelativeProperty(element, "axisInfo._excludeFromPolling"), CreateGuiContentWithTooltip("Exclude From Polling", "Excludes this axis from polling. Enable this for axes that do not return easily user-controller values such as axes used for gyroscopes and accelerometers."));
         }
 
-        void DrawButtonElement(SerializedProperty property, int index) {
+        void DrawWindowsUWPButtonElement(SerializedProperty property, int index) {
             if(property == null) return;
             SerializedProperty element = GetArrayElementAtIndex(property, index);
             if(element == null) return;
