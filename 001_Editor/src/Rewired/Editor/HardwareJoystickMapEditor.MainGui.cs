@@ -92,49 +92,49 @@ namespace Rewired.Editor {
                 } else if(page == UwpNativeLabel) {
                     DrawWindowsUWPPage(pageChanged);
                 } else if(page == WindowsFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_Windows");
+                    DrawFallbackPage(pageChanged, "fallback_Windows");
                 } else if(page == UwpFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_WindowsUWP");
+                    DrawFallbackPage(pageChanged, "fallback_WindowsUWP");
                 } else if(page == OsxFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_OSX");
+                    DrawFallbackPage(pageChanged, "fallback_OSX");
                 } else if(page == LinuxFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_Linux");
+                    DrawFallbackPage(pageChanged, "fallback_Linux");
                 } else if(page == LinuxPreConfigFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_Linux_PreConfigured");
+                    DrawFallbackPage(pageChanged, "fallback_Linux_PreConfigured");
                 } else if(page == AndroidFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_Android");
+                    DrawFallbackPage(pageChanged, "fallback_Android");
                 } else if(page == IosFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_iOS");
+                    DrawFallbackPage(pageChanged, "fallback_iOS");
                 } else if(page == WindowsPhone8FallbackLabel) {
-                    DrawPage(pageChanged, "fallback_WindowsPhone8");
+                    DrawFallbackPage(pageChanged, "fallback_WindowsPhone8");
                 } else if(page == BlackberryFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_Blackberry");
+                    DrawFallbackPage(pageChanged, "fallback_Blackberry");
                 } else if(page == Ps3FallbackLabel) {
-                    DrawPage(pageChanged, "fallback_PS3");
+                    DrawFallbackPage(pageChanged, "fallback_PS3");
                 } else if(page == Ps4Label) {
                     DrawPs4Page(pageChanged);
                 } else if(page == Ps4FallbackLabel) {
-                    DrawPage(pageChanged, "fallback_PS4");
+                    DrawFallbackPage(pageChanged, "fallback_PS4");
                 } else if(page == PsmFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_PSM");
+                    DrawFallbackPage(pageChanged, "fallback_PSM");
                 } else if(page == PsVitaFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_PSVita");
+                    DrawFallbackPage(pageChanged, "fallback_PSVita");
                 } else if(page == XBox360FallbackLabel) {
-                    DrawPage(pageChanged, "fallback_XBox360");
+                    DrawFallbackPage(pageChanged, "fallback_XBox360");
                 } else if(page == XBoxOneLabel) {
                     DrawXboxOnePage(pageChanged);
                 } else if(page == XBoxOneFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_XBoxOne");
+                    DrawFallbackPage(pageChanged, "fallback_XBoxOne");
                 } else if(page == WiiFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_Wii");
+                    DrawFallbackPage(pageChanged, "fallback_Wii");
                 } else if(page == WiiUFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_WiiU");
+                    DrawFallbackPage(pageChanged, "fallback_WiiU");
                 } else if(page == SwitchLabel) {
                     DrawPages(pageChanged);
                 } else if(page == AmazonFireTvLabel) {
-                    DrawPage(pageChanged, "fallback_AmazonFireTV");
+                    DrawFallbackPage(pageChanged, "fallback_AmazonFireTV");
                 } else if(page == RazerForgeTvLabel) {
-                    DrawPage(pageChanged, "fallback_RazerForgeTV");
+                    DrawFallbackPage(pageChanged, "fallback_RazerForgeTV");
                 } else if(page == OuyaLabel) {
                     OnGUI_Main_OuyaPage(pageChanged);
                 } else if(page == InternalDriverLabel) {

@@ -16,7 +16,7 @@ namespace Rewired.Editor
 		{
 			get
 			{
-				if(DrawRow33 == null) { DrawRow33 = DrawProductNameElement3; }
+				if(DrawRow33 == null) { DrawRow33 = DrawFallbackProductNameElement; }
 				return DrawRow33;
 			}
 		}

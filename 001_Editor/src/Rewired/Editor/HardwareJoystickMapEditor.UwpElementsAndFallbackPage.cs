@@ -167,7 +167,7 @@ namespace Rewired.Editor {
             GUITools.DrawToggle(element.FindPropertyRelative("buttonInfo._excludeFromPolling"), new GUIContent("Exclude From Polling", "Excludes this button from polling. Enable this for buttons that do not return easily user-controller values such as multi-stage buttons or buttons that activate by touch and press."));
         }
 
-        void DrawPage(bool initialState, string propertyPath) {
+        void DrawFallbackPage(bool pageChanged, string propertyPath) {
             subPageSet = fallbackPageSet;
             DrawLabel(ConcatText(GetCurrentPage(mainPageSet), ":"), new GUILayoutOption[0]);
             SerializedProperty property;
@@ -176,36 +176,36 @@ namespace Rewired.Editor {
             AddSpace(10f);
             string activePage = GetCurrentPage(subPageSet);
             if(AreEqualText(activePage, MatchingCriteriaLabel)) {
-                DrawMatchingCriteriaPage5(property);
+                DrawFallbackMatchingCriteriaPage(property);
             } else if(AreEqualText(activePage, AxesLabel)) {
-                DrawAxesPage5(property);
+                DrawFallbackAxesPage(property);
             } else if(AreEqualText(activePage, ButtonsLabel)) {
-                DrawButtonsPage2(property);
+                DrawFallbackButtonsPage(property);
             }
         }
 
-        void DrawMatchingCriteriaPage5(SerializedProperty property) {
+        void DrawFallbackMatchingCriteriaPage(SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
             GetStyleRect(BoxStyle);
-            DrawMatchingCriteria2(property);
+            DrawFallbackMatchingCriteria(property);
             DrawLineBreak();
         }
 
-        void DrawAxesPage5(SerializedProperty property) {
+        void DrawFallbackAxesPage(SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
             GetStyleRect(BoxStyle);
-            DrawAxisList(property);
+            DrawFallbackAxes(property);
             DrawLineBreak();
         }
 
-        void DrawButtonsPage2(SerializedProperty property) {
+        void DrawFallbackButtonsPage(SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
             GetStyleRect(BoxStyle);
-            DrawButtonList2(property);
+            DrawFallbackButtons(property);
             DrawLineBreak();
         }
 
-        void DrawMatchingCriteria2(SerializedProperty property) {
+        void DrawFallbackMatchingCriteria(SerializedProperty property) {
             property = GetSerializedPropertyRelative(property, "matchingCriteria");
             SerializedProperty disabledProp = GetSerializedPropertyRelative(property, "disabled");
             DrawToggleProperty(disabledProp, CreateGuiContentWithTooltip("Disable", "This controller definition for this platform will be ignored and never match any controllers."));
@@ -235,7 +235,7 @@ namespace Rewired.Editor {
             DrawArrayStackWithStrings(property, "productName", CreateGuiContent("Product Name"), "Product Name", DrawFallbackArrayElement_MatchingCriteria_ProductName_Delegate, ref pageScrollViews[nextPageScrollViewIndex], 200f, 800f, true, true);
         }
 
-        void DrawAxisList(SerializedProperty property) {
+        void DrawFallbackAxes(SerializedProperty property) {
             if(GetElementIdentifierCount(owner) == 0) {
                 DrawInfoBox("You must create some Element Identifiers first.");
                 return;
@@ -244,7 +244,7 @@ namespace Rewired.Editor {
             DrawArrayStackProperty(GetSerializedPropertyRelative(property, "axes"), CreateGuiContent(AxesLabel), "Axis", DrawFallbackArrayElement_Axes_Delegate, ref pageScrollViews[nextPageScrollViewIndex], ListMinHeight, 800f, true, true);
         }
 
-        void DrawButtonList2(SerializedProperty property) {
+        void DrawFallbackButtons(SerializedProperty property) {
             if(GetElementIdentifierCount(owner) == 0) {
                 DrawInfoBox("You must create some Element Identifiers first.");
                 return;
@@ -253,7 +253,7 @@ namespace Rewired.Editor {
             DrawArrayStackProperty(GetSerializedPropertyRelative(property, "buttons"), CreateGuiContent(ButtonsLabel), "Button", DrawFallbackArrayElement_Buttons_Delegate, ref pageScrollViews[nextPageScrollViewIndex], ListMinHeight, 800f, true, true);
         }
 
-        void DrawProductNameElement3(SerializedProperty property, int index) {
+        void DrawFallbackProductNameElement(SerializedProperty property, int index) {
             if(property == null) return;
             SerializedProperty element = GetArrayElementAtIndex(property, index);
             if(element == null) return;
