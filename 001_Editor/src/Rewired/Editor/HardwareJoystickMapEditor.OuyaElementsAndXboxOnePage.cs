@@ -7,7 +7,7 @@ namespace Rewired.Editor {
 
     public partial class HardwareJoystickMapEditor : UnityEditor.EditorWindow {
 
-        private void DrawAxesArrayElement(SerializedProperty sp, int index) {
+        private void DrawOuyaAxisElement(SerializedProperty sp, int index) {
             if (sp == null) return;
             var spe = sp.GetArrayElementAtIndex(index);
             if (spe == null) return;
@@ -66,7 +66,7 @@ namespace Rewired.Editor {
         /// Draws one button mapping row. It mirrors the axis row, but an axis source here is picked
         /// from the UnityAxis enum and a pole, not by a number and a range.
         /// </summary>
-        private void DrawButtonsArrayElement(SerializedProperty sp, int index) {
+        private void DrawOuyaButtonElement(SerializedProperty sp, int index) {
             if (sp == null) return;
             var spe = sp.GetArrayElementAtIndex(index);
             if (spe == null) return;
@@ -111,7 +111,7 @@ namespace Rewired.Editor {
         private System.Action<SerializedProperty, int> DrawOuyaArrayElement_MatchingCriteria_ProductName_Delegate {
             get {
                 if (DrawRow37 == null) {
-                    DrawRow37 = new System.Action<SerializedProperty, int>(DrawArrayElement_ProductName);
+                    DrawRow37 = new System.Action<SerializedProperty, int>(DrawOuyaProductNameElement);
                 }
                 return DrawRow37;
             }
@@ -124,7 +124,7 @@ namespace Rewired.Editor {
         private System.Action<SerializedProperty, int> DrawOuyaArrayElement_Axes_Delegate {
             get {
                 if (DrawRow38 == null) {
-                    DrawRow38 = new System.Action<SerializedProperty, int>(DrawAxesArrayElement);
+                    DrawRow38 = new System.Action<SerializedProperty, int>(DrawOuyaAxisElement);
                 }
                 return DrawRow38;
             }
@@ -136,7 +136,7 @@ namespace Rewired.Editor {
         private System.Action<SerializedProperty, int> DrawOuyaArrayElement_Buttons_Delegate {
             get {
                 if (DrawRow39 == null) {
-                    DrawRow39 = new System.Action<SerializedProperty, int>(DrawButtonsArrayElement);
+                    DrawRow39 = new System.Action<SerializedProperty, int>(DrawOuyaButtonElement);
                 }
                 return DrawRow39;
             }
@@ -251,7 +251,7 @@ namespace Rewired.Editor {
 
         /// <summary>
         /// Draws one axis row for the Xbox One page. Its fields, ranges and branches match
-        /// DrawAxesArrayElement, so a change made to one should be made to the other too.
+        /// DrawOuyaAxisElement, so a change made to one should be made to the other too.
         /// </summary>
         private void DrawXboxOneAxisElement(SerializedProperty sp, int index) {
             if (sp == null) return;
@@ -297,7 +297,7 @@ namespace Rewired.Editor {
         }
 
         /// <summary>
-        /// Draws one button row for the Xbox One page. It matches DrawButtonsArrayElement field for
+        /// Draws one button row for the Xbox One page. It matches DrawOuyaButtonElement field for
         /// field.
         /// </summary>
         private void DrawXboxOneButtonElement(SerializedProperty sp, int index) {

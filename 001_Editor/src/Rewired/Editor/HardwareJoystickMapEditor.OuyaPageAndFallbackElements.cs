@@ -52,7 +52,7 @@ namespace Rewired.Editor
 		/// This page sets the sub-page set to the Ouya pages before anything is drawn, so that the
 		/// current sub-page is read from that set.
 		/// </summary>
-		private void OnGUI_Main_OuyaPage(bool customOnly)
+		private void OnGUI_Main_OuyaPage(bool pageChanged)
 		{
 			subPageSet = ouyaPageSet;
 			string propertyPath = "ouya";
@@ -402,7 +402,7 @@ namespace Rewired.Editor
 		/// Each array element is itself the product name string, so the text field is bound
 		/// directly to the element.
 		/// </summary>
-		private void DrawArrayElement_ProductName(SerializedProperty sp, int i)
+		private void DrawOuyaProductNameElement(SerializedProperty sp, int i)
 		{
 			if(sp == null) return;
 
