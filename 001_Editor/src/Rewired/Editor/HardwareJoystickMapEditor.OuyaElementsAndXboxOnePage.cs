@@ -144,10 +144,10 @@ namespace Rewired.Editor {
 
         /// <summary>
         /// The sub page set must be assigned before anything reads the current sub page, because
-        /// the section headers and the title check below all go through subPageSet. isInit is not
+        /// the section headers and the title check below all go through subPageSet. pageChanged is not
         /// read here.
         /// </summary>
-        private void DrawXboxOnePage(bool isInit) {
+        private void DrawXboxOnePage(bool pageChanged) {
             subPageSet = xboxOnePageSet;
             const string platformTag = "xboxOne";
 
@@ -165,36 +165,36 @@ namespace Rewired.Editor {
             var title = GetCurrentPage(subPageSet);
             // Only the section whose label matches the selected sub page is drawn. A title
             // matching none of the three leaves the page empty below the grid.
-            if (title == MatchingCriteriaLabel) DrawMatchingCriteriaSection(sp);
-            else if (title == AxesLabel) DrawAxesSection(sp);
-            else if (title == ButtonsLabel) DrawButtonsSection(sp);
+            if (title == MatchingCriteriaLabel) DrawXboxOneMatchingCriteriaSection(sp);
+            else if (title == AxesLabel) DrawXboxOneAxesSection(sp);
+            else if (title == ButtonsLabel) DrawXboxOneButtonsSection(sp);
         }
 
-        private void DrawMatchingCriteriaSection(SerializedProperty sp) {
+        private void DrawXboxOneMatchingCriteriaSection(SerializedProperty sp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
             GetStyleRect(BoxStyle);
-            DrawMatchingCriteriaFields2(sp);
+            DrawXboxOneMatchingCriteria(sp);
             DrawLineBreak();
         }
 
-        private void DrawAxesSection(SerializedProperty sp) {
+        private void DrawXboxOneAxesSection(SerializedProperty sp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
             GetStyleRect(BoxStyle);
-            DrawAxesList4(sp);
+            DrawXboxOneAxes(sp);
             DrawLineBreak();
         }
 
-        private void DrawButtonsSection(SerializedProperty sp) {
+        private void DrawXboxOneButtonsSection(SerializedProperty sp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
             GetStyleRect(BoxStyle);
-            DrawButtonsList3(sp);
+            DrawXboxOneButtons(sp);
             DrawLineBreak();
         }
 
         /// <summary>
         /// Edits the matchingCriteria child of the platform property.
         /// </summary>
-        private void DrawMatchingCriteriaFields2(SerializedProperty sp) {
+        private void DrawXboxOneMatchingCriteria(SerializedProperty sp) {
             sp = sp.FindPropertyRelative("matchingCriteria");
             SerializedProperty spe;
 
@@ -214,7 +214,7 @@ namespace Rewired.Editor {
             DrawArrayStackWithStrings(sp, "productName", CreateGuiContent("Product Name"), "Product Name", DrawXboxOneArrayElement_MatchingCriteria_ProductName_Delegate, ref pageScrollViews[nextPageScrollViewIndex], 200f, 800f, true, true);
         }
 
-        private void DrawAxesList4(SerializedProperty sp) {
+        private void DrawXboxOneAxes(SerializedProperty sp) {
             // Axis rows need Element Identifiers to map to, so the list is not drawn until at
             // least one exists.
             if (GetElementIdentifierCount(owner) == 0) {
@@ -227,7 +227,7 @@ namespace Rewired.Editor {
             DrawArrayStackProperty(sp.FindPropertyRelative("axes"), CreateGuiContent(AxesLabel), "Axis", DrawXboxOneArrayElement_Axes_Delegate, ref pageScrollViews[nextPageScrollViewIndex], ListMinHeight, 800f, true, true);
         }
 
-        private void DrawButtonsList3(SerializedProperty sp) {
+        private void DrawXboxOneButtons(SerializedProperty sp) {
             // Like the axes list, buttons are not drawn until Element Identifiers exist.
             if (GetElementIdentifierCount(owner) == 0) {
                 DrawInfoBox("You must create some Element Identifiers first.");
