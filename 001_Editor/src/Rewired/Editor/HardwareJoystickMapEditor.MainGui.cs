@@ -130,7 +130,7 @@ namespace Rewired.Editor {
                 } else if(page == WiiUFallbackLabel) {
                     DrawFallbackPage(pageChanged, "fallback_WiiU");
                 } else if(page == SwitchLabel) {
-                    DrawPages(pageChanged);
+                    DrawSwitchPage(pageChanged);
                 } else if(page == AmazonFireTvLabel) {
                     DrawFallbackPage(pageChanged, "fallback_AmazonFireTV");
                 } else if(page == RazerForgeTvLabel) {

@@ -372,7 +372,7 @@ namespace Rewired.Editor {
         /// Follows the same steps as the Xbox One page, but uses the ps4 property and its own sub
         /// page set. The sub page set must be assigned before the grid and the sections read it.
         /// </summary>
-        private void DrawPs4Page(bool isInit) {
+        private void DrawPs4Page(bool pageChanged) {
             subPageSet = ps4PageSet;
             const string platformTag = "ps4";
 

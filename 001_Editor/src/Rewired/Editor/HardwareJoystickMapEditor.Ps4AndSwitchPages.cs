@@ -77,7 +77,7 @@ namespace Rewired.Editor {
         /// Draws the platform header, the variant selector and the sub-page grid, then the body of
         /// the selected sub-page.
         /// </summary>
-        void DrawPages(bool doOnGUI) {
+        void DrawSwitchPage(bool pageChanged) {
 
             // subPageSet must be assigned before the grid and GetCurrentPage read it, or they
             // would use whichever page set was set last.
@@ -100,11 +100,11 @@ namespace Rewired.Editor {
             // in the same pass.
             string currentPage = GetCurrentPage(subPageSet);
             if(AreEqualText(currentPage, MatchingCriteriaLabel)) {
-                DrawMatchingCriteriaPage4(prop);
+                DrawSwitchMatchingCriteriaPage(prop);
             } else if(AreEqualText(currentPage, AxesLabel)) {
-                DrawAxesPage3(prop);
+                DrawSwitchAxesPage(prop);
             } else if(AreEqualText(currentPage, ButtonsLabel)) {
-                DrawButtonsPage4(prop);
+                DrawSwitchButtonsPage(prop);
             }
         }
 
@@ -112,21 +112,21 @@ namespace Rewired.Editor {
         /// Each page body follows the same order: caption, box style, content, then a line break to
         /// close the section.
         /// </summary>
-        void DrawMatchingCriteriaPage4(SerializedProperty prop) {
+        void DrawSwitchMatchingCriteriaPage(SerializedProperty prop) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
             GetStyleRect(BoxStyle);
             DrawSwitchMatchingCriteria(prop);
             DrawLineBreak();
         }
 
-        void DrawAxesPage3(SerializedProperty prop) {
+        void DrawSwitchAxesPage(SerializedProperty prop) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
             GetStyleRect(BoxStyle);
             DrawSwitchAxes(prop);
             DrawLineBreak();
         }
 
-        void DrawButtonsPage4(SerializedProperty prop) {
+        void DrawSwitchButtonsPage(SerializedProperty prop) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
             GetStyleRect(BoxStyle);
             DrawSwitchButtons(prop);
