@@ -11,7 +11,7 @@ namespace Rewired.Editor {
 
         #region UI Methods
 
-        void DrawInternalDriverPage(bool changed) {
+        void DrawInternalDriverPage(bool pageChanged) {
             // subPageSet has to be assigned before any GetCurrentPage(subPageSet) call. The
             // sub-page helpers below read it to print their heading.
             subPageSet = internalDriverPageSet;
@@ -36,37 +36,37 @@ namespace Rewired.Editor {
             switch(GetCurrentPage(subPageSet)) {
 
                 case MatchingCriteriaLabel:
-                    DrawMatchingCriteriaPage2(platformSettings);
+                    DrawInternalDriverMatchingCriteriaPage(platformSettings);
                     break;
 
                 case AxesLabel:
-                    DrawAxesPage2(platformSettings);
+                    DrawInternalDriverAxesPage(platformSettings);
                     break;
 
                 case ButtonsLabel:
-                    DrawButtonsPage6(platformSettings);
+                    DrawInternalDriverButtonsPage(platformSettings);
                     break;
             }
         }
 
-        void DrawMatchingCriteriaPage2(SerializedProperty platformSettings) {
+        void DrawInternalDriverMatchingCriteriaPage(SerializedProperty platformSettings) {
             DrawLabel(GetCurrentPage(subPageSet) + ":", new GUILayoutOption[0]);
             GetStyleRect(BoxStyle);
-            DrawMatchingCriteriaFields(platformSettings);
+            DrawInternalDriverMatchingCriteria(platformSettings);
             DrawLineBreak();
         }
 
-        void DrawAxesPage2(SerializedProperty platformSettings) {
+        void DrawInternalDriverAxesPage(SerializedProperty platformSettings) {
             DrawLabel(GetCurrentPage(subPageSet) + ":", new GUILayoutOption[0]);
             GetStyleRect(BoxStyle);
-            DrawAxesList2(platformSettings);
+            DrawInternalDriverAxes(platformSettings);
             DrawLineBreak();
         }
 
-        void DrawButtonsPage6(SerializedProperty platformSettings) {
+        void DrawInternalDriverButtonsPage(SerializedProperty platformSettings) {
             DrawLabel(GetCurrentPage(subPageSet) + ":", new GUILayoutOption[0]);
             GetStyleRect(BoxStyle);
-            DrawButtonsList4(platformSettings);
+            DrawInternalDriverButtons(platformSettings);
             DrawLineBreak();
         }
 
@@ -74,7 +74,7 @@ namespace Rewired.Editor {
         /// This narrows platformSettings down to its matchingCriteria child. Every field below is
         /// relative to that child.
         /// </summary>
-        void DrawMatchingCriteriaFields(SerializedProperty platformSettings) {
+        void DrawInternalDriverMatchingCriteria(SerializedProperty platformSettings) {
             platformSettings = platformSettings.FindPropertyRelative("matchingCriteria");
 
             var disabled = platformSettings.FindPropertyRelative("disabled");
@@ -113,7 +113,7 @@ namespace Rewired.Editor {
                 ref pageScrollViews[nextPageScrollViewIndex], 200f, 800f, true, true);
         }
 
-        void DrawAxesList2(SerializedProperty platformSettings) {
+        void DrawInternalDriverAxes(SerializedProperty platformSettings) {
             // Both element lists stay hidden until the owner has at least one Element Identifier,
             // because every axis and button row needs one to pick from.
             if(GetElementIdentifierCount(owner) == 0) {
@@ -127,7 +127,7 @@ namespace Rewired.Editor {
                 ref pageScrollViews[nextPageScrollViewIndex], ListMinHeight, 800f, true, true);
         }
 
-        void DrawButtonsList4(SerializedProperty platformSettings) {
+        void DrawInternalDriverButtons(SerializedProperty platformSettings) {
             if(GetElementIdentifierCount(owner) == 0) {
                 DrawInfoBox("You must create some Element Identifiers first.");
                 return;
@@ -142,7 +142,7 @@ namespace Rewired.Editor {
         /// This draws one product-name string in the match list. A null array or a null element
         /// draws nothing.
         /// </summary>
-        void DrawProductNameElement2(SerializedProperty arrayProperty, int index) {
+        void DrawInternalDriverProductNameElement(SerializedProperty arrayProperty, int index) {
             if(arrayProperty != null) {
                 var productName = arrayProperty.GetArrayElementAtIndex(index);
                 if(productName != null) {
@@ -169,7 +169,7 @@ namespace Rewired.Editor {
         /// This draws one axis mapping: its element identifier, its source, which fields depend on
         /// the source type, and its axisInfo settings.
         /// </summary>
-        void DrawAxisElement(SerializedProperty arrayProperty, int index) {
+        void DrawInternalDriverAxisElement(SerializedProperty arrayProperty, int index) {
             if(arrayProperty != null) {
                 
                 var axis = arrayProperty.GetArrayElementAtIndex(index);
@@ -275,7 +275,7 @@ namespace Rewired.Editor {
         /// This draws one button mapping: its element identifier, its source (an axis pole, a
         /// button, or a hat direction), and its buttonInfo settings.
         /// </summary>
-        void DrawButtonElement2(SerializedProperty arrayProperty, int index) {
+        void DrawInternalDriverAndSdl2ButtonElement(SerializedProperty arrayProperty, int index) {
             if(arrayProperty != null) {
 
                 var button = arrayProperty.GetArrayElementAtIndex(index);
@@ -434,7 +434,7 @@ namespace Rewired.Editor {
         /// </summary>
         Action<SerializedProperty, int> DrawInternalDriverArrayElement_MatchingCriteria_ProductName_Delegate {
             get {
-                return DrawRow49 ?? (DrawRow49 = DrawProductNameElement2);
+                return DrawRow49 ?? (DrawRow49 = DrawInternalDriverProductNameElement);
             }
         }
 
@@ -446,13 +446,13 @@ namespace Rewired.Editor {
 
         Action<SerializedProperty, int> DrawInternalDriverArrayElement_Axes_Delegate {
             get {
-                return DrawRow51 ?? (DrawRow51 = DrawAxisElement);
+                return DrawRow51 ?? (DrawRow51 = DrawInternalDriverAxisElement);
             }
         }
 
         Action<SerializedProperty, int> DrawInternalDriverArrayElement_Buttons_Delegate {
             get {
-                return DrawRow52 ?? (DrawRow52 = DrawButtonElement2);
+                return DrawRow52 ?? (DrawRow52 = DrawInternalDriverAndSdl2ButtonElement);
             }
         }
 

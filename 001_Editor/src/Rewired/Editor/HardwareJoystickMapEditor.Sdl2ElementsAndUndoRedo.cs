@@ -230,7 +230,7 @@ namespace Rewired.Editor {
         private System.Action<UnityEditor.SerializedProperty, int> DrawSDL2ArrayElement_Buttons_Delegate {
             get {
                 if (DrawRow59 == null) {
-                    DrawRow59 = new System.Action<UnityEditor.SerializedProperty, int>(DrawButtonElement2);
+                    DrawRow59 = new System.Action<UnityEditor.SerializedProperty, int>(DrawInternalDriverAndSdl2ButtonElement);
                 }
                 return DrawRow59;
             }
