@@ -368,7 +368,7 @@ namespace Rewired.Editor {
             }
         }
 
-        void DrawSdl2Page(bool changed, string platformKey) {
+        void DrawSdl2Page(bool pageChanged, string platformKey) {
             // Like the internal driver page, this rebinds the shared subPageSet first, so the SDL2
             // sub-pages keep their own current page.
             subPageSet = sdl2PageSet;
@@ -389,7 +389,7 @@ namespace Rewired.Editor {
             switch(GetCurrentPage(subPageSet)) {
 
                 case MatchingCriteriaLabel:
-                    DrawSdl2MatchingCriteria(platformSettings);
+                    DrawSdl2MatchingCriteriaSection(platformSettings);
                     break;
 
                 case AxesLabel:
@@ -402,24 +402,24 @@ namespace Rewired.Editor {
             }
         }
 
-        void DrawSdl2MatchingCriteria(SerializedProperty platformSettings) {
+        void DrawSdl2MatchingCriteriaSection(SerializedProperty platformSettings) {
             DrawLabel(GetCurrentPage(subPageSet) + ":", new GUILayoutOption[0]);
             GetStyleRect(BoxStyle);
-            DrawMatchingCriteria4(platformSettings);
+            DrawSdl2MatchingCriteria(platformSettings);
             DrawLineBreak();
         }
 
         void DrawSdl2AxesSection(SerializedProperty platformSettings) {
             DrawLabel(GetCurrentPage(subPageSet) + ":", new GUILayoutOption[0]);
             GetStyleRect(BoxStyle);
-            DrawAxesList(platformSettings);
+            DrawSdl2Axes(platformSettings);
             DrawLineBreak();
         }
 
         void DrawSdl2ButtonsSection(SerializedProperty platformSettings) {
             DrawLabel(GetCurrentPage(subPageSet) + ":", new GUILayoutOption[0]);
             GetStyleRect(BoxStyle);
-            DrawButtonsList2(platformSettings);
+            DrawSdl2Buttons(platformSettings);
             DrawLineBreak();
         }
 

@@ -14,7 +14,7 @@ namespace Rewired.Editor {
         /// toggle and a message are shown and the remaining criteria are hidden, though their
         /// values are kept.
         /// </summary>
-        private void DrawMatchingCriteria4(UnityEditor.SerializedProperty matchingCriteria) {
+        private void DrawSdl2MatchingCriteria(UnityEditor.SerializedProperty matchingCriteria) {
             // The incoming property is the platform entry, so the matching criteria child is taken
             // from it before any field is read.
             matchingCriteria = GetSerializedPropertyRelative(matchingCriteria, "matchingCriteria");
@@ -51,7 +51,7 @@ namespace Rewired.Editor {
             DrawArrayStackWithStrings(matchingCriteria, "productGUID", CreateGuiContent("Product GUID"), "Guid", DrawSDL2ArrayElement_ProductGuid_Delegate, ref pageScrollViews[nextPageScrollViewIndex], 200f, 800f, true, true);
         }
 
-        private void DrawAxesList(UnityEditor.SerializedProperty property) {
+        private void DrawSdl2Axes(UnityEditor.SerializedProperty property) {
             // Both lists pick element identifiers, so without any identifiers they are replaced by
             // an instruction instead of an empty list.
             if (GetElementIdentifierCount(owner) == 0) {
@@ -64,7 +64,7 @@ namespace Rewired.Editor {
             DrawArrayStackProperty(GetSerializedPropertyRelative(property, "axes"), CreateGuiContent(AxesLabel), "Axis", DrawSDL2ArrayElement_Axes_Delegate, ref pageScrollViews[nextPageScrollViewIndex], ListMinHeight, 800f, true, true);
         }
 
-        private void DrawButtonsList2(UnityEditor.SerializedProperty property) {
+        private void DrawSdl2Buttons(UnityEditor.SerializedProperty property) {
             if (GetElementIdentifierCount(owner) == 0) {
                 DrawInfoBox("You must create some Element Identifiers first.");
                 return;
@@ -78,42 +78,42 @@ namespace Rewired.Editor {
         /// array or the element at the index is null, so an index outside the array leaves that row
         /// empty.
         /// </summary>
-        private void DrawManufacturerElement2(UnityEditor.SerializedProperty _array, int index) {
+        private void DrawSdl2ManufacturerElement(UnityEditor.SerializedProperty _array, int index) {
             if (_array == null) return;
             UnityEditor.SerializedProperty property = GetArrayElementAtIndex(_array, index);
             if (property == null) return;
             DrawTextFieldProperty(property, CreateGuiContent("Manufacturer"), false, null, -1);
         }
 
-        private void DrawProductNameElement4(UnityEditor.SerializedProperty _array, int index) {
+        private void DrawSdl2ProductNameElement(UnityEditor.SerializedProperty _array, int index) {
             if (_array == null) return;
             UnityEditor.SerializedProperty property = GetArrayElementAtIndex(_array, index);
             if (property == null) return;
             DrawTextFieldProperty(property, CreateGuiContent("Product Name"), false, null, -1);
         }
 
-        private void DrawSystemNameElement2(UnityEditor.SerializedProperty _array, int index) {
+        private void DrawSdl2SystemNameElement(UnityEditor.SerializedProperty _array, int index) {
             if (_array == null) return;
             UnityEditor.SerializedProperty property = GetArrayElementAtIndex(_array, index);
             if (property == null) return;
             DrawTextFieldProperty(property, CreateGuiContent("System Name"), false, null, -1);
         }
 
-        private void DrawProductGuidElement(UnityEditor.SerializedProperty _array, int index) {
+        private void DrawSdl2ProductGuidElement(UnityEditor.SerializedProperty _array, int index) {
             if (_array == null) return;
             UnityEditor.SerializedProperty property = GetArrayElementAtIndex(_array, index);
             if (property == null) return;
             DrawTextFieldProperty(property, CreateGuiContent("Product Guid"), false, null, -1);
         }
 
-        private void DrawProductIdElement(UnityEditor.SerializedProperty _array, int index) {
+        private void DrawSdl2ProductIdElement(UnityEditor.SerializedProperty _array, int index) {
             if (_array == null) return;
             UnityEditor.SerializedProperty property = GetArrayElementAtIndex(_array, index);
             if (property == null) return;
             DrawIntFieldSimple(property, CreateGuiContent("Product Id"));
         }
 
-        private void DrawAxisElement5(UnityEditor.SerializedProperty _array, int index) {
+        private void DrawSdl2AxisElement(UnityEditor.SerializedProperty _array, int index) {
             if (_array == null) return;
             UnityEditor.SerializedProperty obj = GetArrayElementAtIndex(_array, index);
             if (obj == null) return;
@@ -176,7 +176,7 @@ namespace Rewired.Editor {
         private System.Action<UnityEditor.SerializedProperty, int> DrawSDL2ArrayElement_Manufacturer_Delegate {
             get {
                 if (DrawRow53 == null) {
-                    DrawRow53 = new System.Action<UnityEditor.SerializedProperty, int>(DrawManufacturerElement2);
+                    DrawRow53 = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2ManufacturerElement);
                 }
                 return DrawRow53;
             }
@@ -185,7 +185,7 @@ namespace Rewired.Editor {
         private System.Action<UnityEditor.SerializedProperty, int> DrawSDL2ArrayElement_ProductName_Delegate {
             get {
                 if (DrawRow54 == null) {
-                    DrawRow54 = new System.Action<UnityEditor.SerializedProperty, int>(DrawProductNameElement4);
+                    DrawRow54 = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2ProductNameElement);
                 }
                 return DrawRow54;
             }
@@ -194,7 +194,7 @@ namespace Rewired.Editor {
         private System.Action<UnityEditor.SerializedProperty, int> DrawSDL2ArrayElement_SystemName_Delegate {
             get {
                 if (DrawRow55 == null) {
-                    DrawRow55 = new System.Action<UnityEditor.SerializedProperty, int>(DrawSystemNameElement2);
+                    DrawRow55 = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2SystemNameElement);
                 }
                 return DrawRow55;
             }
@@ -203,7 +203,7 @@ namespace Rewired.Editor {
         private System.Action<UnityEditor.SerializedProperty, int> DrawSDL2ArrayElement_ProductGuid_Delegate {
             get {
                 if (DrawRow56 == null) {
-                    DrawRow56 = new System.Action<UnityEditor.SerializedProperty, int>(DrawProductGuidElement);
+                    DrawRow56 = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2ProductGuidElement);
                 }
                 return DrawRow56;
             }
@@ -212,7 +212,7 @@ namespace Rewired.Editor {
         private System.Action<UnityEditor.SerializedProperty, int> DrawSDL2ArrayElement_ProductId_Delegate {
             get {
                 if (DrawRow57 == null) {
-                    DrawRow57 = new System.Action<UnityEditor.SerializedProperty, int>(DrawProductIdElement);
+                    DrawRow57 = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2ProductIdElement);
                 }
                 return DrawRow57;
             }
@@ -221,7 +221,7 @@ namespace Rewired.Editor {
         private System.Action<UnityEditor.SerializedProperty, int> DrawSDL2ArrayElement_Axes_Delegate {
             get {
                 if (DrawRow58 == null) {
-                    DrawRow58 = new System.Action<UnityEditor.SerializedProperty, int>(DrawAxisElement5);
+                    DrawRow58 = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2AxisElement);
                 }
                 return DrawRow58;
             }
