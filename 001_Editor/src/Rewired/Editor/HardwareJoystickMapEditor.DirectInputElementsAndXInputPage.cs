@@ -455,55 +455,55 @@ namespace Rewired.Editor {
         /// </summary>
         private Action<SerializedProperty, int> DrawDirectInputArrayElement_ProductName_Delegate {
             get {
-                if(DrawRow05 == null) {
-                    DrawRow05 = new Action<SerializedProperty, int>(DrawDirectInputProductNameElement);
+                if(_DrawDirectInputArrayElement_ProductName_Delegate == null) {
+                    _DrawDirectInputArrayElement_ProductName_Delegate = new Action<SerializedProperty, int>(DrawDirectInputProductNameElement);
                 }
-                return DrawRow05;
+                return _DrawDirectInputArrayElement_ProductName_Delegate;
             }
         }
 
         private Action<SerializedProperty, int> DrawDirectInputArrayElement_ProductGuid_Delegate {
             get {
-                if(DrawRow06 == null) {
-                    DrawRow06 = new Action<SerializedProperty, int>(DrawDirectInputProductGuidElement);
+                if(_DrawDirectInputArrayElement_ProductGuid_Delegate == null) {
+                    _DrawDirectInputArrayElement_ProductGuid_Delegate = new Action<SerializedProperty, int>(DrawDirectInputProductGuidElement);
                 }
-                return DrawRow06;
+                return _DrawDirectInputArrayElement_ProductGuid_Delegate;
             }
         }
 
         private Action<SerializedProperty, int> DrawDirectInputArrayElement_ProductId_Delegate {
             get {
-                if(DrawRow07 == null) {
-                    DrawRow07 = new Action<SerializedProperty, int>(DrawDirectInputProductIdElement);
+                if(_DrawDirectInputArrayElement_ProductId_Delegate == null) {
+                    _DrawDirectInputArrayElement_ProductId_Delegate = new Action<SerializedProperty, int>(DrawDirectInputProductIdElement);
                 }
-                return DrawRow07;
+                return _DrawDirectInputArrayElement_ProductId_Delegate;
             }
         }
 
         private Action<SerializedProperty, int> DrawDirectInputArrayElement_Axes_Delegate {
             get {
-                if(DrawRow08 == null) {
-                    DrawRow08 = new Action<SerializedProperty, int>(DrawDirectInputAxisElement);
+                if(_DrawDirectInputArrayElement_Axes_Delegate == null) {
+                    _DrawDirectInputArrayElement_Axes_Delegate = new Action<SerializedProperty, int>(DrawDirectInputAxisElement);
                 }
-                return DrawRow08;
+                return _DrawDirectInputArrayElement_Axes_Delegate;
             }
         }
 
         private Action<SerializedProperty, int> DrawDirectInputArrayElement_Buttons_Delegate {
             get {
-                if(DrawRow09 == null) {
-                    DrawRow09 = new Action<SerializedProperty, int>(DrawDirectInputButtonElement);
+                if(_DrawDirectInputArrayElement_Buttons_Delegate == null) {
+                    _DrawDirectInputArrayElement_Buttons_Delegate = new Action<SerializedProperty, int>(DrawDirectInputButtonElement);
                 }
-                return DrawRow09;
+                return _DrawDirectInputArrayElement_Buttons_Delegate;
             }
         }
 
         private Action<SerializedProperty, int> DrawDirectInputArrayElement_CustomCalculationSourceData_Delegate {
             get {
-                if(DrawRow10 == null) {
-                    DrawRow10 = new Action<SerializedProperty, int>(DrawCustomSourceDataElement);
+                if(_DrawDirectInputArrayElement_CustomCalculationSourceData_Delegate == null) {
+                    _DrawDirectInputArrayElement_CustomCalculationSourceData_Delegate = new Action<SerializedProperty, int>(DrawCustomSourceDataElement);
                 }
-                return DrawRow10;
+                return _DrawDirectInputArrayElement_CustomCalculationSourceData_Delegate;
             }
         }
 

@@ -434,25 +434,25 @@ namespace Rewired.Editor {
         /// </summary>
         Action<SerializedProperty, int> DrawInternalDriverArrayElement_MatchingCriteria_ProductName_Delegate {
             get {
-                return DrawRow49 ?? (DrawRow49 = DrawInternalDriverProductNameElement);
+                return _DrawInternalDriverArrayElement_MatchingCriteria_ProductName_Delegate ?? (_DrawInternalDriverArrayElement_MatchingCriteria_ProductName_Delegate = DrawInternalDriverProductNameElement);
             }
         }
 
         Action<SerializedProperty, int> DrawInternalDriverArrayElement_MatchingCriteria_VidPid_Delegate {
             get {
-                return DrawRow50 ?? (DrawRow50 = DrawVidPidElement);
+                return _DrawInternalDriverArrayElement_MatchingCriteria_VidPid_Delegate ?? (_DrawInternalDriverArrayElement_MatchingCriteria_VidPid_Delegate = DrawVidPidElement);
             }
         }
 
         Action<SerializedProperty, int> DrawInternalDriverArrayElement_Axes_Delegate {
             get {
-                return DrawRow51 ?? (DrawRow51 = DrawInternalDriverAxisElement);
+                return _DrawInternalDriverArrayElement_Axes_Delegate ?? (_DrawInternalDriverArrayElement_Axes_Delegate = DrawInternalDriverAxisElement);
             }
         }
 
         Action<SerializedProperty, int> DrawInternalDriverArrayElement_Buttons_Delegate {
             get {
-                return DrawRow52 ?? (DrawRow52 = DrawInternalDriverAndSdl2ButtonElement);
+                return _DrawInternalDriverArrayElement_Buttons_Delegate ?? (_DrawInternalDriverArrayElement_Buttons_Delegate = DrawInternalDriverAndSdl2ButtonElement);
             }
         }
 

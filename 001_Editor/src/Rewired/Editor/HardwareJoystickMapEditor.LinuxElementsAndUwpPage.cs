@@ -174,46 +174,46 @@ namespace Rewired.Editor {
         /// </summary>
         private System.Action<UnityEditor.SerializedProperty, int> DrawLinuxArrayElement_Manufacturer_Delegate {
             get {
-                if ((this.DrawRow20 == null)) {
-                    this.DrawRow20 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxManufacturerElement);
+                if ((this._DrawLinuxArrayElement_Manufacturer_Delegate == null)) {
+                    this._DrawLinuxArrayElement_Manufacturer_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxManufacturerElement);
                 }
-                return this.DrawRow20;
+                return this._DrawLinuxArrayElement_Manufacturer_Delegate;
             }
         }
         
         private System.Action<UnityEditor.SerializedProperty, int> DrawLinuxArrayElement_ProductName_Delegate {
             get {
-                if ((this.DrawRow21 == null)) {
-                    this.DrawRow21 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxProductNameElement);
+                if ((this._DrawLinuxArrayElement_ProductName_Delegate == null)) {
+                    this._DrawLinuxArrayElement_ProductName_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxProductNameElement);
                 }
-                return this.DrawRow21;
+                return this._DrawLinuxArrayElement_ProductName_Delegate;
             }
         }
         
         private System.Action<UnityEditor.SerializedProperty, int> DrawLinuxArrayElement_SystemName_Delegate {
             get {
-                if ((this.DrawRow22 == null)) {
-                    this.DrawRow22 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxSystemNameElement);
+                if ((this._DrawLinuxArrayElement_SystemName_Delegate == null)) {
+                    this._DrawLinuxArrayElement_SystemName_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxSystemNameElement);
                 }
-                return this.DrawRow22;
+                return this._DrawLinuxArrayElement_SystemName_Delegate;
             }
         }
         
         private System.Action<UnityEditor.SerializedProperty, int> DrawLinuxArrayElement_ProductGuid_Delegate {
             get {
-                if ((this.DrawRow23 == null)) {
-                    this.DrawRow23 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxProductGuidElement);
+                if ((this._DrawLinuxArrayElement_ProductGuid_Delegate == null)) {
+                    this._DrawLinuxArrayElement_ProductGuid_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxProductGuidElement);
                 }
-                return this.DrawRow23;
+                return this._DrawLinuxArrayElement_ProductGuid_Delegate;
             }
         }
         
         private System.Action<UnityEditor.SerializedProperty, int> DrawLinuxArrayElement_ProductId_Delegate {
             get {
-                if ((this.DrawRow24 == null)) {
-                    this.DrawRow24 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxProductIdElement);
+                if ((this._DrawLinuxArrayElement_ProductId_Delegate == null)) {
+                    this._DrawLinuxArrayElement_ProductId_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxProductIdElement);
                 }
-                return this.DrawRow24;
+                return this._DrawLinuxArrayElement_ProductId_Delegate;
             }
         }
         
@@ -223,19 +223,19 @@ namespace Rewired.Editor {
         /// </summary>
         private System.Action<UnityEditor.SerializedProperty, int> DrawLinuxArrayElement_Axes_Delegate {
             get {
-                if ((this.DrawRow25 == null)) {
-                    this.DrawRow25 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxAxisElement);
+                if ((this._DrawLinuxArrayElement_Axes_Delegate == null)) {
+                    this._DrawLinuxArrayElement_Axes_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxAxisElement);
                 }
-                return this.DrawRow25;
+                return this._DrawLinuxArrayElement_Axes_Delegate;
             }
         }
         
         private System.Action<UnityEditor.SerializedProperty, int> DrawLinuxArrayElement_Buttons_Delegate {
             get {
-                if ((this.DrawRow26 == null)) {
-                    this.DrawRow26 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxButtonElement);
+                if ((this._DrawLinuxArrayElement_Buttons_Delegate == null)) {
+                    this._DrawLinuxArrayElement_Buttons_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxButtonElement);
                 }
-                return this.DrawRow26;
+                return this._DrawLinuxArrayElement_Buttons_Delegate;
             }
         }
         

@@ -214,10 +214,10 @@ namespace Rewired.Editor {
         /// </summary>
         private System.Action<SerializedProperty, int> DrawTemplateGuidArrayElementDelegate {
             get {
-                if(DrawRow01 == null) {
-                    DrawRow01 = new System.Action<SerializedProperty, int>(DrawTemplateGuidElement);
+                if(_DrawTemplateGuidArrayElementDelegate == null) {
+                    _DrawTemplateGuidArrayElementDelegate = new System.Action<SerializedProperty, int>(DrawTemplateGuidElement);
                 }
-                return DrawRow01;
+                return _DrawTemplateGuidArrayElementDelegate;
             }
         }
 
@@ -305,10 +305,10 @@ namespace Rewired.Editor {
         /// </summary>
         private System.Action<SerializedProperty, int> DrawElementIdentifierArrayElementDelegate {
             get {
-                if(DrawRow02 == null) {
-                    DrawRow02 = new System.Action<SerializedProperty, int>(DrawElementIdentifierElement);
+                if(_DrawElementIdentifierArrayElementDelegate == null) {
+                    _DrawElementIdentifierArrayElementDelegate = new System.Action<SerializedProperty, int>(DrawElementIdentifierElement);
                 }
-                return DrawRow02;
+                return _DrawElementIdentifierArrayElementDelegate;
             }
         }
 
@@ -317,10 +317,10 @@ namespace Rewired.Editor {
         /// </summary>
         private System.Action<SerializedProperty> AddElementIdentifierCallbackDelegate {
             get {
-                if(DrawRow03 == null) {
-                    DrawRow03 = new System.Action<SerializedProperty>(AddElementIdentifier);
+                if(_AddElementIdentifierCallbackDelegate == null) {
+                    _AddElementIdentifierCallbackDelegate = new System.Action<SerializedProperty>(AddElementIdentifier);
                 }
-                return DrawRow03;
+                return _AddElementIdentifierCallbackDelegate;
             }
         }
 

@@ -134,17 +134,17 @@ namespace Rewired.Editor
         /// These properties create each row delegate once and then reuse the cached instance on
         /// later calls, so no new delegate is allocated on every repaint.
         /// </summary>
-        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_MatchingCriteria_Manufacturer_Delegate { get { if (DrawRow14 == null) DrawRow14 = new System.Action<SerializedProperty, System.Int32>(DrawOsxManufacturer); return DrawRow14; } }
+        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_MatchingCriteria_Manufacturer_Delegate { get { if (_DrawOSXArrayElement_MatchingCriteria_Manufacturer_Delegate == null) _DrawOSXArrayElement_MatchingCriteria_Manufacturer_Delegate = new System.Action<SerializedProperty, System.Int32>(DrawOsxManufacturer); return _DrawOSXArrayElement_MatchingCriteria_Manufacturer_Delegate; } }
 
-        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_MatchingCriteria_ProductName_Delegate { get { if (DrawRow15 == null) DrawRow15 = new System.Action<SerializedProperty, System.Int32>(DrawOsxProductName); return DrawRow15; } }
+        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_MatchingCriteria_ProductName_Delegate { get { if (_DrawOSXArrayElement_MatchingCriteria_ProductName_Delegate == null) _DrawOSXArrayElement_MatchingCriteria_ProductName_Delegate = new System.Action<SerializedProperty, System.Int32>(DrawOsxProductName); return _DrawOSXArrayElement_MatchingCriteria_ProductName_Delegate; } }
 
-        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_MatchingCriteria_ProductId_Delegate { get { if (DrawRow16 == null) DrawRow16 = new System.Action<SerializedProperty, System.Int32>(DrawOsxProductId); return DrawRow16; } }
+        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_MatchingCriteria_ProductId_Delegate { get { if (_DrawOSXArrayElement_MatchingCriteria_ProductId_Delegate == null) _DrawOSXArrayElement_MatchingCriteria_ProductId_Delegate = new System.Action<SerializedProperty, System.Int32>(DrawOsxProductId); return _DrawOSXArrayElement_MatchingCriteria_ProductId_Delegate; } }
 
-        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_MatchingCriteria_VendorId_Delegate { get { if (DrawRow17 == null) DrawRow17 = new System.Action<SerializedProperty, System.Int32>(DrawOsxVendorId); return DrawRow17; } }
+        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_MatchingCriteria_VendorId_Delegate { get { if (_DrawOSXArrayElement_MatchingCriteria_VendorId_Delegate == null) _DrawOSXArrayElement_MatchingCriteria_VendorId_Delegate = new System.Action<SerializedProperty, System.Int32>(DrawOsxVendorId); return _DrawOSXArrayElement_MatchingCriteria_VendorId_Delegate; } }
 
-        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_Axes_Delegate { get { if (DrawRow18 == null) DrawRow18 = new System.Action<SerializedProperty, System.Int32>(DrawOsxAxisElement); return DrawRow18; } }
+        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_Axes_Delegate { get { if (_DrawOSXArrayElement_Axes_Delegate == null) _DrawOSXArrayElement_Axes_Delegate = new System.Action<SerializedProperty, System.Int32>(DrawOsxAxisElement); return _DrawOSXArrayElement_Axes_Delegate; } }
 
-        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_Buttons_Delegate { get { if (DrawRow19 == null) DrawRow19 = new System.Action<SerializedProperty, System.Int32>(DrawOsxButtonElement); return DrawRow19; } }
+        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_Buttons_Delegate { get { if (_DrawOSXArrayElement_Buttons_Delegate == null) _DrawOSXArrayElement_Buttons_Delegate = new System.Action<SerializedProperty, System.Int32>(DrawOsxButtonElement); return _DrawOSXArrayElement_Buttons_Delegate; } }
 
         /// <summary>
         /// Draws the Linux platform page: the variant selector, the sub-page grid, and then the

@@ -105,40 +105,40 @@ namespace Rewired.Editor {
         }
 
         /// <summary>
-        /// Creates the row delegate on first use and keeps it in DrawRow37, so later repaints reuse
+        /// Creates the row delegate on first use and keeps it in its backing field, so later repaints reuse
         /// one instance instead of allocating a new one each frame.
         /// </summary>
         private System.Action<SerializedProperty, int> DrawOuyaArrayElement_MatchingCriteria_ProductName_Delegate {
             get {
-                if (DrawRow37 == null) {
-                    DrawRow37 = new System.Action<SerializedProperty, int>(DrawOuyaProductNameElement);
+                if (_DrawOuyaArrayElement_MatchingCriteria_ProductName_Delegate == null) {
+                    _DrawOuyaArrayElement_MatchingCriteria_ProductName_Delegate = new System.Action<SerializedProperty, int>(DrawOuyaProductNameElement);
                 }
-                return DrawRow37;
+                return _DrawOuyaArrayElement_MatchingCriteria_ProductName_Delegate;
             }
         }
 
         /// <summary>
-        /// Cached in DrawRow38 the same way, so the axes list gets the same delegate on every
+        /// Cached in its backing field the same way, so the axes list gets the same delegate on every
         /// repaint.
         /// </summary>
         private System.Action<SerializedProperty, int> DrawOuyaArrayElement_Axes_Delegate {
             get {
-                if (DrawRow38 == null) {
-                    DrawRow38 = new System.Action<SerializedProperty, int>(DrawOuyaAxisElement);
+                if (_DrawOuyaArrayElement_Axes_Delegate == null) {
+                    _DrawOuyaArrayElement_Axes_Delegate = new System.Action<SerializedProperty, int>(DrawOuyaAxisElement);
                 }
-                return DrawRow38;
+                return _DrawOuyaArrayElement_Axes_Delegate;
             }
         }
 
         /// <summary>
-        /// Cached in DrawRow39 the same way as the other row delegates.
+        /// Cached in its backing field the same way as the other row delegates.
         /// </summary>
         private System.Action<SerializedProperty, int> DrawOuyaArrayElement_Buttons_Delegate {
             get {
-                if (DrawRow39 == null) {
-                    DrawRow39 = new System.Action<SerializedProperty, int>(DrawOuyaButtonElement);
+                if (_DrawOuyaArrayElement_Buttons_Delegate == null) {
+                    _DrawOuyaArrayElement_Buttons_Delegate = new System.Action<SerializedProperty, int>(DrawOuyaButtonElement);
                 }
-                return DrawRow39;
+                return _DrawOuyaArrayElement_Buttons_Delegate;
             }
         }
 
@@ -333,38 +333,38 @@ namespace Rewired.Editor {
         }
 
         /// <summary>
-        /// Cached in DrawRow40 so the product name list reuses one delegate on every repaint.
+        /// Cached in its backing field so the product name list reuses one delegate on every repaint.
         /// </summary>
         private System.Action<SerializedProperty, int> DrawXboxOneArrayElement_MatchingCriteria_ProductName_Delegate {
             get {
-                if (DrawRow40 == null) {
-                    DrawRow40 = new System.Action<SerializedProperty, int>(DrawXboxOneProductName);
+                if (_DrawXboxOneArrayElement_MatchingCriteria_ProductName_Delegate == null) {
+                    _DrawXboxOneArrayElement_MatchingCriteria_ProductName_Delegate = new System.Action<SerializedProperty, int>(DrawXboxOneProductName);
                 }
-                return DrawRow40;
+                return _DrawXboxOneArrayElement_MatchingCriteria_ProductName_Delegate;
             }
         }
 
         /// <summary>
-        /// Cached in DrawRow41 the same way.
+        /// Cached in its backing field the same way.
         /// </summary>
         private System.Action<SerializedProperty, int> DrawXboxOneArrayElement_Axes_Delegate {
             get {
-                if (DrawRow41 == null) {
-                    DrawRow41 = new System.Action<SerializedProperty, int>(DrawXboxOneAxisElement);
+                if (_DrawXboxOneArrayElement_Axes_Delegate == null) {
+                    _DrawXboxOneArrayElement_Axes_Delegate = new System.Action<SerializedProperty, int>(DrawXboxOneAxisElement);
                 }
-                return DrawRow41;
+                return _DrawXboxOneArrayElement_Axes_Delegate;
             }
         }
 
         /// <summary>
-        /// Cached in DrawRow42 the same way.
+        /// Cached in its backing field the same way.
         /// </summary>
         private System.Action<SerializedProperty, int> DrawXboxOneArrayElement_Buttons_Delegate {
             get {
-                if (DrawRow42 == null) {
-                    DrawRow42 = new System.Action<SerializedProperty, int>(DrawXboxOneButtonElement);
+                if (_DrawXboxOneArrayElement_Buttons_Delegate == null) {
+                    _DrawXboxOneArrayElement_Buttons_Delegate = new System.Action<SerializedProperty, int>(DrawXboxOneButtonElement);
                 }
-                return DrawRow42;
+                return _DrawXboxOneArrayElement_Buttons_Delegate;
             }
         }
 

@@ -16,8 +16,8 @@ namespace Rewired.Editor
 		{
 			get
 			{
-				if(DrawRow33 == null) { DrawRow33 = DrawFallbackProductNameElement; }
-				return DrawRow33;
+				if(_DrawFallbackArrayElement_MatchingCriteria_ProductName_Delegate == null) { _DrawFallbackArrayElement_MatchingCriteria_ProductName_Delegate = DrawFallbackProductNameElement; }
+				return _DrawFallbackArrayElement_MatchingCriteria_ProductName_Delegate;
 			}
 		}
 
@@ -25,8 +25,8 @@ namespace Rewired.Editor
 		{
 			get
 			{
-				if(DrawRow34 == null) { DrawRow34 = DrawFallbackArrayElement_Axes; }
-				return DrawRow34;
+				if(_DrawFallbackArrayElement_Axes_Delegate == null) { _DrawFallbackArrayElement_Axes_Delegate = DrawFallbackArrayElement_Axes; }
+				return _DrawFallbackArrayElement_Axes_Delegate;
 			}
 		}
 
@@ -34,8 +34,8 @@ namespace Rewired.Editor
 		{
 			get
 			{
-				if(this.DrawRow35 == null) { this.DrawRow35 = this.DrawFallbackArrayElement_Buttons; }
-				return this.DrawRow35;
+				if(this._DrawFallbackArrayElement_Buttons_Delegate == null) { this._DrawFallbackArrayElement_Buttons_Delegate = this.DrawFallbackArrayElement_Buttons; }
+				return this._DrawFallbackArrayElement_Buttons_Delegate;
 			}
 		}
 
@@ -43,8 +43,8 @@ namespace Rewired.Editor
 		{
 			get
 			{
-				if(DrawRow36 == null) { DrawRow36 = DrawFallbackArrayElement_CustomCalculationSourceData; }
-				return DrawRow36;
+				if(_DrawFallbackArrayElement_CustomCalculationSourceData_Delegate == null) { _DrawFallbackArrayElement_CustomCalculationSourceData_Delegate = DrawFallbackArrayElement_CustomCalculationSourceData; }
+				return _DrawFallbackArrayElement_CustomCalculationSourceData_Delegate;
 			}
 		}
 

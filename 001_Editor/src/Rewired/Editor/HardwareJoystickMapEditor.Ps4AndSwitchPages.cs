@@ -19,8 +19,8 @@ namespace Rewired.Editor {
         /// </summary>
         private System.Action<SerializedProperty, int> DrawPS4ArrayElement_MatchingCriteria_ProductName_Delegate {
             get {
-                if(DrawRow43 == null) DrawRow43 = DrawPS4ProductNameElement;
-                return DrawRow43;
+                if(_DrawPS4ArrayElement_MatchingCriteria_ProductName_Delegate == null) _DrawPS4ArrayElement_MatchingCriteria_ProductName_Delegate = DrawPS4ProductNameElement;
+                return _DrawPS4ArrayElement_MatchingCriteria_ProductName_Delegate;
             }
         }
         /// <summary>
@@ -29,8 +29,8 @@ namespace Rewired.Editor {
         /// </summary>
         private System.Action<SerializedProperty, int> DrawPS4ArrayElement_Axes_Delegate {
             get {
-                if(DrawRow44 == null) DrawRow44 = DrawPS4AxisElement;
-                return DrawRow44;
+                if(_DrawPS4ArrayElement_Axes_Delegate == null) _DrawPS4ArrayElement_Axes_Delegate = DrawPS4AxisElement;
+                return _DrawPS4ArrayElement_Axes_Delegate;
             }
         }
         /// <summary>
@@ -38,8 +38,8 @@ namespace Rewired.Editor {
         /// </summary>
         private System.Action<SerializedProperty, int> DrawPS4ArrayElement_Buttons_Delegate {
             get {
-                if(DrawRow45 == null) DrawRow45 = DrawPS4ButtonElement;
-                return DrawRow45;
+                if(_DrawPS4ArrayElement_Buttons_Delegate == null) _DrawPS4ArrayElement_Buttons_Delegate = DrawPS4ButtonElement;
+                return _DrawPS4ArrayElement_Buttons_Delegate;
             }
         }
         /// <summary>
@@ -48,8 +48,8 @@ namespace Rewired.Editor {
         /// </summary>
         private System.Action<SerializedProperty, int> DrawSwitchArrayElement_MatchingCriteria_ProductName_Delegate {
             get {
-                if(DrawRow46 == null) DrawRow46 = DrawSwitchProductNameElement;
-                return DrawRow46;
+                if(_DrawSwitchArrayElement_MatchingCriteria_ProductName_Delegate == null) _DrawSwitchArrayElement_MatchingCriteria_ProductName_Delegate = DrawSwitchProductNameElement;
+                return _DrawSwitchArrayElement_MatchingCriteria_ProductName_Delegate;
             }
         }
         /// <summary>
@@ -57,8 +57,8 @@ namespace Rewired.Editor {
         /// </summary>
         private System.Action<SerializedProperty, int> DrawSwitchArrayElement_Axes_Delegate {
             get {
-                if(DrawRow47 == null) DrawRow47 = DrawSwitchAxisElement;
-                return DrawRow47;
+                if(_DrawSwitchArrayElement_Axes_Delegate == null) _DrawSwitchArrayElement_Axes_Delegate = DrawSwitchAxisElement;
+                return _DrawSwitchArrayElement_Axes_Delegate;
             }
         }
         /// <summary>
@@ -66,8 +66,8 @@ namespace Rewired.Editor {
         /// </summary>
         private System.Action<SerializedProperty, int> DrawSwitchArrayElement_Buttons_Delegate {
             get {
-                if(DrawRow48 == null) DrawRow48 = DrawSwitchButtonElement;
-                return DrawRow48;
+                if(_DrawSwitchArrayElement_Buttons_Delegate == null) _DrawSwitchArrayElement_Buttons_Delegate = DrawSwitchButtonElement;
+                return _DrawSwitchArrayElement_Buttons_Delegate;
             }
         }
 

@@ -175,64 +175,64 @@ namespace Rewired.Editor {
         /// </summary>
         private System.Action<UnityEditor.SerializedProperty, int> DrawSDL2ArrayElement_Manufacturer_Delegate {
             get {
-                if (DrawRow53 == null) {
-                    DrawRow53 = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2ManufacturerElement);
+                if (_DrawSDL2ArrayElement_Manufacturer_Delegate == null) {
+                    _DrawSDL2ArrayElement_Manufacturer_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2ManufacturerElement);
                 }
-                return DrawRow53;
+                return _DrawSDL2ArrayElement_Manufacturer_Delegate;
             }
         }
 
         private System.Action<UnityEditor.SerializedProperty, int> DrawSDL2ArrayElement_ProductName_Delegate {
             get {
-                if (DrawRow54 == null) {
-                    DrawRow54 = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2ProductNameElement);
+                if (_DrawSDL2ArrayElement_ProductName_Delegate == null) {
+                    _DrawSDL2ArrayElement_ProductName_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2ProductNameElement);
                 }
-                return DrawRow54;
+                return _DrawSDL2ArrayElement_ProductName_Delegate;
             }
         }
 
         private System.Action<UnityEditor.SerializedProperty, int> DrawSDL2ArrayElement_SystemName_Delegate {
             get {
-                if (DrawRow55 == null) {
-                    DrawRow55 = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2SystemNameElement);
+                if (_DrawSDL2ArrayElement_SystemName_Delegate == null) {
+                    _DrawSDL2ArrayElement_SystemName_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2SystemNameElement);
                 }
-                return DrawRow55;
+                return _DrawSDL2ArrayElement_SystemName_Delegate;
             }
         }
 
         private System.Action<UnityEditor.SerializedProperty, int> DrawSDL2ArrayElement_ProductGuid_Delegate {
             get {
-                if (DrawRow56 == null) {
-                    DrawRow56 = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2ProductGuidElement);
+                if (_DrawSDL2ArrayElement_ProductGuid_Delegate == null) {
+                    _DrawSDL2ArrayElement_ProductGuid_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2ProductGuidElement);
                 }
-                return DrawRow56;
+                return _DrawSDL2ArrayElement_ProductGuid_Delegate;
             }
         }
 
         private System.Action<UnityEditor.SerializedProperty, int> DrawSDL2ArrayElement_ProductId_Delegate {
             get {
-                if (DrawRow57 == null) {
-                    DrawRow57 = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2ProductIdElement);
+                if (_DrawSDL2ArrayElement_ProductId_Delegate == null) {
+                    _DrawSDL2ArrayElement_ProductId_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2ProductIdElement);
                 }
-                return DrawRow57;
+                return _DrawSDL2ArrayElement_ProductId_Delegate;
             }
         }
 
         private System.Action<UnityEditor.SerializedProperty, int> DrawSDL2ArrayElement_Axes_Delegate {
             get {
-                if (DrawRow58 == null) {
-                    DrawRow58 = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2AxisElement);
+                if (_DrawSDL2ArrayElement_Axes_Delegate == null) {
+                    _DrawSDL2ArrayElement_Axes_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2AxisElement);
                 }
-                return DrawRow58;
+                return _DrawSDL2ArrayElement_Axes_Delegate;
             }
         }
 
         private System.Action<UnityEditor.SerializedProperty, int> DrawSDL2ArrayElement_Buttons_Delegate {
             get {
-                if (DrawRow59 == null) {
-                    DrawRow59 = new System.Action<UnityEditor.SerializedProperty, int>(DrawInternalDriverAndSdl2ButtonElement);
+                if (_DrawSDL2ArrayElement_Buttons_Delegate == null) {
+                    _DrawSDL2ArrayElement_Buttons_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(DrawInternalDriverAndSdl2ButtonElement);
                 }
-                return DrawRow59;
+                return _DrawSDL2ArrayElement_Buttons_Delegate;
             }
         }
 

@@ -10,12 +10,12 @@ namespace Rewired.Editor {
 
     public partial class HardwareJoystickMapEditor : EditorWindow {
 
-        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_Manufacturer_Delegate { get { if(DrawRow27 == null) DrawRow27 = DrawWindowsUWPManufacturerElement; return DrawRow27; } }
-        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_ProductName_Delegate { get { if(DrawRow28 == null) DrawRow28 = DrawWindowsUWPProductNameElement; return DrawRow28; } }
-        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_ProductGuid_Delegate { get { if(DrawRow29 == null) DrawRow29 = DrawWindowsUWPProductGuidElement; return DrawRow29; } }
-        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_ProductId_Delegate { get { if(DrawRow30 == null) DrawRow30 = DrawWindowsUWPProductIdElement; return DrawRow30; } }
-        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_Axes_Delegate { get { if(DrawRow31 == null) DrawRow31 = DrawWindowsUWPAxisElement; return DrawRow31; } }
-        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_Buttons_Delegate { get { if(DrawRow32 == null) DrawRow32 = DrawWindowsUWPButtonElement; return DrawRow32; } }
+        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_Manufacturer_Delegate { get { if(_DrawWindowsUWPArrayElement_Manufacturer_Delegate == null) _DrawWindowsUWPArrayElement_Manufacturer_Delegate = DrawWindowsUWPManufacturerElement; return _DrawWindowsUWPArrayElement_Manufacturer_Delegate; } }
+        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_ProductName_Delegate { get { if(_DrawWindowsUWPArrayElement_ProductName_Delegate == null) _DrawWindowsUWPArrayElement_ProductName_Delegate = DrawWindowsUWPProductNameElement; return _DrawWindowsUWPArrayElement_ProductName_Delegate; } }
+        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_ProductGuid_Delegate { get { if(_DrawWindowsUWPArrayElement_ProductGuid_Delegate == null) _DrawWindowsUWPArrayElement_ProductGuid_Delegate = DrawWindowsUWPProductGuidElement; return _DrawWindowsUWPArrayElement_ProductGuid_Delegate; } }
+        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_ProductId_Delegate { get { if(_DrawWindowsUWPArrayElement_ProductId_Delegate == null) _DrawWindowsUWPArrayElement_ProductId_Delegate = DrawWindowsUWPProductIdElement; return _DrawWindowsUWPArrayElement_ProductId_Delegate; } }
+        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_Axes_Delegate { get { if(_DrawWindowsUWPArrayElement_Axes_Delegate == null) _DrawWindowsUWPArrayElement_Axes_Delegate = DrawWindowsUWPAxisElement; return _DrawWindowsUWPArrayElement_Axes_Delegate; } }
+        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_Buttons_Delegate { get { if(_DrawWindowsUWPArrayElement_Buttons_Delegate == null) _DrawWindowsUWPArrayElement_Buttons_Delegate = DrawWindowsUWPButtonElement; return _DrawWindowsUWPArrayElement_Buttons_Delegate; } }
 
         void DrawWindowsUWPProductIdElement(SerializedProperty property, int index) {
             if(property == null) return;

@@ -14,7 +14,7 @@ namespace Rewired.Editor {
         private const int compoundElementTypeAxis2D = 0;
         private const int compoundElementTypeHat = 11;
 
-        private Action<SerializedProperty, int> DrawSharedArrayElement_CompoundElements_Delegate { get { if(DrawRow04 == null) DrawRow04 = DrawCompoundElement; return DrawRow04; } }
+        private Action<SerializedProperty, int> DrawSharedArrayElement_CompoundElements_Delegate { get { if(_DrawSharedArrayElement_CompoundElements_Delegate == null) _DrawSharedArrayElement_CompoundElements_Delegate = DrawCompoundElement; return _DrawSharedArrayElement_CompoundElements_Delegate; } }
 
         #region Array Element Methods
 

@@ -162,20 +162,20 @@ namespace Rewired.Editor {
         /// </summary>
         private System.Action<UnityEditor.SerializedProperty, int> DrawXInputArrayElement_MatchingCriteria_SubType_Delegate {
             get {
-                if(this.DrawRow11 == null) this.DrawRow11 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawXInputSubType);
-                return this.DrawRow11;
+                if(this._DrawXInputArrayElement_MatchingCriteria_SubType_Delegate == null) this._DrawXInputArrayElement_MatchingCriteria_SubType_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawXInputSubType);
+                return this._DrawXInputArrayElement_MatchingCriteria_SubType_Delegate;
             }
         }
         private System.Action<UnityEditor.SerializedProperty, int> DrawXInputArrayElement_Axes_Delegate {
             get {
-                if(this.DrawRow12 == null) this.DrawRow12 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawXInputAxisElement);
-                return this.DrawRow12;
+                if(this._DrawXInputArrayElement_Axes_Delegate == null) this._DrawXInputArrayElement_Axes_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawXInputAxisElement);
+                return this._DrawXInputArrayElement_Axes_Delegate;
             }
         }
         private System.Action<UnityEditor.SerializedProperty, int> DrawXInputArrayElement_Buttons_Delegate {
             get {
-                if(this.DrawRow13 == null) this.DrawRow13 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawXInputButtonElement);
-                return this.DrawRow13;
+                if(this._DrawXInputArrayElement_Buttons_Delegate == null) this._DrawXInputArrayElement_Buttons_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawXInputButtonElement);
+                return this._DrawXInputArrayElement_Buttons_Delegate;
             }
         }
 

@@ -162,69 +162,71 @@ namespace Rewired.Editor {
         #region Editor Map Loading
 
 		/// <summary>
-		/// Editor controls for the elements of the loaded map; the DrawRow delegates below each
-		/// draw one kind of row from a SerializedProperty, and all but DrawRow03 also take an int.
+		/// Editor controls for the elements of the loaded map; the fields below cache the delegates
+		/// handed to the list drawers, one per delegate property of the same name without the
+		/// underscore. Each draws one kind of row from a SerializedProperty and an int, except
+		/// _AddElementIdentifierCallbackDelegate, which adds a row and takes only the property.
 		/// </summary>
 		private List<EditorControl> mapElements;
-		private Action<SerializedProperty, int> DrawRow01;
-		private Action<SerializedProperty, int> DrawRow02;
-		private Action<SerializedProperty> DrawRow03;
-		private Action<SerializedProperty, int> DrawRow04;
-		private Action<SerializedProperty, int> DrawRow05;
-		private Action<SerializedProperty, int> DrawRow06;
-		private Action<SerializedProperty, int> DrawRow07;
-		private Action<SerializedProperty, int> DrawRow08;
-		private Action<SerializedProperty, int> DrawRow09;
-		private Action<SerializedProperty, int> DrawRow10;
-		private Action<SerializedProperty, int> DrawRow11;
-		private Action<SerializedProperty, int> DrawRow12;
-		private Action<SerializedProperty, int> DrawRow13;
-		private Action<SerializedProperty, int> DrawRow14;
-		private Action<SerializedProperty, int> DrawRow15;
-		private Action<SerializedProperty, int> DrawRow16;
-		private Action<SerializedProperty, int> DrawRow17;
-		private Action<SerializedProperty, int> DrawRow18;
-		private Action<SerializedProperty, int> DrawRow19;
-		private Action<SerializedProperty, int> DrawRow20;
-		private Action<SerializedProperty, int> DrawRow21;
-		private Action<SerializedProperty, int> DrawRow22;
-		private Action<SerializedProperty, int> DrawRow23;
-		private Action<SerializedProperty, int> DrawRow24;
-		private Action<SerializedProperty, int> DrawRow25;
-		private Action<SerializedProperty, int> DrawRow26;
-		private Action<SerializedProperty, int> DrawRow27;
-		private Action<SerializedProperty, int> DrawRow28;
-		private Action<SerializedProperty, int> DrawRow29;
-		private Action<SerializedProperty, int> DrawRow30;
-		private Action<SerializedProperty, int> DrawRow31;
-		private Action<SerializedProperty, int> DrawRow32;
-		private Action<SerializedProperty, int> DrawRow33;
-		private Action<SerializedProperty, int> DrawRow34;
-		private Action<SerializedProperty, int> DrawRow35;
-		private Action<SerializedProperty, int> DrawRow36;
-		private Action<SerializedProperty, int> DrawRow37;
-		private Action<SerializedProperty, int> DrawRow38;
-		private Action<SerializedProperty, int> DrawRow39;
-		private Action<SerializedProperty, int> DrawRow40;
-		private Action<SerializedProperty, int> DrawRow41;
-		private Action<SerializedProperty, int> DrawRow42;
-		private Action<SerializedProperty, int> DrawRow43;
-		private Action<SerializedProperty, int> DrawRow44;
-		private Action<SerializedProperty, int> DrawRow45;
-		private Action<SerializedProperty, int> DrawRow46;
-		private Action<SerializedProperty, int> DrawRow47;
-		private Action<SerializedProperty, int> DrawRow48;
-		private Action<SerializedProperty, int> DrawRow49;
-		private Action<SerializedProperty, int> DrawRow50;
-		private Action<SerializedProperty, int> DrawRow51;
-		private Action<SerializedProperty, int> DrawRow52;
-		private Action<SerializedProperty, int> DrawRow53;
-		private Action<SerializedProperty, int> DrawRow54;
-		private Action<SerializedProperty, int> DrawRow55;
-		private Action<SerializedProperty, int> DrawRow56;
-		private Action<SerializedProperty, int> DrawRow57;
-		private Action<SerializedProperty, int> DrawRow58;
-		private Action<SerializedProperty, int> DrawRow59;
+		private Action<SerializedProperty, int> _DrawTemplateGuidArrayElementDelegate;
+		private Action<SerializedProperty, int> _DrawElementIdentifierArrayElementDelegate;
+		private Action<SerializedProperty> _AddElementIdentifierCallbackDelegate;
+		private Action<SerializedProperty, int> _DrawSharedArrayElement_CompoundElements_Delegate;
+		private Action<SerializedProperty, int> _DrawDirectInputArrayElement_ProductName_Delegate;
+		private Action<SerializedProperty, int> _DrawDirectInputArrayElement_ProductGuid_Delegate;
+		private Action<SerializedProperty, int> _DrawDirectInputArrayElement_ProductId_Delegate;
+		private Action<SerializedProperty, int> _DrawDirectInputArrayElement_Axes_Delegate;
+		private Action<SerializedProperty, int> _DrawDirectInputArrayElement_Buttons_Delegate;
+		private Action<SerializedProperty, int> _DrawDirectInputArrayElement_CustomCalculationSourceData_Delegate;
+		private Action<SerializedProperty, int> _DrawXInputArrayElement_MatchingCriteria_SubType_Delegate;
+		private Action<SerializedProperty, int> _DrawXInputArrayElement_Axes_Delegate;
+		private Action<SerializedProperty, int> _DrawXInputArrayElement_Buttons_Delegate;
+		private Action<SerializedProperty, int> _DrawOSXArrayElement_MatchingCriteria_Manufacturer_Delegate;
+		private Action<SerializedProperty, int> _DrawOSXArrayElement_MatchingCriteria_ProductName_Delegate;
+		private Action<SerializedProperty, int> _DrawOSXArrayElement_MatchingCriteria_ProductId_Delegate;
+		private Action<SerializedProperty, int> _DrawOSXArrayElement_MatchingCriteria_VendorId_Delegate;
+		private Action<SerializedProperty, int> _DrawOSXArrayElement_Axes_Delegate;
+		private Action<SerializedProperty, int> _DrawOSXArrayElement_Buttons_Delegate;
+		private Action<SerializedProperty, int> _DrawLinuxArrayElement_Manufacturer_Delegate;
+		private Action<SerializedProperty, int> _DrawLinuxArrayElement_ProductName_Delegate;
+		private Action<SerializedProperty, int> _DrawLinuxArrayElement_SystemName_Delegate;
+		private Action<SerializedProperty, int> _DrawLinuxArrayElement_ProductGuid_Delegate;
+		private Action<SerializedProperty, int> _DrawLinuxArrayElement_ProductId_Delegate;
+		private Action<SerializedProperty, int> _DrawLinuxArrayElement_Axes_Delegate;
+		private Action<SerializedProperty, int> _DrawLinuxArrayElement_Buttons_Delegate;
+		private Action<SerializedProperty, int> _DrawWindowsUWPArrayElement_Manufacturer_Delegate;
+		private Action<SerializedProperty, int> _DrawWindowsUWPArrayElement_ProductName_Delegate;
+		private Action<SerializedProperty, int> _DrawWindowsUWPArrayElement_ProductGuid_Delegate;
+		private Action<SerializedProperty, int> _DrawWindowsUWPArrayElement_ProductId_Delegate;
+		private Action<SerializedProperty, int> _DrawWindowsUWPArrayElement_Axes_Delegate;
+		private Action<SerializedProperty, int> _DrawWindowsUWPArrayElement_Buttons_Delegate;
+		private Action<SerializedProperty, int> _DrawFallbackArrayElement_MatchingCriteria_ProductName_Delegate;
+		private Action<SerializedProperty, int> _DrawFallbackArrayElement_Axes_Delegate;
+		private Action<SerializedProperty, int> _DrawFallbackArrayElement_Buttons_Delegate;
+		private Action<SerializedProperty, int> _DrawFallbackArrayElement_CustomCalculationSourceData_Delegate;
+		private Action<SerializedProperty, int> _DrawOuyaArrayElement_MatchingCriteria_ProductName_Delegate;
+		private Action<SerializedProperty, int> _DrawOuyaArrayElement_Axes_Delegate;
+		private Action<SerializedProperty, int> _DrawOuyaArrayElement_Buttons_Delegate;
+		private Action<SerializedProperty, int> _DrawXboxOneArrayElement_MatchingCriteria_ProductName_Delegate;
+		private Action<SerializedProperty, int> _DrawXboxOneArrayElement_Axes_Delegate;
+		private Action<SerializedProperty, int> _DrawXboxOneArrayElement_Buttons_Delegate;
+		private Action<SerializedProperty, int> _DrawPS4ArrayElement_MatchingCriteria_ProductName_Delegate;
+		private Action<SerializedProperty, int> _DrawPS4ArrayElement_Axes_Delegate;
+		private Action<SerializedProperty, int> _DrawPS4ArrayElement_Buttons_Delegate;
+		private Action<SerializedProperty, int> _DrawSwitchArrayElement_MatchingCriteria_ProductName_Delegate;
+		private Action<SerializedProperty, int> _DrawSwitchArrayElement_Axes_Delegate;
+		private Action<SerializedProperty, int> _DrawSwitchArrayElement_Buttons_Delegate;
+		private Action<SerializedProperty, int> _DrawInternalDriverArrayElement_MatchingCriteria_ProductName_Delegate;
+		private Action<SerializedProperty, int> _DrawInternalDriverArrayElement_MatchingCriteria_VidPid_Delegate;
+		private Action<SerializedProperty, int> _DrawInternalDriverArrayElement_Axes_Delegate;
+		private Action<SerializedProperty, int> _DrawInternalDriverArrayElement_Buttons_Delegate;
+		private Action<SerializedProperty, int> _DrawSDL2ArrayElement_Manufacturer_Delegate;
+		private Action<SerializedProperty, int> _DrawSDL2ArrayElement_ProductName_Delegate;
+		private Action<SerializedProperty, int> _DrawSDL2ArrayElement_SystemName_Delegate;
+		private Action<SerializedProperty, int> _DrawSDL2ArrayElement_ProductGuid_Delegate;
+		private Action<SerializedProperty, int> _DrawSDL2ArrayElement_ProductId_Delegate;
+		private Action<SerializedProperty, int> _DrawSDL2ArrayElement_Axes_Delegate;
+		private Action<SerializedProperty, int> _DrawSDL2ArrayElement_Buttons_Delegate;
 
 		#endregion
 
