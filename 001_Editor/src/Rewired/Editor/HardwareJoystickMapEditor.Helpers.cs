@@ -48,7 +48,7 @@ namespace Rewired.Editor {
             pageScrollViews = new Vector2[1];
             pageScrollViewCounter = 0;
             mainScrollViewPos = Vector2.zero;
-            lastSelectionId = -1;
+            selectedVariantIndex = -1;
             fourWayHatDirectionNames = new string[] { "Up", "Right", "Down", "Left" };
             fourWayHatDirectionValues = new int[] { (int)HatDirection.Up, (int)HatDirection.Right, (int)HatDirection.Down, (int)HatDirection.Left };
 
@@ -56,7 +56,7 @@ namespace Rewired.Editor {
             LabelStyle = new GUIStyle(GUI.skin.label);
             LabelStyle.wordWrap = true;
             BoxStyle = new GUIStyle(GUI.skin.box);
-            BoxStyle2 = new GUIStyle();
+            MainScrollViewStyle = new GUIStyle();
 
             SubscribeUndoRedoIfSupported();
             GUITools.ButtonDrawer.Initialize2();
@@ -127,7 +127,7 @@ namespace Rewired.Editor {
         private void DrawInfoBox(string message) { InputEditor.ShowHelpBox(message, MessageType.Info); }
         private bool DrawButton(string text, GUILayoutOption[] options) { return InputEditor.DrawButton(text, options); }
         private int DrawIntPopup(string label, int value, string[] names, int[] values, GUILayoutOption[] options) { return EditorGUILayout.IntPopup(label, value, names, values, options); }
-        private int GetIntFieldHeight(GUIContent label, int value) { return GUITools.DrawIntFieldSimple(label, value); }
+        private int DrawIntValueField(GUIContent label, int value) { return GUITools.DrawIntFieldSimple(label, value); }
         private bool DrawToggleProperty(SerializedProperty property, GUIContent label) { return GUITools.DrawToggleProperty(property, label); }
         private bool DrawToggleWithOutput(SerializedProperty property, GUIContent label, ref bool value) { return GUITools.DrawToggleWithRef(property, label, ref value); }
         private bool DrawTextFieldProperty(SerializedProperty property, GUIContent label, bool verifyName, string[] otherNames, int index) { return GUITools.DrawTextFieldProperty(property, label, verifyName, otherNames, index); }

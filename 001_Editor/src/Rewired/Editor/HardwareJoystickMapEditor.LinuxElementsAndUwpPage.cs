@@ -94,7 +94,7 @@ namespace Rewired.Editor {
                         int count = GetArraySize(requiredButtons);
                         // The number entered here becomes the new length of requiredButtons.
                         // Entering 0 empties the array.
-                        int newCount = GetIntFieldHeight(CreateGuiContentWithTooltip("Required Buttons", "An array of source buttons required to activate this button corresponding to Linux button indices"), count);
+                        int newCount = DrawIntValueField(CreateGuiContentWithTooltip("Required Buttons", "An array of source buttons required to activate this button corresponding to Linux button indices"), count);
                         if ((newCount != count)) {
                             SetArraySize(requiredButtons, newCount);
                         }

@@ -58,7 +58,7 @@ namespace Rewired.Editor {
             // shown instead.
             EditorGUILayout.LabelField("Editing: " + (string.IsNullOrEmpty(GetEditorControllerName(owner)) ? GetControllerName(owner) : GetEditorControllerName(owner)));
 
-            mainScrollViewPos = DrawScrollPosition(mainScrollViewPos, BoxStyle2, new GUILayoutOption[0]);
+            mainScrollViewPos = DrawScrollPosition(mainScrollViewPos, MainScrollViewStyle, new GUILayoutOption[0]);
             // When a different page is chosen, the per-page scroll positions are reset so the new
             // page opens at the top.
             if(DrawPageGrid(mainPageSet, 5)) {

@@ -41,7 +41,7 @@ namespace Rewired.Editor
                         // The array is resized as soon as a new length is typed. The loop below
                         // runs to the smaller of the old and new lengths, so added rows show up
                         // on the next repaint and removed ones are not looked up.
-                        int requiredButtonsListNewLength = GetIntFieldHeight(CreateGuiContentWithTooltip("Required Buttons", "An array of source buttons required to activate this button corresponding to OSX button indices"), requiredButtonsListLength);
+                        int requiredButtonsListNewLength = DrawIntValueField(CreateGuiContentWithTooltip("Required Buttons", "An array of source buttons required to activate this button corresponding to OSX button indices"), requiredButtonsListLength);
                         if (requiredButtonsListNewLength != requiredButtonsListLength) {
                             SetArraySize(requiredButtonsProp, requiredButtonsListNewLength);
                         }

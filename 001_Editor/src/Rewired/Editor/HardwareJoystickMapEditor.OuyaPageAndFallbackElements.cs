@@ -288,7 +288,7 @@ namespace Rewired.Editor
 						int requiredCount = GetArraySize(requiredButtons);
 						// The count field is drawn from the size before the change, and the array
 						// is resized right away when the two differ.
-						int newRequiredCount = GetIntFieldHeight(CreateGuiContentWithTooltip("Required Buttons", "An array of source buttons required to activate this button."), requiredCount);
+						int newRequiredCount = DrawIntValueField(CreateGuiContentWithTooltip("Required Buttons", "An array of source buttons required to activate this button."), requiredCount);
 						if(newRequiredCount != requiredCount)
 						{
 							SetArraySize(requiredButtons, newRequiredCount);

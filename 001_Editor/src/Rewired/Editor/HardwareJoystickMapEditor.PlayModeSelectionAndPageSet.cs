@@ -14,7 +14,7 @@ namespace Rewired.Editor {
 
     public partial class HardwareJoystickMapEditor : EditorWindow {
 
-        private int lastSelectionId = -1;
+        private int selectedVariantIndex = -1;
 
         /// <summary>
         /// Returns true only when the editor is out of play mode and was already out at the last

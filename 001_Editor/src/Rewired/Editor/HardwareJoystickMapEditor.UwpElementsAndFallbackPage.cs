@@ -104,7 +104,7 @@ namespace Rewired.Editor {
                         // Required Buttons
                         SerializedProperty requiredButtonsArray = FindRelativeProperty(element, "requiredButtons");
                         int requiredButtonsArraySize = GetArraySize(requiredButtonsArray);
-                        int newRequiredButtonsArraySize = GetIntFieldHeight(CreateGuiContentWithTooltip("Required Buttons", "An array of source buttons required to activate this button corresponding to WindowsUWP button indices"), requiredButtonsArraySize);
+                        int newRequiredButtonsArraySize = DrawIntValueField(CreateGuiContentWithTooltip("Required Buttons", "An array of source buttons required to activate this button corresponding to WindowsUWP button indices"), requiredButtonsArraySize);
                         if(newRequiredButtonsArraySize != requiredButtonsArraySize) SetArraySize(requiredButtonsArray, newRequiredButtonsArraySize);
                         for(int i = 0; i < Math.Min(requiredButtonsArraySize, newRequiredButtonsArraySize); i++) {
                             GUITools.DrawIntField(FindRelativeProperty(element, "requiredButtons.Array.data[" + i + "]"), new GUIContent(i.ToString()), 0, 255);

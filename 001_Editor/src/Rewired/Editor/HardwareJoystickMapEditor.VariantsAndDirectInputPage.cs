@@ -160,30 +160,30 @@ namespace Rewired.Editor {
                 i++;
             }
 
-            lastSelectionId = GUILayout.SelectionGrid(lastSelectionId + 1, names, 8, new GUILayoutOption[] { GUILayout.ExpandWidth(false) }) - 1;
+            selectedVariantIndex = GUILayout.SelectionGrid(selectedVariantIndex + 1, names, 8, new GUILayoutOption[] { GUILayout.ExpandWidth(false) }) - 1;
             EditorUtils.GUITools.DragFieldTools.InitializeLayout();
 
-            if(lastSelectionId < 0) {
+            if(selectedVariantIndex < 0) {
                 prop = element;
-            } else if(lastSelectionId >= count) {
-                lastSelectionId = -1;
+            } else if(selectedVariantIndex >= count) {
+                selectedVariantIndex = -1;
                 prop = element;
             } else {
-                prop = EditorUtils.SerializedObjectTools.GetSerializedPropertyRelative(element, "variants.Array.data[" + lastSelectionId.ToString() + "]");
+                prop = EditorUtils.SerializedObjectTools.GetSerializedPropertyRelative(element, "variants.Array.data[" + selectedVariantIndex.ToString() + "]");
             }
 
             GUILayout.Space(10f);
 
             var originalEnabled = GUI.enabled;
-            if(lastSelectionId < 0) {
+            if(selectedVariantIndex < 0) {
                 GUI.enabled = false;
             }
 
             // Delete Variant button
-            if(GUILayout.Button(new GUIContent("Delete " + names[lastSelectionId + 1]), new GUILayoutOption[] { GUILayout.ExpandWidth(false), GUILayout.MinWidth(120f) })) {
-                if(EditorUtility.DisplayDialog("Delete " + names[lastSelectionId + 1] + "?", "Are you sure you want to delete " + names[lastSelectionId + 1] + "?", "Delete", "Cancel")) {
-                    EditorUtils.SerializedObjectTools.DeleteArrayElement(variants, lastSelectionId);
-                    lastSelectionId = -1;
+            if(GUILayout.Button(new GUIContent("Delete " + names[selectedVariantIndex + 1]), new GUILayoutOption[] { GUILayout.ExpandWidth(false), GUILayout.MinWidth(120f) })) {
+                if(EditorUtility.DisplayDialog("Delete " + names[selectedVariantIndex + 1] + "?", "Are you sure you want to delete " + names[selectedVariantIndex + 1] + "?", "Delete", "Cancel")) {
+                    EditorUtils.SerializedObjectTools.DeleteArrayElement(variants, selectedVariantIndex);
+                    selectedVariantIndex = -1;
                     prop = element;
                 }
             }

@@ -140,7 +140,7 @@ namespace Rewired.Editor {
         private GUIStyle HeaderStyle;
         private GUIStyle LabelStyle;
         private GUIStyle BoxStyle;
-        private GUIStyle BoxStyle2;
+        private GUIStyle MainScrollViewStyle;
 
 		#region Unity Serialize
 
