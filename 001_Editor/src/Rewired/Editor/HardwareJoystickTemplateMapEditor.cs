@@ -14,7 +14,7 @@ namespace Rewired.Editor {
         private const int awakeLagDetectFrames = 500;
 
         // GUI Layout properties
-        private const float joysticksMinHeight = 480.0f;
+        private const float listMinHeight = 480.0f;
 
         // Data
         [SerializeField]
@@ -189,7 +189,7 @@ namespace Rewired.Editor {
 
         [CustomObfuscation(rename = false)]
         private void OnGUI() {
-            CorrectKeyboardControlForVersion();
+            ProcessUndoRedoCommand();
 
             if(editorIsPlaying) {
                 GUILayout.Space(10.0f);
@@ -256,7 +256,7 @@ namespace Rewired.Editor {
 
         private void DrawElementIdentifiersPageContents() {
             string controlName = "";
-            GUITools.DrawArrayStack_CustomAdd(owner, controlName + "elementIdentifiers", new GUIContent("Element Identifiers"), "Entry", DrawElementIdentifiersPageElement, AddElementIdentifierArrayElement, ref scrollViewPositions[nextPageScrollViewIndex], joysticksMinHeight, 800.0f, true, true);
+            GUITools.DrawArrayStack_CustomAdd(owner, controlName + "elementIdentifiers", new GUIContent("Element Identifiers"), "Entry", DrawElementIdentifiersPageElement, AddElementIdentifierArrayElement, ref scrollViewPositions[nextPageScrollViewIndex], listMinHeight, 800.0f, true, true);
         }
 
         private void DrawElementIdentifiersPageElement(SerializedProperty arrayProperty, int index) {
@@ -297,7 +297,7 @@ namespace Rewired.Editor {
 
         private void DrawJoysticksPageContents() {
             string controlName = "";
-            GUITools.DrawArrayStack_CustomAdd(owner, controlName + "joysticks", new GUIContent("Joysticks"), "Joystick", DrawJoystickArrayElement_Delegate, AddJoystickArrayElement_Delegate, ref scrollViewPositions[nextPageScrollViewIndex], joysticksMinHeight, 800.0f, true, true);
+            GUITools.DrawArrayStack_CustomAdd(owner, controlName + "joysticks", new GUIContent("Joysticks"), "Joystick", DrawJoystickArrayElement_Delegate, AddJoystickArrayElement_Delegate, ref scrollViewPositions[nextPageScrollViewIndex], listMinHeight, 800.0f, true, true);
         }
 
         private void DrawJoystickArrayElement(SerializedProperty arrayProperty, int index) {
@@ -357,7 +357,7 @@ namespace Rewired.Editor {
             // Mappings are stored per joystick, so the path points into the selected joystick's
             // own array.
             string controlName = "joysticks.Array.data[" + joystickIndex + "].";
-            GUITools.DrawArrayStack(owner, controlName + "elementIdentifierMappings", new GUIContent("Mappings"), "Entry", DrawElementIdentifierMappingElement, ref scrollViewPositions[nextPageScrollViewIndex], joysticksMinHeight, 800.0f, true, true);
+            GUITools.DrawArrayStack(owner, controlName + "elementIdentifierMappings", new GUIContent("Mappings"), "Entry", DrawElementIdentifierMappingElement, ref scrollViewPositions[nextPageScrollViewIndex], listMinHeight, 800.0f, true, true);
         }
 
         private void DrawElementIdentifierMappingElement(SerializedProperty arrayProperty, int index) {
@@ -421,13 +421,13 @@ namespace Rewired.Editor {
         /// <summary>
         /// Handles the undo/redo command on Unity versions without the undo/redo callback.
         /// </summary>
-        private void CorrectKeyboardControlForVersion() {
+        private void ProcessUndoRedoCommand() {
             if((int)Rewired.Utils.UnityTools.unityVersion < (int)Rewired.Utils.UnityTools.UnityVersion.Unity_5_3) {
                 // On older Unity versions undo/redo arrives only as a validate command, so it is
                 // caught here instead of through Undo.undoRedoPerformed.
                 if(Event.current.type == EventType.ValidateCommand) {
                     if(Event.current.commandName == "UndoRedoPerformed") {
-                        ReinitializeOnPlayOrUndoRedo();
+                        OnUndoRedoPerformed();
                     }
                 }
             }
@@ -439,13 +439,13 @@ namespace Rewired.Editor {
         private void RegisterUndoRedoCallback() {
             // The handler is added on every Initialize call, so repeated initializations can add
             // it more than once.
-            Undo.undoRedoPerformed += ReinitializeOnPlayOrUndoRedo;
+            Undo.undoRedoPerformed += OnUndoRedoPerformed;
         }
 
         /// <summary>
         /// Used to refresh the editor window values using the best info available.
         /// </summary>
-        private void ReinitializeOnPlayOrUndoRedo() {
+        private void OnUndoRedoPerformed() {
             Repaint();
         }
 
