@@ -284,8 +284,7 @@ namespace Rewired.Editor {
                         if(sourceHatTypeProp.intValue == (int)HatType.FourWay) {
                             // Make sure selected direction is a Four-way direction
                             SerializedProperty sourceHatDirectionProp = element.FindPropertyRelative("sourceHatDirection");
-                            HatDirection hatDirection = (HatDirection)sourceHatDirectionProp.intValue;
-                            if(!ArrayTools.Contains(fourWayHatDirectionValues, (int)hatDirection))
+                            if(!ArrayTools.Contains(fourWayHatDirectionValues, sourceHatDirectionProp.intValue))
                                 EditorUtils.SerializedObjectTools.SetSerializedProperty(sourceHatDirectionProp, 0);
                         }
                     }
@@ -360,10 +359,10 @@ namespace Rewired.Editor {
 
             if(isRawInput) {
                 axisNames = GetEnumNames(typeof(RawInputAxis));
-                axisValues = (int[])(object)GetEnumValues(typeof(RawInputAxis));
+                axisValues = (int[])GetEnumValues(typeof(RawInputAxis));
             } else {
                 axisNames = GetEnumNames(typeof(DirectInputAxis));
-                axisValues = (int[])(object)GetEnumValues(typeof(DirectInputAxis));
+                axisValues = (int[])GetEnumValues(typeof(DirectInputAxis));
             }
 
             // Source Axis

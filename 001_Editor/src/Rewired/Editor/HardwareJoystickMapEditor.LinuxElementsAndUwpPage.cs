@@ -101,7 +101,7 @@ namespace Rewired.Editor {
                         // The loop runs to the smaller of the old and new counts, so rows added this
                         // frame first appear on the next repaint, and removed ones are not asked
                         // for.
-                        for (int i = 0; (i < count && i < newCount); i = (i + 1)) {
+                        for (int i = 0; i < count && i < newCount; i++) {
                             Rewired.Editor.EditorUtils.GUITools.DrawIntField(FindRelativeProperty(element, (("requiredButtons.Array.data[" + i) 
                                             + "]")), new UnityEngine.GUIContent(i.ToString()), 0, 255);
                         }
@@ -120,7 +120,7 @@ namespace Rewired.Editor {
                             Rewired.Editor.EditorUtils.SerializedObjectTools.SetArraySize(ignoreButtons, newCount);
                         }
                         // The loop runs to the smaller of the old and new sizes, as above.
-                        for (int i = 0; (i < count && i < newCount); i = (i + 1)) {
+                        for (int i = 0; i < count && i < newCount; i++) {
                             Rewired.Editor.EditorUtils.GUITools.DrawIntField(element.FindPropertyRelative((("ignoreIfButtonsActiveButtons.Array.data[" + i) 
                                             + "]")), new UnityEngine.GUIContent(i.ToString()), 0, 255);
                         }

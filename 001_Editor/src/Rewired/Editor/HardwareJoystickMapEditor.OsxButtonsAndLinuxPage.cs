@@ -102,7 +102,7 @@ namespace Rewired.Editor
                         if (sourceHatTypeProp.intValue == 0) {
                             // update four-way direction dropdown options
                             var sourceHatDirectionProp = elementProp.FindPropertyRelative("sourceHatDirection");
-                            if (!Rewired.Utils.ArrayTools.Contains(fourWayHatDirectionValues, (int)((HatDirection)sourceHatDirectionProp.intValue))) {
+                            if (!Rewired.Utils.ArrayTools.Contains(fourWayHatDirectionValues, sourceHatDirectionProp.intValue)) {
                                 SerializedObjectTools.SetSerializedProperty(sourceHatDirectionProp, 0);
                             }
                         }

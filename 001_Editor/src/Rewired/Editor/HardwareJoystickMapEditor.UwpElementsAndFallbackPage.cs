@@ -137,8 +137,7 @@ namespace Rewired.Editor {
                     if(GUITools.DrawEnumPopup(hatType, new GUIContent("Hat Type"), typeof(HatType))) {
                         if(hatType.intValue == (int)HatType.FourWay) {
                             SerializedProperty hatDirProp = element.FindPropertyRelative("sourceHatDirection");
-                            HatDirection current = (HatDirection)hatDirProp.intValue;
-                            if(!ArrayTools.Contains<int>(fourWayHatDirectionValues, (int)current)) SerializedObjectTools.SetSerializedProperty(hatDirProp, 0);
+                            if(!ArrayTools.Contains<int>(fourWayHatDirectionValues, hatDirProp.intValue)) SerializedObjectTools.SetSerializedProperty(hatDirProp, 0);
                         }
                     }
                     if(hatType.intValue == (int)HatType.FourWay) {
