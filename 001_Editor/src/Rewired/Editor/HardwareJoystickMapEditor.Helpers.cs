@@ -113,7 +113,6 @@ namespace Rewired.Editor {
         private string ConcatObjects(string first, int second) { return InputEditor.JoinObjects(new object[] { first, second }); }
         private string ConcatThreeObjects(string first, int second, string third) { return InputEditor.ConcatThree(first, second, third); }
         private bool AreEqualText(string first, string second) { return InputEditor.AreStringsEqual(first, second); }
-        private Type GetTypeFromHandle(RuntimeTypeHandle handle) { return InputEditor.TypeFromHandle(handle); }
         private string[] GetEnumNames(Type enumType) { return GUITools.GetEnumNames(enumType); }
         private Array GetEnumValues(Type enumType) { return GUITools.GetEnumValues(enumType); }
         private NotImplementedException CreateNotImplementedException() { return InputEditor.NewNotImplemented(); }

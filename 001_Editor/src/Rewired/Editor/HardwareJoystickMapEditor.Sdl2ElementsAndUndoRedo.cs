@@ -134,13 +134,13 @@ namespace Rewired.Editor {
             // sourceType starts at 0 and is filled through ref with the selected index of
             // HardwareElementSourceTypeWithHat. The branches below test that index, not the enum
             // value, so reordering that enum changes which fields are shown.
-            DrawEnumPopupIndexed(FindRelativeProperty(obj, "sourceType"), CreateGuiContentWithTooltip("Source Type", "The source hardware element type this axis is drawn from."), GetTypeFromHandle(typeof(HardwareElementSourceTypeWithHat).TypeHandle), ref sourceType);
+            DrawEnumPopupIndexed(FindRelativeProperty(obj, "sourceType"), CreateGuiContentWithTooltip("Source Type", "The source hardware element type this axis is drawn from."), typeof(HardwareElementSourceTypeWithHat), ref sourceType);
 
             // Index 1 is the axis source. Its calibration fields appear only while calibrateAxis
             // is set, and each is limited to -1 to 1.
             if (sourceType == 1) {
                 DrawIntFieldProperty(FindRelativeProperty(obj, "sourceAxis"), CreateGuiContent("Source Axis"), 0, 55);
-                DrawEnumPopupProperty(FindRelativeProperty(obj, "sourceAxisRange"), CreateGuiContent("Source Axis Range"), GetTypeFromHandle(typeof(AxisRange).TypeHandle));
+                DrawEnumPopupProperty(FindRelativeProperty(obj, "sourceAxisRange"), CreateGuiContent("Source Axis Range"), typeof(AxisRange));
                 DrawToggleProperty(FindRelativeProperty(obj, "invert"), CreateGuiContent("Invert"));
                 DrawFloatFieldProperty(FindRelativeProperty(obj, "axisDeadZone"), CreateGuiContent("Dead Zone"), 0f, 1f);
                 DrawToggleProperty(FindRelativeProperty(obj, "calibrateAxis"), CreateGuiContentWithTooltip("Calibrate Axis", "Adjust min, max, and zero values."));
@@ -151,11 +151,11 @@ namespace Rewired.Editor {
                 }
             } else if (sourceType == 0) {
                 DrawIntFieldProperty(FindRelativeProperty(obj, "sourceButton"), CreateGuiContent("Source Button"), 0, 255);
-                DrawEnumPopupProperty(FindRelativeProperty(obj, "buttonAxisContribution"), CreateGuiContent("Axis Contribution"), GetTypeFromHandle(typeof(Pole).TypeHandle));
+                DrawEnumPopupProperty(FindRelativeProperty(obj, "buttonAxisContribution"), CreateGuiContent("Axis Contribution"), typeof(Pole));
             } else if (sourceType == 2) {
                 DrawIntFieldProperty(FindRelativeProperty(obj, "sourceHat"), CreateGuiContent("Source Hat"), 0, 3);
-                DrawEnumPopupProperty(FindRelativeProperty(obj, "sourceHatDirection"), CreateGuiContent("Hat Direction"), GetTypeFromHandle(typeof(AxisDirection).TypeHandle));
-                DrawEnumPopupProperty(FindRelativeProperty(obj, "sourceHatRange"), CreateGuiContent("Hat Range"), GetTypeFromHandle(typeof(AxisRange).TypeHandle));
+                DrawEnumPopupProperty(FindRelativeProperty(obj, "sourceHatDirection"), CreateGuiContent("Hat Direction"), typeof(AxisDirection));
+                DrawEnumPopupProperty(FindRelativeProperty(obj, "sourceHatRange"), CreateGuiContent("Hat Range"), typeof(AxisRange));
                 DrawToggleProperty(FindRelativeProperty(obj, "invert"), CreateGuiContent("Invert"));
             } else if (sourceType == 3) {
                 DrawInfoBox("Key source not currently supported.");
@@ -165,7 +165,7 @@ namespace Rewired.Editor {
 
             // The data format and polling exclusion are drawn for every source type, including the
             // ones shown as unsupported.
-            DrawEnumPopupProperty(FindRelativeProperty(obj, "axisInfo._dataFormat"), CreateGuiContentWithTooltip("Axis Data Format", "The type of data this axis returns.\n\nAbsolute: Returns the current value of the axis every update. Most joysticks are Absolute.\nRelative: Returns change in axis value every update. Use this for axes that return delta values."), GetTypeFromHandle(typeof(AxisDataFormat).TypeHandle));
+            DrawEnumPopupProperty(FindRelativeProperty(obj, "axisInfo._dataFormat"), CreateGuiContentWithTooltip("Axis Data Format", "The type of data this axis returns.\n\nAbsolute: Returns the current value of the axis every update. Most joysticks are Absolute.\nRelative: Returns change in axis value every update. Use this for axes that return delta values."), typeof(AxisDataFormat));
             DrawToggleProperty(FindRelativeProperty(obj, "axisInfo._excludeFromPolling"), CreateGuiContentWithTooltip("Exclude From Polling", "Excludes this axis from polling. Enable this for axes that do not return easily user-controller values such as axes used for gyroscopes and accelerometers."));
         }
 
