@@ -369,7 +369,7 @@ namespace Rewired.Editor {
             EditorUtils.GUITools.DrawEnumPopup(element.FindPropertyRelative("sourceAxis"), new GUIContent("Source Axis"), axisNames, axisValues);
 
             // Other Axis
-            if(isRawInput && element.FindPropertyRelative("sourceAxis").intValue == 1000) {
+            if(isRawInput && element.FindPropertyRelative("sourceAxis").intValue == (int)RawInputAxis.Other) {
                 DrawIntFieldSimple(element.FindPropertyRelative("sourceOtherAxis"), new GUIContent("Other Axis"));
             }
         }

@@ -132,7 +132,7 @@ namespace Rewired.Editor {
                     // change, so a stored direction outside the four-way set survives until the
                     // type is changed again.
                     if (Rewired.Editor.EditorUtils.GUITools.DrawEnumPopup(hatType, new UnityEngine.GUIContent("Hat Type"), typeof(Rewired.Data.Mapping.HatType))) {
-                        if ((hatType.intValue == 0)) {
+                        if ((hatType.intValue == (int)Rewired.Data.Mapping.HatType.FourWay)) {
                             UnityEditor.SerializedProperty hatDirection = element.FindPropertyRelative("sourceHatDirection");
                             // A four-way hat can store only the values in
                             // fourWayHatDirectionValues; any other direction left over from an
@@ -145,9 +145,9 @@ namespace Rewired.Editor {
                     }
                     // The type is read again after the popup, so a change made this frame already
                     // picks the matching direction list.
-                    if ((hatType.intValue == 0)) {
+                    if ((hatType.intValue == (int)Rewired.Data.Mapping.HatType.FourWay)) {
                         Rewired.Editor.EditorUtils.GUITools.DrawEnumPopup(element.FindPropertyRelative("sourceHatDirection"), new UnityEngine.GUIContent("Hat Direction"), fourWayHatDirectionNames, fourWayHatDirectionValues);
-                    } else if ((hatType.intValue == 1)) {
+                    } else if ((hatType.intValue == (int)Rewired.Data.Mapping.HatType.EightWay)) {
                         Rewired.Editor.EditorUtils.GUITools.DrawEnumPopup(element.FindPropertyRelative("sourceHatDirection"), new UnityEngine.GUIContent("Hat Direction"), typeof(Rewired.Data.Mapping.HatDirection));
                     } else {
                         // Only hat types 0 and 1 have a direction editor; any other stored value

@@ -81,7 +81,7 @@ namespace Rewired.Editor
                     DrawEnumPopupIndexed(FindRelativeProperty(elementProp, "sourceAxis"), CreateGuiContent("Source Axis"), typeof(Rewired.Platforms.OSXAxis), ref sourceAxis);
                     // Index 3 of the axis enum selects an axis outside the named ones. Its index
                     // is then entered directly in the range 0..13.
-                    if (sourceAxis == 3) {
+                    if (sourceAxis == (int)Rewired.Platforms.OSXAxis.Other) {
                         DrawIntFieldProperty(FindRelativeProperty(elementProp, "sourceOtherAxis"), CreateGuiContent("Source Other Axis"), 0, 13);
                     }
                     DrawEnumPopupProperty(FindRelativeProperty(elementProp, "sourceAxisPole"), CreateGuiContent("Axis Pole"), typeof(Pole));
@@ -99,7 +99,7 @@ namespace Rewired.Editor
                         // Hat type 0 allows only four-way directions. A direction kept from the
                         // eight-way type may not be one of them, so it is reset to 0 to keep the
                         // popup below valid.
-                        if (sourceHatTypeProp.intValue == 0) {
+                        if (sourceHatTypeProp.intValue == (int)HatType.FourWay) {
                             // update four-way direction dropdown options
                             var sourceHatDirectionProp = elementProp.FindPropertyRelative("sourceHatDirection");
                             if (!Rewired.Utils.ArrayTools.Contains(fourWayHatDirectionValues, sourceHatDirectionProp.intValue)) {
@@ -109,9 +109,9 @@ namespace Rewired.Editor
                     }
                     // The set of directions offered depends on the hat type: a four-way subset for
                     // type 0 and the full direction enum for type 1. Any other value throws.
-                    if (sourceHatTypeProp.intValue == 0) {
+                    if (sourceHatTypeProp.intValue == (int)HatType.FourWay) {
                         GUITools.DrawEnumPopup(elementProp.FindPropertyRelative("sourceHatDirection"), new GUIContent("Hat Direction"), fourWayHatDirectionNames, fourWayHatDirectionValues);
-                    } else if (sourceHatTypeProp.intValue == 1) {
+                    } else if (sourceHatTypeProp.intValue == (int)HatType.EightWay) {
                         GUITools.DrawEnumPopup(elementProp.FindPropertyRelative("sourceHatDirection"), new GUIContent("Hat Direction"), typeof(HatDirection));
                     } else {
                         throw new System.NotImplementedException();

@@ -362,7 +362,7 @@ namespace Rewired.Editor {
                     this.DrawEnumPopupIndexed(this.FindRelativeProperty(elementProp, "sourceAxis"), this.CreateGuiContent("Source Axis"), typeof(Rewired.Platforms.OSXAxis), ref sourceAxis);
                     // The extra field appears only when the chosen OSXAxis index is 3. The stored
                     // sourceOtherAxis is kept but hidden for any other axis choice.
-                    if(sourceAxis == 3) {
+                    if(sourceAxis == (int)Rewired.Platforms.OSXAxis.Other) {
                         // The other-axis index is clamped to 0 to 13.
                         this.DrawIntFieldProperty(this.FindRelativeProperty(elementProp, "sourceOtherAxis"), this.CreateGuiContent("Source Other Axis"), 0, 13);
                     }
