@@ -545,23 +545,23 @@ namespace Rewired.Editor {
 
         private void DrawXInputMatchingCriteriaPage(SerializedProperty controllerMapProp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawXInputMatchingCriteria(controllerMapProp);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         private void DrawXInputAxesPage(SerializedProperty controllerMapProp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawXInputAxes(controllerMapProp);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         private void DrawXInputButtonsPage(SerializedProperty controllerMapProp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawXInputButtons(controllerMapProp);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
     }
 }

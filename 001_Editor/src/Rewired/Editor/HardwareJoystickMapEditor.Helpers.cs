@@ -80,14 +80,14 @@ namespace Rewired.Editor {
         private string GetCommandName(Event e) { return e.commandName; }
         private GUISkin GetGuiSkin() { return InputEditor.GetGuiSkin(); }
         private GUIStyle GetWindowStyle(GUISkin skin) { return GUITools.DragFieldTools.GetWindowStyle(skin); }
-        private void DrawSpacerLine() { InputEditor.DrawSeparatorLine(); }
-        private void EndGuiSection() { InputEditor.DrawFooter(); }
-        private Vector2 DrawScrollPosition(Vector2 position, GUIStyle style, GUILayoutOption[] options) { return InputEditor.ScrollViewPosition(position, style, options); }
-        private void DrawVerticalGap() { InputEditor.FlushLayoutBuffer(); }
-        private void DrawBoxGap() { InputEditor.FlushEditorBuffer(); }
-        private void GetStyleRect(GUIStyle style) { InputEditor.GetStyleRect(style, new GUILayoutOption[0]); }
-        private void DrawLineBreak() { InputEditor.ResetLayoutState(); }
-        private void GetLastRect() { InputEditor.GetDefaultRect(); }
+        private void UpdateButtonDrawer() { InputEditor.DrawSeparatorLine(); }
+        private void ResetTooltipAnchor() { InputEditor.DrawFooter(); }
+        private Vector2 BeginMainScrollView(Vector2 position, GUIStyle style, GUILayoutOption[] options) { return InputEditor.ScrollViewPosition(position, style, options); }
+        private void EndMainScrollView() { InputEditor.FlushLayoutBuffer(); }
+        private void DrawTooltip() { InputEditor.FlushEditorBuffer(); }
+        private void BeginVerticalGroup(GUIStyle style) { InputEditor.GetStyleRect(style, new GUILayoutOption[0]); }
+        private void EndVerticalGroup() { InputEditor.ResetLayoutState(); }
+        private void BeginHorizontalGroup() { InputEditor.GetDefaultRect(); }
         private void BeginVerticalLayout(GUIStyle style, GUILayoutOption[] options) { GUITools.BeginVerticalLayout(style, options); }
         private void EndVerticalLayout() { GUITools.EndVerticalLayout(); }
         private void AddSpace(float pixels) { InputEditor.AddSpace(pixels); }

@@ -51,23 +51,23 @@ namespace Rewired.Editor {
 
         void DrawInternalDriverMatchingCriteriaPage(SerializedProperty platformSettings) {
             DrawLabel(GetCurrentPage(subPageSet) + ":", new GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawInternalDriverMatchingCriteria(platformSettings);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         void DrawInternalDriverAxesPage(SerializedProperty platformSettings) {
             DrawLabel(GetCurrentPage(subPageSet) + ":", new GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawInternalDriverAxes(platformSettings);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         void DrawInternalDriverButtonsPage(SerializedProperty platformSettings) {
             DrawLabel(GetCurrentPage(subPageSet) + ":", new GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawInternalDriverButtons(platformSettings);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         /// <summary>
@@ -404,23 +404,23 @@ namespace Rewired.Editor {
 
         void DrawSdl2MatchingCriteriaSection(SerializedProperty platformSettings) {
             DrawLabel(GetCurrentPage(subPageSet) + ":", new GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawSdl2MatchingCriteria(platformSettings);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         void DrawSdl2AxesSection(SerializedProperty platformSettings) {
             DrawLabel(GetCurrentPage(subPageSet) + ":", new GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawSdl2Axes(platformSettings);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         void DrawSdl2ButtonsSection(SerializedProperty platformSettings) {
             DrawLabel(GetCurrentPage(subPageSet) + ":", new GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawSdl2Buttons(platformSettings);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         #endregion

@@ -274,23 +274,23 @@ namespace Rewired.Editor {
         
         private void DrawWindowsUWPMatchingCriteriaPage(UnityEditor.SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new UnityEngine.GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawWindowsUWPMatchingCriteria(property);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
         
         private void DrawWindowsUWPAxesPage(UnityEditor.SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new UnityEngine.GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawWindowsUWPAxes(property);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
         
         private void DrawWindowsUWPButtonsPage(UnityEditor.SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new UnityEngine.GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawWindowsUWPButtons(property);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
         
         /// <summary>

@@ -42,8 +42,8 @@ namespace Rewired.Editor {
                 return;
             }
 
-            DrawSpacerLine();
-            EndGuiSection();
+            UpdateButtonDrawer();
+            ResetTooltipAnchor();
 
             // Key presses and mouse moves trigger a repaint so hover and focus feedback update
             // immediately rather than on the next editor refresh.
@@ -58,7 +58,7 @@ namespace Rewired.Editor {
             // shown instead.
             EditorGUILayout.LabelField("Editing: " + (string.IsNullOrEmpty(GetEditorControllerName(owner)) ? GetControllerName(owner) : GetEditorControllerName(owner)));
 
-            mainScrollViewPos = DrawScrollPosition(mainScrollViewPos, MainScrollViewStyle, new GUILayoutOption[0]);
+            mainScrollViewPos = BeginMainScrollView(mainScrollViewPos, MainScrollViewStyle, new GUILayoutOption[0]);
             // When a different page is chosen, the per-page scroll positions are reset so the new
             // page opens at the top.
             if(DrawPageGrid(mainPageSet, 5)) {
@@ -159,8 +159,8 @@ namespace Rewired.Editor {
             }
             // These run after both the normal path and the error path, so the scroll view counter
             // is reset for the next GUI pass either way.
-            DrawVerticalGap();
-            DrawBoxGap();
+            EndMainScrollView();
+            DrawTooltip();
             ResetPageScrollCounter();
         }
 
@@ -170,9 +170,9 @@ namespace Rewired.Editor {
 
         private void DrawControllerSection(bool pageChanged) {
             EditorGUILayout.LabelField(GetCurrentPage(mainPageSet) + ":");
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawControllerProperties();
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         private void DrawControllerProperties() {
@@ -227,9 +227,9 @@ namespace Rewired.Editor {
 
         private void DrawElementIdentifiersSection(bool pageChanged) {
             EditorGUILayout.LabelField(GetCurrentPage(mainPageSet) + ":");
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawElementIdentifierProperties();
-            DrawLineBreak();
+            EndVerticalGroup();
         }
         private void DrawElementIdentifierProperties() {
             string basePath = "";
@@ -330,9 +330,9 @@ namespace Rewired.Editor {
 
         private void DrawCompoundElementsSection() {
             EditorGUILayout.LabelField(GetCurrentPage(mainPageSet) + ":");
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawCompoundElementsList();
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         private void DrawCompoundElementsList() {

@@ -186,23 +186,23 @@ namespace Rewired.Editor
 
         void DrawLinuxMatchingCriteriaPage(SerializedProperty prop) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawLinuxMatchingCriteria(prop);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         void DrawLinuxAxesPage(SerializedProperty prop) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawLinuxAxes(prop);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         void DrawLinuxButtonsPage(SerializedProperty prop) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawLinuxButtons(prop);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         void DrawLinuxMatchingCriteria(SerializedProperty prop) {

@@ -172,23 +172,23 @@ namespace Rewired.Editor {
 
         private void DrawXboxOneMatchingCriteriaSection(SerializedProperty sp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawXboxOneMatchingCriteria(sp);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         private void DrawXboxOneAxesSection(SerializedProperty sp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawXboxOneAxes(sp);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         private void DrawXboxOneButtonsSection(SerializedProperty sp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawXboxOneButtons(sp);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         /// <summary>
@@ -392,23 +392,23 @@ namespace Rewired.Editor {
 
         private void DrawPs4MatchingCriteriaSection(SerializedProperty sp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawPS4MatchingCriteria(sp);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         private void DrawPs4AxesSection(SerializedProperty sp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawPS4Axes(sp);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         private void DrawPs4ButtonsSection(SerializedProperty sp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawPS4Buttons(sp);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
     }
 }

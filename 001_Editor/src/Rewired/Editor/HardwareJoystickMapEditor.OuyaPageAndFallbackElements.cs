@@ -99,27 +99,27 @@ namespace Rewired.Editor
 		{
 			// Header
 			DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
-			GetStyleRect(BoxStyle);
+			BeginVerticalGroup(BoxStyle);
 			OnGUI_Main_OuyaPage_MatchingCriteria_Contents(hardware);
-			DrawLineBreak();
+			EndVerticalGroup();
 		}
 
 		private void OnGUI_Main_OuyaPage_Axes(SerializedProperty hardware)
 		{
 			// Header
 			DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
-			GetStyleRect(BoxStyle);
+			BeginVerticalGroup(BoxStyle);
 			OnGUI_Main_OuyaPage_Axes_Contents(hardware);
-			DrawLineBreak();
+			EndVerticalGroup();
 		}
 
 		private void OnGUI_Main_OuyaPage_Buttons(SerializedProperty hardware)
 		{
 			// Header
 			DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
-			GetStyleRect(BoxStyle);
+			BeginVerticalGroup(BoxStyle);
 			OnGUI_Main_OuyaPage_Buttons_Contents(hardware);
-			DrawLineBreak();
+			EndVerticalGroup();
 		}
 
 		private void OnGUI_Main_OuyaPage_MatchingCriteria_Contents(SerializedProperty hardware)

@@ -114,23 +114,23 @@ namespace Rewired.Editor {
         /// </summary>
         void DrawSwitchMatchingCriteriaPage(SerializedProperty prop) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawSwitchMatchingCriteria(prop);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         void DrawSwitchAxesPage(SerializedProperty prop) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawSwitchAxes(prop);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         void DrawSwitchButtonsPage(SerializedProperty prop) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawSwitchButtons(prop);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         #region PS4 ========================================================================================

@@ -185,23 +185,23 @@ namespace Rewired.Editor {
 
         void DrawFallbackMatchingCriteriaPage(SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawFallbackMatchingCriteria(property);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         void DrawFallbackAxesPage(SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawFallbackAxes(property);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         void DrawFallbackButtonsPage(SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawFallbackButtons(property);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         void DrawFallbackMatchingCriteria(SerializedProperty property) {

@@ -144,7 +144,7 @@ namespace Rewired.Editor {
             SerializedProperty variants = GetSerializedPropertyRelative(element, "variants");
 
             // Add Variant button
-            GetLastRect();
+            BeginHorizontalGroup();
             if(DrawButton("Add Variant", new GUILayoutOption[] { ExpandWidthOption(false), MinWidthOption(120f) })) {
                 AddArrayElement(variants);
             }
@@ -233,25 +233,25 @@ namespace Rewired.Editor {
         private void DrawDirectInputMatchingCriteriaPage(SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
 
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawDirectInputMatchingCriteria(property);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         private void DrawDirectInputAxesPage(SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
 
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawDirectInputAxes(property);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         private void DrawDirectInputButtonsPage(SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
 
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawDirectInputButtons(property);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         private void DrawDirectInputMatchingCriteria(SerializedProperty property) {

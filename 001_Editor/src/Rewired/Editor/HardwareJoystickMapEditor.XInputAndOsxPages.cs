@@ -217,23 +217,23 @@ namespace Rewired.Editor {
 
         private void DrawOsxMatchingCriteriaPage(UnityEditor.SerializedProperty platformProp) {
             this.DrawLabel(this.ConcatText(this.GetCurrentPage(this.subPageSet), ":"), new UnityEngine.GUILayoutOption[] {});
-            this.GetStyleRect(this.BoxStyle);
+            this.BeginVerticalGroup(this.BoxStyle);
             this.DrawOsxMatchingCriteria(platformProp);
-            this.DrawLineBreak();
+            this.EndVerticalGroup();
         }
 
         private void DrawOsxAxesPage(UnityEditor.SerializedProperty platformProp) {
             this.DrawLabel(this.ConcatText(this.GetCurrentPage(this.subPageSet), ":"), new UnityEngine.GUILayoutOption[] {});
-            this.GetStyleRect(this.BoxStyle);
+            this.BeginVerticalGroup(this.BoxStyle);
             this.DrawOsxAxes(platformProp);
-            this.DrawLineBreak();
+            this.EndVerticalGroup();
         }
 
         private void DrawOsxButtonsPage(UnityEditor.SerializedProperty platformProp) {
             this.DrawLabel(this.ConcatText(this.GetCurrentPage(this.subPageSet), ":"), new UnityEngine.GUILayoutOption[] {});
-            this.GetStyleRect(this.BoxStyle);
+            this.BeginVerticalGroup(this.BoxStyle);
             this.DrawOsxButtons(platformProp);
-            this.DrawLineBreak();
+            this.EndVerticalGroup();
         }
 
         private void DrawOsxMatchingCriteria(UnityEditor.SerializedProperty platformProp) {
