@@ -12,14 +12,14 @@ namespace Rewired.Editor {
             var spe = sp.GetArrayElementAtIndex(index);
             if (spe == null) return;
 
-            string[] values = null; int[] valIntValues = null;
+            string[] elementIdentifierNames = null; int[] elementIdentifierIds = null;
             // A return of zero means there is nothing to offer in the Element Identifier popup, so
             // the row stops here rather than drawing a popup with no choices.
-            if (GetMappableElementIdentifierInfo(owner, ref values, ref valIntValues) == 0) {
+            if (GetMappableElementIdentifierInfo(owner, ref elementIdentifierNames, ref elementIdentifierIds) == 0) {
                 DrawInfoBox("No mappable Element Idenfiers found!");
                 return;
             }
-            DrawEnumPopupWithNames(spe.FindPropertyRelative("elementIdentifier"), CreateGuiContent("Element Identifier"), values, valIntValues);
+            DrawEnumPopupWithNames(spe.FindPropertyRelative("elementIdentifier"), CreateGuiContent("Element Identifier"), elementIdentifierNames, elementIdentifierIds);
             int sourceType = 0;
             DrawEnumPopupIndexed(spe.FindPropertyRelative("sourceType"), CreateGuiContentWithTooltip("Source Type", "The source hardware element type this axis is drawn from."), typeof(Rewired.Data.Mapping.HardwareElementSourceType), ref sourceType);
             // sourceType is filled in by DrawEnumPopupIndexed and then compared against
@@ -71,12 +71,12 @@ namespace Rewired.Editor {
             var spe = sp.GetArrayElementAtIndex(index);
             if (spe == null) return;
 
-            string[] values = null; int[] valIntValues = null;
-            if (GetMappableElementIdentifierInfo(owner, ref values, ref valIntValues) == 0) {
+            string[] elementIdentifierNames = null; int[] elementIdentifierIds = null;
+            if (GetMappableElementIdentifierInfo(owner, ref elementIdentifierNames, ref elementIdentifierIds) == 0) {
                 DrawInfoBox("No mappable Element Idenfiers found!");
                 return;
             }
-            DrawEnumPopupWithNames(spe.FindPropertyRelative("elementIdentifier"), CreateGuiContent("Element Identifier"), values, valIntValues);
+            DrawEnumPopupWithNames(spe.FindPropertyRelative("elementIdentifier"), CreateGuiContent("Element Identifier"), elementIdentifierNames, elementIdentifierIds);
             // Filled in by DrawEnumPopupIndexed, then matched against the
             // HardwareElementSourceType values in the same way as in the axis row.
             int index_sourceType = 0;
@@ -258,12 +258,12 @@ namespace Rewired.Editor {
             var spe = sp.GetArrayElementAtIndex(index);
             if (spe == null) return;
 
-            string[] values = null; int[] valIntValues = null;
-            if (GetMappableElementIdentifierInfo(owner, ref values, ref valIntValues) == 0) {
+            string[] elementIdentifierNames = null; int[] elementIdentifierIds = null;
+            if (GetMappableElementIdentifierInfo(owner, ref elementIdentifierNames, ref elementIdentifierIds) == 0) {
                 DrawInfoBox("No mappable Element Idenfiers found!");
                 return;
             }
-            DrawEnumPopupWithNames(spe.FindPropertyRelative("elementIdentifier"), CreateGuiContent("Element Identifier"), values, valIntValues);
+            DrawEnumPopupWithNames(spe.FindPropertyRelative("elementIdentifier"), CreateGuiContent("Element Identifier"), elementIdentifierNames, elementIdentifierIds);
             int sourceType = 0;
             DrawEnumPopupIndexed(spe.FindPropertyRelative("sourceType"), CreateGuiContentWithTooltip("Source Type", "The source hardware element type this axis is drawn from."), typeof(Rewired.Data.Mapping.HardwareElementSourceType), ref sourceType);
             switch (sourceType) {
@@ -305,12 +305,12 @@ namespace Rewired.Editor {
             var spe = sp.GetArrayElementAtIndex(index);
             if (spe == null) return;
 
-            string[] values = null; int[] valIntValues = null;
-            if (GetMappableElementIdentifierInfo(owner, ref values, ref valIntValues) == 0) {
+            string[] elementIdentifierNames = null; int[] elementIdentifierIds = null;
+            if (GetMappableElementIdentifierInfo(owner, ref elementIdentifierNames, ref elementIdentifierIds) == 0) {
                 DrawInfoBox("No mappable Element Idenfiers found!");
                 return;
             }
-            DrawEnumPopupWithNames(spe.FindPropertyRelative("elementIdentifier"), CreateGuiContent("Element Identifier"), values, valIntValues);
+            DrawEnumPopupWithNames(spe.FindPropertyRelative("elementIdentifier"), CreateGuiContent("Element Identifier"), elementIdentifierNames, elementIdentifierIds);
             int index_sourceType = 0;
             DrawEnumPopupIndexed(spe.FindPropertyRelative("sourceType"), CreateGuiContent("Source Type"), typeof(Rewired.Data.Mapping.HardwareElementSourceType), ref index_sourceType);
             switch (index_sourceType) {

@@ -28,16 +28,16 @@ namespace Rewired.Editor {
             var element = GetArrayElementAtIndex(property, index);
             if(element == null) return;
 
-            string[] ids = null;
-            int[] keys = null;
-            if(GetElementIdentifierInfo(owner, ControllerElementType.CompoundElement, ref ids, ref keys) == 0) {
+            string[] names = null;
+            int[] ids = null;
+            if(GetElementIdentifierInfo(owner, ControllerElementType.CompoundElement, ref names, ref ids) == 0) {
                 DrawContentLabel(CreateGuiContent("There are no Compound Element Identifiers!"), LabelStyle);
                 return;
             }
 
             var elementIdentifier = FindRelativeProperty(element, "elementIdentifier");
-            DrawEnumPopupWithNames(elementIdentifier, CreateGuiContent("Element Identifier"), ids, keys);
-            bool exists = ArrayTools.Contains<int>(keys, GetIntValue(elementIdentifier));
+            DrawEnumPopupWithNames(elementIdentifier, CreateGuiContent("Element Identifier"), names, ids);
+            bool exists = ArrayTools.Contains<int>(ids, GetIntValue(elementIdentifier));
 
             if(!exists) {
                 DrawContentLabel(CreateGuiContent("The selected Element Identifier is invalid!"), LabelStyle);
@@ -56,9 +56,9 @@ namespace Rewired.Editor {
 
             switch(type) {
                 case compoundElementTypeAxis2D: {
-                    string[] axisIds = null;
-                    int[] axisKeys = null;
-                    if(GetElementIdentifierInfo(owner, ControllerElementType.Axis, ref axisIds, ref axisKeys) == 0) {
+                    string[] axisNames = null;
+                    int[] axisIds = null;
+                    if(GetElementIdentifierInfo(owner, ControllerElementType.Axis, ref axisNames, ref axisIds) == 0) {
                         DrawContentLabel(CreateGuiContent("There are no Axis Element Identifiers!"), LabelStyle);
                         return;
                     }
@@ -70,14 +70,14 @@ namespace Rewired.Editor {
                         SetArraySizeDirect(componentElementIdentifiers, 2);
                     }
 
-                    DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 0), CreateGuiContent("X Axis"), axisIds, axisKeys);
-                    DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 1), CreateGuiContent("Y Axis"), axisIds, axisKeys);
+                    DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 0), CreateGuiContent("X Axis"), axisNames, axisIds);
+                    DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 1), CreateGuiContent("Y Axis"), axisNames, axisIds);
                     break;
                 }
                 case compoundElementTypeHat: {
-                    string[] buttonIds = null;
-                    int[] buttonKeys = null;
-                    if(GetElementIdentifierInfo(owner, ControllerElementType.Button, ref buttonIds, ref buttonKeys) == 0) {
+                    string[] buttonNames = null;
+                    int[] buttonIds = null;
+                    if(GetElementIdentifierInfo(owner, ControllerElementType.Button, ref buttonNames, ref buttonIds) == 0) {
                         DrawContentLabel(CreateGuiContent("There are no Button Element Identifiers!"), LabelStyle);
                         return;
                     }
@@ -103,21 +103,21 @@ namespace Rewired.Editor {
                     switch(arraySize) {
                         case 4:
                             // Hat (4-way)
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 0), CreateGuiContent("Up"), buttonIds, buttonKeys);
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 1), CreateGuiContent("Right"), buttonIds, buttonKeys);
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 2), CreateGuiContent("Down"), buttonIds, buttonKeys);
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 3), CreateGuiContent("Left"), buttonIds, buttonKeys);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 0), CreateGuiContent("Up"), buttonNames, buttonIds);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 1), CreateGuiContent("Right"), buttonNames, buttonIds);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 2), CreateGuiContent("Down"), buttonNames, buttonIds);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 3), CreateGuiContent("Left"), buttonNames, buttonIds);
                             break;
                         case 8:
                             // Hat (8-way)
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 0), CreateGuiContent("Up"), buttonIds, buttonKeys);
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 4), CreateGuiContent("Up-Right"), buttonIds, buttonKeys);
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 1), CreateGuiContent("Right"), buttonIds, buttonKeys);
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 5), CreateGuiContent("Down-Right"), buttonIds, buttonKeys);
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 2), CreateGuiContent("Down"), buttonIds, buttonKeys);
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 6), CreateGuiContent("Down-Left"), buttonIds, buttonKeys);
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 3), CreateGuiContent("Left"), buttonIds, buttonKeys);
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 7), CreateGuiContent("Up-Left"), buttonIds, buttonKeys);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 0), CreateGuiContent("Up"), buttonNames, buttonIds);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 4), CreateGuiContent("Up-Right"), buttonNames, buttonIds);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 1), CreateGuiContent("Right"), buttonNames, buttonIds);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 5), CreateGuiContent("Down-Right"), buttonNames, buttonIds);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 2), CreateGuiContent("Down"), buttonNames, buttonIds);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 6), CreateGuiContent("Down-Left"), buttonNames, buttonIds);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 3), CreateGuiContent("Left"), buttonNames, buttonIds);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 7), CreateGuiContent("Up-Left"), buttonNames, buttonIds);
                             break;
                         default:
                             // Unsupported element count!

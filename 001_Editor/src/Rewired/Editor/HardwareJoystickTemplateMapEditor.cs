@@ -47,7 +47,7 @@ namespace Rewired.Editor {
         private int currentPageScrollViewIndex;
         private PageSet pageSet;
         private GUIStyle stringMapPageStyle;
-        private GUIStyle hardwareJoystickMapBlankErrorLabel;
+        private GUIStyle errorLabelStyle;
         private GUIStyle mapIndentStyle;
         private GUIStyle mapEditorStyle;
         private float lastUpdateTime;
@@ -142,8 +142,8 @@ namespace Rewired.Editor {
 
             // Copies the current label style, so the error text matches normal labels except for
             // its red color.
-            hardwareJoystickMapBlankErrorLabel = new GUIStyle(GUI.skin.label);
-            hardwareJoystickMapBlankErrorLabel.normal.textColor = Color.red;
+            errorLabelStyle = new GUIStyle(GUI.skin.label);
+            errorLabelStyle.normal.textColor = Color.red;
 
             CreateJoystickPopup();
             GUITools.ButtonDrawer.Initialize2();
@@ -269,7 +269,7 @@ namespace Rewired.Editor {
             var elementTypeProp = arrayElement.FindPropertyRelative("_elementType");
             GUITools.DrawEnumPopup(elementTypeProp, new GUIContent("Element Type"), typeof(ControllerElementType));
             var enumValue = elementTypeProp.intValue;
-            if(!IsTrueControllerElementType(enumValue)) GUILayout.Label("Element type " + (ControllerElementType)enumValue + " is not supported!", hardwareJoystickMapBlankErrorLabel);
+            if(!IsTrueControllerElementType(enumValue)) GUILayout.Label("Element type " + (ControllerElementType)enumValue + " is not supported!", errorLabelStyle);
         }
 
         private void AddElementIdentifierArrayElement(SerializedProperty arrayProperty) {
@@ -388,7 +388,7 @@ namespace Rewired.Editor {
                 // With no mappable elements the entry stops here, so no joystick element popup is
                 // drawn.
                 if(joystickMap.GetMappableElementIdentifierInfo(out elementNames, out elementIds) == 0) {
-                    GUITools.DragFieldTools.Label("No mappable Element Identifiers found!", hardwareJoystickMapBlankErrorLabel);
+                    GUITools.DragFieldTools.Label("No mappable Element Identifiers found!", errorLabelStyle);
                     return;
                 }
                 // A split axis maps its positive and negative halves to two separate joystick
