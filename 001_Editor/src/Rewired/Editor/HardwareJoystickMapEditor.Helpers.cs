@@ -48,7 +48,7 @@ namespace Rewired.Editor {
             pageScrollViews = new Vector2[1];
             pageScrollViewCounter = 0;
             mainScrollViewPos = Vector2.zero;
-            lastSelectionId = -1;
+            selectedVariantIndex = -1;
             fourWayHatDirectionNames = new string[] { "Up", "Right", "Down", "Left" };
             fourWayHatDirectionValues = new int[] { (int)HatDirection.Up, (int)HatDirection.Right, (int)HatDirection.Down, (int)HatDirection.Left };
 
@@ -56,7 +56,7 @@ namespace Rewired.Editor {
             LabelStyle = new GUIStyle(GUI.skin.label);
             LabelStyle.wordWrap = true;
             BoxStyle = new GUIStyle(GUI.skin.box);
-            BoxStyle2 = new GUIStyle();
+            MainScrollViewStyle = new GUIStyle();
 
             SubscribeUndoRedoIfSupported();
             GUITools.ButtonDrawer.Initialize();
@@ -80,14 +80,14 @@ namespace Rewired.Editor {
         private string GetCommandName(Event e) { return e.commandName; }
         private GUISkin GetGuiSkin() { return InputEditor.GetGuiSkin(); }
         private GUIStyle GetWindowStyle(GUISkin skin) { return GUITools.DragFieldTools.GetWindowStyle(skin); }
-        private void DrawSpacerLine() { InputEditor.DrawSeparatorLine(); }
-        private void EndGuiSection() { InputEditor.DrawFooter(); }
-        private Vector2 DrawScrollPosition(Vector2 position, GUIStyle style, GUILayoutOption[] options) { return InputEditor.ScrollViewPosition(position, style, options); }
-        private void DrawVerticalGap() { InputEditor.FlushLayoutBuffer(); }
-        private void DrawBoxGap() { InputEditor.FlushEditorBuffer(); }
-        private void GetStyleRect(GUIStyle style) { InputEditor.GetStyleRect(style, new GUILayoutOption[0]); }
-        private void DrawLineBreak() { InputEditor.ResetLayoutState(); }
-        private void GetLastRect() { InputEditor.GetDefaultRect(); }
+        private void UpdateButtonDrawer() { InputEditor.DrawSeparatorLine(); }
+        private void ResetTooltipAnchor() { InputEditor.DrawFooter(); }
+        private Vector2 BeginMainScrollView(Vector2 position, GUIStyle style, GUILayoutOption[] options) { return InputEditor.ScrollViewPosition(position, style, options); }
+        private void EndMainScrollView() { InputEditor.FlushLayoutBuffer(); }
+        private void DrawTooltip() { InputEditor.FlushEditorBuffer(); }
+        private void BeginVerticalGroup(GUIStyle style) { InputEditor.GetStyleRect(style, new GUILayoutOption[0]); }
+        private void EndVerticalGroup() { InputEditor.ResetLayoutState(); }
+        private void BeginHorizontalGroup() { InputEditor.GetDefaultRect(); }
         private void BeginVerticalLayout(GUIStyle style, GUILayoutOption[] options) { GUITools.BeginVerticalLayout(style, options); }
         private void EndVerticalLayout() { GUITools.EndVerticalLayout(); }
         private void AddSpace(float pixels) { InputEditor.AddSpace(pixels); }
@@ -113,7 +113,6 @@ namespace Rewired.Editor {
         private string ConcatObjects(string first, int second) { return InputEditor.JoinObjects(new object[] { first, second }); }
         private string ConcatThreeObjects(string first, int second, string third) { return InputEditor.ConcatThree(first, second, third); }
         private bool AreEqualText(string first, string second) { return InputEditor.AreStringsEqual(first, second); }
-        private Type GetTypeFromHandle(RuntimeTypeHandle handle) { return InputEditor.TypeFromHandle(handle); }
         private string[] GetEnumNames(Type enumType) { return GUITools.GetEnumNames(enumType); }
         private Array GetEnumValues(Type enumType) { return GUITools.GetEnumValues(enumType); }
         private NotImplementedException CreateNotImplementedException() { return InputEditor.NewNotImplemented(); }
@@ -127,7 +126,7 @@ namespace Rewired.Editor {
         private void DrawInfoBox(string message) { InputEditor.ShowHelpBox(message, MessageType.Info); }
         private bool DrawButton(string text, GUILayoutOption[] options) { return InputEditor.DrawButton(text, options); }
         private int DrawIntPopup(string label, int value, string[] names, int[] values, GUILayoutOption[] options) { return EditorGUILayout.IntPopup(label, value, names, values, options); }
-        private int GetIntFieldHeight(GUIContent label, int value) { return GUITools.DrawIntFieldSimple(label, value); }
+        private int DrawIntValueField(GUIContent label, int value) { return GUITools.DrawIntFieldSimple(label, value); }
         private bool DrawToggleProperty(SerializedProperty property, GUIContent label) { return GUITools.DrawToggleProperty(property, label); }
         private bool DrawToggleWithOutput(SerializedProperty property, GUIContent label, ref bool value) { return GUITools.DrawToggleWithRef(property, label, ref value); }
         private bool DrawTextFieldProperty(SerializedProperty property, GUIContent label, bool verifyName, string[] otherNames, int index) { return GUITools.DrawTextFieldProperty(property, label, verifyName, otherNames, index); }

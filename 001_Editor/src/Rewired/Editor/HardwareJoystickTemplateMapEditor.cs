@@ -14,7 +14,7 @@ namespace Rewired.Editor {
         private const int awakeLagDetectFrames = 500;
 
         // GUI Layout properties
-        private const float joysticksMinHeight = 480.0f;
+        private const float listMinHeight = 480.0f;
 
         // Data
         [SerializeField]
@@ -47,7 +47,7 @@ namespace Rewired.Editor {
         private int currentPageScrollViewIndex;
         private PageSet pageSet;
         private GUIStyle stringMapPageStyle;
-        private GUIStyle hardwareJoystickMapBlankErrorLabel;
+        private GUIStyle errorLabelStyle;
         private GUIStyle mapIndentStyle;
         private GUIStyle mapEditorStyle;
         private float lastUpdateTime;
@@ -142,8 +142,8 @@ namespace Rewired.Editor {
 
             // Copies the current label style, so the error text matches normal labels except for
             // its red color.
-            hardwareJoystickMapBlankErrorLabel = new GUIStyle(GUI.skin.label);
-            hardwareJoystickMapBlankErrorLabel.normal.textColor = Color.red;
+            errorLabelStyle = new GUIStyle(GUI.skin.label);
+            errorLabelStyle.normal.textColor = Color.red;
 
             CreateJoystickPopup();
             GUITools.ButtonDrawer.Initialize();
@@ -189,7 +189,7 @@ namespace Rewired.Editor {
 
         [CustomObfuscation(rename = false)]
         private void OnGUI() {
-            CorrectKeyboardControlForVersion();
+            ProcessUndoRedoCommand();
 
             if(editorIsPlaying) {
                 GUILayout.Space(10.0f);
@@ -256,7 +256,7 @@ namespace Rewired.Editor {
 
         private void DrawElementIdentifiersPageContents() {
             string controlName = "";
-            GUITools.DrawArrayStack_CustomAdd(owner, controlName + "elementIdentifiers", new GUIContent("Element Identifiers"), "Entry", DrawElementIdentifiersPageElement, AddElementIdentifierArrayElement, ref scrollViewPositions[nextPageScrollViewIndex], joysticksMinHeight, 800.0f, true, true);
+            GUITools.DrawArrayStack_CustomAdd(owner, controlName + "elementIdentifiers", new GUIContent("Element Identifiers"), "Entry", DrawElementIdentifiersPageElement, AddElementIdentifierArrayElement, ref scrollViewPositions[nextPageScrollViewIndex], listMinHeight, 800.0f, true, true);
         }
 
         private void DrawElementIdentifiersPageElement(SerializedProperty arrayProperty, int index) {
@@ -269,7 +269,7 @@ namespace Rewired.Editor {
             var elementTypeProp = arrayElement.FindPropertyRelative("_elementType");
             GUITools.DrawEnumPopup(elementTypeProp, new GUIContent("Element Type"), typeof(ControllerElementType));
             var enumValue = elementTypeProp.intValue;
-            if(!IsTrueControllerElementType(enumValue)) GUILayout.Label("Element type " + (ControllerElementType)enumValue + " is not supported!", hardwareJoystickMapBlankErrorLabel);
+            if(!IsTrueControllerElementType(enumValue)) GUILayout.Label("Element type " + (ControllerElementType)enumValue + " is not supported!", errorLabelStyle);
         }
 
         private void AddElementIdentifierArrayElement(SerializedProperty arrayProperty) {
@@ -297,7 +297,7 @@ namespace Rewired.Editor {
 
         private void DrawJoysticksPageContents() {
             string controlName = "";
-            GUITools.DrawArrayStack_CustomAdd(owner, controlName + "joysticks", new GUIContent("Joysticks"), "Joystick", DrawJoystickArrayElement_Delegate, AddJoystickArrayElement_Delegate, ref scrollViewPositions[nextPageScrollViewIndex], joysticksMinHeight, 800.0f, true, true);
+            GUITools.DrawArrayStack_CustomAdd(owner, controlName + "joysticks", new GUIContent("Joysticks"), "Joystick", DrawJoystickArrayElement_Delegate, AddJoystickArrayElement_Delegate, ref scrollViewPositions[nextPageScrollViewIndex], listMinHeight, 800.0f, true, true);
         }
 
         private void DrawJoystickArrayElement(SerializedProperty arrayProperty, int index) {
@@ -357,7 +357,7 @@ namespace Rewired.Editor {
             // Mappings are stored per joystick, so the path points into the selected joystick's
             // own array.
             string controlName = "joysticks.Array.data[" + joystickIndex + "].";
-            GUITools.DrawArrayStack(owner, controlName + "elementIdentifierMappings", new GUIContent("Mappings"), "Entry", DrawElementIdentifierMappingElement, ref scrollViewPositions[nextPageScrollViewIndex], joysticksMinHeight, 800.0f, true, true);
+            GUITools.DrawArrayStack(owner, controlName + "elementIdentifierMappings", new GUIContent("Mappings"), "Entry", DrawElementIdentifierMappingElement, ref scrollViewPositions[nextPageScrollViewIndex], listMinHeight, 800.0f, true, true);
         }
 
         private void DrawElementIdentifierMappingElement(SerializedProperty arrayProperty, int index) {
@@ -388,7 +388,7 @@ namespace Rewired.Editor {
                 // With no mappable elements the entry stops here, so no joystick element popup is
                 // drawn.
                 if(joystickMap.GetMappableElementIdentifierInfo(out elementNames, out elementIds) == 0) {
-                    GUITools.DragFieldTools.Label("No mappable Element Identifiers found!", hardwareJoystickMapBlankErrorLabel);
+                    GUITools.DragFieldTools.Label("No mappable Element Identifiers found!", errorLabelStyle);
                     return;
                 }
                 // A split axis maps its positive and negative halves to two separate joystick
@@ -421,13 +421,13 @@ namespace Rewired.Editor {
         /// <summary>
         /// Handles the undo/redo command on Unity versions without the undo/redo callback.
         /// </summary>
-        private void CorrectKeyboardControlForVersion() {
+        private void ProcessUndoRedoCommand() {
             if((int)Rewired.Utils.UnityTools.unityVersion < (int)Rewired.Utils.UnityTools.UnityVersion.Unity_5_3) {
                 // On older Unity versions undo/redo arrives only as a validate command, so it is
                 // caught here instead of through Undo.undoRedoPerformed.
                 if(Event.current.type == EventType.ValidateCommand) {
                     if(Event.current.commandName == "UndoRedoPerformed") {
-                        ReinitializeOnPlayOrUndoRedo();
+                        OnUndoRedoPerformed();
                     }
                 }
             }
@@ -439,13 +439,13 @@ namespace Rewired.Editor {
         private void RegisterUndoRedoCallback() {
             // The handler is added on every Initialize call, so repeated initializations can add
             // it more than once.
-            Undo.undoRedoPerformed += ReinitializeOnPlayOrUndoRedo;
+            Undo.undoRedoPerformed += OnUndoRedoPerformed;
         }
 
         /// <summary>
         /// Used to refresh the editor window values using the best info available.
         /// </summary>
-        private void ReinitializeOnPlayOrUndoRedo() {
+        private void OnUndoRedoPerformed() {
             Repaint();
         }
 

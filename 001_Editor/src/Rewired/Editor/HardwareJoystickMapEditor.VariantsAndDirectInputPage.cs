@@ -14,7 +14,7 @@ namespace Rewired.Editor {
         private const int compoundElementTypeAxis2D = 0;
         private const int compoundElementTypeHat = 11;
 
-        private Action<SerializedProperty, int> DrawSharedArrayElement_CompoundElements_Delegate { get { if(DrawRow04 == null) DrawRow04 = DrawCompoundElement; return DrawRow04; } }
+        private Action<SerializedProperty, int> DrawSharedArrayElement_CompoundElements_Delegate { get { if(_DrawSharedArrayElement_CompoundElements_Delegate == null) _DrawSharedArrayElement_CompoundElements_Delegate = DrawCompoundElement; return _DrawSharedArrayElement_CompoundElements_Delegate; } }
 
         #region Array Element Methods
 
@@ -28,16 +28,16 @@ namespace Rewired.Editor {
             var element = GetArrayElementAtIndex(property, index);
             if(element == null) return;
 
-            string[] ids = null;
-            int[] keys = null;
-            if(GetElementIdentifierInfo(owner, ControllerElementType.CompoundElement, ref ids, ref keys) == 0) {
+            string[] names = null;
+            int[] ids = null;
+            if(GetElementIdentifierInfo(owner, ControllerElementType.CompoundElement, ref names, ref ids) == 0) {
                 DrawContentLabel(CreateGuiContent("There are no Compound Element Identifiers!"), LabelStyle);
                 return;
             }
 
             var elementIdentifier = FindRelativeProperty(element, "elementIdentifier");
-            DrawEnumPopupWithNames(elementIdentifier, CreateGuiContent("Element Identifier"), ids, keys);
-            bool exists = ArrayTools.Contains<int>(keys, GetIntValue(elementIdentifier));
+            DrawEnumPopupWithNames(elementIdentifier, CreateGuiContent("Element Identifier"), names, ids);
+            bool exists = ArrayTools.Contains<int>(ids, GetIntValue(elementIdentifier));
 
             if(!exists) {
                 DrawContentLabel(CreateGuiContent("The selected Element Identifier is invalid!"), LabelStyle);
@@ -56,9 +56,9 @@ namespace Rewired.Editor {
 
             switch(type) {
                 case compoundElementTypeAxis2D: {
-                    string[] axisIds = null;
-                    int[] axisKeys = null;
-                    if(GetElementIdentifierInfo(owner, ControllerElementType.Axis, ref axisIds, ref axisKeys) == 0) {
+                    string[] axisNames = null;
+                    int[] axisIds = null;
+                    if(GetElementIdentifierInfo(owner, ControllerElementType.Axis, ref axisNames, ref axisIds) == 0) {
                         DrawContentLabel(CreateGuiContent("There are no Axis Element Identifiers!"), LabelStyle);
                         return;
                     }
@@ -70,14 +70,14 @@ namespace Rewired.Editor {
                         SetArraySizeDirect(componentElementIdentifiers, 2);
                     }
 
-                    DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 0), CreateGuiContent("X Axis"), axisIds, axisKeys);
-                    DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 1), CreateGuiContent("Y Axis"), axisIds, axisKeys);
+                    DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 0), CreateGuiContent("X Axis"), axisNames, axisIds);
+                    DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 1), CreateGuiContent("Y Axis"), axisNames, axisIds);
                     break;
                 }
                 case compoundElementTypeHat: {
-                    string[] buttonIds = null;
-                    int[] buttonKeys = null;
-                    if(GetElementIdentifierInfo(owner, ControllerElementType.Button, ref buttonIds, ref buttonKeys) == 0) {
+                    string[] buttonNames = null;
+                    int[] buttonIds = null;
+                    if(GetElementIdentifierInfo(owner, ControllerElementType.Button, ref buttonNames, ref buttonIds) == 0) {
                         DrawContentLabel(CreateGuiContent("There are no Button Element Identifiers!"), LabelStyle);
                         return;
                     }
@@ -103,21 +103,21 @@ namespace Rewired.Editor {
                     switch(arraySize) {
                         case 4:
                             // Hat (4-way)
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 0), CreateGuiContent("Up"), buttonIds, buttonKeys);
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 1), CreateGuiContent("Right"), buttonIds, buttonKeys);
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 2), CreateGuiContent("Down"), buttonIds, buttonKeys);
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 3), CreateGuiContent("Left"), buttonIds, buttonKeys);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 0), CreateGuiContent("Up"), buttonNames, buttonIds);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 1), CreateGuiContent("Right"), buttonNames, buttonIds);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 2), CreateGuiContent("Down"), buttonNames, buttonIds);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 3), CreateGuiContent("Left"), buttonNames, buttonIds);
                             break;
                         case 8:
                             // Hat (8-way)
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 0), CreateGuiContent("Up"), buttonIds, buttonKeys);
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 4), CreateGuiContent("Up-Right"), buttonIds, buttonKeys);
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 1), CreateGuiContent("Right"), buttonIds, buttonKeys);
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 5), CreateGuiContent("Down-Right"), buttonIds, buttonKeys);
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 2), CreateGuiContent("Down"), buttonIds, buttonKeys);
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 6), CreateGuiContent("Down-Left"), buttonIds, buttonKeys);
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 3), CreateGuiContent("Left"), buttonIds, buttonKeys);
-                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 7), CreateGuiContent("Up-Left"), buttonIds, buttonKeys);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 0), CreateGuiContent("Up"), buttonNames, buttonIds);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 4), CreateGuiContent("Up-Right"), buttonNames, buttonIds);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 1), CreateGuiContent("Right"), buttonNames, buttonIds);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 5), CreateGuiContent("Down-Right"), buttonNames, buttonIds);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 2), CreateGuiContent("Down"), buttonNames, buttonIds);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 6), CreateGuiContent("Down-Left"), buttonNames, buttonIds);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 3), CreateGuiContent("Left"), buttonNames, buttonIds);
+                            DrawEnumPopupWithNames(GetArrayElementAt(componentElementIdentifiers, 7), CreateGuiContent("Up-Left"), buttonNames, buttonIds);
                             break;
                         default:
                             // Unsupported element count!
@@ -144,7 +144,7 @@ namespace Rewired.Editor {
             SerializedProperty variants = GetSerializedPropertyRelative(element, "variants");
 
             // Add Variant button
-            GetLastRect();
+            BeginHorizontalGroup();
             if(DrawButton("Add Variant", new GUILayoutOption[] { ExpandWidthOption(false), MinWidthOption(120f) })) {
                 AddArrayElement(variants);
             }
@@ -160,30 +160,30 @@ namespace Rewired.Editor {
                 i++;
             }
 
-            lastSelectionId = GUILayout.SelectionGrid(lastSelectionId + 1, names, 8, new GUILayoutOption[] { GUILayout.ExpandWidth(false) }) - 1;
+            selectedVariantIndex = GUILayout.SelectionGrid(selectedVariantIndex + 1, names, 8, new GUILayoutOption[] { GUILayout.ExpandWidth(false) }) - 1;
             EditorUtils.GUITools.DragFieldTools.EndHorizontal();
 
-            if(lastSelectionId < 0) {
+            if(selectedVariantIndex < 0) {
                 prop = element;
-            } else if(lastSelectionId >= count) {
-                lastSelectionId = -1;
+            } else if(selectedVariantIndex >= count) {
+                selectedVariantIndex = -1;
                 prop = element;
             } else {
-                prop = EditorUtils.SerializedObjectTools.GetSerializedPropertyRelative(element, "variants.Array.data[" + lastSelectionId.ToString() + "]");
+                prop = EditorUtils.SerializedObjectTools.GetSerializedPropertyRelative(element, "variants.Array.data[" + selectedVariantIndex.ToString() + "]");
             }
 
             GUILayout.Space(10f);
 
             var originalEnabled = GUI.enabled;
-            if(lastSelectionId < 0) {
+            if(selectedVariantIndex < 0) {
                 GUI.enabled = false;
             }
 
             // Delete Variant button
-            if(GUILayout.Button(new GUIContent("Delete " + names[lastSelectionId + 1]), new GUILayoutOption[] { GUILayout.ExpandWidth(false), GUILayout.MinWidth(120f) })) {
-                if(EditorUtility.DisplayDialog("Delete " + names[lastSelectionId + 1] + "?", "Are you sure you want to delete " + names[lastSelectionId + 1] + "?", "Delete", "Cancel")) {
-                    EditorUtils.SerializedObjectTools.DeleteArrayElement(variants, lastSelectionId);
-                    lastSelectionId = -1;
+            if(GUILayout.Button(new GUIContent("Delete " + names[selectedVariantIndex + 1]), new GUILayoutOption[] { GUILayout.ExpandWidth(false), GUILayout.MinWidth(120f) })) {
+                if(EditorUtility.DisplayDialog("Delete " + names[selectedVariantIndex + 1] + "?", "Are you sure you want to delete " + names[selectedVariantIndex + 1] + "?", "Delete", "Cancel")) {
+                    EditorUtils.SerializedObjectTools.DeleteArrayElement(variants, selectedVariantIndex);
+                    selectedVariantIndex = -1;
                     prop = element;
                 }
             }
@@ -204,7 +204,7 @@ namespace Rewired.Editor {
 
         #region Page/Subpage Drawing
 
-        private void DrawSelectedPage(bool xInput, bool directInput) {
+        private void DrawDirectInputPage(bool pageChanged, bool directInput) {
             subPageSet = directInputPageSet;
 
             string type = directInput ? "directInput" : "rawInput";
@@ -222,39 +222,39 @@ namespace Rewired.Editor {
 
             var label = GetCurrentPage(subPageSet);
             if(AreEqualText(label, MatchingCriteriaLabel)) {
-                DrawMatchingCriteriaPage(property);
+                DrawDirectInputMatchingCriteriaPage(property);
             } else if(AreEqualText(label, AxesLabel)) {
-                DrawAxesPage4(property);
+                DrawDirectInputAxesPage(property);
             } else if(AreEqualText(label, ButtonsLabel)) {
-                DrawButtonsPage(property);
+                DrawDirectInputButtonsPage(property);
             }
         }
 
-        private void DrawMatchingCriteriaPage(SerializedProperty property) {
+        private void DrawDirectInputMatchingCriteriaPage(SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
 
-            GetStyleRect(BoxStyle);
-            DrawMatchingCriteria(property);
-            DrawLineBreak();
+            BeginVerticalGroup(BoxStyle);
+            DrawDirectInputMatchingCriteria(property);
+            EndVerticalGroup();
         }
 
-        private void DrawAxesPage4(SerializedProperty property) {
+        private void DrawDirectInputAxesPage(SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
 
-            GetStyleRect(BoxStyle);
-            DrawAxes(property);
-            DrawLineBreak();
+            BeginVerticalGroup(BoxStyle);
+            DrawDirectInputAxes(property);
+            EndVerticalGroup();
         }
 
-        private void DrawButtonsPage(SerializedProperty property) {
+        private void DrawDirectInputButtonsPage(SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
 
-            GetStyleRect(BoxStyle);
-            DrawButtons(property);
-            DrawLineBreak();
+            BeginVerticalGroup(BoxStyle);
+            DrawDirectInputButtons(property);
+            EndVerticalGroup();
         }
 
-        private void DrawMatchingCriteria(SerializedProperty property) {
+        private void DrawDirectInputMatchingCriteria(SerializedProperty property) {
             property = GetSerializedPropertyRelative(property, "matchingCriteria");
 
             var disabled = GetSerializedPropertyRelative(property, "disabled");
@@ -286,7 +286,7 @@ namespace Rewired.Editor {
             DrawArrayStackWithStrings(property, "productId", CreateGuiContent("Product Id"), "Id", DrawDirectInputArrayElement_ProductId_Delegate, ref pageScrollViews[nextPageScrollViewIndex], 200f, 800f, true, true);
         }
 
-        private void DrawAxes(SerializedProperty property) {
+        private void DrawDirectInputAxes(SerializedProperty property) {
             if(GetElementIdentifierCount(owner) == 0) {
                 DrawInfoBox("You must create some Element Identifiers first.");
                 return;
@@ -296,7 +296,7 @@ namespace Rewired.Editor {
             DrawArrayStackProperty(GetSerializedPropertyRelative(property, "axes"), CreateGuiContent(AxesLabel), "Axis", DrawDirectInputArrayElement_Axes_Delegate, ref pageScrollViews[nextPageScrollViewIndex], ListMinHeight, 800f, true, true);
         }
 
-        private void DrawButtons(SerializedProperty property) {
+        private void DrawDirectInputButtons(SerializedProperty property) {
             if(GetElementIdentifierCount(owner) == 0) {
                 DrawInfoBox("You must create some Element Identifiers first.");
                 return;
@@ -310,21 +310,21 @@ namespace Rewired.Editor {
 
         #region Platform Matching Criteria Array Delegate Methods
 
-        private void DrawProductName(SerializedProperty array, int index) {
+        private void DrawDirectInputProductNameElement(SerializedProperty array, int index) {
             if(array == null) return;
             var element = GetArrayElementAtIndex(array, index);
             if(element == null) return;
             DrawTextFieldProperty(element, CreateGuiContent("Product Name"), false, null, -1);
         }
 
-        private void DrawProductGuid(SerializedProperty array, int index) {
+        private void DrawDirectInputProductGuidElement(SerializedProperty array, int index) {
             if(array == null) return;
             var element = GetArrayElementAtIndex(array, index);
             if(element == null) return;
             DrawTextFieldProperty(element, CreateGuiContent("Product Guid"), false, null, -1);
         }
 
-        private void DrawProductId(SerializedProperty array, int index) {
+        private void DrawDirectInputProductIdElement(SerializedProperty array, int index) {
             if(array == null) return;
             var element = GetArrayElementAtIndex(array, index);
             if(element == null) return;

@@ -5,7 +5,7 @@ namespace Rewired.Editor {
     
     public partial class HardwareJoystickMapEditor : UnityEditor.EditorWindow {
         
-        private void DrawAxisElement4(UnityEditor.SerializedProperty property, int index) {
+        private void DrawLinuxAxisElement(UnityEditor.SerializedProperty property, int index) {
             string[] names = null;
             int[] values = null;
             int sourceType = 0;
@@ -64,7 +64,7 @@ namespace Rewired.Editor {
             }
         }
         
-        private void DrawButtonElement3(UnityEditor.SerializedProperty property, int index) {
+        private void DrawLinuxButtonElement(UnityEditor.SerializedProperty property, int index) {
             string[] names = null;
             int[] values = null;
             int sourceType = 0;
@@ -94,14 +94,14 @@ namespace Rewired.Editor {
                         int count = GetArraySize(requiredButtons);
                         // The number entered here becomes the new length of requiredButtons.
                         // Entering 0 empties the array.
-                        int newCount = GetIntFieldHeight(CreateGuiContentWithTooltip("Required Buttons", "An array of source buttons required to activate this button corresponding to Linux button indices"), count);
+                        int newCount = DrawIntValueField(CreateGuiContentWithTooltip("Required Buttons", "An array of source buttons required to activate this button corresponding to Linux button indices"), count);
                         if ((newCount != count)) {
                             SetArraySize(requiredButtons, newCount);
                         }
                         // The loop runs to the smaller of the old and new counts, so rows added this
                         // frame first appear on the next repaint, and removed ones are not asked
                         // for.
-                        for (int i = 0; (i < count && i < newCount); i = (i + 1)) {
+                        for (int i = 0; i < count && i < newCount; i++) {
                             Rewired.Editor.EditorUtils.GUITools.DrawIntField(FindRelativeProperty(element, (("requiredButtons.Array.data[" + i) 
                                             + "]")), new UnityEngine.GUIContent(i.ToString()), 0, 255);
                         }
@@ -120,7 +120,7 @@ namespace Rewired.Editor {
                             Rewired.Editor.EditorUtils.SerializedObjectTools.SetArraySize(ignoreButtons, newCount);
                         }
                         // The loop runs to the smaller of the old and new sizes, as above.
-                        for (int i = 0; (i < count && i < newCount); i = (i + 1)) {
+                        for (int i = 0; i < count && i < newCount; i++) {
                             Rewired.Editor.EditorUtils.GUITools.DrawIntField(element.FindPropertyRelative((("ignoreIfButtonsActiveButtons.Array.data[" + i) 
                                             + "]")), new UnityEngine.GUIContent(i.ToString()), 0, 255);
                         }
@@ -132,7 +132,7 @@ namespace Rewired.Editor {
                     // change, so a stored direction outside the four-way set survives until the
                     // type is changed again.
                     if (Rewired.Editor.EditorUtils.GUITools.DrawEnumPopup(hatType, new UnityEngine.GUIContent("Hat Type"), typeof(Rewired.Data.Mapping.HatType))) {
-                        if ((hatType.intValue == 0)) {
+                        if ((hatType.intValue == (int)Rewired.Data.Mapping.HatType.FourWay)) {
                             UnityEditor.SerializedProperty hatDirection = element.FindPropertyRelative("sourceHatDirection");
                             // A four-way hat can store only the values in
                             // fourWayHatDirectionValues; any other direction left over from an
@@ -145,9 +145,9 @@ namespace Rewired.Editor {
                     }
                     // The type is read again after the popup, so a change made this frame already
                     // picks the matching direction list.
-                    if ((hatType.intValue == 0)) {
+                    if ((hatType.intValue == (int)Rewired.Data.Mapping.HatType.FourWay)) {
                         Rewired.Editor.EditorUtils.GUITools.DrawEnumPopup(element.FindPropertyRelative("sourceHatDirection"), new UnityEngine.GUIContent("Hat Direction"), fourWayHatDirectionNames, fourWayHatDirectionValues);
-                    } else if ((hatType.intValue == 1)) {
+                    } else if ((hatType.intValue == (int)Rewired.Data.Mapping.HatType.EightWay)) {
                         Rewired.Editor.EditorUtils.GUITools.DrawEnumPopup(element.FindPropertyRelative("sourceHatDirection"), new UnityEngine.GUIContent("Hat Direction"), typeof(Rewired.Data.Mapping.HatDirection));
                     } else {
                         // Only hat types 0 and 1 have a direction editor; any other stored value
@@ -174,46 +174,46 @@ namespace Rewired.Editor {
         /// </summary>
         private System.Action<UnityEditor.SerializedProperty, int> DrawLinuxArrayElement_Manufacturer_Delegate {
             get {
-                if ((this.DrawRow20 == null)) {
-                    this.DrawRow20 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawManufacturerElement);
+                if ((this._DrawLinuxArrayElement_Manufacturer_Delegate == null)) {
+                    this._DrawLinuxArrayElement_Manufacturer_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxManufacturerElement);
                 }
-                return this.DrawRow20;
+                return this._DrawLinuxArrayElement_Manufacturer_Delegate;
             }
         }
         
         private System.Action<UnityEditor.SerializedProperty, int> DrawLinuxArrayElement_ProductName_Delegate {
             get {
-                if ((this.DrawRow21 == null)) {
-                    this.DrawRow21 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawProductNameElement);
+                if ((this._DrawLinuxArrayElement_ProductName_Delegate == null)) {
+                    this._DrawLinuxArrayElement_ProductName_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxProductNameElement);
                 }
-                return this.DrawRow21;
+                return this._DrawLinuxArrayElement_ProductName_Delegate;
             }
         }
         
         private System.Action<UnityEditor.SerializedProperty, int> DrawLinuxArrayElement_SystemName_Delegate {
             get {
-                if ((this.DrawRow22 == null)) {
-                    this.DrawRow22 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawSystemNameElement);
+                if ((this._DrawLinuxArrayElement_SystemName_Delegate == null)) {
+                    this._DrawLinuxArrayElement_SystemName_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxSystemNameElement);
                 }
-                return this.DrawRow22;
+                return this._DrawLinuxArrayElement_SystemName_Delegate;
             }
         }
         
         private System.Action<UnityEditor.SerializedProperty, int> DrawLinuxArrayElement_ProductGuid_Delegate {
             get {
-                if ((this.DrawRow23 == null)) {
-                    this.DrawRow23 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawProductGuidElement2);
+                if ((this._DrawLinuxArrayElement_ProductGuid_Delegate == null)) {
+                    this._DrawLinuxArrayElement_ProductGuid_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxProductGuidElement);
                 }
-                return this.DrawRow23;
+                return this._DrawLinuxArrayElement_ProductGuid_Delegate;
             }
         }
         
         private System.Action<UnityEditor.SerializedProperty, int> DrawLinuxArrayElement_ProductId_Delegate {
             get {
-                if ((this.DrawRow24 == null)) {
-                    this.DrawRow24 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawProductIdElement3);
+                if ((this._DrawLinuxArrayElement_ProductId_Delegate == null)) {
+                    this._DrawLinuxArrayElement_ProductId_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxProductIdElement);
                 }
-                return this.DrawRow24;
+                return this._DrawLinuxArrayElement_ProductId_Delegate;
             }
         }
         
@@ -223,28 +223,28 @@ namespace Rewired.Editor {
         /// </summary>
         private System.Action<UnityEditor.SerializedProperty, int> DrawLinuxArrayElement_Axes_Delegate {
             get {
-                if ((this.DrawRow25 == null)) {
-                    this.DrawRow25 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawAxisElement4);
+                if ((this._DrawLinuxArrayElement_Axes_Delegate == null)) {
+                    this._DrawLinuxArrayElement_Axes_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxAxisElement);
                 }
-                return this.DrawRow25;
+                return this._DrawLinuxArrayElement_Axes_Delegate;
             }
         }
         
         private System.Action<UnityEditor.SerializedProperty, int> DrawLinuxArrayElement_Buttons_Delegate {
             get {
-                if ((this.DrawRow26 == null)) {
-                    this.DrawRow26 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawButtonElement3);
+                if ((this._DrawLinuxArrayElement_Buttons_Delegate == null)) {
+                    this._DrawLinuxArrayElement_Buttons_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawLinuxButtonElement);
                 }
-                return this.DrawRow26;
+                return this._DrawLinuxArrayElement_Buttons_Delegate;
             }
         }
         
         /// <summary>
         /// Draws the Windows UWP settings. The current sub-page picks one of three bodies: matching
-        /// criteria, axes or buttons. Any other page name throws. The enabled parameter is not read
+        /// criteria, axes or buttons. Any other page name throws. The pageChanged parameter is not read
         /// here.
         /// </summary>
-        private void DrawWindowsUWPPage(bool enabled) {
+        private void DrawWindowsUWPPage(bool pageChanged) {
             UnityEditor.SerializedProperty platformProperty;
             string page;
             // subPageSet is assigned before anything is drawn, because the page bodies below read
@@ -262,42 +262,42 @@ namespace Rewired.Editor {
             AddSpace(10f);
             page = GetCurrentPage(subPageSet);
             if (AreEqualText(page, MatchingCriteriaLabel)) {
-                DrawSubPageBody(platformProperty);
+                DrawWindowsUWPMatchingCriteriaPage(platformProperty);
             } else if (AreEqualText(page, AxesLabel)) {
-                DrawAxesPage6(platformProperty);
+                DrawWindowsUWPAxesPage(platformProperty);
             } else if (AreEqualText(page, ButtonsLabel)) {
-                DrawButtonsPage3(platformProperty);
+                DrawWindowsUWPButtonsPage(platformProperty);
             } else {
                 throw CreateNotImplementedException();
             }
         }
         
-        private void DrawSubPageBody(UnityEditor.SerializedProperty property) {
+        private void DrawWindowsUWPMatchingCriteriaPage(UnityEditor.SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new UnityEngine.GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
-            DrawMatchingCriteria3(property);
-            DrawLineBreak();
+            BeginVerticalGroup(BoxStyle);
+            DrawWindowsUWPMatchingCriteria(property);
+            EndVerticalGroup();
         }
         
-        private void DrawAxesPage6(UnityEditor.SerializedProperty property) {
+        private void DrawWindowsUWPAxesPage(UnityEditor.SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new UnityEngine.GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
-            DrawAxesList5(property);
-            DrawLineBreak();
+            BeginVerticalGroup(BoxStyle);
+            DrawWindowsUWPAxes(property);
+            EndVerticalGroup();
         }
         
-        private void DrawButtonsPage3(UnityEditor.SerializedProperty property) {
+        private void DrawWindowsUWPButtonsPage(UnityEditor.SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new UnityEngine.GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
-            DrawButtonsList(property);
-            DrawLineBreak();
+            BeginVerticalGroup(BoxStyle);
+            DrawWindowsUWPButtons(property);
+            EndVerticalGroup();
         }
         
         /// <summary>
         /// Everything past the disable toggle is skipped while the platform is disabled. The stored
         /// counts and name lists stay as they are and only come back into view.
         /// </summary>
-        private void DrawMatchingCriteria3(UnityEditor.SerializedProperty property) {
+        private void DrawWindowsUWPMatchingCriteria(UnityEditor.SerializedProperty property) {
             UnityEditor.SerializedProperty disabled;
             // property is switched to the matchingCriteria child, so every lookup below is
             // relative to it.
@@ -323,7 +323,7 @@ namespace Rewired.Editor {
             DrawArrayStackWithStrings(property, "productGUID", CreateGuiContent("Product GUID"), "Guid", this.DrawWindowsUWPArrayElement_ProductGuid_Delegate, ref pageScrollViews[nextPageScrollViewIndex], 200f, 800f, true, true);
         }
         
-        private void DrawAxesList5(UnityEditor.SerializedProperty property) {
+        private void DrawWindowsUWPAxes(UnityEditor.SerializedProperty property) {
             // Axes and buttons need element identifiers to map onto, so the lists are not drawn
             // until at least one exists.
             if ((GetElementIdentifierCount(this.owner) == 0)) {
@@ -334,7 +334,7 @@ namespace Rewired.Editor {
             DrawArrayStackProperty(GetSerializedPropertyRelative(property, "axes"), CreateGuiContent(AxesLabel), "Axis", this.DrawWindowsUWPArrayElement_Axes_Delegate, ref pageScrollViews[nextPageScrollViewIndex], ListMinHeight, 800f, true, true);
         }
         
-        private void DrawButtonsList(UnityEditor.SerializedProperty property) {
+        private void DrawWindowsUWPButtons(UnityEditor.SerializedProperty property) {
             if ((GetElementIdentifierCount(this.owner) == 0)) {
                 DrawInfoBox("You must create some Element Identifiers first.");
                 return;
@@ -347,7 +347,7 @@ namespace Rewired.Editor {
         /// This and the two drawers below are per-row callbacks. A null array or an index with no
         /// element draws nothing.
         /// </summary>
-        private void DrawManufacturerField(UnityEditor.SerializedProperty property, int index) {
+        private void DrawWindowsUWPManufacturerElement(UnityEditor.SerializedProperty property, int index) {
             if ((property == null)) {
                 return;
             }
@@ -358,7 +358,7 @@ namespace Rewired.Editor {
             DrawTextFieldProperty(element, CreateGuiContent("Manufacturer"), false, null, -1);
         }
         
-        private void DrawProductNameField(UnityEditor.SerializedProperty property, int index) {
+        private void DrawWindowsUWPProductNameElement(UnityEditor.SerializedProperty property, int index) {
             if ((property == null)) {
                 return;
             }
@@ -369,7 +369,7 @@ namespace Rewired.Editor {
             DrawTextFieldProperty(element, CreateGuiContent("Product Name"), false, null, -1);
         }
         
-        private void DrawProductGuidField(UnityEditor.SerializedProperty property, int index) {
+        private void DrawWindowsUWPProductGuidElement(UnityEditor.SerializedProperty property, int index) {
             if ((property == null)) {
                 return;
             }

@@ -162,28 +162,28 @@ namespace Rewired.Editor {
         /// </summary>
         private System.Action<UnityEditor.SerializedProperty, int> DrawXInputArrayElement_MatchingCriteria_SubType_Delegate {
             get {
-                if(this.DrawRow11 == null) this.DrawRow11 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawXInputSubType);
-                return this.DrawRow11;
+                if(this._DrawXInputArrayElement_MatchingCriteria_SubType_Delegate == null) this._DrawXInputArrayElement_MatchingCriteria_SubType_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawXInputSubType);
+                return this._DrawXInputArrayElement_MatchingCriteria_SubType_Delegate;
             }
         }
         private System.Action<UnityEditor.SerializedProperty, int> DrawXInputArrayElement_Axes_Delegate {
             get {
-                if(this.DrawRow12 == null) this.DrawRow12 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawXInputAxisElement);
-                return this.DrawRow12;
+                if(this._DrawXInputArrayElement_Axes_Delegate == null) this._DrawXInputArrayElement_Axes_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawXInputAxisElement);
+                return this._DrawXInputArrayElement_Axes_Delegate;
             }
         }
         private System.Action<UnityEditor.SerializedProperty, int> DrawXInputArrayElement_Buttons_Delegate {
             get {
-                if(this.DrawRow13 == null) this.DrawRow13 = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawXInputButtonElement);
-                return this.DrawRow13;
+                if(this._DrawXInputArrayElement_Buttons_Delegate == null) this._DrawXInputArrayElement_Buttons_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(this.DrawXInputButtonElement);
+                return this._DrawXInputArrayElement_Buttons_Delegate;
             }
         }
 
         /// <summary>
-        /// Points the sub page grid at the OSX pages, then draws the page chosen there. forceUpdate
+        /// Points the sub page grid at the OSX pages, then draws the page chosen there. pageChanged
         /// is not read here.
         /// </summary>
-        private void DrawOsxPage(bool forceUpdate) {
+        private void DrawOsxPage(bool pageChanged) {
 
             this.subPageSet = this.osxPageSet;
 
@@ -217,23 +217,23 @@ namespace Rewired.Editor {
 
         private void DrawOsxMatchingCriteriaPage(UnityEditor.SerializedProperty platformProp) {
             this.DrawLabel(this.ConcatText(this.GetCurrentPage(this.subPageSet), ":"), new UnityEngine.GUILayoutOption[] {});
-            this.GetStyleRect(this.BoxStyle);
+            this.BeginVerticalGroup(this.BoxStyle);
             this.DrawOsxMatchingCriteria(platformProp);
-            this.DrawLineBreak();
+            this.EndVerticalGroup();
         }
 
         private void DrawOsxAxesPage(UnityEditor.SerializedProperty platformProp) {
             this.DrawLabel(this.ConcatText(this.GetCurrentPage(this.subPageSet), ":"), new UnityEngine.GUILayoutOption[] {});
-            this.GetStyleRect(this.BoxStyle);
+            this.BeginVerticalGroup(this.BoxStyle);
             this.DrawOsxAxes(platformProp);
-            this.DrawLineBreak();
+            this.EndVerticalGroup();
         }
 
         private void DrawOsxButtonsPage(UnityEditor.SerializedProperty platformProp) {
             this.DrawLabel(this.ConcatText(this.GetCurrentPage(this.subPageSet), ":"), new UnityEngine.GUILayoutOption[] {});
-            this.GetStyleRect(this.BoxStyle);
+            this.BeginVerticalGroup(this.BoxStyle);
             this.DrawOsxButtons(platformProp);
-            this.DrawLineBreak();
+            this.EndVerticalGroup();
         }
 
         private void DrawOsxMatchingCriteria(UnityEditor.SerializedProperty platformProp) {
@@ -362,7 +362,7 @@ namespace Rewired.Editor {
                     this.DrawEnumPopupIndexed(this.FindRelativeProperty(elementProp, "sourceAxis"), this.CreateGuiContent("Source Axis"), typeof(Rewired.Platforms.OSXAxis), ref sourceAxis);
                     // The extra field appears only when the chosen OSXAxis index is 3. The stored
                     // sourceOtherAxis is kept but hidden for any other axis choice.
-                    if(sourceAxis == 3) {
+                    if(sourceAxis == (int)Rewired.Platforms.OSXAxis.Other) {
                         // The other-axis index is clamped to 0 to 13.
                         this.DrawIntFieldProperty(this.FindRelativeProperty(elementProp, "sourceOtherAxis"), this.CreateGuiContent("Source Other Axis"), 0, 13);
                     }

@@ -7,19 +7,19 @@ namespace Rewired.Editor {
 
     public partial class HardwareJoystickMapEditor : UnityEditor.EditorWindow {
 
-        private void DrawAxesArrayElement(SerializedProperty sp, int index) {
+        private void DrawOuyaAxisElement(SerializedProperty sp, int index) {
             if (sp == null) return;
             var spe = sp.GetArrayElementAtIndex(index);
             if (spe == null) return;
 
-            string[] values = null; int[] valIntValues = null;
+            string[] elementIdentifierNames = null; int[] elementIdentifierIds = null;
             // A return of zero means there is nothing to offer in the Element Identifier popup, so
             // the row stops here rather than drawing a popup with no choices.
-            if (GetMappableElementIdentifierInfo(owner, ref values, ref valIntValues) == 0) {
+            if (GetMappableElementIdentifierInfo(owner, ref elementIdentifierNames, ref elementIdentifierIds) == 0) {
                 DrawInfoBox("No mappable Element Idenfiers found!");
                 return;
             }
-            DrawEnumPopupWithNames(spe.FindPropertyRelative("elementIdentifier"), CreateGuiContent("Element Identifier"), values, valIntValues);
+            DrawEnumPopupWithNames(spe.FindPropertyRelative("elementIdentifier"), CreateGuiContent("Element Identifier"), elementIdentifierNames, elementIdentifierIds);
             int sourceType = 0;
             DrawEnumPopupIndexed(spe.FindPropertyRelative("sourceType"), CreateGuiContentWithTooltip("Source Type", "The source hardware element type this axis is drawn from."), typeof(Rewired.Data.Mapping.HardwareElementSourceType), ref sourceType);
             // sourceType is filled in by DrawEnumPopupIndexed and then compared against
@@ -66,17 +66,17 @@ namespace Rewired.Editor {
         /// Draws one button mapping row. It mirrors the axis row, but an axis source here is picked
         /// from the UnityAxis enum and a pole, not by a number and a range.
         /// </summary>
-        private void DrawButtonsArrayElement(SerializedProperty sp, int index) {
+        private void DrawOuyaButtonElement(SerializedProperty sp, int index) {
             if (sp == null) return;
             var spe = sp.GetArrayElementAtIndex(index);
             if (spe == null) return;
 
-            string[] values = null; int[] valIntValues = null;
-            if (GetMappableElementIdentifierInfo(owner, ref values, ref valIntValues) == 0) {
+            string[] elementIdentifierNames = null; int[] elementIdentifierIds = null;
+            if (GetMappableElementIdentifierInfo(owner, ref elementIdentifierNames, ref elementIdentifierIds) == 0) {
                 DrawInfoBox("No mappable Element Idenfiers found!");
                 return;
             }
-            DrawEnumPopupWithNames(spe.FindPropertyRelative("elementIdentifier"), CreateGuiContent("Element Identifier"), values, valIntValues);
+            DrawEnumPopupWithNames(spe.FindPropertyRelative("elementIdentifier"), CreateGuiContent("Element Identifier"), elementIdentifierNames, elementIdentifierIds);
             // Filled in by DrawEnumPopupIndexed, then matched against the
             // HardwareElementSourceType values in the same way as in the axis row.
             int index_sourceType = 0;
@@ -105,49 +105,49 @@ namespace Rewired.Editor {
         }
 
         /// <summary>
-        /// Creates the row delegate on first use and keeps it in DrawRow37, so later repaints reuse
+        /// Creates the row delegate on first use and keeps it in its backing field, so later repaints reuse
         /// one instance instead of allocating a new one each frame.
         /// </summary>
         private System.Action<SerializedProperty, int> DrawOuyaArrayElement_MatchingCriteria_ProductName_Delegate {
             get {
-                if (DrawRow37 == null) {
-                    DrawRow37 = new System.Action<SerializedProperty, int>(DrawArrayElement_ProductName);
+                if (_DrawOuyaArrayElement_MatchingCriteria_ProductName_Delegate == null) {
+                    _DrawOuyaArrayElement_MatchingCriteria_ProductName_Delegate = new System.Action<SerializedProperty, int>(DrawOuyaProductNameElement);
                 }
-                return DrawRow37;
+                return _DrawOuyaArrayElement_MatchingCriteria_ProductName_Delegate;
             }
         }
 
         /// <summary>
-        /// Cached in DrawRow38 the same way, so the axes list gets the same delegate on every
+        /// Cached in its backing field the same way, so the axes list gets the same delegate on every
         /// repaint.
         /// </summary>
         private System.Action<SerializedProperty, int> DrawOuyaArrayElement_Axes_Delegate {
             get {
-                if (DrawRow38 == null) {
-                    DrawRow38 = new System.Action<SerializedProperty, int>(DrawAxesArrayElement);
+                if (_DrawOuyaArrayElement_Axes_Delegate == null) {
+                    _DrawOuyaArrayElement_Axes_Delegate = new System.Action<SerializedProperty, int>(DrawOuyaAxisElement);
                 }
-                return DrawRow38;
+                return _DrawOuyaArrayElement_Axes_Delegate;
             }
         }
 
         /// <summary>
-        /// Cached in DrawRow39 the same way as the other row delegates.
+        /// Cached in its backing field the same way as the other row delegates.
         /// </summary>
         private System.Action<SerializedProperty, int> DrawOuyaArrayElement_Buttons_Delegate {
             get {
-                if (DrawRow39 == null) {
-                    DrawRow39 = new System.Action<SerializedProperty, int>(DrawButtonsArrayElement);
+                if (_DrawOuyaArrayElement_Buttons_Delegate == null) {
+                    _DrawOuyaArrayElement_Buttons_Delegate = new System.Action<SerializedProperty, int>(DrawOuyaButtonElement);
                 }
-                return DrawRow39;
+                return _DrawOuyaArrayElement_Buttons_Delegate;
             }
         }
 
         /// <summary>
         /// The sub page set must be assigned before anything reads the current sub page, because
-        /// the section headers and the title check below all go through subPageSet. isInit is not
+        /// the section headers and the title check below all go through subPageSet. pageChanged is not
         /// read here.
         /// </summary>
-        private void DrawXboxOnePage(bool isInit) {
+        private void DrawXboxOnePage(bool pageChanged) {
             subPageSet = xboxOnePageSet;
             const string platformTag = "xboxOne";
 
@@ -165,36 +165,36 @@ namespace Rewired.Editor {
             var title = GetCurrentPage(subPageSet);
             // Only the section whose label matches the selected sub page is drawn. A title
             // matching none of the three leaves the page empty below the grid.
-            if (title == MatchingCriteriaLabel) DrawMatchingCriteriaSection(sp);
-            else if (title == AxesLabel) DrawAxesSection(sp);
-            else if (title == ButtonsLabel) DrawButtonsSection(sp);
+            if (title == MatchingCriteriaLabel) DrawXboxOneMatchingCriteriaSection(sp);
+            else if (title == AxesLabel) DrawXboxOneAxesSection(sp);
+            else if (title == ButtonsLabel) DrawXboxOneButtonsSection(sp);
         }
 
-        private void DrawMatchingCriteriaSection(SerializedProperty sp) {
+        private void DrawXboxOneMatchingCriteriaSection(SerializedProperty sp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
-            GetStyleRect(BoxStyle);
-            DrawMatchingCriteriaFields2(sp);
-            DrawLineBreak();
+            BeginVerticalGroup(BoxStyle);
+            DrawXboxOneMatchingCriteria(sp);
+            EndVerticalGroup();
         }
 
-        private void DrawAxesSection(SerializedProperty sp) {
+        private void DrawXboxOneAxesSection(SerializedProperty sp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
-            GetStyleRect(BoxStyle);
-            DrawAxesList4(sp);
-            DrawLineBreak();
+            BeginVerticalGroup(BoxStyle);
+            DrawXboxOneAxes(sp);
+            EndVerticalGroup();
         }
 
-        private void DrawButtonsSection(SerializedProperty sp) {
+        private void DrawXboxOneButtonsSection(SerializedProperty sp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
-            GetStyleRect(BoxStyle);
-            DrawButtonsList3(sp);
-            DrawLineBreak();
+            BeginVerticalGroup(BoxStyle);
+            DrawXboxOneButtons(sp);
+            EndVerticalGroup();
         }
 
         /// <summary>
         /// Edits the matchingCriteria child of the platform property.
         /// </summary>
-        private void DrawMatchingCriteriaFields2(SerializedProperty sp) {
+        private void DrawXboxOneMatchingCriteria(SerializedProperty sp) {
             sp = sp.FindPropertyRelative("matchingCriteria");
             SerializedProperty spe;
 
@@ -214,7 +214,7 @@ namespace Rewired.Editor {
             DrawArrayStackWithStrings(sp, "productName", CreateGuiContent("Product Name"), "Product Name", DrawXboxOneArrayElement_MatchingCriteria_ProductName_Delegate, ref pageScrollViews[nextPageScrollViewIndex], 200f, 800f, true, true);
         }
 
-        private void DrawAxesList4(SerializedProperty sp) {
+        private void DrawXboxOneAxes(SerializedProperty sp) {
             // Axis rows need Element Identifiers to map to, so the list is not drawn until at
             // least one exists.
             if (GetElementIdentifierCount(owner) == 0) {
@@ -227,7 +227,7 @@ namespace Rewired.Editor {
             DrawArrayStackProperty(sp.FindPropertyRelative("axes"), CreateGuiContent(AxesLabel), "Axis", DrawXboxOneArrayElement_Axes_Delegate, ref pageScrollViews[nextPageScrollViewIndex], ListMinHeight, 800f, true, true);
         }
 
-        private void DrawButtonsList3(SerializedProperty sp) {
+        private void DrawXboxOneButtons(SerializedProperty sp) {
             // Like the axes list, buttons are not drawn until Element Identifiers exist.
             if (GetElementIdentifierCount(owner) == 0) {
                 DrawInfoBox("You must create some Element Identifiers first.");
@@ -251,19 +251,19 @@ namespace Rewired.Editor {
 
         /// <summary>
         /// Draws one axis row for the Xbox One page. Its fields, ranges and branches match
-        /// DrawAxesArrayElement, so a change made to one should be made to the other too.
+        /// DrawOuyaAxisElement, so a change made to one should be made to the other too.
         /// </summary>
         private void DrawXboxOneAxisElement(SerializedProperty sp, int index) {
             if (sp == null) return;
             var spe = sp.GetArrayElementAtIndex(index);
             if (spe == null) return;
 
-            string[] values = null; int[] valIntValues = null;
-            if (GetMappableElementIdentifierInfo(owner, ref values, ref valIntValues) == 0) {
+            string[] elementIdentifierNames = null; int[] elementIdentifierIds = null;
+            if (GetMappableElementIdentifierInfo(owner, ref elementIdentifierNames, ref elementIdentifierIds) == 0) {
                 DrawInfoBox("No mappable Element Idenfiers found!");
                 return;
             }
-            DrawEnumPopupWithNames(spe.FindPropertyRelative("elementIdentifier"), CreateGuiContent("Element Identifier"), values, valIntValues);
+            DrawEnumPopupWithNames(spe.FindPropertyRelative("elementIdentifier"), CreateGuiContent("Element Identifier"), elementIdentifierNames, elementIdentifierIds);
             int sourceType = 0;
             DrawEnumPopupIndexed(spe.FindPropertyRelative("sourceType"), CreateGuiContentWithTooltip("Source Type", "The source hardware element type this axis is drawn from."), typeof(Rewired.Data.Mapping.HardwareElementSourceType), ref sourceType);
             switch (sourceType) {
@@ -297,7 +297,7 @@ namespace Rewired.Editor {
         }
 
         /// <summary>
-        /// Draws one button row for the Xbox One page. It matches DrawButtonsArrayElement field for
+        /// Draws one button row for the Xbox One page. It matches DrawOuyaButtonElement field for
         /// field.
         /// </summary>
         private void DrawXboxOneButtonElement(SerializedProperty sp, int index) {
@@ -305,12 +305,12 @@ namespace Rewired.Editor {
             var spe = sp.GetArrayElementAtIndex(index);
             if (spe == null) return;
 
-            string[] values = null; int[] valIntValues = null;
-            if (GetMappableElementIdentifierInfo(owner, ref values, ref valIntValues) == 0) {
+            string[] elementIdentifierNames = null; int[] elementIdentifierIds = null;
+            if (GetMappableElementIdentifierInfo(owner, ref elementIdentifierNames, ref elementIdentifierIds) == 0) {
                 DrawInfoBox("No mappable Element Idenfiers found!");
                 return;
             }
-            DrawEnumPopupWithNames(spe.FindPropertyRelative("elementIdentifier"), CreateGuiContent("Element Identifier"), values, valIntValues);
+            DrawEnumPopupWithNames(spe.FindPropertyRelative("elementIdentifier"), CreateGuiContent("Element Identifier"), elementIdentifierNames, elementIdentifierIds);
             int index_sourceType = 0;
             DrawEnumPopupIndexed(spe.FindPropertyRelative("sourceType"), CreateGuiContent("Source Type"), typeof(Rewired.Data.Mapping.HardwareElementSourceType), ref index_sourceType);
             switch (index_sourceType) {
@@ -333,38 +333,38 @@ namespace Rewired.Editor {
         }
 
         /// <summary>
-        /// Cached in DrawRow40 so the product name list reuses one delegate on every repaint.
+        /// Cached in its backing field so the product name list reuses one delegate on every repaint.
         /// </summary>
         private System.Action<SerializedProperty, int> DrawXboxOneArrayElement_MatchingCriteria_ProductName_Delegate {
             get {
-                if (DrawRow40 == null) {
-                    DrawRow40 = new System.Action<SerializedProperty, int>(DrawXboxOneProductName);
+                if (_DrawXboxOneArrayElement_MatchingCriteria_ProductName_Delegate == null) {
+                    _DrawXboxOneArrayElement_MatchingCriteria_ProductName_Delegate = new System.Action<SerializedProperty, int>(DrawXboxOneProductName);
                 }
-                return DrawRow40;
+                return _DrawXboxOneArrayElement_MatchingCriteria_ProductName_Delegate;
             }
         }
 
         /// <summary>
-        /// Cached in DrawRow41 the same way.
+        /// Cached in its backing field the same way.
         /// </summary>
         private System.Action<SerializedProperty, int> DrawXboxOneArrayElement_Axes_Delegate {
             get {
-                if (DrawRow41 == null) {
-                    DrawRow41 = new System.Action<SerializedProperty, int>(DrawXboxOneAxisElement);
+                if (_DrawXboxOneArrayElement_Axes_Delegate == null) {
+                    _DrawXboxOneArrayElement_Axes_Delegate = new System.Action<SerializedProperty, int>(DrawXboxOneAxisElement);
                 }
-                return DrawRow41;
+                return _DrawXboxOneArrayElement_Axes_Delegate;
             }
         }
 
         /// <summary>
-        /// Cached in DrawRow42 the same way.
+        /// Cached in its backing field the same way.
         /// </summary>
         private System.Action<SerializedProperty, int> DrawXboxOneArrayElement_Buttons_Delegate {
             get {
-                if (DrawRow42 == null) {
-                    DrawRow42 = new System.Action<SerializedProperty, int>(DrawXboxOneButtonElement);
+                if (_DrawXboxOneArrayElement_Buttons_Delegate == null) {
+                    _DrawXboxOneArrayElement_Buttons_Delegate = new System.Action<SerializedProperty, int>(DrawXboxOneButtonElement);
                 }
-                return DrawRow42;
+                return _DrawXboxOneArrayElement_Buttons_Delegate;
             }
         }
 
@@ -372,7 +372,7 @@ namespace Rewired.Editor {
         /// Follows the same steps as the Xbox One page, but uses the ps4 property and its own sub
         /// page set. The sub page set must be assigned before the grid and the sections read it.
         /// </summary>
-        private void DrawPs4Page(bool isInit) {
+        private void DrawPs4Page(bool pageChanged) {
             subPageSet = ps4PageSet;
             const string platformTag = "ps4";
 
@@ -392,23 +392,23 @@ namespace Rewired.Editor {
 
         private void DrawPs4MatchingCriteriaSection(SerializedProperty sp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawPS4MatchingCriteria(sp);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         private void DrawPs4AxesSection(SerializedProperty sp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawPS4Axes(sp);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         private void DrawPs4ButtonsSection(SerializedProperty sp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawPS4Buttons(sp);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
     }
 }

@@ -10,21 +10,21 @@ namespace Rewired.Editor {
 
     public partial class HardwareJoystickMapEditor : EditorWindow {
 
-        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_Manufacturer_Delegate { get { if(DrawRow27 == null) DrawRow27 = DrawManufacturerField; return DrawRow27; } }
-        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_ProductName_Delegate { get { if(DrawRow28 == null) DrawRow28 = DrawProductNameField; return DrawRow28; } }
-        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_ProductGuid_Delegate { get { if(DrawRow29 == null) DrawRow29 = DrawProductGuidField; return DrawRow29; } }
-        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_ProductId_Delegate { get { if(DrawRow30 == null) DrawRow30 = DrawProductIdElement2; return DrawRow30; } }
-        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_Axes_Delegate { get { if(DrawRow31 == null) DrawRow31 = DrawAxisElement2; return DrawRow31; } }
-        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_Buttons_Delegate { get { if(DrawRow32 == null) DrawRow32 = DrawButtonElement; return DrawRow32; } }
+        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_Manufacturer_Delegate { get { if(_DrawWindowsUWPArrayElement_Manufacturer_Delegate == null) _DrawWindowsUWPArrayElement_Manufacturer_Delegate = DrawWindowsUWPManufacturerElement; return _DrawWindowsUWPArrayElement_Manufacturer_Delegate; } }
+        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_ProductName_Delegate { get { if(_DrawWindowsUWPArrayElement_ProductName_Delegate == null) _DrawWindowsUWPArrayElement_ProductName_Delegate = DrawWindowsUWPProductNameElement; return _DrawWindowsUWPArrayElement_ProductName_Delegate; } }
+        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_ProductGuid_Delegate { get { if(_DrawWindowsUWPArrayElement_ProductGuid_Delegate == null) _DrawWindowsUWPArrayElement_ProductGuid_Delegate = DrawWindowsUWPProductGuidElement; return _DrawWindowsUWPArrayElement_ProductGuid_Delegate; } }
+        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_ProductId_Delegate { get { if(_DrawWindowsUWPArrayElement_ProductId_Delegate == null) _DrawWindowsUWPArrayElement_ProductId_Delegate = DrawWindowsUWPProductIdElement; return _DrawWindowsUWPArrayElement_ProductId_Delegate; } }
+        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_Axes_Delegate { get { if(_DrawWindowsUWPArrayElement_Axes_Delegate == null) _DrawWindowsUWPArrayElement_Axes_Delegate = DrawWindowsUWPAxisElement; return _DrawWindowsUWPArrayElement_Axes_Delegate; } }
+        Action<SerializedProperty, int> DrawWindowsUWPArrayElement_Buttons_Delegate { get { if(_DrawWindowsUWPArrayElement_Buttons_Delegate == null) _DrawWindowsUWPArrayElement_Buttons_Delegate = DrawWindowsUWPButtonElement; return _DrawWindowsUWPArrayElement_Buttons_Delegate; } }
 
-        void DrawProductIdElement2(SerializedProperty property, int index) {
+        void DrawWindowsUWPProductIdElement(SerializedProperty property, int index) {
             if(property == null) return;
             SerializedProperty element = GetArrayElementAtIndex(property, index);
             if(element == null) return;
             DrawIntFieldSimple(element, CreateGuiContent("Product Id"));
         }
 
-        void DrawAxisElement2(SerializedProperty property, int index) {
+        void DrawWindowsUWPAxisElement(SerializedProperty property, int index) {
             if(property == null) return;
             SerializedProperty element = GetArrayElementAtIndex(property, index);
             if(element == null) return;
@@ -78,7 +78,7 @@ namespace Rewired.Editor {
             DrawToggleProperty(FindRelativeProperty(element, "axisInfo._excludeFromPolling"), CreateGuiContentWithTooltip("Exclude From Polling", "Excludes this axis from polling. Enable this for axes that do not return easily user-controller values such as axes used for gyroscopes and accelerometers."));
         }
 
-        void DrawButtonElement(SerializedProperty property, int index) {
+        void DrawWindowsUWPButtonElement(SerializedProperty property, int index) {
             if(property == null) return;
             SerializedProperty element = GetArrayElementAtIndex(property, index);
             if(element == null) return;
@@ -104,7 +104,7 @@ namespace Rewired.Editor {
                         // Required Buttons
                         SerializedProperty requiredButtonsArray = FindRelativeProperty(element, "requiredButtons");
                         int requiredButtonsArraySize = GetArraySize(requiredButtonsArray);
-                        int newRequiredButtonsArraySize = GetIntFieldHeight(CreateGuiContentWithTooltip("Required Buttons", "An array of source buttons required to activate this button corresponding to WindowsUWP button indices"), requiredButtonsArraySize);
+                        int newRequiredButtonsArraySize = DrawIntValueField(CreateGuiContentWithTooltip("Required Buttons", "An array of source buttons required to activate this button corresponding to WindowsUWP button indices"), requiredButtonsArraySize);
                         if(newRequiredButtonsArraySize != requiredButtonsArraySize) SetArraySize(requiredButtonsArray, newRequiredButtonsArraySize);
                         for(int i = 0; i < Math.Min(requiredButtonsArraySize, newRequiredButtonsArraySize); i++) {
                             GUITools.DrawIntField(FindRelativeProperty(element, "requiredButtons.Array.data[" + i + "]"), new GUIContent(i.ToString()), 0, 255);
@@ -137,8 +137,7 @@ namespace Rewired.Editor {
                     if(GUITools.DrawEnumPopup(hatType, new GUIContent("Hat Type"), typeof(HatType))) {
                         if(hatType.intValue == (int)HatType.FourWay) {
                             SerializedProperty hatDirProp = element.FindPropertyRelative("sourceHatDirection");
-                            HatDirection current = (HatDirection)hatDirProp.intValue;
-                            if(!ArrayTools.Contains<int>(fourWayHatDirectionValues, (int)current)) SerializedObjectTools.SetSerializedProperty(hatDirProp, 0);
+                            if(!ArrayTools.Contains<int>(fourWayHatDirectionValues, hatDirProp.intValue)) SerializedObjectTools.SetSerializedProperty(hatDirProp, 0);
                         }
                     }
                     if(hatType.intValue == (int)HatType.FourWay) {
@@ -167,7 +166,7 @@ namespace Rewired.Editor {
             GUITools.DrawToggle(element.FindPropertyRelative("buttonInfo._excludeFromPolling"), new GUIContent("Exclude From Polling", "Excludes this button from polling. Enable this for buttons that do not return easily user-controller values such as multi-stage buttons or buttons that activate by touch and press."));
         }
 
-        void DrawPage(bool initialState, string propertyPath) {
+        void DrawFallbackPage(bool pageChanged, string propertyPath) {
             subPageSet = fallbackPageSet;
             DrawLabel(ConcatText(GetCurrentPage(mainPageSet), ":"), new GUILayoutOption[0]);
             SerializedProperty property;
@@ -176,36 +175,36 @@ namespace Rewired.Editor {
             AddSpace(10f);
             string activePage = GetCurrentPage(subPageSet);
             if(AreEqualText(activePage, MatchingCriteriaLabel)) {
-                DrawMatchingCriteriaPage5(property);
+                DrawFallbackMatchingCriteriaPage(property);
             } else if(AreEqualText(activePage, AxesLabel)) {
-                DrawAxesPage5(property);
+                DrawFallbackAxesPage(property);
             } else if(AreEqualText(activePage, ButtonsLabel)) {
-                DrawButtonsPage2(property);
+                DrawFallbackButtonsPage(property);
             }
         }
 
-        void DrawMatchingCriteriaPage5(SerializedProperty property) {
+        void DrawFallbackMatchingCriteriaPage(SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
-            DrawMatchingCriteria2(property);
-            DrawLineBreak();
+            BeginVerticalGroup(BoxStyle);
+            DrawFallbackMatchingCriteria(property);
+            EndVerticalGroup();
         }
 
-        void DrawAxesPage5(SerializedProperty property) {
+        void DrawFallbackAxesPage(SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
-            DrawAxisList(property);
-            DrawLineBreak();
+            BeginVerticalGroup(BoxStyle);
+            DrawFallbackAxes(property);
+            EndVerticalGroup();
         }
 
-        void DrawButtonsPage2(SerializedProperty property) {
+        void DrawFallbackButtonsPage(SerializedProperty property) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
-            DrawButtonList2(property);
-            DrawLineBreak();
+            BeginVerticalGroup(BoxStyle);
+            DrawFallbackButtons(property);
+            EndVerticalGroup();
         }
 
-        void DrawMatchingCriteria2(SerializedProperty property) {
+        void DrawFallbackMatchingCriteria(SerializedProperty property) {
             property = GetSerializedPropertyRelative(property, "matchingCriteria");
             SerializedProperty disabledProp = GetSerializedPropertyRelative(property, "disabled");
             DrawToggleProperty(disabledProp, CreateGuiContentWithTooltip("Disable", "This controller definition for this platform will be ignored and never match any controllers."));
@@ -235,7 +234,7 @@ namespace Rewired.Editor {
             DrawArrayStackWithStrings(property, "productName", CreateGuiContent("Product Name"), "Product Name", DrawFallbackArrayElement_MatchingCriteria_ProductName_Delegate, ref pageScrollViews[nextPageScrollViewIndex], 200f, 800f, true, true);
         }
 
-        void DrawAxisList(SerializedProperty property) {
+        void DrawFallbackAxes(SerializedProperty property) {
             if(GetElementIdentifierCount(owner) == 0) {
                 DrawInfoBox("You must create some Element Identifiers first.");
                 return;
@@ -244,7 +243,7 @@ namespace Rewired.Editor {
             DrawArrayStackProperty(GetSerializedPropertyRelative(property, "axes"), CreateGuiContent(AxesLabel), "Axis", DrawFallbackArrayElement_Axes_Delegate, ref pageScrollViews[nextPageScrollViewIndex], ListMinHeight, 800f, true, true);
         }
 
-        void DrawButtonList2(SerializedProperty property) {
+        void DrawFallbackButtons(SerializedProperty property) {
             if(GetElementIdentifierCount(owner) == 0) {
                 DrawInfoBox("You must create some Element Identifiers first.");
                 return;
@@ -253,7 +252,7 @@ namespace Rewired.Editor {
             DrawArrayStackProperty(GetSerializedPropertyRelative(property, "buttons"), CreateGuiContent(ButtonsLabel), "Button", DrawFallbackArrayElement_Buttons_Delegate, ref pageScrollViews[nextPageScrollViewIndex], ListMinHeight, 800f, true, true);
         }
 
-        void DrawProductNameElement3(SerializedProperty property, int index) {
+        void DrawFallbackProductNameElement(SerializedProperty property, int index) {
             if(property == null) return;
             SerializedProperty element = GetArrayElementAtIndex(property, index);
             if(element == null) return;

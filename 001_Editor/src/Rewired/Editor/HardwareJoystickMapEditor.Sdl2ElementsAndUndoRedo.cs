@@ -14,7 +14,7 @@ namespace Rewired.Editor {
         /// toggle and a message are shown and the remaining criteria are hidden, though their
         /// values are kept.
         /// </summary>
-        private void DrawMatchingCriteria4(UnityEditor.SerializedProperty matchingCriteria) {
+        private void DrawSdl2MatchingCriteria(UnityEditor.SerializedProperty matchingCriteria) {
             // The incoming property is the platform entry, so the matching criteria child is taken
             // from it before any field is read.
             matchingCriteria = GetSerializedPropertyRelative(matchingCriteria, "matchingCriteria");
@@ -51,7 +51,7 @@ namespace Rewired.Editor {
             DrawArrayStackWithStrings(matchingCriteria, "productGUID", CreateGuiContent("Product GUID"), "Guid", DrawSDL2ArrayElement_ProductGuid_Delegate, ref pageScrollViews[nextPageScrollViewIndex], 200f, 800f, true, true);
         }
 
-        private void DrawAxesList(UnityEditor.SerializedProperty property) {
+        private void DrawSdl2Axes(UnityEditor.SerializedProperty property) {
             // Both lists pick element identifiers, so without any identifiers they are replaced by
             // an instruction instead of an empty list.
             if (GetElementIdentifierCount(owner) == 0) {
@@ -64,7 +64,7 @@ namespace Rewired.Editor {
             DrawArrayStackProperty(GetSerializedPropertyRelative(property, "axes"), CreateGuiContent(AxesLabel), "Axis", DrawSDL2ArrayElement_Axes_Delegate, ref pageScrollViews[nextPageScrollViewIndex], ListMinHeight, 800f, true, true);
         }
 
-        private void DrawButtonsList2(UnityEditor.SerializedProperty property) {
+        private void DrawSdl2Buttons(UnityEditor.SerializedProperty property) {
             if (GetElementIdentifierCount(owner) == 0) {
                 DrawInfoBox("You must create some Element Identifiers first.");
                 return;
@@ -78,42 +78,42 @@ namespace Rewired.Editor {
         /// array or the element at the index is null, so an index outside the array leaves that row
         /// empty.
         /// </summary>
-        private void DrawManufacturerElement2(UnityEditor.SerializedProperty _array, int index) {
+        private void DrawSdl2ManufacturerElement(UnityEditor.SerializedProperty _array, int index) {
             if (_array == null) return;
             UnityEditor.SerializedProperty property = GetArrayElementAtIndex(_array, index);
             if (property == null) return;
             DrawTextFieldProperty(property, CreateGuiContent("Manufacturer"), false, null, -1);
         }
 
-        private void DrawProductNameElement4(UnityEditor.SerializedProperty _array, int index) {
+        private void DrawSdl2ProductNameElement(UnityEditor.SerializedProperty _array, int index) {
             if (_array == null) return;
             UnityEditor.SerializedProperty property = GetArrayElementAtIndex(_array, index);
             if (property == null) return;
             DrawTextFieldProperty(property, CreateGuiContent("Product Name"), false, null, -1);
         }
 
-        private void DrawSystemNameElement2(UnityEditor.SerializedProperty _array, int index) {
+        private void DrawSdl2SystemNameElement(UnityEditor.SerializedProperty _array, int index) {
             if (_array == null) return;
             UnityEditor.SerializedProperty property = GetArrayElementAtIndex(_array, index);
             if (property == null) return;
             DrawTextFieldProperty(property, CreateGuiContent("System Name"), false, null, -1);
         }
 
-        private void DrawProductGuidElement(UnityEditor.SerializedProperty _array, int index) {
+        private void DrawSdl2ProductGuidElement(UnityEditor.SerializedProperty _array, int index) {
             if (_array == null) return;
             UnityEditor.SerializedProperty property = GetArrayElementAtIndex(_array, index);
             if (property == null) return;
             DrawTextFieldProperty(property, CreateGuiContent("Product Guid"), false, null, -1);
         }
 
-        private void DrawProductIdElement(UnityEditor.SerializedProperty _array, int index) {
+        private void DrawSdl2ProductIdElement(UnityEditor.SerializedProperty _array, int index) {
             if (_array == null) return;
             UnityEditor.SerializedProperty property = GetArrayElementAtIndex(_array, index);
             if (property == null) return;
             DrawIntFieldSimple(property, CreateGuiContent("Product Id"));
         }
 
-        private void DrawAxisElement5(UnityEditor.SerializedProperty _array, int index) {
+        private void DrawSdl2AxisElement(UnityEditor.SerializedProperty _array, int index) {
             if (_array == null) return;
             UnityEditor.SerializedProperty obj = GetArrayElementAtIndex(_array, index);
             if (obj == null) return;
@@ -134,13 +134,13 @@ namespace Rewired.Editor {
             // sourceType starts at 0 and is filled through ref with the selected index of
             // HardwareElementSourceTypeWithHat. The branches below test that index, not the enum
             // value, so reordering that enum changes which fields are shown.
-            DrawEnumPopupIndexed(FindRelativeProperty(obj, "sourceType"), CreateGuiContentWithTooltip("Source Type", "The source hardware element type this axis is drawn from."), GetTypeFromHandle(typeof(HardwareElementSourceTypeWithHat).TypeHandle), ref sourceType);
+            DrawEnumPopupIndexed(FindRelativeProperty(obj, "sourceType"), CreateGuiContentWithTooltip("Source Type", "The source hardware element type this axis is drawn from."), typeof(HardwareElementSourceTypeWithHat), ref sourceType);
 
             // Index 1 is the axis source. Its calibration fields appear only while calibrateAxis
             // is set, and each is limited to -1 to 1.
             if (sourceType == 1) {
                 DrawIntFieldProperty(FindRelativeProperty(obj, "sourceAxis"), CreateGuiContent("Source Axis"), 0, 55);
-                DrawEnumPopupProperty(FindRelativeProperty(obj, "sourceAxisRange"), CreateGuiContent("Source Axis Range"), GetTypeFromHandle(typeof(AxisRange).TypeHandle));
+                DrawEnumPopupProperty(FindRelativeProperty(obj, "sourceAxisRange"), CreateGuiContent("Source Axis Range"), typeof(AxisRange));
                 DrawToggleProperty(FindRelativeProperty(obj, "invert"), CreateGuiContent("Invert"));
                 DrawFloatFieldProperty(FindRelativeProperty(obj, "axisDeadZone"), CreateGuiContent("Dead Zone"), 0f, 1f);
                 DrawToggleProperty(FindRelativeProperty(obj, "calibrateAxis"), CreateGuiContentWithTooltip("Calibrate Axis", "Adjust min, max, and zero values."));
@@ -151,11 +151,11 @@ namespace Rewired.Editor {
                 }
             } else if (sourceType == 0) {
                 DrawIntFieldProperty(FindRelativeProperty(obj, "sourceButton"), CreateGuiContent("Source Button"), 0, 255);
-                DrawEnumPopupProperty(FindRelativeProperty(obj, "buttonAxisContribution"), CreateGuiContent("Axis Contribution"), GetTypeFromHandle(typeof(Pole).TypeHandle));
+                DrawEnumPopupProperty(FindRelativeProperty(obj, "buttonAxisContribution"), CreateGuiContent("Axis Contribution"), typeof(Pole));
             } else if (sourceType == 2) {
                 DrawIntFieldProperty(FindRelativeProperty(obj, "sourceHat"), CreateGuiContent("Source Hat"), 0, 3);
-                DrawEnumPopupProperty(FindRelativeProperty(obj, "sourceHatDirection"), CreateGuiContent("Hat Direction"), GetTypeFromHandle(typeof(AxisDirection).TypeHandle));
-                DrawEnumPopupProperty(FindRelativeProperty(obj, "sourceHatRange"), CreateGuiContent("Hat Range"), GetTypeFromHandle(typeof(AxisRange).TypeHandle));
+                DrawEnumPopupProperty(FindRelativeProperty(obj, "sourceHatDirection"), CreateGuiContent("Hat Direction"), typeof(AxisDirection));
+                DrawEnumPopupProperty(FindRelativeProperty(obj, "sourceHatRange"), CreateGuiContent("Hat Range"), typeof(AxisRange));
                 DrawToggleProperty(FindRelativeProperty(obj, "invert"), CreateGuiContent("Invert"));
             } else if (sourceType == 3) {
                 DrawInfoBox("Key source not currently supported.");
@@ -165,7 +165,7 @@ namespace Rewired.Editor {
 
             // The data format and polling exclusion are drawn for every source type, including the
             // ones shown as unsupported.
-            DrawEnumPopupProperty(FindRelativeProperty(obj, "axisInfo._dataFormat"), CreateGuiContentWithTooltip("Axis Data Format", "The type of data this axis returns.\n\nAbsolute: Returns the current value of the axis every update. Most joysticks are Absolute.\nRelative: Returns change in axis value every update. Use this for axes that return delta values."), GetTypeFromHandle(typeof(AxisDataFormat).TypeHandle));
+            DrawEnumPopupProperty(FindRelativeProperty(obj, "axisInfo._dataFormat"), CreateGuiContentWithTooltip("Axis Data Format", "The type of data this axis returns.\n\nAbsolute: Returns the current value of the axis every update. Most joysticks are Absolute.\nRelative: Returns change in axis value every update. Use this for axes that return delta values."), typeof(AxisDataFormat));
             DrawToggleProperty(FindRelativeProperty(obj, "axisInfo._excludeFromPolling"), CreateGuiContentWithTooltip("Exclude From Polling", "Excludes this axis from polling. Enable this for axes that do not return easily user-controller values such as axes used for gyroscopes and accelerometers."));
         }
 
@@ -175,64 +175,64 @@ namespace Rewired.Editor {
         /// </summary>
         private System.Action<UnityEditor.SerializedProperty, int> DrawSDL2ArrayElement_Manufacturer_Delegate {
             get {
-                if (DrawRow53 == null) {
-                    DrawRow53 = new System.Action<UnityEditor.SerializedProperty, int>(DrawManufacturerElement2);
+                if (_DrawSDL2ArrayElement_Manufacturer_Delegate == null) {
+                    _DrawSDL2ArrayElement_Manufacturer_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2ManufacturerElement);
                 }
-                return DrawRow53;
+                return _DrawSDL2ArrayElement_Manufacturer_Delegate;
             }
         }
 
         private System.Action<UnityEditor.SerializedProperty, int> DrawSDL2ArrayElement_ProductName_Delegate {
             get {
-                if (DrawRow54 == null) {
-                    DrawRow54 = new System.Action<UnityEditor.SerializedProperty, int>(DrawProductNameElement4);
+                if (_DrawSDL2ArrayElement_ProductName_Delegate == null) {
+                    _DrawSDL2ArrayElement_ProductName_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2ProductNameElement);
                 }
-                return DrawRow54;
+                return _DrawSDL2ArrayElement_ProductName_Delegate;
             }
         }
 
         private System.Action<UnityEditor.SerializedProperty, int> DrawSDL2ArrayElement_SystemName_Delegate {
             get {
-                if (DrawRow55 == null) {
-                    DrawRow55 = new System.Action<UnityEditor.SerializedProperty, int>(DrawSystemNameElement2);
+                if (_DrawSDL2ArrayElement_SystemName_Delegate == null) {
+                    _DrawSDL2ArrayElement_SystemName_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2SystemNameElement);
                 }
-                return DrawRow55;
+                return _DrawSDL2ArrayElement_SystemName_Delegate;
             }
         }
 
         private System.Action<UnityEditor.SerializedProperty, int> DrawSDL2ArrayElement_ProductGuid_Delegate {
             get {
-                if (DrawRow56 == null) {
-                    DrawRow56 = new System.Action<UnityEditor.SerializedProperty, int>(DrawProductGuidElement);
+                if (_DrawSDL2ArrayElement_ProductGuid_Delegate == null) {
+                    _DrawSDL2ArrayElement_ProductGuid_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2ProductGuidElement);
                 }
-                return DrawRow56;
+                return _DrawSDL2ArrayElement_ProductGuid_Delegate;
             }
         }
 
         private System.Action<UnityEditor.SerializedProperty, int> DrawSDL2ArrayElement_ProductId_Delegate {
             get {
-                if (DrawRow57 == null) {
-                    DrawRow57 = new System.Action<UnityEditor.SerializedProperty, int>(DrawProductIdElement);
+                if (_DrawSDL2ArrayElement_ProductId_Delegate == null) {
+                    _DrawSDL2ArrayElement_ProductId_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2ProductIdElement);
                 }
-                return DrawRow57;
+                return _DrawSDL2ArrayElement_ProductId_Delegate;
             }
         }
 
         private System.Action<UnityEditor.SerializedProperty, int> DrawSDL2ArrayElement_Axes_Delegate {
             get {
-                if (DrawRow58 == null) {
-                    DrawRow58 = new System.Action<UnityEditor.SerializedProperty, int>(DrawAxisElement5);
+                if (_DrawSDL2ArrayElement_Axes_Delegate == null) {
+                    _DrawSDL2ArrayElement_Axes_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(DrawSdl2AxisElement);
                 }
-                return DrawRow58;
+                return _DrawSDL2ArrayElement_Axes_Delegate;
             }
         }
 
         private System.Action<UnityEditor.SerializedProperty, int> DrawSDL2ArrayElement_Buttons_Delegate {
             get {
-                if (DrawRow59 == null) {
-                    DrawRow59 = new System.Action<UnityEditor.SerializedProperty, int>(DrawButtonElement2);
+                if (_DrawSDL2ArrayElement_Buttons_Delegate == null) {
+                    _DrawSDL2ArrayElement_Buttons_Delegate = new System.Action<UnityEditor.SerializedProperty, int>(DrawInternalDriverAndSdl2ButtonElement);
                 }
-                return DrawRow59;
+                return _DrawSDL2ArrayElement_Buttons_Delegate;
             }
         }
 

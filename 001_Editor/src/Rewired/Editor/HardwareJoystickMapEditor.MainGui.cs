@@ -42,8 +42,8 @@ namespace Rewired.Editor {
                 return;
             }
 
-            DrawSpacerLine();
-            EndGuiSection();
+            UpdateButtonDrawer();
+            ResetTooltipAnchor();
 
             // Key presses and mouse moves trigger a repaint so hover and focus feedback update
             // immediately rather than on the next editor refresh.
@@ -58,7 +58,7 @@ namespace Rewired.Editor {
             // shown instead.
             EditorGUILayout.LabelField("Editing: " + (string.IsNullOrEmpty(GetEditorControllerName(owner)) ? GetControllerName(owner) : GetEditorControllerName(owner)));
 
-            mainScrollViewPos = DrawScrollPosition(mainScrollViewPos, BoxStyle2, new GUILayoutOption[0]);
+            mainScrollViewPos = BeginMainScrollView(mainScrollViewPos, MainScrollViewStyle, new GUILayoutOption[0]);
             // When a different page is chosen, the per-page scroll positions are reset so the new
             // page opens at the top.
             if(DrawPageGrid(mainPageSet, 5)) {
@@ -80,61 +80,61 @@ namespace Rewired.Editor {
                 } else if(page == CompoundElementsLabel) {
                     DrawCompoundElementsSection();
                 } else if(page == WinDirectInputLabel) {
-                    DrawSelectedPage(pageChanged, true);
+                    DrawDirectInputPage(pageChanged, true);
                 } else if(page == WinRawInputLabel) {
-                    DrawSelectedPage(pageChanged, false);
+                    DrawDirectInputPage(pageChanged, false);
                 } else if(page == WinXInputLabel) {
-                    DrawPageContents(pageChanged);
+                    DrawXInputPage(pageChanged);
                 } else if(page == OsxNativeLabel) {
                     DrawOsxPage(pageChanged);
                 } else if(page == LinuxNativeLabel) {
-                    DrawPageContents2(pageChanged);
+                    DrawLinuxPage(pageChanged);
                 } else if(page == UwpNativeLabel) {
                     DrawWindowsUWPPage(pageChanged);
                 } else if(page == WindowsFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_Windows");
+                    DrawFallbackPage(pageChanged, "fallback_Windows");
                 } else if(page == UwpFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_WindowsUWP");
+                    DrawFallbackPage(pageChanged, "fallback_WindowsUWP");
                 } else if(page == OsxFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_OSX");
+                    DrawFallbackPage(pageChanged, "fallback_OSX");
                 } else if(page == LinuxFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_Linux");
+                    DrawFallbackPage(pageChanged, "fallback_Linux");
                 } else if(page == LinuxPreConfigFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_Linux_PreConfigured");
+                    DrawFallbackPage(pageChanged, "fallback_Linux_PreConfigured");
                 } else if(page == AndroidFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_Android");
+                    DrawFallbackPage(pageChanged, "fallback_Android");
                 } else if(page == IosFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_iOS");
+                    DrawFallbackPage(pageChanged, "fallback_iOS");
                 } else if(page == WindowsPhone8FallbackLabel) {
-                    DrawPage(pageChanged, "fallback_WindowsPhone8");
+                    DrawFallbackPage(pageChanged, "fallback_WindowsPhone8");
                 } else if(page == BlackberryFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_Blackberry");
+                    DrawFallbackPage(pageChanged, "fallback_Blackberry");
                 } else if(page == Ps3FallbackLabel) {
-                    DrawPage(pageChanged, "fallback_PS3");
+                    DrawFallbackPage(pageChanged, "fallback_PS3");
                 } else if(page == Ps4Label) {
                     DrawPs4Page(pageChanged);
                 } else if(page == Ps4FallbackLabel) {
-                    DrawPage(pageChanged, "fallback_PS4");
+                    DrawFallbackPage(pageChanged, "fallback_PS4");
                 } else if(page == PsmFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_PSM");
+                    DrawFallbackPage(pageChanged, "fallback_PSM");
                 } else if(page == PsVitaFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_PSVita");
+                    DrawFallbackPage(pageChanged, "fallback_PSVita");
                 } else if(page == XBox360FallbackLabel) {
-                    DrawPage(pageChanged, "fallback_XBox360");
+                    DrawFallbackPage(pageChanged, "fallback_XBox360");
                 } else if(page == XBoxOneLabel) {
                     DrawXboxOnePage(pageChanged);
                 } else if(page == XBoxOneFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_XBoxOne");
+                    DrawFallbackPage(pageChanged, "fallback_XBoxOne");
                 } else if(page == WiiFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_Wii");
+                    DrawFallbackPage(pageChanged, "fallback_Wii");
                 } else if(page == WiiUFallbackLabel) {
-                    DrawPage(pageChanged, "fallback_WiiU");
+                    DrawFallbackPage(pageChanged, "fallback_WiiU");
                 } else if(page == SwitchLabel) {
-                    DrawPages(pageChanged);
+                    DrawSwitchPage(pageChanged);
                 } else if(page == AmazonFireTvLabel) {
-                    DrawPage(pageChanged, "fallback_AmazonFireTV");
+                    DrawFallbackPage(pageChanged, "fallback_AmazonFireTV");
                 } else if(page == RazerForgeTvLabel) {
-                    DrawPage(pageChanged, "fallback_RazerForgeTV");
+                    DrawFallbackPage(pageChanged, "fallback_RazerForgeTV");
                 } else if(page == OuyaLabel) {
                     OnGUI_Main_OuyaPage(pageChanged);
                 } else if(page == InternalDriverLabel) {
@@ -159,8 +159,8 @@ namespace Rewired.Editor {
             }
             // These run after both the normal path and the error path, so the scroll view counter
             // is reset for the next GUI pass either way.
-            DrawVerticalGap();
-            DrawBoxGap();
+            EndMainScrollView();
+            DrawTooltip();
             ResetPageScrollCounter();
         }
 
@@ -170,9 +170,9 @@ namespace Rewired.Editor {
 
         private void DrawControllerSection(bool pageChanged) {
             EditorGUILayout.LabelField(GetCurrentPage(mainPageSet) + ":");
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawControllerProperties();
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         private void DrawControllerProperties() {
@@ -214,10 +214,10 @@ namespace Rewired.Editor {
         /// </summary>
         private System.Action<SerializedProperty, int> DrawTemplateGuidArrayElementDelegate {
             get {
-                if(DrawRow01 == null) {
-                    DrawRow01 = new System.Action<SerializedProperty, int>(DrawTemplateGuidElement);
+                if(_DrawTemplateGuidArrayElementDelegate == null) {
+                    _DrawTemplateGuidArrayElementDelegate = new System.Action<SerializedProperty, int>(DrawTemplateGuidElement);
                 }
-                return DrawRow01;
+                return _DrawTemplateGuidArrayElementDelegate;
             }
         }
 
@@ -227,9 +227,9 @@ namespace Rewired.Editor {
 
         private void DrawElementIdentifiersSection(bool pageChanged) {
             EditorGUILayout.LabelField(GetCurrentPage(mainPageSet) + ":");
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawElementIdentifierProperties();
-            DrawLineBreak();
+            EndVerticalGroup();
         }
         private void DrawElementIdentifierProperties() {
             string basePath = "";
@@ -305,10 +305,10 @@ namespace Rewired.Editor {
         /// </summary>
         private System.Action<SerializedProperty, int> DrawElementIdentifierArrayElementDelegate {
             get {
-                if(DrawRow02 == null) {
-                    DrawRow02 = new System.Action<SerializedProperty, int>(DrawElementIdentifierElement);
+                if(_DrawElementIdentifierArrayElementDelegate == null) {
+                    _DrawElementIdentifierArrayElementDelegate = new System.Action<SerializedProperty, int>(DrawElementIdentifierElement);
                 }
-                return DrawRow02;
+                return _DrawElementIdentifierArrayElementDelegate;
             }
         }
 
@@ -317,10 +317,10 @@ namespace Rewired.Editor {
         /// </summary>
         private System.Action<SerializedProperty> AddElementIdentifierCallbackDelegate {
             get {
-                if(DrawRow03 == null) {
-                    DrawRow03 = new System.Action<SerializedProperty>(AddElementIdentifier);
+                if(_AddElementIdentifierCallbackDelegate == null) {
+                    _AddElementIdentifierCallbackDelegate = new System.Action<SerializedProperty>(AddElementIdentifier);
                 }
-                return DrawRow03;
+                return _AddElementIdentifierCallbackDelegate;
             }
         }
 
@@ -330,9 +330,9 @@ namespace Rewired.Editor {
 
         private void DrawCompoundElementsSection() {
             EditorGUILayout.LabelField(GetCurrentPage(mainPageSet) + ":");
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawCompoundElementsList();
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
         private void DrawCompoundElementsList() {

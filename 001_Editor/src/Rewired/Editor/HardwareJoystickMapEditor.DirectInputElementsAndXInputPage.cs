@@ -15,7 +15,7 @@ namespace Rewired.Editor {
         /// Draws one axis entry of a hardware joystick map. Which fields appear depends on the
         /// source type, and the data format and polling fields are drawn for every type.
         /// </summary>
-        private void DrawAxisElement3(SerializedProperty arrayElement, int index) {
+        private void DrawDirectInputAxisElement(SerializedProperty arrayElement, int index) {
             if(arrayElement == null) return;
 
             SerializedProperty element = GetArrayElementAtIndex(arrayElement, index);
@@ -161,7 +161,7 @@ namespace Rewired.Editor {
         /// Draws one button entry. Button sources can require several buttons together, or be
         /// suppressed while other buttons are active.
         /// </summary>
-        private void DrawButtonElement5(SerializedProperty arrayElement, int index) {
+        private void DrawDirectInputButtonElement(SerializedProperty arrayElement, int index) {
             if(arrayElement == null) return;
 
             SerializedProperty element = GetArrayElementAtIndex(arrayElement, index);
@@ -284,8 +284,7 @@ namespace Rewired.Editor {
                         if(sourceHatTypeProp.intValue == (int)HatType.FourWay) {
                             // Make sure selected direction is a Four-way direction
                             SerializedProperty sourceHatDirectionProp = element.FindPropertyRelative("sourceHatDirection");
-                            HatDirection hatDirection = (HatDirection)sourceHatDirectionProp.intValue;
-                            if(!ArrayTools.Contains(fourWayHatDirectionValues, (int)hatDirection))
+                            if(!ArrayTools.Contains(fourWayHatDirectionValues, sourceHatDirectionProp.intValue))
                                 EditorUtils.SerializedObjectTools.SetSerializedProperty(sourceHatDirectionProp, 0);
                         }
                     }
@@ -360,17 +359,17 @@ namespace Rewired.Editor {
 
             if(isRawInput) {
                 axisNames = GetEnumNames(typeof(RawInputAxis));
-                axisValues = (int[])(object)GetEnumValues(typeof(RawInputAxis));
+                axisValues = (int[])GetEnumValues(typeof(RawInputAxis));
             } else {
                 axisNames = GetEnumNames(typeof(DirectInputAxis));
-                axisValues = (int[])(object)GetEnumValues(typeof(DirectInputAxis));
+                axisValues = (int[])GetEnumValues(typeof(DirectInputAxis));
             }
 
             // Source Axis
             EditorUtils.GUITools.DrawEnumPopup(element.FindPropertyRelative("sourceAxis"), new GUIContent("Source Axis"), axisNames, axisValues);
 
             // Other Axis
-            if(isRawInput && element.FindPropertyRelative("sourceAxis").intValue == 1000) {
+            if(isRawInput && element.FindPropertyRelative("sourceAxis").intValue == (int)RawInputAxis.Other) {
                 DrawIntFieldSimple(element.FindPropertyRelative("sourceOtherAxis"), new GUIContent("Other Axis"));
             }
         }
@@ -455,63 +454,63 @@ namespace Rewired.Editor {
         /// </summary>
         private Action<SerializedProperty, int> DrawDirectInputArrayElement_ProductName_Delegate {
             get {
-                if(DrawRow05 == null) {
-                    DrawRow05 = new Action<SerializedProperty, int>(DrawProductName);
+                if(_DrawDirectInputArrayElement_ProductName_Delegate == null) {
+                    _DrawDirectInputArrayElement_ProductName_Delegate = new Action<SerializedProperty, int>(DrawDirectInputProductNameElement);
                 }
-                return DrawRow05;
+                return _DrawDirectInputArrayElement_ProductName_Delegate;
             }
         }
 
         private Action<SerializedProperty, int> DrawDirectInputArrayElement_ProductGuid_Delegate {
             get {
-                if(DrawRow06 == null) {
-                    DrawRow06 = new Action<SerializedProperty, int>(DrawProductGuid);
+                if(_DrawDirectInputArrayElement_ProductGuid_Delegate == null) {
+                    _DrawDirectInputArrayElement_ProductGuid_Delegate = new Action<SerializedProperty, int>(DrawDirectInputProductGuidElement);
                 }
-                return DrawRow06;
+                return _DrawDirectInputArrayElement_ProductGuid_Delegate;
             }
         }
 
         private Action<SerializedProperty, int> DrawDirectInputArrayElement_ProductId_Delegate {
             get {
-                if(DrawRow07 == null) {
-                    DrawRow07 = new Action<SerializedProperty, int>(DrawProductId);
+                if(_DrawDirectInputArrayElement_ProductId_Delegate == null) {
+                    _DrawDirectInputArrayElement_ProductId_Delegate = new Action<SerializedProperty, int>(DrawDirectInputProductIdElement);
                 }
-                return DrawRow07;
+                return _DrawDirectInputArrayElement_ProductId_Delegate;
             }
         }
 
         private Action<SerializedProperty, int> DrawDirectInputArrayElement_Axes_Delegate {
             get {
-                if(DrawRow08 == null) {
-                    DrawRow08 = new Action<SerializedProperty, int>(DrawAxisElement3);
+                if(_DrawDirectInputArrayElement_Axes_Delegate == null) {
+                    _DrawDirectInputArrayElement_Axes_Delegate = new Action<SerializedProperty, int>(DrawDirectInputAxisElement);
                 }
-                return DrawRow08;
+                return _DrawDirectInputArrayElement_Axes_Delegate;
             }
         }
 
         private Action<SerializedProperty, int> DrawDirectInputArrayElement_Buttons_Delegate {
             get {
-                if(DrawRow09 == null) {
-                    DrawRow09 = new Action<SerializedProperty, int>(DrawButtonElement5);
+                if(_DrawDirectInputArrayElement_Buttons_Delegate == null) {
+                    _DrawDirectInputArrayElement_Buttons_Delegate = new Action<SerializedProperty, int>(DrawDirectInputButtonElement);
                 }
-                return DrawRow09;
+                return _DrawDirectInputArrayElement_Buttons_Delegate;
             }
         }
 
         private Action<SerializedProperty, int> DrawDirectInputArrayElement_CustomCalculationSourceData_Delegate {
             get {
-                if(DrawRow10 == null) {
-                    DrawRow10 = new Action<SerializedProperty, int>(DrawCustomSourceDataElement);
+                if(_DrawDirectInputArrayElement_CustomCalculationSourceData_Delegate == null) {
+                    _DrawDirectInputArrayElement_CustomCalculationSourceData_Delegate = new Action<SerializedProperty, int>(DrawCustomSourceDataElement);
                 }
-                return DrawRow10;
+                return _DrawDirectInputArrayElement_CustomCalculationSourceData_Delegate;
             }
         }
 
         /// <summary>
         /// Draws the XInput section. The active sub-page is always switched to the XInput page set
-        /// before anything uses subPageSet. The value parameter is not read.
+        /// before anything uses subPageSet. The pageChanged parameter is not read.
         /// </summary>
-        private void DrawPageContents(bool value) {
+        private void DrawXInputPage(bool pageChanged) {
             subPageSet = xInputPageSet;
             string propertyName = "xInput";
 
@@ -534,35 +533,35 @@ namespace Rewired.Editor {
             // three draws nothing.
             if(name == MatchingCriteriaLabel) {
                 // Matching Criteria
-                DrawElementList(controllerMapProp);
+                DrawXInputMatchingCriteriaPage(controllerMapProp);
             } else if(name == AxesLabel) {
                 // Axes
-                DrawPageFooter(controllerMapProp);
+                DrawXInputAxesPage(controllerMapProp);
             } else if(name == ButtonsLabel) {
                 // Buttons
-                DrawSectionItems(controllerMapProp);
+                DrawXInputButtonsPage(controllerMapProp);
             }
         }
 
-        private void DrawElementList(SerializedProperty controllerMapProp) {
+        private void DrawXInputMatchingCriteriaPage(SerializedProperty controllerMapProp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawXInputMatchingCriteria(controllerMapProp);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
-        private void DrawPageFooter(SerializedProperty controllerMapProp) {
+        private void DrawXInputAxesPage(SerializedProperty controllerMapProp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawXInputAxes(controllerMapProp);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
-        private void DrawSectionItems(SerializedProperty controllerMapProp) {
+        private void DrawXInputButtonsPage(SerializedProperty controllerMapProp) {
             GUILayout.Label(GetCurrentPage(subPageSet) + ":");
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawXInputButtons(controllerMapProp);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
     }
 }

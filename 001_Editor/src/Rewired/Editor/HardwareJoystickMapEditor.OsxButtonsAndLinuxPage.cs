@@ -12,7 +12,7 @@ namespace Rewired.Editor
         /// Draws one entry of the buttons list. A button can come from a physical button, a button
         /// combination, an axis or a hat, chosen by the source type index.
         /// </summary>
-        void DrawButtonElement4(SerializedProperty prop, int index) {
+        void DrawOsxButtonElement(SerializedProperty prop, int index) {
             if (prop == null) return;
             var elementProp = GetArrayElementAtIndex(prop, index);
             if (elementProp == null) return;
@@ -41,7 +41,7 @@ namespace Rewired.Editor
                         // The array is resized as soon as a new length is typed. The loop below
                         // runs to the smaller of the old and new lengths, so added rows show up
                         // on the next repaint and removed ones are not looked up.
-                        int requiredButtonsListNewLength = GetIntFieldHeight(CreateGuiContentWithTooltip("Required Buttons", "An array of source buttons required to activate this button corresponding to OSX button indices"), requiredButtonsListLength);
+                        int requiredButtonsListNewLength = DrawIntValueField(CreateGuiContentWithTooltip("Required Buttons", "An array of source buttons required to activate this button corresponding to OSX button indices"), requiredButtonsListLength);
                         if (requiredButtonsListNewLength != requiredButtonsListLength) {
                             SetArraySize(requiredButtonsProp, requiredButtonsListNewLength);
                         }
@@ -81,7 +81,7 @@ namespace Rewired.Editor
                     DrawEnumPopupIndexed(FindRelativeProperty(elementProp, "sourceAxis"), CreateGuiContent("Source Axis"), typeof(Rewired.Platforms.OSXAxis), ref sourceAxis);
                     // Index 3 of the axis enum selects an axis outside the named ones. Its index
                     // is then entered directly in the range 0..13.
-                    if (sourceAxis == 3) {
+                    if (sourceAxis == (int)Rewired.Platforms.OSXAxis.Other) {
                         DrawIntFieldProperty(FindRelativeProperty(elementProp, "sourceOtherAxis"), CreateGuiContent("Source Other Axis"), 0, 13);
                     }
                     DrawEnumPopupProperty(FindRelativeProperty(elementProp, "sourceAxisPole"), CreateGuiContent("Axis Pole"), typeof(Pole));
@@ -99,19 +99,19 @@ namespace Rewired.Editor
                         // Hat type 0 allows only four-way directions. A direction kept from the
                         // eight-way type may not be one of them, so it is reset to 0 to keep the
                         // popup below valid.
-                        if (sourceHatTypeProp.intValue == 0) {
+                        if (sourceHatTypeProp.intValue == (int)HatType.FourWay) {
                             // update four-way direction dropdown options
                             var sourceHatDirectionProp = elementProp.FindPropertyRelative("sourceHatDirection");
-                            if (!Rewired.Utils.ArrayTools.Contains(fourWayHatDirectionValues, (int)((HatDirection)sourceHatDirectionProp.intValue))) {
+                            if (!Rewired.Utils.ArrayTools.Contains(fourWayHatDirectionValues, sourceHatDirectionProp.intValue)) {
                                 SerializedObjectTools.SetSerializedProperty(sourceHatDirectionProp, 0);
                             }
                         }
                     }
                     // The set of directions offered depends on the hat type: a four-way subset for
                     // type 0 and the full direction enum for type 1. Any other value throws.
-                    if (sourceHatTypeProp.intValue == 0) {
+                    if (sourceHatTypeProp.intValue == (int)HatType.FourWay) {
                         GUITools.DrawEnumPopup(elementProp.FindPropertyRelative("sourceHatDirection"), new GUIContent("Hat Direction"), fourWayHatDirectionNames, fourWayHatDirectionValues);
-                    } else if (sourceHatTypeProp.intValue == 1) {
+                    } else if (sourceHatTypeProp.intValue == (int)HatType.EightWay) {
                         GUITools.DrawEnumPopup(elementProp.FindPropertyRelative("sourceHatDirection"), new GUIContent("Hat Direction"), typeof(HatDirection));
                     } else {
                         throw new System.NotImplementedException();
@@ -134,23 +134,23 @@ namespace Rewired.Editor
         /// These properties create each row delegate once and then reuse the cached instance on
         /// later calls, so no new delegate is allocated on every repaint.
         /// </summary>
-        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_MatchingCriteria_Manufacturer_Delegate { get { if (DrawRow14 == null) DrawRow14 = new System.Action<SerializedProperty, System.Int32>(DrawOsxManufacturer); return DrawRow14; } }
+        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_MatchingCriteria_Manufacturer_Delegate { get { if (_DrawOSXArrayElement_MatchingCriteria_Manufacturer_Delegate == null) _DrawOSXArrayElement_MatchingCriteria_Manufacturer_Delegate = new System.Action<SerializedProperty, System.Int32>(DrawOsxManufacturer); return _DrawOSXArrayElement_MatchingCriteria_Manufacturer_Delegate; } }
 
-        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_MatchingCriteria_ProductName_Delegate { get { if (DrawRow15 == null) DrawRow15 = new System.Action<SerializedProperty, System.Int32>(DrawOsxProductName); return DrawRow15; } }
+        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_MatchingCriteria_ProductName_Delegate { get { if (_DrawOSXArrayElement_MatchingCriteria_ProductName_Delegate == null) _DrawOSXArrayElement_MatchingCriteria_ProductName_Delegate = new System.Action<SerializedProperty, System.Int32>(DrawOsxProductName); return _DrawOSXArrayElement_MatchingCriteria_ProductName_Delegate; } }
 
-        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_MatchingCriteria_ProductId_Delegate { get { if (DrawRow16 == null) DrawRow16 = new System.Action<SerializedProperty, System.Int32>(DrawOsxProductId); return DrawRow16; } }
+        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_MatchingCriteria_ProductId_Delegate { get { if (_DrawOSXArrayElement_MatchingCriteria_ProductId_Delegate == null) _DrawOSXArrayElement_MatchingCriteria_ProductId_Delegate = new System.Action<SerializedProperty, System.Int32>(DrawOsxProductId); return _DrawOSXArrayElement_MatchingCriteria_ProductId_Delegate; } }
 
-        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_MatchingCriteria_VendorId_Delegate { get { if (DrawRow17 == null) DrawRow17 = new System.Action<SerializedProperty, System.Int32>(DrawOsxVendorId); return DrawRow17; } }
+        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_MatchingCriteria_VendorId_Delegate { get { if (_DrawOSXArrayElement_MatchingCriteria_VendorId_Delegate == null) _DrawOSXArrayElement_MatchingCriteria_VendorId_Delegate = new System.Action<SerializedProperty, System.Int32>(DrawOsxVendorId); return _DrawOSXArrayElement_MatchingCriteria_VendorId_Delegate; } }
 
-        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_Axes_Delegate { get { if (DrawRow18 == null) DrawRow18 = new System.Action<SerializedProperty, System.Int32>(DrawOsxAxisElement); return DrawRow18; } }
+        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_Axes_Delegate { get { if (_DrawOSXArrayElement_Axes_Delegate == null) _DrawOSXArrayElement_Axes_Delegate = new System.Action<SerializedProperty, System.Int32>(DrawOsxAxisElement); return _DrawOSXArrayElement_Axes_Delegate; } }
 
-        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_Buttons_Delegate { get { if (DrawRow19 == null) DrawRow19 = new System.Action<SerializedProperty, System.Int32>(DrawButtonElement4); return DrawRow19; } }
+        System.Action<SerializedProperty, System.Int32> DrawOSXArrayElement_Buttons_Delegate { get { if (_DrawOSXArrayElement_Buttons_Delegate == null) _DrawOSXArrayElement_Buttons_Delegate = new System.Action<SerializedProperty, System.Int32>(DrawOsxButtonElement); return _DrawOSXArrayElement_Buttons_Delegate; } }
 
         /// <summary>
         /// Draws the Linux platform page: the variant selector, the sub-page grid, and then the
         /// selected sub-page.
         /// </summary>
-        void DrawPageContents2(System.Boolean foldout) {
+        void DrawLinuxPage(System.Boolean pageChanged) {
             // The Linux page set has to be current before the page grid and GetCurrentPage below
             // read subPageSet.
             subPageSet = linuxPageSet;
@@ -167,42 +167,42 @@ namespace Rewired.Editor
             string pageName = GetCurrentPage(subPageSet);
             if (AreEqualText(pageName, MatchingCriteriaLabel)) {
                 // Matching Criteria page
-                DrawMatchingCriteriaPage3(variantProp);
+                DrawLinuxMatchingCriteriaPage(variantProp);
                 return;
             }
             if (AreEqualText(pageName, AxesLabel)) {
                 // Axes page
-                DrawAxesPage(variantProp);
+                DrawLinuxAxesPage(variantProp);
                 return;
             }
             if (AreEqualText(pageName, ButtonsLabel)) {
                 // Buttons page
-                DrawButtonsPage5(variantProp);
+                DrawLinuxButtonsPage(variantProp);
                 return;
             }
             // Reached only when the current sub-page name matches none of the three labels above.
             throw CreateNotImplementedException();
         }
 
-        void DrawMatchingCriteriaPage3(SerializedProperty prop) {
+        void DrawLinuxMatchingCriteriaPage(SerializedProperty prop) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
+            BeginVerticalGroup(BoxStyle);
             DrawLinuxMatchingCriteria(prop);
-            DrawLineBreak();
+            EndVerticalGroup();
         }
 
-        void DrawAxesPage(SerializedProperty prop) {
+        void DrawLinuxAxesPage(SerializedProperty prop) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
-            DrawAxesList3(prop);
-            DrawLineBreak();
+            BeginVerticalGroup(BoxStyle);
+            DrawLinuxAxes(prop);
+            EndVerticalGroup();
         }
 
-        void DrawButtonsPage5(SerializedProperty prop) {
+        void DrawLinuxButtonsPage(SerializedProperty prop) {
             DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
-            GetStyleRect(BoxStyle);
-            DrawButtonList(prop);
-            DrawLineBreak();
+            BeginVerticalGroup(BoxStyle);
+            DrawLinuxButtons(prop);
+            EndVerticalGroup();
         }
 
         void DrawLinuxMatchingCriteria(SerializedProperty prop) {
@@ -238,7 +238,7 @@ namespace Rewired.Editor
             DrawArrayStackWithStrings(criteriaProp, "productGUID", CreateGuiContent("Product GUID"), "Guid", DrawLinuxArrayElement_ProductGuid_Delegate, ref pageScrollViews[nextPageScrollViewIndex], 200f, 800f, true, true);
         }
 
-        void DrawAxesList3(SerializedProperty prop) {
+        void DrawLinuxAxes(SerializedProperty prop) {
             // Axes map onto element identifiers, so the list is not shown until some identifiers
             // exist.
             if (GetElementIdentifierCount(owner) == 0) {
@@ -249,7 +249,7 @@ namespace Rewired.Editor
             DrawArrayStackProperty(GetSerializedPropertyRelative(elementArrayProp, "axes"), CreateGuiContent(AxesLabel), "Axis", DrawLinuxArrayElement_Axes_Delegate, ref pageScrollViews[nextPageScrollViewIndex], ListMinHeight, 800f, true, true);
         }
 
-        void DrawButtonList(SerializedProperty prop) {
+        void DrawLinuxButtons(SerializedProperty prop) {
             // Buttons also map onto element identifiers and need them to exist in the same way.
             if (GetElementIdentifierCount(owner) == 0) {
                 DrawInfoBox("You must create some Element Identifiers first.");
@@ -263,34 +263,34 @@ namespace Rewired.Editor
         /// The row drawers below skip drawing when the array or the element at that index cannot be
         /// resolved.
         /// </summary>
-        void DrawManufacturerElement(SerializedProperty prop, int index) {
+        void DrawLinuxManufacturerElement(SerializedProperty prop, int index) {
             if (prop == null) return;
             var elementProp = GetArrayElementAtIndex(prop, index);
             if (elementProp == null) return;
             DrawTextFieldProperty(elementProp, CreateGuiContent("Manufacturer"), false, null, -1);
         }
 
-        void DrawProductNameElement(SerializedProperty prop, int index) {
+        void DrawLinuxProductNameElement(SerializedProperty prop, int index) {
             if (prop == null) return;
             var elementProp = GetArrayElementAtIndex(prop, index);
             if (elementProp == null) return;
             DrawTextFieldProperty(elementProp, CreateGuiContent("Product Name"), false, null, -1);
         }
 
-        void DrawSystemNameElement(SerializedProperty prop, int index) {
+        void DrawLinuxSystemNameElement(SerializedProperty prop, int index) {
             if (prop == null) return;
             var elementProp = GetArrayElementAtIndex(prop, index);
             if (elementProp == null) return;
             DrawTextFieldProperty(elementProp, CreateGuiContent("System Name"), false, null, -1);
         }
 
-        void DrawProductGuidElement2(SerializedProperty prop, int index) {
+        void DrawLinuxProductGuidElement(SerializedProperty prop, int index) {
             var elementProp = prop == null ? null : GetArrayElementAtIndex(prop, index);
             if (elementProp == null) return;
             DrawTextFieldProperty(elementProp, CreateGuiContent("Product Guid"), false, null, -1);
         }
 
-        void DrawProductIdElement3(SerializedProperty prop, int index) {
+        void DrawLinuxProductIdElement(SerializedProperty prop, int index) {
             if (prop == null) return;
             var elementProp = GetArrayElementAtIndex(prop, index);
             if (elementProp == null) return;

@@ -16,8 +16,8 @@ namespace Rewired.Editor
 		{
 			get
 			{
-				if(DrawRow33 == null) { DrawRow33 = DrawProductNameElement3; }
-				return DrawRow33;
+				if(_DrawFallbackArrayElement_MatchingCriteria_ProductName_Delegate == null) { _DrawFallbackArrayElement_MatchingCriteria_ProductName_Delegate = DrawFallbackProductNameElement; }
+				return _DrawFallbackArrayElement_MatchingCriteria_ProductName_Delegate;
 			}
 		}
 
@@ -25,8 +25,8 @@ namespace Rewired.Editor
 		{
 			get
 			{
-				if(DrawRow34 == null) { DrawRow34 = DrawFallbackArrayElement_Axes; }
-				return DrawRow34;
+				if(_DrawFallbackArrayElement_Axes_Delegate == null) { _DrawFallbackArrayElement_Axes_Delegate = DrawFallbackArrayElement_Axes; }
+				return _DrawFallbackArrayElement_Axes_Delegate;
 			}
 		}
 
@@ -34,8 +34,8 @@ namespace Rewired.Editor
 		{
 			get
 			{
-				if(this.DrawRow35 == null) { this.DrawRow35 = this.DrawFallbackArrayElement_Buttons; }
-				return this.DrawRow35;
+				if(this._DrawFallbackArrayElement_Buttons_Delegate == null) { this._DrawFallbackArrayElement_Buttons_Delegate = this.DrawFallbackArrayElement_Buttons; }
+				return this._DrawFallbackArrayElement_Buttons_Delegate;
 			}
 		}
 
@@ -43,8 +43,8 @@ namespace Rewired.Editor
 		{
 			get
 			{
-				if(DrawRow36 == null) { DrawRow36 = DrawFallbackArrayElement_CustomCalculationSourceData; }
-				return DrawRow36;
+				if(_DrawFallbackArrayElement_CustomCalculationSourceData_Delegate == null) { _DrawFallbackArrayElement_CustomCalculationSourceData_Delegate = DrawFallbackArrayElement_CustomCalculationSourceData; }
+				return _DrawFallbackArrayElement_CustomCalculationSourceData_Delegate;
 			}
 		}
 
@@ -52,7 +52,7 @@ namespace Rewired.Editor
 		/// This page sets the sub-page set to the Ouya pages before anything is drawn, so that the
 		/// current sub-page is read from that set.
 		/// </summary>
-		private void OnGUI_Main_OuyaPage(bool customOnly)
+		private void OnGUI_Main_OuyaPage(bool pageChanged)
 		{
 			subPageSet = ouyaPageSet;
 			string propertyPath = "ouya";
@@ -99,27 +99,27 @@ namespace Rewired.Editor
 		{
 			// Header
 			DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
-			GetStyleRect(BoxStyle);
+			BeginVerticalGroup(BoxStyle);
 			OnGUI_Main_OuyaPage_MatchingCriteria_Contents(hardware);
-			DrawLineBreak();
+			EndVerticalGroup();
 		}
 
 		private void OnGUI_Main_OuyaPage_Axes(SerializedProperty hardware)
 		{
 			// Header
 			DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
-			GetStyleRect(BoxStyle);
+			BeginVerticalGroup(BoxStyle);
 			OnGUI_Main_OuyaPage_Axes_Contents(hardware);
-			DrawLineBreak();
+			EndVerticalGroup();
 		}
 
 		private void OnGUI_Main_OuyaPage_Buttons(SerializedProperty hardware)
 		{
 			// Header
 			DrawLabel(ConcatText(GetCurrentPage(subPageSet), ":"), new GUILayoutOption[0]);
-			GetStyleRect(BoxStyle);
+			BeginVerticalGroup(BoxStyle);
 			OnGUI_Main_OuyaPage_Buttons_Contents(hardware);
-			DrawLineBreak();
+			EndVerticalGroup();
 		}
 
 		private void OnGUI_Main_OuyaPage_MatchingCriteria_Contents(SerializedProperty hardware)
@@ -288,7 +288,7 @@ namespace Rewired.Editor
 						int requiredCount = GetArraySize(requiredButtons);
 						// The count field is drawn from the size before the change, and the array
 						// is resized right away when the two differ.
-						int newRequiredCount = GetIntFieldHeight(CreateGuiContentWithTooltip("Required Buttons", "An array of source buttons required to activate this button."), requiredCount);
+						int newRequiredCount = DrawIntValueField(CreateGuiContentWithTooltip("Required Buttons", "An array of source buttons required to activate this button."), requiredCount);
 						if(newRequiredCount != requiredCount)
 						{
 							SetArraySize(requiredButtons, newRequiredCount);
@@ -402,7 +402,7 @@ namespace Rewired.Editor
 		/// Each array element is itself the product name string, so the text field is bound
 		/// directly to the element.
 		/// </summary>
-		private void DrawArrayElement_ProductName(SerializedProperty sp, int i)
+		private void DrawOuyaProductNameElement(SerializedProperty sp, int i)
 		{
 			if(sp == null) return;
 
