@@ -51,6 +51,24 @@ show Pad");
             Assert.Contains("_createCustomControllerSettings._createCustomController = true", output);
         }
 
+        /// <summary>A user's control of a custom controller, with no inspector of its own.</summary>
+        public class LoneControl : CustomControllerControl { public int speed = 3; }
+
+        [Fact]
+        public void AUsersControlShowsItsFieldsAndAnErrorWhileItsControllerIsMissing() {
+            string output = BoltUnitsTests.Run(@"
+add Lone LoneControl
+select Lone
+draw
+add Lone CustomController
+select Lone
+draw");
+            string error = "[Error] CustomController could not be found. You must have a component that implements CustomController on this or a parent GameObject.";
+            Assert.Contains(error, output);
+            Assert.Contains("Speed: 3", After(output, "draw"));
+            Assert.DoesNotContain(error, After(output, "draw"));
+        }
+
         [Fact]
         public void TouchControllerAddsChildControlsWhenAsked() {
             string project = Path.Combine(Path.GetTempPath(), "inspectors-" + Guid.NewGuid().ToString("N"));

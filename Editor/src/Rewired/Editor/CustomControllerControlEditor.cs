@@ -8,10 +8,10 @@ namespace Rewired.Editor {
     /// <summary>
     /// Custom editor for the CustomControllerControl which overrides the inspector but returns to the base Editor for everything else.
     /// </summary>
-    [CustomEditor(typeof(CustomControllerControl))]
+    [CustomEditor(typeof(CustomControllerControl), true)]
     [EditorBrowsable(EditorBrowsableState.Never)]
     [Browsable(false)]
-    public abstract class CustomControllerControlEditor : UnityEditor.Editor {
+    public class CustomControllerControlEditor : UnityEditor.Editor {
         /// <summary>
         /// Overrides the default GUI in the inspector, to provide a HelpBox indicating that the necessary CustomController component could not be found.
         /// </summary>
