@@ -16,7 +16,7 @@ namespace Rewired.Editor {
         #region Entry Point
 
         /// <summary>
-        /// Loads the map: builds the page sets, the property cache, the scroll views and the styles,
+        /// Loads the map: builds the page sets, the property cache, the scroll views and their style,
         /// and marks the window loaded so OnGUI draws the map and Update does not load it again.
         /// </summary>
         public void Initialize(HardwareJoystickMap owner) {
@@ -52,10 +52,6 @@ namespace Rewired.Editor {
             fourWayHatDirectionNames = new string[] { "Up", "Right", "Down", "Left" };
             fourWayHatDirectionValues = new int[] { (int)HatDirection.Up, (int)HatDirection.Right, (int)HatDirection.Down, (int)HatDirection.Left };
 
-            HeaderStyle = new GUIStyle(GUI.skin.label);
-            LabelStyle = new GUIStyle(GUI.skin.label);
-            LabelStyle.wordWrap = true;
-            BoxStyle = new GUIStyle(GUI.skin.box);
             MainScrollViewStyle = new GUIStyle();
 
             SubscribeUndoRedoIfSupported();

@@ -42,6 +42,15 @@ namespace Rewired.Editor {
                 return;
             }
 
+            // GUI.skin can only be read inside OnGUI, so the styles copied from it are built here,
+            // not in Initialize, which Update and OnSelectionChange call.
+            if(BoxStyle == null) {
+                HeaderStyle = new GUIStyle(GUI.skin.label);
+                LabelStyle = new GUIStyle(GUI.skin.label);
+                LabelStyle.wordWrap = true;
+                BoxStyle = new GUIStyle(GUI.skin.box);
+            }
+
             UpdateButtonDrawer();
             ResetTooltipAnchor();
 

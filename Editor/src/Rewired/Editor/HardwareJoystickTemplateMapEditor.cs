@@ -140,11 +140,6 @@ namespace Rewired.Editor {
             mapEditorStyle = new GUIStyle();
             mapEditorStyle.padding = new RectOffset(10, 10, 10, 10);
 
-            // Copies the current label style, so the error text matches normal labels except for
-            // its red color.
-            errorLabelStyle = new GUIStyle(GUI.skin.label);
-            errorLabelStyle.normal.textColor = Color.red;
-
             CreateJoystickPopup();
             GUITools.ButtonDrawer.Initialize();
 
@@ -201,6 +196,14 @@ namespace Rewired.Editor {
                 GUILayout.Space(10.0f);
                 GUILayout.Label("Please select a hardware joystick template map file to begin.");
                 return;
+            }
+
+            // GUI.skin can only be read inside OnGUI, so the error label style is built here, not in
+            // Initialize. It copies the current label style, so the error text matches normal labels
+            // except for its red color.
+            if(errorLabelStyle == null) {
+                errorLabelStyle = new GUIStyle(GUI.skin.label);
+                errorLabelStyle.normal.textColor = Color.red;
             }
 
             GUITools.ButtonDrawer.Update();
