@@ -113,6 +113,16 @@ draw
         }
 
         [Fact]
+        public void SelectingAnotherTemplateKeepsOneUndoHandler() {
+            string folder;
+            string script = Launch(out folder);
+            MenuItems.CreateAssetHardwareJoystickTemplateMap();
+            BoltUnitsTests.Run(script + "select " + folder + "/New HardwareJoystickTemplateMap 1.asset\nselect " + folder + "/New HardwareJoystickTemplateMap.asset\ndraw");
+            EditorWindow window = EditorWindow.GetWindow(typeof(HardwareJoystickTemplateMapEditor));
+            Assert.Single(Undo.undoRedoPerformed.GetInvocationList(), handler => handler.Target == (object)window);
+        }
+
+        [Fact]
         public void NewIdsComeFromTheCountersAndAreNotReusedAfterADelete() {
             string folder;
             string output = BoltUnitsTests.Run(Launch(out folder) + @"

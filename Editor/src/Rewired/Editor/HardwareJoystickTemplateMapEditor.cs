@@ -440,9 +440,16 @@ namespace Rewired.Editor {
         /// Register the undo/redo callback
         /// </summary>
         private void RegisterUndoRedoCallback() {
-            // The handler is added on every Initialize call, so repeated initializations can add
-            // it more than once.
+            // Initialize runs again for each template selected, so the handler is removed first
+            // and stays registered once.
+            Undo.undoRedoPerformed -= OnUndoRedoPerformed;
             Undo.undoRedoPerformed += OnUndoRedoPerformed;
+        }
+
+        [CustomObfuscation(rename = false)]
+        private void OnDestroy() {
+            // A closed window no longer hears of undo and redo.
+            Undo.undoRedoPerformed -= OnUndoRedoPerformed;
         }
 
         /// <summary>
