@@ -209,7 +209,7 @@ internal class LayoutState
         Stage6,
     }
 
-    public OptionalValue<int> Container;
+    public GuiElement Container;
 
     bool isDirty;
 
@@ -306,7 +306,7 @@ internal class LayoutState
     {
         layoutState.Reset();
     }
-    public LayoutState(OptionalValue<int> inContainer)
+    public LayoutState(GuiElement inContainer)
     {
         Container = inContainer;
     }
